@@ -1,0 +1,468 @@
+using System;
+using RenteRa;
+using LogicNP.CryptoLicensing;
+using System.Windows.Forms;
+using Zaltarix.SAE_J1939;
+using Zaltarix.SAE_J1939.SAE_Items;
+using Zaltarix.SAE_J1939.SAE_Declaration;
+using Zaltarix.SAE_J1939_Controls;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using System.Drawing;
+
+using AssemblyLoading;
+
+namespace LanveNix
+{
+    public partial class Form_LanveNix : Form
+    {
+        private void OnIdleLoadLicense(object sender, EventArgs e)
+        {
+            // Detaches at once so the licence is loaded on the first idle only, not on every later
+            // idle.
+            Application.Idle -= OnIdleLoadLicense;
+
+            license.Load();
+            licenseStatus = license.Status;
+
+            if (licenseStatus == LicenseStatus.Valid)
+            {
+                ShowLicenseStatus();
+                return;
+            }
+
+            buttonRefresh.Visible = true;
+            comboSourceAddressA.Enabled = false;
+            comboSourceAddressB.Enabled = false;
+
+            // The two virtual adapters are taken only when the licence is not Valid; handlers are
+            // attached before the adapters are opened so no early frame is dropped.
+            nullSpecAdapterOne = adaptersComponent.VirtualAdapters[0];
+            nullSpecAdapterTwo = adaptersComponent.VirtualAdapters[1];
+            nullSpecAdapterOne.ReceivedMessage += HandleAdapterOneMessage;
+            nullSpecAdapterTwo.ReceivedMessage += HandleAdapterTwoMessage;
+
+            Boolean b = nullSpecAdapterOne.OpenAdapter(250);
+            nullSpecAdapterTwo.OpenAdapter(250);
+        
+        }
+        private void RelayToAdapterOne(Zaltarix.SAE_J1939.SAE_Declaration.CAN_MessageEventArgs e)
+        {
+            if (!(canAdapter == null))
+            {
+                int i = e.DataLength;
+                // A DataLength of -1 means the whole payload, e.g. 8 data bytes send length 8.
+                if (i == -1)
+                {
+                    i = e.Data.Length;
+                }
+                canAdapter.SendMessage(e.ID, true, e.Data, i);
+            }
+            else
+            {
+                // Without a physical adapter the frame goes out on the second virtual adapter, a
+                // cross-over from the method's name.
+                int i = e.DataLength;
+                Boolean x = nullSpecAdapterTwo.SendMessage(e.ID, true, e.Data, i);
+            }
+        }
+        private void RelayToAdapterTwo(Zaltarix.SAE_J1939.SAE_Declaration.CAN_MessageEventArgs e)
+        {
+            if (!(canAdapterAlternate == null))
+            {
+                int i = e.DataLength;
+                if (i == -1)
+                {
+                    i = e.Data.Length;
+                }
+                Boolean x = canAdapterAlternate.SendMessage(e.ID, true, e.Data, i);
+            }
+            else
+            {
+                // Without an alternate physical adapter the frame goes out on the first virtual
+                // adapter.
+                int i = e.DataLength;
+                Boolean x = nullSpecAdapterOne.SendMessage(e.ID, true, e.Data, i);
+            }
+        }
+        private void HandleAdapterOneMessage(ZaltarixMessageCAN_Base message)
+        {
+            // While the tracer is active, frames go to tracerController only and the main
+            // controller sees none.
+            if(pgnTracer.Active)
+                tracerController.ManagePacketCAN(message.CAN_ID, message.DataCAN, message.TimeStamp);
+            else
+                controller.ManagePacketCAN(message.CAN_ID, message.DataCAN, message.TimeStamp);
+        }
+        private void HandleAdapterTwoMessage(ZaltarixMessageCAN_Base message)
+        {
+            // Every frame from adapter two reaches both controllers, raw data first.
+            rawDataController.ManagePacketCAN(message.CAN_ID, message.DataCAN, message.TimeStamp);
+            multiController.ManagePacketCAN(message.CAN_ID, message.DataCAN, message.TimeStamp);
+        }
+        private void ClearModifiedFlags()
+        {
+            for (int i = 0; i < ecuList.Count; ++i)
+            {
+                ecuList[i].Modified_SPN = false;
+                ecuList[i].Modified_DM = false;
+            }
+            dmListener.Modified = false;
+            spnListener.Modified = false;
+            proprietaryData.Modified_Internal = false;
+            proprietaryData.Modified_External = false;
+            undocumentedData.Modified = false;
+        }
+
+        /// <summary>
+        /// Only checks that Path.GetFullPath accepts the string; any exception counts as invalid,
+        /// and the file need not exist.
+        /// </summary>
+        private bool IsValidPath(string path) { try { string fileName = Path.GetFullPath(path); return true; } catch (Exception) { return false; } }
+
+        private void SaveConfiguration(string FileName)
+        {
+            // Flushes the selected unit's editor state into its ecuList entry first, otherwise its
+            // latest edits would be missing from the saved project.
+            CaptureCurrentSettings();
+            simulationController.SplitterDist = splitMain.SplitterDistance;
+            simulationController.Multi_ECU_configurations = ecuList;
+            simulationController.Maximized = WindowState == FormWindowState.Maximized;
+            simulationController.SaveXMLProject(FileName, this);
+
+            // These four nodes are built against ExpertNode after SaveXMLProject and must be
+            // handed to SaveEclipse before SaveToFile writes the file.
+            XmlNode MacroNode = macroBuilder.Macros.ToXmlNode(simulationController.ExpertNode);
+            XmlNode CommonModulesNode = macroButtonsEditor.ToXmlNode(simulationController.ExpertNode);
+            XmlNode Private_DeclarationsNode = gaugesEditor.ToXmlNode(simulationController.ExpertNode);
+            XmlNode StartApplication = pgnPlayer.ToXmlNode(simulationController.ExpertNode);
+
+            simulationController.SaveEclipse(MacroNode, CommonModulesNode, Private_DeclarationsNode, StartApplication);
+            simulationController.SaveToFile(FileName);
+            // The project file is already written at this point, so No or Cancel here only skips
+            // SetChanges for the address data. This prompt must stay before ClearModifiedFlags,
+            // which resets Modified_Internal.
+            if (proprietaryData.Modified_Internal)
+            {
+                DialogResult mr = FormZaltarixMessage.Show("Address configuration", "You have made changes in Address Configuration tab, would you like to save address?", MessageEnum.YesNoCancel);
+                if (mr == DialogResult.Yes)
+                {
+                    proprietaryData.SetChanges();
+                }
+            }
+            
+            labelSource.Text = "Zaltarix SAE J1939 Simulator - " + (string.IsNullOrEmpty(simulationController.Name) ? "New Project" : simulationController.Name) + " (" + FileName + ")";
+            this.ClearModifiedFlags();
+        }
+        private void OnSaveConfigurationClick(object sender, EventArgs e)
+        {
+            SaveFileDialog saveFileDialog1 = new SaveFileDialog();
+            saveFileDialog1.DefaultExt = "js2c";
+            saveFileDialog1.Filter = "Zaltarix Project|*.js2c";
+            saveFileDialog1.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\Zaltarix\LanveNix";
+            if (saveFileDialog1.ShowDialog() == DialogResult.OK)
+            {
+                 this .SaveConfiguration(saveFileDialog1.FileName);
+            }
+        }
+        private Manufacturer FindManufacturerByCode(uint manufacturer)
+        {
+            // Returns null when no manufacturer matches the code; callers must allow for that.
+            return controller.Manufacturers.FirstOrDefault(m => m.isCallCenter_ManufacturerCode(manufacturer));
+        }
+        private void ResolveNetworkMemberManufacturer(int SAIndex)
+        {
+            simulationController.TransmitterConfigurations[SAIndex].NetworkMember .MemberManufacturer = FindManufacturerByCode(simulationController.TransmitterConfigurations[SAIndex].NetworkMember.ManufacturerCode);
+        }
+        /// <summary>
+        /// Used when the project has no saved unit list: builds one entry per transmitter
+        /// configuration, in the same order.
+        /// </summary>
+        private void BuildNetworkMemberList()
+        {
+            ecuList.Clear();
+            SAE_Items_DM_Collection TempDataCollection = new SAE_Items_DM_Collection();
+            DordeRelettings_SPN ACSSPN = new DordeRelettings_SPN(spnTransmitter);
+            DordeRelettings_DM ACSDM = new DordeRelettings_DM(dmTransmitter);
+            
+            for (int j = 0; j < simulationController.TransmitterConfigurations.Count; ++j)
+            {
+                TransmitterSettings SingleT = simulationController.TransmitterConfigurations[j];
+
+                multiController.Add_SA(SingleT.SourceAddress);
+
+                // SPN items go into multiController first and are read back through Get_SPN_data,
+                // so the stored string matches what the controller transmits.
+                multiController.TransmittedItemsFrom_XML_SPN(SingleT.SourceAddress, SingleT.SPN_Tx_Data);
+
+                LoadResultEnum result = TempDataCollection.FromXML(dmTransmitter.GetControlType(), dmTransmitter.GetDataType(), SingleT.DM_Tx_Data, false);
+
+                ACSSPN.LoadFromXML(SingleT.SPN_UserSettingsForMultiTransmitter);
+                // Group rules are set from this unit's settings before they are serialized, since
+                // ACSSPN and ACSDM are reused for every unit.
+                spnTransmitter.GroupRules.CurrentItem = ACSSPN.SelectedGroupRules;
+
+                ACSDM.LoadFromXML(SingleT.DM_UserSettingsForMultiTransmitter);
+                dmTransmitter.GroupRules.CurrentItem = ACSDM.SelectedGroupRules;
+                            
+                EcuConfiguration Client_1 = new EcuConfiguration();
+
+                Client_1.SourceAddress = simulationController.TransmitterConfigurations[j].SourceAddress;
+                Client_1.SPN_Collection_Out_string = multiController.Get_SPN_data(Client_1.SourceAddress).ToXML_string(false);
+                Client_1.DTC_Collection_Out_string = TempDataCollection.ToXML_string(false);;
+
+                // DM items are fed to multiController from the same string stored in the entry,
+                // keeping both in step.
+                multiController.TransmittedItemsFromString_XML_DM(Client_1.SourceAddress, Client_1.DTC_Collection_Out_string);
+
+                Client_1.Settings_SPN = ACSSPN.ToXML_string();
+
+                Client_1.Settings_DM = ACSDM.ToXML_string();
+
+                Client_1.NetworMemberString = simulationController.TransmitterConfigurations[j].NetworkMember.ToXML_string();
+
+                Client_1.DisplayName = Client_1.Describe(checkBoxEnable.Checked);
+
+                ecuList.Add(Client_1);
+            }
+        }
+        private void ApplyNodeSettings()
+        {
+            // Step 1: bind both transmitters to the selected unit's source address and collections
+            // before its settings are applied.
+            spnTransmitter.AssignController(currentItem.SourceAddress);
+            spnTransmitter.AssignItemCollection();
+
+            dmTransmitter.AssignController(currentItem.SourceAddress);
+            dmTransmitter.Assign_DTC_Collection();
+
+            // Step 2: re-assig user settings
+            spnTransmitter.UserSettings.FromXML_string(currentItem.Settings_SPN);
+            spnTransmitter.AssignUserSettings(spnTransmitter.UserSettings);
+            dmTransmitter.UserSettings.FromXML_string(currentItem.Settings_DM);
+            dmTransmitter.AssignUserSettings(dmTransmitter.UserSettings);
+            // Step 3: Expand nodes
+            spnTransmitter.SetExpandedNodes(currentItem.ExpandedNodes_SPN);
+            dmTransmitter.SetExpandedNodes(currentItem.ExpandedNodes_DM);
+            // Step 4: Transmit mode
+            spnTransmitter.SetTransmitMode(currentItem.SPN_Tx_Enable);
+            dmTransmitter.SetTransmitMode(currentItem.DM_Tx_Enable);
+            spnTransmitter.HexaMode = currentItem.HexaMode_SPN;
+            dmTransmitter.HexaMode = currentItem.HexaMode_DM;
+
+            dmTransmitter.ShowRequests();
+            panelDmTransmit.BackColor = currentItem.TopColor;
+
+            networkMember.FromXML_string(currentItem.NetworMemberString);
+
+            networkMember.MemberManufacturer = FindManufacturerByCode(networkMember.ManufacturerCode);
+
+            // An unknown manufacturer code gives a fallback text instead of failing.
+            String manufacturerName = networkMember.MemberManufacturer?.Name ?? "Unable to recognize manufacturer";
+
+            infoLabel.Text = currentItem.Name + " (Address: " + currentItem.SourceAddress.ToString() + " Choose Manufacturer: " + manufacturerName;
+        }
+        private void CaptureCurrentSettings()
+        {
+            // Does nothing when no unit is selected.
+            if (currentItem != null)
+            {
+                currentItem.Settings_SPN = spnTransmitter.UserSettings.ToXML_string();
+
+                currentItem.Settings_DM = dmTransmitter.UserSettings.ToXML_string();
+
+                currentItem.SPN_Collection_Out_string = spnTransmitter.SPN_Collection_Out.ToXML_string(false);
+                currentItem.DTC_Collection_Out_string = dmTransmitter.DTC_Collection_Out.ToXML_string(false);
+
+                currentItem.ExpandedNodes_SPN = spnTransmitter.GetExpandedNodes();
+                currentItem.ExpandedNodes_DM = dmTransmitter.GetExpandedNodes();
+
+                currentItem.SPN_Tx_Enable = spnTransmitter.SPN_TransmitEnable;
+                currentItem.DM_Tx_Enable = dmTransmitter.DM_TransmitEnable;
+
+                currentItem.HexaMode_SPN = spnTransmitter.HexaMode;
+                currentItem.HexaMode_DM = dmTransmitter.HexaMode;
+
+                // currentItem is the same object held in ecuList, so these writes update the list
+                // that gets saved.
+                currentItem.NetworMemberString = networkMember.ToXML_string();
+            }
+        }
+        private void OnSelectedNodeChanged(object sender, EventArgs e)
+        {
+            // Selection changes are ignored while isInitialized is true.
+            if (isInitialized)
+                return;
+            // Stores the outgoing unit's editor state into its own entry before currentItem moves
+            // to the new selection; swapping these two steps would write the old unit's edits into
+            // the new one.
+            CaptureCurrentSettings();
+            currentItem = ecuListBox.SelectedItem as EcuConfiguration;
+            if (currentItem != null)
+            {
+                networkMember.FromXML_string(currentItem.NetworMemberString);
+                ApplyNodeSettings();
+            }
+        }
+        private void LoadConfiguration(bool restoreSize)
+        {
+            // An empty saved list means the project must be rebuilt from
+            // TransmitterConfigurations.
+            if (simulationController.Multi_ECU_configurations.Count == 0)
+            {
+                BuildNetworkMemberList();
+
+                for (int i = 0; i < ecuList.Count; ++i)
+                    ecuListBox.Items.Add(ecuList[i]);
+            }
+            else
+            {
+                // The saved list is adopted by reference, so later edits to entries through
+                // currentItem also change simulationController.Multi_ECU_configurations.
+                ecuList = simulationController.Multi_ECU_configurations;
+
+                for (int i = 0; i < ecuList.Count; ++i)
+                {
+                    EcuConfiguration Client_1 = ecuList[i];
+
+                    multiController.Add_SA(Client_1.SourceAddress);
+
+                    multiController.SetTransmittMode_SPN(Client_1.SourceAddress, Client_1.SPN_Tx_Enable);
+                    multiController.SetTransmittMode_DM(Client_1.SourceAddress, Client_1.DM_Tx_Enable);
+
+                    multiController.TransmittedItemsFromString_XML_SPN(Client_1.SourceAddress, Client_1.SPN_Collection_Out_string);
+                    multiController.TransmittedItemsFromString_XML_DM(Client_1.SourceAddress, Client_1.DTC_Collection_Out_string);
+
+                    Client_1.DisplayName = Client_1.Describe(checkBoxEnable.Checked);
+
+                    ecuListBox.Items.Add (Client_1);
+                }
+            }
+            // With no units the tab control keeps its current enabled state.
+            if (ecuListBox.Items.Count > 0)
+            {
+                ecuListBox.SelectedIndex = 0;
+                mainTabControl.Enabled = true;
+            }
+
+            macroBuilder.Clear();
+
+            controller.ControlSourceAddress = simulationController.SourceAddress;
+
+            if (restoreSize)
+            {
+                // Size is restored only when both width and height are positive; zero keeps the
+                // current size.
+                if (simulationController.Width > 0)
+                {
+                    if (simulationController.Height > 0)
+                    {
+                        this.Width = simulationController.Width;
+                        this.Height = simulationController.Height;
+                    }
+                }
+            }
+            // Position is restored only when both coordinates are above zero, e.g. X_Pos 0 or
+            // -1200 leaves the current position. Unlike size, it is applied whatever restoreSize
+            // is.
+            if (simulationController.X_Pos > 0)
+            {
+                if (simulationController.Y_Pos > 0)
+                {
+                    this.Left = simulationController.X_Pos;
+                    this.Top = simulationController.Y_Pos;
+                }
+            }
+            // A zero distance keeps the current splitter position.
+            if (simulationController.SplitterDist > 0)
+            {
+                splitMain.SplitterDistance = simulationController.SplitterDist;
+            }
+            // Maximizing after size and position are set keeps those values as the bounds the
+            // window returns to when restored.
+            if (simulationController.Maximized)
+            {
+                WindowState = FormWindowState.Maximized;
+            }
+
+            comboRecentFiles.Items.Clear();
+
+            comboAdapterSelect.Items.Clear();
+            
+            rawDataTransmitter.TransmittedItemsFromXML(simulationController.RawDataTransmitterConfiguration.PGN_Tx_Data);
+
+            macroBuilder.SelectECU(0);
+
+            if (comboRecentFiles.Items.Count > 0)
+            {
+                comboRecentFiles.SelectedIndex = 0;
+            }
+            if (comboAdapterSelect.Items.Count > 0)
+            {
+                comboAdapterSelect.SelectedIndex = 0;
+            }
+            
+            // The baud text must equal a list item exactly; with no match the selection is left
+            // unchanged.
+            if (!string.IsNullOrEmpty(simulationController.Baud_1))
+            {
+                for (int i = 0; i < comboSourceTypeAlt.Items.Count; ++i)
+                {
+                    if (comboSourceTypeAlt.Items[i].Equals(simulationController.Baud_1))
+                    {
+                        comboSourceTypeAlt.SelectedIndex = i;
+                        break;
+                    }
+                }
+            }
+            // The first adapter whose Name equals the saved name is selected; no match leaves the
+            // combo unchanged.
+            for (int i = 0; i < adaptersComponent.ListOfAdapters.Count; ++i)
+            {
+                if (simulationController.Adapter_1 == adaptersComponent.ListOfAdapters[i].Name)
+                {
+                    comboSourceAddressA.SelectedItem = adaptersComponent.ListOfAdapters[i];
+                    break;
+                }
+            }
+            for (int i = 0; i < adaptersComponent.ListOfAdapters.Count; ++i)
+            {
+                if (simulationController.Adapter_2 == adaptersComponent.ListOfAdapters[i].Name)
+                {
+                    comboSourceAddressB.SelectedItem = adaptersComponent.ListOfAdapters[i];
+                    break;
+                }
+            }
+
+            // Red "Hide" text marks a view that is currently shown.
+            if (simulationController.NetworkVisible)
+            {
+                labelCaptionTwo.Text = "Hide Network View";
+                labelCaptionTwo.ForeColor = Color.Red;
+            }
+            else
+            {
+                labelCaptionTwo.Text = "Show Network View";
+                labelCaptionTwo.ForeColor = Color.Black;
+            }
+
+            if (simulationController.SimulationVisible)
+            {
+                labelCaptionOne.Text = "Hide Simulation View";
+                labelCaptionOne.ForeColor = Color.Red;
+            }
+            else
+            {
+                labelCaptionOne.Text = "Show Simulation View";
+                labelCaptionOne.ForeColor = Color.Black;
+            }
+
+            // SplitContainer never keeps both panels collapsed: collapsing one expands the other.
+            // If both visibility flags are false, the Panel2 assignment wins and Panel1 comes
+            // back.
+            splitMain.Panel1Collapsed = !simulationController.NetworkVisible;
+            splitMain.Panel2Collapsed = !simulationController.SimulationVisible;
+        }
+    }
+}

@@ -1,0 +1,187 @@
+using System;
+using System.Windows.Forms;
+using System.ComponentModel;
+using Zaltarix;
+using Zaltarix.CAN;
+using Zaltarix.SAE_J1939;
+using Zaltarix.SAE_J1939.FMS;
+using ZaltarixFunctions;
+using Zaltarix.SAE_J1939.ECU.J1939_84.DM;
+using Zaltarix.SAE_J1939.SAE_Application_Layer;
+using Zaltarix.SAE_J1939.ECU.Part1.Controllers;
+using Zaltarix.SAE_J1939.ECU.Part1.Requests;
+using Zaltarix.SAE_J1939.ECU.J1939_84.FunctionalRequest;
+using AssemblyLoading;
+
+namespace LanveNix
+{
+    public partial class Form_LanveNix : Form
+    {
+        #region Form methods
+
+        /// <summary>  
+        /// override the form dispose method so we can remove the CAN bus connection
+        /// </summary>  
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                if (components != null)
+                {
+                    components.Dispose();
+                }
+            }
+            base.Dispose(disposing);
+        }
+
+        private void OnEditEcuClick(object sender, EventArgs e)
+        {
+			// The current unit is changed in place, and only when the dialog returns OK.
+			EcuConfiguration ecuID = currentItem;
+			FormEditECU fee = new FormEditECU();
+			fee.NameECU =  ecuID.Name;
+			fee.SourceAddress = ecuID.SourceAddress;
+			fee.SPN_TX_Visible = ecuID.SPN_Tx_Visible;
+			fee.DM_TX_Visible = ecuID.DM_Tx_Visible;
+			fee.TopColor = ecuID.TopColor;
+			fee.NetworkMemberString = ecuID.NetworMemberString;
+			fee.Manufacturers = controller.Manufacturers;
+			if (fee.ShowDialog() == DialogResult.OK)
+			{
+				ecuID.Name = fee.NameECU;
+				ecuID.SourceAddress = fee.SourceAddress;
+				ecuID.SPN_Tx_Visible = fee.SPN_TX_Visible;
+				ecuID.DM_Tx_Visible = fee.DM_TX_Visible;
+				ecuID.TopColor = fee.TopColor;
+				ecuID.DisplayName = ecuID.Describe(checkBoxEnable.Checked);
+				// Clearing DisplayMember and setting it again makes the list box re-read
+				// DisplayName. Setting the same value alone does not refresh the shown text.
+				ecuListBox.DisplayMember = "";
+				ecuListBox.DisplayMember = "DisplayName";
+			}
+		}
+
+		private void OnAddEcuClick(object sender, EventArgs e)
+		{
+			EcuConfiguration ecuID = new EcuConfiguration();
+			FormEditECU fee = new FormEditECU();
+			fee.NameECU = ecuID.Name;
+			fee.SourceAddress = ecuID.SourceAddress;
+			fee.SPN_TX_Visible = ecuID.SPN_Tx_Visible;
+			fee.DM_TX_Visible = ecuID.DM_Tx_Visible;
+			fee.TopColor = ecuID.TopColor;
+			fee.NetworkMemberString = ecuID.NetworMemberString;
+			fee.Manufacturers = controller.Manufacturers;
+			if (fee.ShowDialog() == DialogResult.OK)
+			{
+				ecuID.Name = fee.NameECU;
+				ecuID.SourceAddress = fee.SourceAddress;
+				ecuID.SPN_Tx_Visible = fee.SPN_TX_Visible;
+				ecuID.DM_Tx_Visible = fee.DM_TX_Visible;
+				ecuID.TopColor = fee.TopColor;
+				ecuID.NetworMemberString = fee.NetworkMemberString;
+				ecuID.DisplayName = ecuID.Describe(checkBoxEnable.Checked);
+				multiController.Add_SA(ecuID.SourceAddress);
+				ecuList.Add(ecuID);
+				int i = ecuListBox.Items.Add(ecuID);
+				// Add appends, so selecting the last entry shows the new unit.
+				ecuListBox.SelectedIndex = ecuListBox.Items.Count - 1;
+				this.mainTabControl.Enabled = true;
+			}
+		}
+
+		private void OnEditNetworkMemberClick(object sender, EventArgs e)
+		{
+			FormNAME fn = new FormNAME();
+			fn.NetworkMemberString = currentItem.NetworMemberString;
+			fn.Manufacturers = controller.Manufacturers;
+			if (fn.ShowDialog() == DialogResult.OK)
+			{
+				networkMember.FromXML_string(fn.NetworkMemberString);
+				networkMember.MemberManufacturer = FindManufacturerByCode(networkMember.ManufacturerCode);
+				// Falls back to "Unknown" when no manufacturer matches the code.
+				string Name = networkMember.MemberManufacturer?.Name ?? "Unknown";
+				// The source address is shown as two hex digits, for example 249 as "F9".
+				infoLabel.Text = currentItem.Name + "(" + currentItem.SourceAddress.ToString("X2") + ") " + Name;
+			}
+		}
+
+		private void OnRemoveEcuClick(object sender, EventArgs e)
+        {
+			FormZaltarixMessage fam = new FormZaltarixMessage("Delete ECU", "Do you wish to delete or just hide the ECU?", MessageEnum.YesNoCancel);
+			if(fam.ShowDialog() == DialogResult.Yes )
+			{
+				bool yup = ecuList.Remove(currentItem);
+				ecuListBox.Items.Remove(currentItem);
+				// The first unit is made current and selected only when units remain.
+				if (ecuListBox.Items.Count > 0)
+				{
+					currentItem = ecuList[0];
+					ecuListBox.SelectedIndex = 0;
+				}
+			}
+		}
+
+		private void RebuildEcuListBox()
+        {
+			// ecuList is sorted first, so the box is refilled in the sorted order.
+			ecuList.Sort();
+			ecuListBox.Items.Clear();
+			for(int i=0;i< ecuList.Count;i++)
+            {
+				int j = ecuListBox.Items.Add(ecuList[i]);
+            }
+		}
+
+		/// <summary>
+		/// direction is added to the selected index. With no selection, or a target outside the
+		/// list, nothing moves. For example, index 0 with direction -1 gives -1 and returns.
+		/// </summary>
+		private void MoveSelectedItem(ListBox listBox, int direction)
+		{
+			// Checking selected item
+			if (listBox.SelectedItem == null || listBox.SelectedIndex < 0)
+				return; // No selected item - nothing to do
+
+			// Calculate new index using move direction
+			int newIndex = listBox.SelectedIndex + direction;
+
+			// Checking bounds of the range
+			if (newIndex < 0 || newIndex >= listBox.Items.Count)
+				return; // Index out of range - nothing to do
+
+			// The item is kept first because SelectedItem becomes null once it is removed from the
+			// list.
+			object selected = listBox.SelectedItem;
+
+			// Removing removable element
+			listBox.Items.Remove(selected);
+			// Insert it in new position
+			listBox.Items.Insert(newIndex, selected);
+			// Restore selection
+			listBox.SetSelected(newIndex, true);
+		}
+
+		private void OnMoveUpClick(object sender, EventArgs e)
+		{
+			MoveSelectedItem(ecuListBox, 1);
+			// ecuList is refilled from the list box so its order matches the order now shown.
+			ecuList.Clear();
+			for (int i =0; i< ecuListBox.Items.Count; i++)
+			{
+				ecuList.Add((EcuConfiguration)ecuListBox.Items[i]);
+			}
+		}
+
+		private void OnMoveDownClick(object sender, EventArgs e)
+		{
+			MoveSelectedItem(ecuListBox, -1);
+			ecuList.Clear();
+			for (int i = 0; i < ecuListBox.Items.Count; i++)
+			{
+				ecuList.Add((EcuConfiguration)ecuListBox.Items[i]);
+			}
+		}
+        #endregion
+    }
+}
