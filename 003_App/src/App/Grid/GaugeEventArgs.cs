@@ -25,4 +25,6 @@ namespace App.Grid
             }
         }
     }
+
+    internal delegate void PropertiesEventHandler(GaugeEventArgs e);
 }

@@ -16,4 +16,6 @@ namespace App.Grid
             set { macroButton = value; }
         }
     }
+
+    internal delegate void RecordEventHandler(MacroButtonEventArgs e);
 }

@@ -167,7 +167,7 @@ namespace App.Grid
 
             var tmpPropNode = tmpDoc.CreateNode(XmlNodeType.Element, m_Properties, null);
             var tmpPropNode2 = tmpSPN.AppendChild(tmpPropNode);
-            SpnProperties.WriteToXml(tmpPropNode, srcSPN.PropertiesSPN);
+            SpnProperties.TagXML_Create(tmpPropNode, srcSPN.PropertiesSPN);
 
             var tmpPGNlistNode = tmpDoc.CreateNode(XmlNodeType.Element, refPGNlist, null);
             var tmpPGNlistNode2 = tmpSPN.AppendChild(tmpPGNlistNode);
@@ -241,7 +241,7 @@ namespace App.Grid
             {
                 if (tmpChildNode.LocalName == m_Properties)
                 {
-                    tmpNewSPN.PropertiesSPN = SpnProperties.ReadFromXml(tmpChildNode);
+                    tmpNewSPN.PropertiesSPN = SpnProperties.FromXML(tmpChildNode);
                 }
                 else if (tmpChildNode.LocalName == refPGNlist)
                 {

@@ -5,16 +5,12 @@ namespace App.Grid
     /// the event data.
     /// </summary>
     internal delegate void ItemEventHandler(MessageEventArgs e);
-    internal delegate void RecordEventHandler(MacroButtonEventArgs e);
-    internal delegate void PropertiesEventHandler(GaugeEventArgs e);
     internal delegate void SessionEventHandler(ProgressEventArgs e);
     internal delegate void TransferEventHandler(PgnEventArgs e);
     internal delegate void StatusEventHandler(MenuCheckEventArgs e);
-    internal delegate void ChangeEventHandler(object sender, HeaderCellEventArgs e);
     internal delegate void ResponseEventHandler(DataItemEventArgs e);
-    internal delegate void RequestEventHandler(HeaderSelectedEventArgs e);
     internal delegate void DataEventHandler(DataEventArgs e);
-    internal delegate void ProgressEventHandler(ProgressEventArgs2 e);
+    internal delegate void ProgressEventHandler(ProgressEventArgs e);
     internal delegate void ModeEventHandler(PgnMessageEventArgs e);
     internal delegate void ErrorEventHandler(object sender, ErrorEventArgs e);
     internal delegate void ValueEventHandler(SpnChangedEventArgs e);

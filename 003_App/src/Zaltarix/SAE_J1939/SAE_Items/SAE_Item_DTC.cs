@@ -207,7 +207,7 @@ namespace Zaltarix.SAE_J1939.SAE_Items
             // only when isFullXml is also true. Both sides must use the same flag.
             if (isFullXml == true)
             {
-                XmlNode val9 = SpnDescription.ToXmlNode(doc, this.SPN_description);
+                XmlNode val9 = SpnDescription.TagXML_Create(doc, this.SPN_description);
                 XmlNode val10 = xmlNode.AppendChild(val9);
             }
 
@@ -261,9 +261,9 @@ namespace Zaltarix.SAE_J1939.SAE_Items
                     while (val4.MoveNext())
                     {
                         XmlNode xmlNode1 = (XmlNode)val4.Current;
-                        if (xmlNode1.LocalName == SpnDescription.XML_NODE_NAME)
+                        if (xmlNode1.LocalName == SpnDescription.TAG_NAME)
                         {
-                            this.SPN_description = SpnDescription.LoadFromXmlNode(xmlNode1);
+                            this.SPN_description = SpnDescription.TagXML_Read(xmlNode1);
                         }
                     }
                 }

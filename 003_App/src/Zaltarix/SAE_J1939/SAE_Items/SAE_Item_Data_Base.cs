@@ -3,6 +3,7 @@ using System.Linq;
 using Zaltarix.SAE_J1939.SAE_Declaration;
 using System.Xml;
 using App.Grid;
+using TransportProtocol = Zaltarix.SAE_J1939.SAE_Declaration.TransportProtocol;
 
 namespace Zaltarix.SAE_J1939.SAE_Items
 {

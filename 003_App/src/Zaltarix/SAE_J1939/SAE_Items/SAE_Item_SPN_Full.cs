@@ -115,6 +115,7 @@ namespace Zaltarix.SAE_J1939.SAE_Items
         private const string NAME_PGN_NUMBER = "PGN_NUMBER";
         private const string NAME_REP_TIME = "REP_TIME";
         private const string NAME_PRIORITY = "PRIORITY";
+        private const string NAME_SPN_VALUE = "SPN_VALUE";
 
         internal override XmlNode BuildXmlNode(XmlDocument sourceXML, bool addChild)
         {
@@ -144,7 +145,7 @@ namespace Zaltarix.SAE_J1939.SAE_Items
             attrib.Value = "";
             if (Slot != null)
             {
-                if (SlotChecker.SetString(Slot))
+                if (SlotChecker.IsTextSlot(Slot))
                 {
                     attrib.Value = Value_String;
                 }

@@ -1,6 +1,5 @@
 using System.Linq;
 using Zaltarix.SAE_J1939.SAE_Declaration.MemoryAccess;
-using Zaltarix.SAE_J1939.Diag_Handling;
 
 namespace Zaltarix.SAE_J1939.SAE_Items
 {

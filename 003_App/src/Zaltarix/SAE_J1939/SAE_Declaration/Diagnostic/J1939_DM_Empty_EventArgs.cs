@@ -3,7 +3,7 @@ namespace Zaltarix.SAE_J1939.SAE_Declaration.Diagnostic
 {
     public class J1939_DM_Empty_EventArgs
     {
-        public SAE_Item_DM DM_Item;
+        public SAE_Item_DM_Base DM_Item;
         /// <summary>
         /// Defaults to false. DM_Item is a public field with no checks.
         /// </summary>

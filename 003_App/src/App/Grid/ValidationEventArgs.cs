@@ -1,0 +1,11 @@
+using System;
+
+namespace App.Grid
+{
+    /// <summary>
+    /// Event data without members.
+    /// </summary>
+    internal class ValidationEventArgs : EventArgs
+    {
+    }
+}
