@@ -5,6 +5,7 @@ namespace AssemblyLoading
     using System.Windows.Forms;
     using System.Xml;
 
+    using Zaltarix.SAE_J1939.SAE_Items;
     using Zaltarix.SAE_J1939_Controls;
     using Zaltarix.SAE_J1939_Controls.DordeRel;
 
@@ -951,10 +952,10 @@ namespace AssemblyLoading
         }
 
         /// <summary>
-        /// Success means the file was parsed and a root with the expected name was found and
-        /// applied.
+        /// OK means the file was parsed and a root with the expected name was found and applied;
+        /// FileNotExists means there was no file, NotValidData anything else.
         /// </summary>
-        public LoadResult LoadFromFile(string path)
+        public LoadResultEnum LoadFromFile(string path)
         {
             // The document is replaced before loading, so a failed load leaves an empty document
             // rather than the previous one.
@@ -974,12 +975,72 @@ namespace AssemblyLoading
                 if (node.LocalName == StringTable.GetString(5210))
                 {
                     this.LoadFromXmlNode(node);
-                    // FileName changes only on success; on Failure it keeps its previous value.
+                    // FileName changes only on success; on failure it keeps its previous value.
                     FileName = path;
-                    return LoadResult.Success;
+                    return LoadResultEnum.OK;
                 }
             }
-            return LoadResult.Failure;
+            return System.IO.File.Exists(path) ? LoadResultEnum.NotValidData : LoadResultEnum.FileNotExists;
+        }
+
+        /// <summary>
+        /// Returns the settings to their constructed state for a new project. The four controls,
+        /// the raw data store, the source address and the adapters with their bauds are kept, so
+        /// open adapters stay in use.
+        /// </summary>
+        public void Clear()
+        {
+            this.Name = null;
+            this.FileName = StringTable.GetString(5435);
+            this.X_Pos = 0;
+            this.Y_Pos = 0;
+            this.Width = 0;
+            this.Height = 0;
+            this.SplitterDist = 0;
+            this.Maximized = false;
+            this.NetworkVisible = true;
+            this.SimulationVisible = true;
+            this.StartGauges = true;
+            this.Proprietary = null;
+            this.Undocumented = null;
+            this.XmlNode_Macros = null;
+            this.XmlNode_MacroButtons = null;
+            this.XmlNode_Gauges = null;
+            this.XmlNode_Trace = null;
+            this.RawDataTransmitterConfiguration.PGN_Tx_Data = null;
+            this.Simulations.Clear();
+            this.Multi_ECU_configurations.Clear();
+            this.document = new XmlDocument();
+        }
+
+        /// <summary>
+        /// Starts the document of a new project: the root, then the macro, button, gauge and trace
+        /// sections holding the given nodes, which must belong to this.document (a null node leaves
+        /// its section empty). The nodes become the project's section nodes.
+        /// </summary>
+        public void NewProject(XmlNode macrosNode, XmlNode macroButtonsNode, XmlNode gaugesNode, XmlNode traceNode)
+        {
+            if (this.document.DocumentElement == null)
+            {
+                this.document.AppendChild(this.document.CreateNode(System.Xml.XmlNodeType.Element, StringTable.GetString(5210), null));
+            }
+            this.WriteSectionNodes(macrosNode, macroButtonsNode, gaugesNode, traceNode);
+            this.XmlNode_Macros = macrosNode;
+            this.XmlNode_MacroButtons = macroButtonsNode;
+            this.XmlNode_Gauges = gaugesNode;
+            this.XmlNode_Trace = traceNode;
+        }
+
+        /// <summary>
+        /// Gives the new project its own raw transmitter list, so the raw list of the previous
+        /// project is not reused when the configuration is loaded.
+        /// </summary>
+        public void AddMandatoryPGNs()
+        {
+            XmlNode node = this.document.CreateNode(System.Xml.XmlNodeType.Element, "PGN_TX_DATA", null);
+            SAE_Items_PGN_Collection pgns = new SAE_Items_PGN_Collection();
+            pgns.SaveToXML(this.RawDataTransmitterConfiguration.PGN_Raw_Tx.GetControlType(), this.RawDataTransmitterConfiguration.PGN_Raw_Tx.GetDataType(), node, false);
+            this.RawDataTransmitterConfiguration.PGN_Tx_Data = node;
         }
 
         public void ReloadFromDocument()

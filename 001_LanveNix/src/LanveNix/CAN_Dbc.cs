@@ -85,6 +85,7 @@ namespace LanveNix {
                         // empty catch below skips such lines, so blank and short lines are
                         // ignored.
                         try {
+                            s = s.TrimStart();
                             // read BO_
                             string msgStr = s.Substring(0, 4);
                 #region DBC Reading

@@ -64,6 +64,10 @@ namespace LanveNix
                 // Without a physical adapter the frame goes out on the second virtual adapter, a
                 // cross-over from the method's name.
                 int i = e.DataLength;
+                if (i == -1)
+                {
+                    i = e.Data.Length;
+                }
                 Boolean x = nullSpecAdapterTwo.SendMessage(e.ID, true, e.Data, i);
             }
         }
@@ -83,6 +87,10 @@ namespace LanveNix
                 // Without an alternate physical adapter the frame goes out on the first virtual
                 // adapter.
                 int i = e.DataLength;
+                if (i == -1)
+                {
+                    i = e.Data.Length;
+                }
                 Boolean x = nullSpecAdapterOne.SendMessage(e.ID, true, e.Data, i);
             }
         }
@@ -129,23 +137,24 @@ namespace LanveNix
             simulationController.SplitterDist = splitMain.SplitterDistance;
             simulationController.Multi_ECU_configurations = ecuList;
             simulationController.Maximized = WindowState == FormWindowState.Maximized;
-            simulationController.SaveXMLProject(FileName, this);
+            simulationController.SaveFormLayout(FileName, this);
 
-            // These four nodes are built against ExpertNode after SaveXMLProject and must be
-            // handed to SaveEclipse before SaveToFile writes the file.
-            XmlNode MacroNode = macroBuilder.Macros.ToXmlNode(simulationController.ExpertNode);
-            XmlNode CommonModulesNode = macroButtonsEditor.ToXmlNode(simulationController.ExpertNode);
-            XmlNode Private_DeclarationsNode = gaugesEditor.ToXmlNode(simulationController.ExpertNode);
-            XmlNode StartApplication = pgnPlayer.ToXmlNode(simulationController.ExpertNode);
+            // These four nodes are built against document after SaveFormLayout and must be
+            // handed to WriteSectionNodes before SaveDocument writes the file.
+            XmlNode MacroNode = macroBuilder.Macros.ToXmlNode(simulationController.document);
+            XmlNode CommonModulesNode = macroButtonsEditor.ToXmlNode(simulationController.document);
+            XmlNode Private_DeclarationsNode = gaugesEditor.ToXmlNode(simulationController.document);
+            XmlNode StartApplication = pgnPlayer.ToXmlNode(simulationController.document);
 
-            simulationController.SaveEclipse(MacroNode, CommonModulesNode, Private_DeclarationsNode, StartApplication);
-            simulationController.SaveToFile(FileName);
+            simulationController.WriteSectionNodes(MacroNode, CommonModulesNode, Private_DeclarationsNode, StartApplication);
+            simulationController.SaveDocument(FileName);
+            simulationController.FileName = FileName;
             // The project file is already written at this point, so No or Cancel here only skips
             // SetChanges for the address data. This prompt must stay before ClearModifiedFlags,
             // which resets Modified_Internal.
             if (proprietaryData.Modified_Internal)
             {
-                DialogResult mr = FormZaltarixMessage.Show("Address configuration", "You have made changes in Address Configuration tab, would you like to save address?", MessageEnum.YesNoCancel);
+                DialogResult mr = FormZaltarixMessage.Show("You have made changes in Address Configuration tab, would you like to save address?", "Address configuration", MessageEnum.YesCancelNo);
                 if (mr == DialogResult.Yes)
                 {
                     proprietaryData.SetChanges();
@@ -173,7 +182,7 @@ namespace LanveNix
         }
         private void ResolveNetworkMemberManufacturer(int SAIndex)
         {
-            simulationController.TransmitterConfigurations[SAIndex].NetworkMember .MemberManufacturer = FindManufacturerByCode(simulationController.TransmitterConfigurations[SAIndex].NetworkMember.ManufacturerCode);
+            simulationController.Simulations[SAIndex].NetworkMember .MemberManufacturer = FindManufacturerByCode(simulationController.Simulations[SAIndex].NetworkMember.ManufacturerCode);
         }
         /// <summary>
         /// Used when the project has no saved unit list: builds one entry per transmitter
@@ -186,9 +195,9 @@ namespace LanveNix
             DordeRelettings_SPN ACSSPN = new DordeRelettings_SPN(spnTransmitter);
             DordeRelettings_DM ACSDM = new DordeRelettings_DM(dmTransmitter);
             
-            for (int j = 0; j < simulationController.TransmitterConfigurations.Count; ++j)
+            for (int j = 0; j < simulationController.Simulations.Count; ++j)
             {
-                TransmitterSettings SingleT = simulationController.TransmitterConfigurations[j];
+                TransmitterSettings SingleT = simulationController.Simulations[j];
 
                 multiController.Add_SA(SingleT.SourceAddress);
 
@@ -198,17 +207,20 @@ namespace LanveNix
 
                 LoadResultEnum result = TempDataCollection.FromXML(dmTransmitter.GetControlType(), dmTransmitter.GetDataType(), SingleT.DM_Tx_Data, false);
 
-                ACSSPN.LoadFromXML(SingleT.SPN_UserSettingsForMultiTransmitter);
+                if (SingleT.SPN_UserSettingsForMultiTransmitter != null)
+                    ACSSPN.LoadFromXML(SingleT.SPN_UserSettingsForMultiTransmitter);
                 // Group rules are set from this unit's settings before they are serialized, since
                 // ACSSPN and ACSDM are reused for every unit.
                 spnTransmitter.GroupRules.CurrentItem = ACSSPN.SelectedGroupRules;
 
-                ACSDM.LoadFromXML(SingleT.DM_UserSettingsForMultiTransmitter);
+                if (SingleT.DM_UserSettingsForMultiTransmitter != null)
+                    ACSDM.LoadFromXML(SingleT.DM_UserSettingsForMultiTransmitter);
                 dmTransmitter.GroupRules.CurrentItem = ACSDM.SelectedGroupRules;
                             
                 EcuConfiguration Client_1 = new EcuConfiguration();
 
-                Client_1.SourceAddress = simulationController.TransmitterConfigurations[j].SourceAddress;
+                Client_1.SourceAddress = simulationController.Simulations[j].SourceAddress;
+                Client_1.Name = SingleT.NetworkName ?? Client_1.Name;
                 Client_1.SPN_Collection_Out_string = multiController.Get_SPN_data(Client_1.SourceAddress).ToXML_string(false);
                 Client_1.DTC_Collection_Out_string = TempDataCollection.ToXML_string(false);;
 
@@ -220,7 +232,7 @@ namespace LanveNix
 
                 Client_1.Settings_DM = ACSDM.ToXML_string();
 
-                Client_1.NetworMemberString = simulationController.TransmitterConfigurations[j].NetworkMember.ToXML_string();
+                Client_1.NetworMemberString = simulationController.Simulations[j].NetworkMember.ToXML_string();
 
                 Client_1.DisplayName = Client_1.Describe(checkBoxEnable.Checked);
 
@@ -405,11 +417,11 @@ namespace LanveNix
             
             // The baud text must equal a list item exactly; with no match the selection is left
             // unchanged.
-            if (!string.IsNullOrEmpty(simulationController.Baud_1))
+            if (!string.IsNullOrEmpty(simulationController.Baud1))
             {
                 for (int i = 0; i < comboSourceTypeAlt.Items.Count; ++i)
                 {
-                    if (comboSourceTypeAlt.Items[i].Equals(simulationController.Baud_1))
+                    if (comboSourceTypeAlt.Items[i].Equals(simulationController.Baud1))
                     {
                         comboSourceTypeAlt.SelectedIndex = i;
                         break;
@@ -420,7 +432,7 @@ namespace LanveNix
             // combo unchanged.
             for (int i = 0; i < adaptersComponent.ListOfAdapters.Count; ++i)
             {
-                if (simulationController.Adapter_1 == adaptersComponent.ListOfAdapters[i].Name)
+                if (simulationController.Adapter1 == adaptersComponent.ListOfAdapters[i].Name)
                 {
                     comboSourceAddressA.SelectedItem = adaptersComponent.ListOfAdapters[i];
                     break;
@@ -428,7 +440,7 @@ namespace LanveNix
             }
             for (int i = 0; i < adaptersComponent.ListOfAdapters.Count; ++i)
             {
-                if (simulationController.Adapter_2 == adaptersComponent.ListOfAdapters[i].Name)
+                if (simulationController.Adapter2 == adaptersComponent.ListOfAdapters[i].Name)
                 {
                     comboSourceAddressB.SelectedItem = adaptersComponent.ListOfAdapters[i];
                     break;

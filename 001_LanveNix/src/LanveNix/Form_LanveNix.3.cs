@@ -12,9 +12,6 @@ using System.Xml;
 
 using Zaltarix.SAE_J1939_Controls;
 using Zaltarix.SAE_J1939;
-using Zaltarix.SAE_J1939_Collections;
-using Zaltarix.SAE_J1939_Configurator;
-using ZaltarixCommons.Application.Controls;
 
 
 using RenteRa;
@@ -111,13 +108,15 @@ namespace LanveNix
                 returnInt = comboAdapterSelect.Items.Add(ecuList[index].Name);
 
                 // Configure ECUs
-                macroBuilder.ConfigureECU(ecuList[index].Name, ecuList[index].SourceAddress);
+                macroBuilder.AddEcu(ecuList[index].Name, ecuList[index].SourceAddress);
             }// endfor
-            // At least one ECU is needed here. Both boxes were cleared above, so with no ECUs
-            // index 0 does not exist.
+            // Both boxes were cleared above, so with no ECUs index 0 does not exist and nothing
+            // is selected.
             macroBuilder.SelectECU(0);
-            comboRecentFiles.SelectedIndex = 0;
-            comboAdapterSelect.SelectedIndex = 0;
+            if (comboRecentFiles.Items.Count > 0)
+                comboRecentFiles.SelectedIndex = 0;
+            if (comboAdapterSelect.Items.Count > 0)
+                comboAdapterSelect.SelectedIndex = 0;
 
             // load buttons
             SetOfMacros setOfMacros = macroBuilder.LoadMacroSet(simulationController.XmlNode_Macros);
@@ -251,7 +250,7 @@ namespace LanveNix
                 else
                 {
                     // Show error on loading file
-                    FormZaltarixMessage.Show("", Resources.GetString("File_Format_error"), MessageEnum.Yes);
+                    FormZaltarixMessage.Show(Resources.GetString("File_Format_error"), "", MessageEnum.Yes);
                 }/// endif LoadFromFile
 
                 // Stop splash
@@ -259,8 +258,8 @@ namespace LanveNix
                 {
                     if (true != splashForm.Disposing && true != splashForm.IsDisposed)
                     {
-                        // Invoke on distinct thread
-                        var asyncResult = splashForm.Invoke(new Action(splashForm.CloseCurrentSplash));
+                        // Closes on the splash thread, also when its window is not shown yet
+                        splashForm.CloseCurrentSplash();
                     }/// endif not disposing
                 }// endif not null
 
@@ -585,7 +584,7 @@ namespace LanveNix
         private void OnEnableDmTxClick(object sender, System.EventArgs e)
         {
             // for each configured 
-            for (int i = 0; i < simulationController.Multi_ECU_configurations.Count; i++)
+            for (int i = 0; i < ecuList.Count; i++)
             {
                 // On active ECU
                 ecuList[i].DM_Tx_Enable = true;
@@ -800,7 +799,7 @@ namespace LanveNix
                     // rejects the license even after OK.
                     if (license.IsDeactivationRecordPresent(license.ID.ToString()) || licenseStatus == LicenseStatusBogusClock)
                     {
-                        FormZaltarixMessage formZaltarixMessage = new FormZaltarixMessage("", Resources.GetString("Internal_Error_license_deactivated"), MessageEnum.Yes);
+                        FormZaltarixMessage formZaltarixMessage = new FormZaltarixMessage(Resources.GetString("Internal_Error_license_deactivated"), "", MessageEnum.Yes);
                         DialogResult formResult = formZaltarixMessage.ShowDialog();
 
                         ret = false;

@@ -5,10 +5,10 @@ using System.IO;
 using System.Text;
 
 using System.Xml;
-using ZaltarixSAE.Adapters.CAN;
 
 using Zaltarix.SAE_J1939;
 using Zaltarix.SAE_J1939_Controls;
+using SAE_Declaration = Zaltarix.SAE_J1939.SAE_Declaration;
 
 using DordeRel.ZaltarixSC;
 
@@ -59,7 +59,7 @@ namespace LanveNix
         /// <param name="e">Parameter of event</param>
         private void ShowHelpClick(object sender, System.EventArgs e)
         {
-            System.Windows.Forms.Help.ShowHelp(this, lastFilePath + "ECUEmulator.hlp");
+            System.Windows.Forms.Help.ShowHelp(this, Path.Combine(lastFilePath, "ECUEmulator.hlp"));
         }
 
 
@@ -168,7 +168,7 @@ namespace LanveNix
             // report with shadowed strings
             if (proprietaryData.Modified_External)
             {
-                r = FormZaltarixMessage.Show("Shadowed PGN list was changed. Save before continue?", "Warning", MessageEnum.YesNoCancel);
+                r = FormZaltarixMessage.Show("Shadowed PGN list was changed. Save before continue?", "Warning", MessageEnum.YesCancelNo);
                 if (r == DialogResult.Yes)
                 {
                     proprietaryData.SetChanges();
@@ -184,7 +184,7 @@ namespace LanveNix
             // report with undocumented info
             if (undocumentedData.Modified)
             {
-                r = FormZaltarixMessage.Show("Undocumented info was changed. Save before continue?", "Warning", MessageEnum.YesNoCancel);
+                r = FormZaltarixMessage.Show("Undocumented info was changed. Save before continue?", "Warning", MessageEnum.YesCancelNo);
                 // Answering Yes here calls SetChanges only, then falls through to OK.
                 if (r == DialogResult.Yes)
                     undocumentedData.SetChanges();
@@ -217,7 +217,7 @@ namespace LanveNix
 
             if (b)
             {
-                r = FormZaltarixMessage.Show("Shadowed report data was changed. Save before continue?", "Warning", MessageEnum.YesNoCancel);
+                r = FormZaltarixMessage.Show("Shadowed report data was changed. Save before continue?", "Warning", MessageEnum.YesCancelNo);
                 if (r == DialogResult.Yes)
                     SaveConfiguration(simulationController.FileName);
                 else if (r == DialogResult.Cancel)
@@ -252,7 +252,7 @@ namespace LanveNix
 
         private void MoveTabLeft()
         {
-            // The Tag holds the page's index into simulationController.Transmitters. It must fit
+            // The Tag holds the page's index into simulationController.Simulations. It must fit
             // in a short. A null Tag converts to 0, and UpdateTabButtonsEnabled disables the move
             // buttons for such pages.
             int tabID = Convert.ToInt16(innerTabs.SelectedTab.Tag);
@@ -267,7 +267,7 @@ namespace LanveNix
             // moves.
             while (tabPos >= 0)
             {
-                if (simulationController.Transmitters[tabPos].Visible)
+                if (simulationController.Simulations[tabPos].Visible)
                 {
                     newIndex = tabPos;
                     break;
@@ -280,12 +280,12 @@ namespace LanveNix
 
 
             // Swap in transmitter list
-            TransmitterSettings t = simulationController.Transmitters[newIndex];
+            TransmitterSettings t = simulationController.Simulations[newIndex];
             // The list entries are swapped before the tab pages, so the transmitter list and the
             // page order change together. Invisible transmitters between the two are skipped and
             // keep their slots.
-            simulationController.Transmitters[newIndex] = simulationController.Transmitters[tabID];
-            simulationController.Transmitters[tabID] = t;
+            simulationController.Simulations[newIndex] = simulationController.Simulations[tabID];
+            simulationController.Simulations[tabID] = t;
 
 
             int sIndex = innerTabs.SelectedIndex;
@@ -321,7 +321,7 @@ namespace LanveNix
             int tabID = Convert.ToInt16(innerTabs.SelectedTab.Tag);
 
             // The last transmitter cannot move right.
-            if (tabID == simulationController.Transmitters.Count - 1)
+            if (tabID == simulationController.Simulations.Count - 1)
                 return;
 
             // A page in either of the last two positions is never moved right, so the final tab
@@ -333,9 +333,9 @@ namespace LanveNix
             int newIndex = -1;
             int tabPos = tabID + 1;
 
-            while (tabPos < simulationController.Transmitters.Count)
+            while (tabPos < simulationController.Simulations.Count)
             {
-                if (simulationController.Transmitters[tabPos].Visible)
+                if (simulationController.Simulations[tabPos].Visible)
                 {
                     newIndex = tabPos;
                     break;
@@ -347,9 +347,9 @@ namespace LanveNix
                 return;
 
 
-            TransmitterSettings t = simulationController.Transmitters[newIndex];
-            simulationController.Transmitters[newIndex] = simulationController.Transmitters[tabID];
-            simulationController.Transmitters[tabID] = t;
+            TransmitterSettings t = simulationController.Simulations[newIndex];
+            simulationController.Simulations[newIndex] = simulationController.Simulations[tabID];
+            simulationController.Simulations[tabID] = t;
 
 
             int sIndex = innerTabs.SelectedIndex;
@@ -486,7 +486,7 @@ namespace LanveNix
         {
 
 
-            FormZaltarixMessage fd = new FormZaltarixMessage("Do you want deactivate and export license code?", "Warning", MessageEnum.YesNoCancel);
+            FormZaltarixMessage fd = new FormZaltarixMessage("Do you want deactivate and export license code?", "Warning", MessageEnum.YesCancelNo);
             DialogResult dr = fd.ShowDialog();
 
             if (dr == System.Windows.Forms.DialogResult.Yes)
@@ -533,7 +533,7 @@ namespace LanveNix
         private void ResetProject()
         {
 
-            DialogResult r = FormZaltarixMessage.Show("Would you like to start a new project?", "Warning", MessageEnum.YesNoCancel);
+            DialogResult r = FormZaltarixMessage.Show("Would you like to start a new project?", "Warning", MessageEnum.YesCancelNo);
 
             if (r == DialogResult.Yes)
             {
@@ -541,13 +541,14 @@ namespace LanveNix
                 simulationController.Clear();
                 ecuList.Clear();
                 ecuListBox.Items.Clear();
+                multiController.Clear();
 
                 // The current macros, buttons, gauges and player are serialised into the project
                 // document and handed to NewProject, so they carry into the new project.
-                System.Xml.XmlNode XmlNode_Macros = macroBuilder.Macros.ToXmlNode(simulationController.xmlProjectDoc);
-                System.Xml.XmlNode XmlNode_Buttons = macroButtonsEditor.ToXmlNode(simulationController.xmlProjectDoc);
-                System.Xml.XmlNode XmlNode_Gauges = gaugesEditor.ToXmlNode(simulationController.xmlProjectDoc);
-                System.Xml.XmlNode XmlNode_Player = pgnPlayer.ToXmlNode(simulationController.xmlProjectDoc);
+                System.Xml.XmlNode XmlNode_Macros = macroBuilder.Macros.ToXmlNode(simulationController.document);
+                System.Xml.XmlNode XmlNode_Buttons = macroButtonsEditor.ToXmlNode(simulationController.document);
+                System.Xml.XmlNode XmlNode_Gauges = gaugesEditor.ToXmlNode(simulationController.document);
+                System.Xml.XmlNode XmlNode_Player = pgnPlayer.ToXmlNode(simulationController.document);
 
 
 
@@ -649,7 +650,7 @@ namespace LanveNix
             {
                 ecuList[i].HexaMode_SPN = checkBoxEnable.Checked;
                 ecuList[i].HexaMode_DM = checkBoxEnable.Checked;
-                ecuList[i].DisplayName = ecuList[i].GenerateDisplayName(checkBoxEnable.Checked);
+                ecuList[i].DisplayName = ecuList[i].Describe(checkBoxEnable.Checked);
             }
 
             spnTransmitter.HexaMode = checkBoxEnable.Checked;
@@ -679,7 +680,7 @@ namespace LanveNix
 
             FormShowLicense f = new FormShowLicense();
             f.License = license;
-            f.Mode = 1;
+            f.Mode = LicenseShowMode.Display;
             DialogResult r =  f.ShowDialog();
 
 
@@ -725,17 +726,20 @@ namespace LanveNix
                 {
                     if (Node.UseNode)
                     {
-                        if (index < simulationController.Transmitters.Count)
+                        if (index < simulationController.Simulations.Count)
                         {
                             // The cast keeps only the low byte of the node's source address.
-                            simulationController.Transmitters[index].SourceAddress = (byte)Node.SourceAddress;
-                            simulationController.Transmitters[index].NetworkName = Node.Name;
+                            simulationController.Simulations[index].SourceAddress = (byte)Node.SourceAddress;
+                            simulationController.Simulations[index].NetworkName = Node.Name;
                         }
                         index++;
                     }
                 }
 
                 // This rebuilds the display from the transmitters updated above.
+                ecuListBox.Items.Clear();
+                multiController.Clear();
+                simulationController.Multi_ECU_configurations.Clear();
                 LoadConfiguration(false);
 
             }
@@ -753,6 +757,7 @@ namespace LanveNix
 
         private void SendAddressClaimedClick(object sender, EventArgs e)
         {
+            if (currentItem == null) return;
             multiController.SendAddressClaimed(currentItem.SourceAddress, 255);
 
         }

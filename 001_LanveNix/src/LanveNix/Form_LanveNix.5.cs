@@ -2,15 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.ComponentModel;
 using Zaltarix;
-using Zaltarix.CAN;
 using Zaltarix.SAE_J1939;
-using Zaltarix.SAE_J1939.FMS;
-using ZaltarixFunctions;
-using Zaltarix.SAE_J1939.ECU.J1939_84.DM;
-using Zaltarix.SAE_J1939.SAE_Application_Layer;
-using Zaltarix.SAE_J1939.ECU.Part1.Controllers;
-using Zaltarix.SAE_J1939.ECU.Part1.Requests;
-using Zaltarix.SAE_J1939.ECU.J1939_84.FunctionalRequest;
 using AssemblyLoading;
 
 namespace LanveNix
@@ -36,6 +28,7 @@ namespace LanveNix
 
         private void OnEditEcuClick(object sender, EventArgs e)
         {
+			if (currentItem == null) return;
 			// The current unit is changed in place, and only when the dialog returns OK.
 			EcuConfiguration ecuID = currentItem;
 			FormEditECU fee = new FormEditECU();
@@ -53,6 +46,8 @@ namespace LanveNix
 				ecuID.SPN_Tx_Visible = fee.SPN_TX_Visible;
 				ecuID.DM_Tx_Visible = fee.DM_TX_Visible;
 				ecuID.TopColor = fee.TopColor;
+				ecuID.NetworMemberString = fee.NetworkMemberString;
+				networkMember.FromXML_string(ecuID.NetworMemberString);
 				ecuID.DisplayName = ecuID.Describe(checkBoxEnable.Checked);
 				// Clearing DisplayMember and setting it again makes the list box re-read
 				// DisplayName. Setting the same value alone does not refresh the shown text.
@@ -92,6 +87,7 @@ namespace LanveNix
 
 		private void OnEditNetworkMemberClick(object sender, EventArgs e)
 		{
+			if (currentItem == null) return;
 			FormNAME fn = new FormNAME();
 			fn.NetworkMemberString = currentItem.NetworMemberString;
 			fn.Manufacturers = controller.Manufacturers;
@@ -108,7 +104,7 @@ namespace LanveNix
 
 		private void OnRemoveEcuClick(object sender, EventArgs e)
         {
-			FormZaltarixMessage fam = new FormZaltarixMessage("Delete ECU", "Do you wish to delete or just hide the ECU?", MessageEnum.YesNoCancel);
+			FormZaltarixMessage fam = new FormZaltarixMessage("Do you wish to delete or just hide the ECU?", "Delete ECU", MessageEnum.YesCancelNo);
 			if(fam.ShowDialog() == DialogResult.Yes )
 			{
 				bool yup = ecuList.Remove(currentItem);
@@ -116,7 +112,7 @@ namespace LanveNix
 				// The first unit is made current and selected only when units remain.
 				if (ecuListBox.Items.Count > 0)
 				{
-					currentItem = ecuList[0];
+					currentItem = null;
 					ecuListBox.SelectedIndex = 0;
 				}
 			}

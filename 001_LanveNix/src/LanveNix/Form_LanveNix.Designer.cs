@@ -975,7 +975,7 @@ namespace LanveNix
             buttonSpnRemove.UseVisualStyleBackColor = true;
             buttonSpnRemove.Click += OnRemoveEcuClick;
             // lb_RX
-            ecuListBox.DisplayMember = "ShortDescription";
+            ecuListBox.DisplayMember = "DisplayName";
             ecuListBox.Dock = System.Windows.Forms.DockStyle.Fill;
             ecuListBox.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(238)));
             ecuListBox.FormattingEnabled = true;

@@ -15,14 +15,9 @@ using Zaltarix.SAE_J1939.SAE_Interface;
 using Zaltarix.SAE_J1939_Controls;
 using Zaltarix.SAE_J1939_Controls.DordeRel;
 using Zaltarix.SAE_J1939.SAE_Items;
-using Zaltarix.SAE_J1939.SAE_Logic;
-using Zaltarix.SAE_J1939.SAE_Values;
-using Zaltarix.SAE_J1939_Controls.ZaltarixDataControls;
 using Zaltarix.SAE_J1939_Controls.ZaltarixComponents;
-using Zaltarix.SAE_J1939_Controls.ZaltarixDialogs;
 
 using DordeRel.DordeRelLibrary;
-using DordeRel.DordeRelLibrary.DialogsAndFormsSupport;
 using System.Diagnostics.Contracts;
 using LogicNP.CryptoLicensing;
 using RenteRa;
@@ -216,6 +211,7 @@ namespace LanveNix
         {
 
             InitializeComponent();
+            controllers = new[] { controller, tracerController, playerController, rawDataController };
 
             CultureInfo ciUI = CultureInfo.InstalledUICulture;
             // The separator comes from the installed UI culture, not the current thread culture.
