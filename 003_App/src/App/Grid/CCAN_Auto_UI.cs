@@ -91,7 +91,7 @@ namespace App.Grid
                 SpnEntry entry = new SpnEntry();
                 list.Items.Add(entry);
 
-                Spn spn = database.c5745fcc5feaf11cb1f9934889ba2a68c((uint)(startSpn + i));
+                Spn spn = database.FindSpn((uint)(startSpn + i));
                 entry.SPN = spn;
                 entry.Position = position;
                 // A null values list compares against -1, so no value is copied.
@@ -160,7 +160,7 @@ namespace App.Grid
                             // The cast keeps only the low 8 bits of each char.
                             buffer[offset + i] = (byte)bValue[i];
                         }
-                        offset += list[index].SPN.PropertiesSPN.Length;
+                        offset += list[index].SPN.PropertiesSPN.Length < 8 ? 1 : list[index].SPN.PropertiesSPN.Length / 8;
                     }
                 }
             }

@@ -188,6 +188,7 @@ namespace App.Grid
                 XmlNode n = this.ProprietaryDataCollection[i].ToXmlNode(doc);
                 elem.AppendChild(n);
             }
+            doc.AppendChild(elem);
         }
 
         /// <summary>

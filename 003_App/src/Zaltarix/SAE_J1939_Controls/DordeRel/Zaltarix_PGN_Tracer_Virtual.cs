@@ -105,9 +105,9 @@ public partial class Zaltarix_PGN_Tracer_Virtual : UserControl, I_CommonZaltarix
 					if (sAE_TraceRecordItem != null)
 					{
 						// The lookup uses both PGN number and source address; if m_CommonItems is
-						// not a PgnDatabase, the cast gives null and the catch below ends the
+						// not a PgnFilter, the cast gives null and the catch below ends the
 						// pass.
-						sAE_TraceRecordItem.InternalPGN = (Owner.m_CommonItems as PgnDatabase).GetPGN_DescriptionItem_Instance(sAE_TraceRecordItem.PGN_Number, sAE_TraceRecordItem.SourceAddress);
+						sAE_TraceRecordItem.InternalPGN = (Owner.m_CommonItems as PgnFilter).GetPGN_DescriptionItem_Instance(sAE_TraceRecordItem.PGN_Number, sAE_TraceRecordItem.SourceAddress);
 					}
 
 					// If InternalPGN is null, the whole fallback applies: the table text followed
