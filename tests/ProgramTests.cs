@@ -1,0 +1,792 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using AssemblyLoading;
+using DordeRel.ZaltarixSC;
+using LanveNix;
+using LogicNP.CryptoLicensing;
+using RenteRa;
+using Xunit;
+using Zaltarix.SAE_J1939.SAE_Declaration;
+using Zaltarix.SAE_J1939.SAE_Interface;
+using Zaltarix.SAE_J1939_Controls.DordeRel;
+using Zaltarix.SAE_J1939_Controls.ZaltarixComponents;
+
+namespace Tests
+{
+    /// <summary>
+    /// The program: each job of the main window through its handler on a form under Xvfb (the
+    /// licence stays refused), then the rules of the project file, the DBC import, the licence
+    /// files and the dialogs.
+    /// </summary>
+    public class ProgramTests
+    {
+        #region Harness
+        const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+        static readonly string D = LR.Delimiter[0];
+
+        static FieldInfo FindField(Type t, string name) => t.GetField(name, All) ?? FindField(t.BaseType, name);
+        static T Field<T>(object o, string name) => (T)FindField(o.GetType(), name).GetValue(o);
+        static void SetField(object o, string name, object value) => FindField(o.GetType(), name).SetValue(o, value);
+
+        static object Call(object o, string name, params object[] args)
+        {
+            MethodInfo m = o.GetType().GetMethods(All).Single(x => x.Name == name && x.GetParameters().Length == args.Length
+                && x.GetParameters().Select((p, i) => args[i] == null || p.ParameterType.IsInstanceOfType(args[i])).All(ok => ok));
+            try { return m.Invoke(o, args); }
+            catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+        }
+
+        static void Click(object form, string handler) => Call(form, handler, null, EventArgs.Empty);
+
+        /// <summary>Runs body on an STA thread, as the program's UI thread.</summary>
+        static void OnSta(Action body)
+        {
+            Exception error = null;
+            Thread t = new Thread(() => { try { body(); } catch (Exception e) { error = e; } });
+            t.SetApartmentState(ApartmentState.STA);
+            t.Start();
+            Assert.True(t.Join(120000), "UI thread did not finish");
+            if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        /// <summary>A shown main window after its first idle (licence refused), closed afterwards.</summary>
+        static void WithForm(Action<Form_LanveNix> body)
+        {
+            OnSta(() =>
+            {
+                Form_LanveNix form = new Form_LanveNix();
+                try
+                {
+                    form.Show();
+                    Click(form, "OnIdleLoadLicense");
+                    body(form);
+                }
+                finally
+                {
+                    Call(form, "ClearModifiedFlags");
+                    form.Close();
+                    form.Dispose();
+                }
+            });
+        }
+
+        /// <summary>Answers the next modal window of type T on this thread.</summary>
+        static void Answer<T>(Action<T> answer) where T : Form
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 30 };
+            timer.Tick += (s, e) =>
+            {
+                T f = Application.OpenForms.OfType<T>().FirstOrDefault(x => x.Visible && x.Modal);
+                if (f == null) return;
+                timer.Dispose();
+                answer(f);
+            };
+            timer.Start();
+        }
+
+        static void Answer<T>(DialogResult result) where T : Form => Answer<T>(f => f.DialogResult = result);
+
+        /// <summary>Answers the next file dialog as typing path and pressing Open/Save does (Mono's managed dialog).</summary>
+        static void AnswerFile(string path)
+        {
+            Answer<Form>(d =>
+            {
+                FileDialog owner = d.GetType().GetFields(All).Select(fi => fi.GetValue(d)).OfType<FileDialog>().First();
+                Field<ComboBox>(owner, "fileNameComboBox").Text = path;
+                Field<Button>(owner, "openSaveButton").PerformClick();
+            });
+        }
+
+        static void WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 200 && !condition(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            Assert.True(condition());
+        }
+
+        static string TempFile(string name) => Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "lanvenix-" + Guid.NewGuid().ToString("N"))).FullName, name);
+
+        static string DefaultProject()
+        {
+            using (StreamReader r = new StreamReader(typeof(Form_LanveNix).Assembly.GetManifestResourceStream("<embedded-configuration-resource>")))
+                return r.ReadToEnd();
+        }
+
+        static List<EcuConfiguration> Ecus(Form_LanveNix f) => Field<List<EcuConfiguration>>(f, "ecuList");
+        static WorkspaceConfig Workspace(Form_LanveNix f) => Field<WorkspaceConfig>(f, "simulationController");
+
+        static EcuConfiguration AddEcu(Form_LanveNix f, string name, byte sa)
+        {
+            Answer<FormEditECU>(d => { d.NameECU = name; d.SourceAddress = sa; d.DialogResult = DialogResult.OK; });
+            Click(f, "OnAddEcuClick");
+            return Ecus(f).Last();
+        }
+
+        const string Dbc =
+            "BO_ 2566853153 PropB: 8 Engine\n" +
+            " SG_ Level : 0|8@1+ (0.4,0) [0|100] \"%\" Vector__XXX\n" +
+            "BO_ 2364540158 EEC1: 8 Engine\n" +
+            " SG_ EngineSpeed : 24|16@1+ (0.125,0) [0|8031.875] \"rpm\" Vector__XXX\n" +
+            "BA_ \"GenMsgCycleTime\" BO_ 2566853153 100;\n" +
+            "BA_ \"SPN\" SG_ 2364540158 EngineSpeed 190;\n" +
+            "BA_ \"SourceAddress\" BU_ Engine 33;\n";
+        #endregion
+
+        #region Jobs of the main window
+        [Fact]
+        public void Program_starts_goes_idle_and_closes()
+        {
+            OnSta(() =>
+            {
+                Form_LanveNix form = new Form_LanveNix();
+                System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
+                timer.Tick += (s, e) => { if (Field<Button>(form, "buttonRefresh").Visible) { timer.Dispose(); form.Close(); } };
+                timer.Start();
+                Application.Run(form);
+                Assert.True(form.IsDisposed);
+                Assert.False(Field<ComboBox>(form, "comboSourceAddressA").Enabled);
+            });
+        }
+
+        [Fact]
+        public void Project_file_is_opened_and_saved()
+        {
+            string open = TempFile("p.js2c"), saved = Path.Combine(Path.GetDirectoryName(open), "q.js2c");
+            File.WriteAllText(open, DefaultProject());
+            WithForm(f =>
+            {
+                AnswerFile(open);
+                Click(f, "OpenConfigurationClick");
+                Assert.Equal(new object[] { "Engine" }, Field<ToolStripComboBox>(f, "comboRecentFiles").Items.Cast<object>());
+                Assert.Single(Field<ListBox>(f, "ecuListBox").Items);
+                AnswerFile(saved);
+                Click(f, "OnSaveConfigurationClick");
+                Assert.Equal(saved, Workspace(f).FileName);
+            });
+            XmlDocument doc = new XmlDocument();
+            doc.Load(saved);
+            Assert.Equal("Engine", doc.SelectSingleNode("/s5210/s5143/s5178/@s4198").Value);
+            Assert.Single(doc.SelectNodes("/s5210/s5143/s5178"));
+        }
+
+        [Fact]
+        public void Open_of_a_file_that_is_no_project_shows_the_error_text()
+        {
+            string path = TempFile("x.js2c");
+            File.WriteAllText(path, "<other/>");
+            WithForm(f =>
+            {
+                string text = null;
+                AnswerFile(path);
+                Answer<FormZaltarixMessage>(m => { text = Field<TextBox>(m, "textBox1").Text; m.DialogResult = DialogResult.Yes; });
+                Click(f, "OpenConfigurationClick");
+                Assert.Equal(Field<System.Resources.ResourceManager>(f, "Resources").GetString("File_Format_error"), text);
+            });
+        }
+
+        [Fact]
+        public void Exit_with_unsaved_changes_can_be_cancelled()
+        {
+            WithForm(f =>
+            {
+                Field<Zaltarix_SPN_Listener>(f, "spnListener").Modified = true;
+                Answer<FormZaltarixMessage>(DialogResult.Cancel);
+                Click(f, "ExitClick");
+                Assert.True(f.Visible);
+                Answer<FormZaltarixMessage>(DialogResult.Cancel);
+                Click(f, "OpenConfigurationClick");   // cancelled before its file dialog
+            });
+        }
+
+        [Fact]
+        public void Builtin_configuration_loads()
+        {
+            WithForm(f =>
+            {
+                Click(f, "ExecuteCommandClick");
+                Assert.Equal("Engine", Ecus(f).Single().Name);
+                Assert.Contains("<embedded-configuration-name>", Field<Label>(f, "labelSource").Text);
+            });
+        }
+
+        [Fact]
+        public void New_project_starts_without_ecus()
+        {
+            WithForm(f =>
+            {
+                Click(f, "ExecuteCommandClick");
+                Answer<FormZaltarixMessage>(DialogResult.Yes);
+                Call(f, "ResetProject");
+                WorkspaceConfig w = Workspace(f);
+                Assert.Empty(Ecus(f));
+                Assert.Equal(new[] { "s5235", "s5248", "s5275", "s5288" }, w.document.DocumentElement.ChildNodes.Cast<XmlNode>().Select(n => n.Name));
+                Assert.NotNull(w.RawDataTransmitterConfiguration.PGN_Tx_Data);
+                Assert.Null(Field<Zaltarix_J1939_MultiController>(f, "multiController").Get_SPN_data(0));
+            });
+        }
+
+        [Fact]
+        public void Ecu_is_added()
+        {
+            WithForm(f =>
+            {
+                EcuConfiguration ecu = AddEcu(f, "Gearbox", 3);
+                Assert.Equal("Gearbox", ecu.Name);
+                Assert.Same(ecu, Field<ListBox>(f, "ecuListBox").SelectedItem);
+                Assert.True(Field<TabControl>(f, "mainTabControl").Enabled);
+                Assert.NotNull(Field<Zaltarix_J1939_MultiController>(f, "multiController").Get_SPN_data(3));
+            });
+        }
+
+        [Fact]
+        public void Ecu_is_edited_and_its_name_kept()
+        {
+            WithForm(f =>
+            {
+                Click(f, "OnEditEcuClick");   // no ECU yet: nothing to edit
+                Click(f, "OnEditNetworkMemberClick");
+                Click(f, "SendAddressClaimedClick");
+                EcuConfiguration ecu = AddEcu(f, "Gearbox", 3);
+                string name = new J1939_NetworkMember { ManufacturerCode = 5 }.ToXML_string();
+                Answer<FormEditECU>(d => { d.NameECU = "X"; d.NetworkMemberString = name; d.DialogResult = DialogResult.OK; });
+                Click(f, "OnEditEcuClick");
+                Call(f, "CaptureCurrentSettings");
+                Assert.Equal("X", ecu.Name);
+                Assert.Equal(ecu.Describe(false), ecu.DisplayName);
+                J1939_NetworkMember member = new J1939_NetworkMember();
+                member.FromXML_string(ecu.NetworMemberString);
+                Assert.Equal(5u, member.ManufacturerCode);
+            });
+        }
+
+        [Fact]
+        public void Removing_an_ecu_leaves_the_others_untouched()
+        {
+            WithForm(f =>
+            {
+                EcuConfiguration first = AddEcu(f, "A", 1);
+                AddEcu(f, "B", 2);
+                Field<Zaltarix_SPN_Transmitter>(f, "spnTransmitter").SetTransmitMode(true);
+                Answer<FormZaltarixMessage>(DialogResult.Yes);
+                Click(f, "OnRemoveEcuClick");
+                Assert.Same(first, Ecus(f).Single());
+                Assert.False(first.SPN_Tx_Enable);
+            });
+        }
+
+        [Fact]
+        public void Switching_ecus_keeps_each_ecus_editor_state()
+        {
+            WithForm(f =>
+            {
+                EcuConfiguration a = AddEcu(f, "A", 1), b = AddEcu(f, "B", 2);
+                ListBox list = Field<ListBox>(f, "ecuListBox");
+                Zaltarix_SPN_Transmitter spn = Field<Zaltarix_SPN_Transmitter>(f, "spnTransmitter");
+                list.SelectedIndex = 0;
+                spn.SetTransmitMode(true);
+                list.SelectedIndex = 1;
+                Assert.True(a.SPN_Tx_Enable);
+                Assert.False(spn.SPN_TransmitEnable);
+                list.SelectedIndex = 0;
+                Assert.True(spn.SPN_TransmitEnable);
+            });
+        }
+
+        [Fact]
+        public void Moving_an_ecu_reorders_the_list()
+        {
+            WithForm(f =>
+            {
+                EcuConfiguration a = AddEcu(f, "A", 1), b = AddEcu(f, "B", 2);
+                Field<ListBox>(f, "ecuListBox").SelectedIndex = 0;
+                Click(f, "OnMoveUpClick");   // the handler names are the other way round
+                Assert.Equal(new[] { b, a }, Ecus(f));
+                Click(f, "OnMoveDownClick");
+                Assert.Equal(new[] { a, b }, Ecus(f));
+            });
+        }
+
+        [Fact]
+        public void Network_member_name_is_edited_with_the_manufacturer_list()
+        {
+            WithForm(f =>
+            {
+                AddEcu(f, "Engine", 0xF9);
+                string maker = null;
+                Answer<FormNAME>(d =>
+                {
+                    Manufacturer m = d.Manufacturers.First(x => x.Code > 0);
+                    maker = m.Name;
+                    d.NetworkMemberString = new J1939_NetworkMember { ManufacturerCode = m.Code }.ToXML_string();
+                    d.DialogResult = DialogResult.OK;
+                });
+                Click(f, "OnEditNetworkMemberClick");
+                Assert.Equal("Engine(F9) " + maker, Field<Label>(f, "infoLabel").Text);
+            });
+        }
+
+        [Fact]
+        public void Address_claimed_goes_to_global()
+        {
+            WithForm(f =>
+            {
+                AddEcu(f, "Engine", 0x21);
+                List<uint> ids = new List<uint>();
+                Field<ZaltarixAdaptersComponent>(f, "adaptersComponent").VirtualAdapters[0].ReceivedMessage += m => ids.Add(m.CAN_ID);
+                Click(f, "SendAddressClaimedClick");
+                WaitFor(() => ids.Any(id => ((id >> 8) & 0x3FFFF) == 0xEEFF && (id & 0xFF) == 0x21));
+            });
+        }
+
+        [Fact]
+        public void Spns_and_dtcs_are_selected_for_all_ecus()
+        {
+            WithForm(f =>
+            {
+                AddEcu(f, "A", 1);
+                ToolStripMenuItem spn = Field<ToolStripMenuItem>(f, "menuEdit"), dtc = Field<ToolStripMenuItem>(f, "menuView");
+                Click(f, "OnToggleAllSpnClick");
+                Click(f, "OnToggleAllDtcClick");
+                Assert.True(spn.Checked && dtc.Checked);
+                Click(f, "OnToggleAllSpnClick");
+                Assert.False(spn.Checked);
+            });
+        }
+
+        [Fact]
+        public void Spn_and_dm_transmission_switch_for_all_ecus()
+        {
+            WithForm(f =>
+            {
+                EcuConfiguration a = AddEcu(f, "A", 1), b = AddEcu(f, "B", 2);
+                Click(f, "OnEnableSpnTxClick");
+                Click(f, "OnEnableDmTxClick");
+                Assert.True(a.SPN_Tx_Enable && b.SPN_Tx_Enable && a.DM_Tx_Enable && b.DM_Tx_Enable);
+                Click(f, "OnDisableSpnTxClick");
+                Click(f, "OnDisableDmTxClick");
+                Assert.False(a.SPN_Tx_Enable || b.SPN_Tx_Enable || a.DM_Tx_Enable || b.DM_Tx_Enable);
+            });
+        }
+
+        [Fact]
+        public void One_ecus_settings_are_copied_to_all()
+        {
+            WithForm(f =>
+            {
+                Click(f, "ExecuteCommandClick");
+                EcuConfiguration engine = Ecus(f)[0], other = AddEcu(f, "B", 2);
+                engine.Settings_SPN = other.Settings_SPN.Replace("/>", " X=\"1\"/>");
+                engine.Settings_DM = other.Settings_DM + "";
+                Click(f, "OnLoadSpnSettingsClick");
+                Click(f, "OnLoadDmSettingsClick");
+                Assert.Equal(engine.Settings_SPN, other.Settings_SPN);
+                Assert.Equal(engine.Settings_DM, other.Settings_DM);
+            });
+        }
+
+        [Fact]
+        public void Hexadecimal_display_renames_every_ecu()
+        {
+            WithForm(f =>
+            {
+                EcuConfiguration ecu = AddEcu(f, "A", 26);
+                Field<CheckBox>(f, "checkBoxEnable").Checked = true;
+                Assert.Equal(ecu.Describe(true), ecu.DisplayName);
+                Assert.Equal(ecu.DisplayName, Field<ListBox>(f, "ecuListBox").GetItemText(ecu));
+                Assert.True(ecu.HexaMode_SPN && ecu.HexaMode_DM);
+            });
+        }
+
+        [Fact]
+        public void Adapters_are_locked_and_the_baud_rate_is_shared()
+        {
+            WithForm(f =>
+            {
+                ComboBox a = Field<ComboBox>(f, "comboSourceAddressA"), b = Field<ComboBox>(f, "comboSourceAddressB");
+                Assert.False(a.Enabled || b.Enabled);
+                // what choosing does, behind the refused licence
+                ZaltarixAdapterCAN_Base chosen = (ZaltarixAdapterCAN_Base)a.Items[1];
+                a.SelectedItem = chosen;
+                Assert.DoesNotContain(chosen, b.Items.Cast<object>());
+                Assert.Equal(chosen.Name, Workspace(f).Adapter1);
+                a.SelectedIndex = 0;
+                Assert.Contains(chosen, b.Items.Cast<object>());
+
+                Field<ComboBox>(f, "comboSourceTypeAlt").SelectedIndex = 3;
+                ComboBox other = Field<ComboBox>(f, "comboSourceType");
+                Assert.Equal(3, other.SelectedIndex);
+                Assert.Equal(other.SelectedItem.ToString(), Workspace(f).Baud1);
+                Assert.Equal(Workspace(f).Baud1, Workspace(f).Baud2);
+                Assert.Equal(int.Parse(Workspace(f).Baud1), Field<ZaltarixAdaptersComponent>(f, "adaptersComponent").Bauds);
+            });
+        }
+
+        [Fact]
+        public void Licence_request_file_holds_the_fields_and_their_checksum()
+        {
+            string path = TempFile("request.txt");
+            string build = null, machine = null;
+            WithForm(f =>
+            {
+                build = Field<string>(f, "licenseInfoText");
+                machine = Field<CryptoLicense>(f, "license").GetLocalMachineCodeAsString();
+                Answer<FormLicenseRequest>(d =>
+                {
+                    Field<TextBox>(d, "textBoxEmail").Text = "a@b.c";
+                    Field<TextBox>(d, "textBoxName").Text = "Ann";
+                    AnswerFile(path);
+                    Click(d, "buttonSendLR_Click");
+                    d.DialogResult = DialogResult.Cancel;
+                });
+                Click(f, "OnLicenseRequestClick");
+            });
+            DateTime now = DateTime.Now;
+            string p = string.Join(D, "ZALTARIX", "a@b.c", "Ann", "", "", "", "", "", "", "", "NOT_LIC", build, now.Year + "/" + now.Month + "/" + now.Day, machine);
+            byte[] bytes = File.ReadAllBytes(path);
+            Assert.NotEqual(0xEF, bytes[0]);
+            Assert.Equal(StringCrypting.EncryptString(p + D + Checksum.GetChecksum(0, p)) + Environment.NewLine, Encoding.UTF8.GetString(bytes));
+        }
+
+        [Fact]
+        public void Licence_file_is_refused()
+        {
+            string path = TempFile("licence.xml");
+            File.WriteAllText(path, "CODE\n");
+            WithForm(f =>
+            {
+                string status = null;
+                AnswerFile(path);
+                Answer<FormShowLicense>(d =>
+                {
+                    Assert.Equal(LicenseShowMode.Activation, d.Mode);
+                    status = Field<TextBox>(d, "textBoxStatus").Text;
+                    d.DialogResult = DialogResult.OK;
+                });
+                Click(f, "OpenFileMenuClick");
+                Assert.Equal(LicenseStatus.InValid.ToString(), status);
+                Assert.NotEqual(LicenseStatus.Valid, Field<LicenseStatus>(f, "licenseStatus"));
+                Assert.False(Field<ComboBox>(f, "comboSourceAddressA").Enabled);
+            });
+        }
+
+        [Fact]
+        public void Licence_is_shown_and_exported()
+        {
+            string path = TempFile("export.lic");
+            string build = null;
+            WithForm(f =>
+            {
+                build = Field<string>(f, "licenseInfoText");
+                Answer<FormShowLicense>(d => { Assert.Equal(LicenseShowMode.Display, d.Mode); d.Close(); });
+                Click(f, "ShowLicenseClick");
+                Answer<FormZaltarixMessage>(DialogResult.Yes);
+                AnswerFile(path);
+                Click(f, "ExportLicenseClick");
+            });
+            DateTime now = DateTime.Now;
+            string s = string.Join(D, "LanveNix Activation", Guid.Empty, "", build, now.Year + "/" + now.Month + "/" + now.Day, "");
+            Assert.Equal(new[] { StringCrypting.EncryptString(s + D + Checksum.GetChecksum(0, s)) }, File.ReadAllLines(path));
+        }
+
+        [Fact]
+        public void Dbc_import_adds_proprietary_pgns_and_names_the_ecus()
+        {
+            string path = TempFile("net.dbc");
+            File.WriteAllText(path, Dbc);
+            WithForm(f =>
+            {
+                WorkspaceConfig w = Workspace(f);
+                w.Simulations.Add(new TransmitterSettings());
+                w.Simulations.Add(new TransmitterSettings());
+                AnswerFile(path);
+                Answer<FormNodesDBC>(DialogResult.OK);
+                Click(f, "ImportDbcClick");
+                Assert.Equal(new[] { "Engine:33", ":254" }, Ecus(f).Select(e => e.Name + ":" + e.SourceAddress));
+                Assert.Equal(2, Field<ListBox>(f, "ecuListBox").Items.Count);
+                Assert.Contains("65298", Field<Zaltarix_Proprietary_Data_3>(f, "proprietaryData").GetProprietaryNode().OuterXml);
+            });
+        }
+
+        [Fact]
+        public void Macro_builder_closes_to_hidden()
+        {
+            WithForm(f =>
+            {
+                Click(f, "ShowMacroWindowMenuClick");
+                FormMacroBuilder builder = Field<FormMacroBuilder>(f, "macroBuilder");
+                Assert.True(builder.Visible);
+                builder.Close();
+                Assert.False(builder.Visible || builder.IsDisposed);
+            });
+        }
+
+        [Fact]
+        public void Description_requests_go_to_the_controllers()
+        {
+            WithForm(f =>
+            {
+                PGN_DescriptionEventArgs e = new PGN_DescriptionEventArgs { PGN_Number = 61444 };
+                Call(f, "RequestPgnDescription", e);
+                Assert.NotEqual("", e.PGN_Label);
+            });
+        }
+
+        [Fact]
+        public void Relays_cross_to_the_other_virtual_adapter()
+        {
+            WithForm(f =>
+            {
+                List<int> lengths = new List<int>();
+                Field<ZaltarixAdaptersComponent>(f, "adaptersComponent").VirtualAdapters[1].ReceivedMessage += m => lengths.Add(m.Length);
+                Call(f, "RelayToAdapterOne", new CAN_MessageEventArgs { ID = 0x18FEF100, Data = new byte[8] });
+                WaitFor(() => lengths.Contains(8));
+            });
+        }
+
+        [Fact]
+        public void Transmit_mode_events_and_graph_windows()
+        {
+            WithForm(f =>
+            {
+                Click(f, "ExecuteCommandClick");
+                Call(f, "OnTransmitModeChanged", new TransmittModeChangesEventArgs { SourceType = 1, SourceAddress = 0 });
+                Assert.True(Ecus(f)[0].SPN_Tx_Enable);
+                Call(f, "OnTracerShowGraph", Field<Zaltarix_PGN_Tracer_Virtual>(f, "pgnTracer"), EventArgs.Empty);
+                Call(f, "OnPlayerShowGraph", Field<Zaltarix_PGN_Player_Virtual>(f, "pgnPlayer"), EventArgs.Empty);
+                FormZaltarixGraph[] graphs = Application.OpenForms.OfType<FormZaltarixGraph>().ToArray();
+                Assert.Equal(2, graphs.Length);
+                foreach (FormZaltarixGraph g in graphs) g.Close();
+            });
+        }
+        #endregion
+
+        #region Project file
+        [Fact]
+        public void Saved_workspace_reads_back_equal()
+        {
+            string path = TempFile("w.js2c");
+            WithForm(f =>
+            {
+                Click(f, "ExecuteCommandClick");
+                WorkspaceConfig w = Workspace(f);
+                w.Name = "Bench";
+                w.Adapter1 = "K1";
+                w.Baud2 = "500";
+                w.StartGauges = false;
+                AddEcu(f, "Gearbox", 3).TopColor = System.Drawing.Color.FromArgb(-16776961);
+                Call(f, "SaveConfiguration", path);
+
+                WorkspaceConfig back = new WorkspaceConfig(w.SpnRx, w.DmRx, w.PGN_Tracer, w.PGN_Player);
+                back.SetRawDataTransmitter("", Field<Zaltarix_RawData_Transmitter>(f, "rawDataTransmitter"));
+                Assert.Equal(0, (int)back.LoadFromFile(path));
+                Assert.Equal(("Bench", "K1", "500", false, w.SourceAddress), (back.Name, back.Adapter1, back.Baud2, back.StartGauges, back.SourceAddress));
+                Assert.Equal(new[] { "Engine:0", "Gearbox:3" }, back.Multi_ECU_configurations.Select(e => e.Name + ":" + e.SourceAddress));
+                Assert.Equal(-16776961, back.Multi_ECU_configurations[1].TopColor.ToArgb());
+                Assert.Equal(w.Multi_ECU_configurations[1].SPN_Collection_Out_string, back.Multi_ECU_configurations[1].SPN_Collection_Out_string);
+                Assert.NotNull(back.XmlNode_Macros);
+                Assert.NotNull(back.XmlNode_MacroButtons);
+                Assert.NotNull(back.XmlNode_Gauges);
+            });
+        }
+
+        [Fact]
+        public void Workspace_load_rules()
+        {
+            WorkspaceConfig w = new WorkspaceConfig(null, null, null, null);
+            string name = w.FileName;
+            string path = TempFile("r.js2c");
+            Assert.Equal(Zaltarix.SAE_J1939.SAE_Items.LoadResultEnum.FileNotExists, w.LoadFromFile(path));
+            File.WriteAllText(path, "<other/>");
+            Assert.Equal(Zaltarix.SAE_J1939.SAE_Items.LoadResultEnum.NotValidData, w.LoadFromFile(path));
+            Assert.Equal(name, w.FileName);
+
+            w.SourceAddress = 7;
+            File.WriteAllText(path, "<s5210 s4207=\"300\" s4762=\"true\" s4812=\"s4\"><s4930/></s5210>");
+            Assert.Equal(0, (int)w.LoadFromFile(path));
+            Assert.Equal(7, w.SourceAddress);
+            Assert.False(w.NetworkVisible);
+            Assert.True(w.SimulationVisible);
+            Assert.Null(w.Proprietary);
+            Assert.NotNull(w.document.DocumentElement["s4897"]);
+            Assert.Throws<NullReferenceException>(() => w.SaveToXmlNode(w.document.DocumentElement));
+        }
+
+        [Fact]
+        public void Ecu_configuration_round_trips_and_orders_by_address()
+        {
+            EcuConfiguration ecu = new EcuConfiguration
+            {
+                Name = "Engine", SourceAddress = 0, DM2_Support = true, SPN_Tx_Visible = false, ExpandedNodes_DM = "PGN:1",
+                NetworMemberString = new J1939_NetworkMember { IdentityNumber = 9 }.ToXML_string(), Settings_SPN = "<S a=\"1\" />"
+            };
+            XmlDocument doc = new XmlDocument();
+            XmlNode node = doc.AppendChild(doc.CreateElement("s5178"));
+            ecu.SaveToXml(node);
+            EcuConfiguration back = new EcuConfiguration();
+            back.LoadFromXml(node);
+            Assert.Equal((ecu.Name, ecu.DM2_Support, ecu.SPN_Tx_Visible, ecu.ExpandedNodes_DM, ecu.TopColor, ecu.NetworMemberString, ecu.Settings_SPN, ""),
+                (back.Name, back.DM2_Support, back.SPN_Tx_Visible, back.ExpandedNodes_DM, back.TopColor, back.NetworMemberString, back.Settings_SPN, back.Settings_DM));
+            Assert.Equal(-6943, int.Parse(node.Attributes["s4441"].Value));
+            Assert.Equal("s4433" + "0" + "s4436" + "Engine", ecu.Describe(false));
+            Assert.True(new EcuConfiguration { SourceAddress = 2 }.CompareTo(new EcuConfiguration { SourceAddress = 1 }) > 0);
+            ecu.Settings_DM = "<?xml version=\"1.0\"?><S/>";
+            Assert.ThrowsAny<Exception>(() => ecu.SaveToXml(doc.CreateElement("x")));
+        }
+
+        [Fact]
+        public void Transmitter_settings_flags_and_description()
+        {
+            XmlDocument doc = new XmlDocument();
+            XmlNode node = doc.AppendChild(doc.CreateElement("s5114"));
+            new TransmitterSettings { NetworkName = "Engine", SourceAddress = 26, SPN_Tx_Visible = false }.SaveToXml(node);
+            Assert.Equal(("1", "0"), (node.Attributes["VISIBLE"].Value, node.Attributes["SPN_TX_VISIBLE"].Value));
+            node.Attributes["VISIBLE"].Value = "true";
+            TransmitterSettings back = new TransmitterSettings();
+            back.LoadFromXml(node);
+            Assert.False(back.Visible || back.SPN_Tx_Visible);
+            Assert.True(back.DM_Tx_Visible);
+            Assert.Equal("SA:Engine 0x1A ", back.Description);
+        }
+        #endregion
+
+        #region DBC
+        [Fact]
+        public void Dbc_lines_are_read()
+        {
+            CAN_DbcAttrDef def = CAN_DbcAttrDef.FromString("BA_DEF_ BO_ \"NetMsgCycleTime\" INT 0 0;");
+            Assert.Equal((CAN_DbcObjectTypeEnum.BO, CAN_DbcValueTypeEnum.INT, "NetMsgCycleTime", "0", "0;"), (def.ObjectType, def.ValueType, def.Name, def.AttrDefault, def.AttrValue));
+            def = CAN_DbcAttrDef.FromString("BA_DEF_  \"BusType\" STRING;");
+            Assert.Equal((CAN_DbcObjectTypeEnum.NONE, CAN_DbcValueTypeEnum.INT, "BusType"), (def.ObjectType, def.ValueType, def.Name));
+            CAN_DbcAttrValue value = CAN_DbcAttrValue.FromString("BA_ \"GenSigStartValue\" SG_ 2147483786 Mux_Idx 65535;");
+            Assert.Equal((CAN_DbcObjectTypeEnum.SG, "2147483786", "Mux_Idx", "65535"), (value.ObjectType, value.MessageID, value.SignalName, value.AttrValue));
+            Assert.Equal("\"CAN\";", CAN_DbcAttrValue.FromString("BA_ \"BusType\" \"CAN\";").AttrValue);
+
+            foreach (var m in new[] { (2364540158u, 61444, 254, 3), (2566853153u, 65298, 33, 6), (2364473377u, 61184, 33, 3) })
+            {
+                CAN_DbcMsg msg = CAN_DbcMsg.FromString("BO_ " + m.Item1 + " EEC1 : 8 Engine");
+                Assert.Equal((m.Item2, m.Item3, (byte)m.Item4, "EEC1", 8, m.Item1.ToString()), (msg.PGN, msg.SourceAddress, msg.Priority, msg.Name, msg.Size, msg.ID_raw.ToString()));
+            }
+            Assert.ThrowsAny<Exception>(() => CAN_DbcMsg.FromString("BO_ x"));
+
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                CAN_DbcSignal sig = CAN_DbcSignal.FromString(" SG_ EngineSpeed : 24|16@1+ (0.125,0) [0|8031.875] \"rpm\" X");
+                Assert.Equal(("EngineSpeed", 24, 16, 0.125, 0.0, 0.0, 8031.875), (sig.Name, sig.StartBit, sig.Size, sig.Factor, sig.Offset, sig.Min, sig.Max));
+            }
+            finally { Thread.CurrentThread.CurrentCulture = culture; }
+            CAN_DbcSignal mux = CAN_DbcSignal.FromString("SG_ Mux M : 0|8@1+ (1,0) [0|255] \"\" X");
+            Assert.Equal(("Mux", 0, 8, 255.0), (mux.Name, mux.StartBit, mux.Size, mux.Max));
+        }
+
+        [Fact]
+        public void Dbc_file_gives_messages_signals_and_nodes()
+        {
+            string path = TempFile("n.dbc");
+            File.WriteAllText(path, Dbc);
+            CAN_Dbc dbc = null, none = null;
+            OnSta(() =>
+            {
+                Answer<FormNodesDBC>(d => { Assert.Equal(2, d.NodesDBC.Count); d.DialogResult = DialogResult.OK; });
+                dbc = CAN_Dbc.LoadMessages(path);
+                Answer<FormNodesDBC>(DialogResult.OK);
+                none = CAN_Dbc.LoadMessages(path + ".missing");
+            });
+            Assert.Equal(new[] { "EEC1", "PropB" }, dbc.Messages.Select(m => m.Name));
+            Assert.Equal(190, dbc.Messages[0].Signals.Single().SPN);
+            Assert.Equal(100, dbc.Messages[1].CycleTime);
+            Assert.Equal(new[] { "33 Engine", "254 " }, dbc.Nodes.Select(n => n.SourceAddress + " " + n.Name));
+            Assert.Empty(none.Messages);
+            Assert.Empty(none.Nodes);
+        }
+        #endregion
+
+        #region Licence files and dialogs
+        [Fact]
+        public void Checksum_and_encryption_of_the_licence_files()
+        {
+            Assert.Equal(0xCBF43926u, Checksum.GetChecksum(0, "123456789"));
+            Assert.Equal(Checksum.GetChecksum(0, "abcdef"), Checksum.GetChecksum(Checksum.GetChecksum(0, "abc"), "def"));
+            Assert.Equal(new[] { "a", "b", "" }, string.Join(D, "a", "b", "").Split(LR.Delimiter, StringSplitOptions.None));
+            string c = StringCrypting.EncryptString("ZALTARIX" + D + "x");
+            Assert.Equal(c, StringCrypting.EncryptString("ZALTARIX" + D + "x"));
+            Assert.NotEqual(c, StringCrypting.EncryptString("ZALTARIX" + D + "y"));
+            Assert.NotEmpty(Convert.FromBase64String(c));
+            Assert.DoesNotContain("ZALTARIX", c);
+        }
+
+        [Fact]
+        public void Licence_request_save_overwrites_the_file()
+        {
+            string path = TempFile("r.txt");
+            OnSta(() =>
+            {
+                FormLicenseRequest request = new FormLicenseRequest("rq", "b");
+                Call(request, "SaveLicenseRequest", path);
+                Field<TextBox>(request, "textBoxName").Text = "second";
+                Call(request, "SaveLicenseRequest", path);
+                request.Dispose();
+            });
+            Assert.Single(File.ReadAllLines(path));
+        }
+
+        [Fact]
+        public void Message_box_buttons_follow_the_mode()
+        {
+            OnSta(() =>
+            {
+                Func<FormZaltarixMessage, string, Button> button = (m, n) => Field<Button>(m, n);
+                FormZaltarixMessage yes = new FormZaltarixMessage("t", "c", MessageEnum.Yes);
+                Assert.Equal((false, false, 186, "t", "c"), (button(yes, "button2").Visible, button(yes, "button3").Visible, button(yes, "button1").Left, Field<TextBox>(yes, "textBox1").Text, yes.Text));
+                FormZaltarixMessage yesNo = new FormZaltarixMessage("t", "c", MessageEnum.YesNo);
+                yesNo.Show();
+                Assert.False(button(yesNo, "button2").Visible);
+                Assert.True(button(yesNo, "button3").Visible);
+                yesNo.Close();
+                FormZaltarixMessage all = new FormZaltarixMessage("t", "c", default(MessageEnum));
+                all.Show();
+                Assert.True(button(all, "button2").Visible && button(all, "button3").Visible);
+                Call(all, "FormZaltarixMessage_PreviewKeyDown", null, new PreviewKeyDownEventArgs(Keys.Escape));
+                Assert.Equal(DialogResult.Cancel, all.DialogResult);
+            });
+        }
+
+        [Fact]
+        public void Name_dialog_round_trips_and_rejects_out_of_range_fields()
+        {
+            OnSta(() =>
+            {
+                string xml = new J1939_NetworkMember { IdentityNumber = 77, Function = 3, IndustryGroup = 2, ArbitraryAddressCapable = true }.ToXML_string();
+                Assert.Equal(xml, new FormNAME { NetworkMemberString = xml }.NetworkMemberString);
+                Assert.ThrowsAny<ArgumentException>(() => new FormNAME { NetworkMember = new J1939_NetworkMember { IndustryGroup = 8 } });
+                Assert.ThrowsAny<ArgumentException>(() => new FormNAME { NetworkMember = new J1939_NetworkMember { ManufacturerCode = 2048 } });
+            });
+        }
+
+        [Fact]
+        public void Splash_closed_before_it_shows_closes_on_show()
+        {
+            FormSplash splash = null;
+            OnSta(() => splash = new FormSplash());
+            splash.CloseCurrentSplash();
+            Thread t = new Thread(() => splash.ShowDialog());
+            t.SetApartmentState(ApartmentState.STA);
+            t.Start();
+            Assert.True(t.Join(20000));
+        }
+        #endregion
+    }
+}
