@@ -1,6 +1,5 @@
 using Zaltarix.SAE_J1939.SAE_Declaration;
 using Zaltarix.SAE_J1939.SAE_Declaration.TransportProtocol;
-using Zaltarix.Utils;
 using System.Timers;
 
 namespace App.Grid

@@ -2,8 +2,6 @@ using Zaltarix.SAE_J1939.SAE_Declaration;
 using Zaltarix.SAE_J1939.SAE_Declaration.TransportProtocol;
 using Zaltarix.SAE_J1939.SAE_Interface;
 using Zaltarix.SAE_J1939.SAE_Items;
-using Zaltarix.SAE_J1939.SAE_Components;
-using Zaltarix.Utils;
 
 namespace App.Grid
 {
@@ -150,6 +148,14 @@ namespace App.Grid
         }
 
         /// <summary>
+        /// Sets this node's own address; the core calls it when its source address changes.
+        /// </summary>
+        internal void SetSourceAddress(byte sourceAddress)
+        {
+            this.sourceAddress = sourceAddress;
+        }
+
+        /// <summary>
         /// Replaces bitCount bits of target at startBit with value. Example: target 255, value 2,
         /// startBit 2, bitCount 2 gives mask 12, cleared 243, result 251. value must fit in
         /// bitCount bits or it spills into higher bits.
@@ -169,7 +175,7 @@ namespace App.Grid
         {
             // Items are keyed by source, destination and PGN number, so the same PGN can exist
             // once per address pair.
-            SAE_Item_PGN_Full sAE_Item_PGN_Full = (SAE_Item_PGN_Full)this.PGN_Collection_Out[sourceAddress, destinationAddress, pgnDefinition.PGN_Number];
+            SAE_Item_PGN_Full sAE_Item_PGN_Full = (SAE_Item_PGN_Full)this.PGN_Collection_Out[sourceAddress, pgnDefinition.Description.IsNotDestinationSpecific ? null : destinationAddress, pgnDefinition.PGN_Number];
             if (sAE_Item_PGN_Full == null)
             {
                 // Destination is dropped for PGNs that are not destination specific.
@@ -207,10 +213,6 @@ namespace App.Grid
         public SAE_Item_PGN_Full Add_PGN_Out(uint pgn_number, byte? da, uint customRepRate, byte priority)
         {
             PgnDefinition pgnDefinition = this.pgnFilter.GetPgn(pgn_number);
-            if (pgn_number == 65534u)
-            {
-                pgnDefinition.Priority = 7;
-            }
             // Lookup order is filter, then proprietary list (keyed also by source address), then
             // default source. The first hit wins.
             if (pgnDefinition == null && this.proprietaryDataList != null)
@@ -220,6 +222,10 @@ namespace App.Grid
             if (pgnDefinition == null && this.defaultPgnSource != null)
             {
                 pgnDefinition = this.defaultPgnSource.GetPgn(pgn_number);
+            }
+            if (pgn_number == 65534u && pgnDefinition != null)
+            {
+                pgnDefinition.Priority = 7;
             }
             SAE_Item_PGN_Full sAE_Item_PGN_Full = this.GetOrCreateOutItem(pgnDefinition, this.sourceAddress, da);
             // An item already in the collection may lack description or properties; fill them from
@@ -245,10 +251,6 @@ namespace App.Grid
         {
             SAE_Item_PGN_Full sAE_Item_PGN_Full = null;
             PgnDefinition pgnDefinition = this.pgnFilter.GetPgn(pgn_number);
-            if (pgn_number == 65534u)
-            {
-                pgnDefinition.Priority = 7;
-            }
             // Proprietary lookup uses the given source address, not the transmitter's own.
             if (pgnDefinition == null && this.proprietaryDataList != null)
             {
@@ -257,6 +259,10 @@ namespace App.Grid
             if (pgnDefinition == null && this.defaultPgnSource != null)
             {
                 pgnDefinition = this.defaultPgnSource.GetPgn(pgn_number);
+            }
+            if (pgn_number == 65534u && pgnDefinition != null)
+            {
+                pgnDefinition.Priority = 7;
             }
             sAE_Item_PGN_Full = this.GetOrCreateOutItem(pgnDefinition, sa, da);
             if (sAE_Item_PGN_Full.Description == null || sAE_Item_PGN_Full.Properties == null)
@@ -286,13 +292,13 @@ namespace App.Grid
             if (w_pgn_out.Description == null || w_pgn_out.Properties == null)
             {
                 PgnDefinition pgnDefinition = this.pgnFilter.GetPgn(w_pgn_out.PGN_Number);
-                if (w_pgn_out.PGN_Number == 65534u)
-                {
-                    pgnDefinition.Priority = 7;
-                }
                 if (pgnDefinition == null && this.defaultPgnSource != null)
                 {
                     pgnDefinition = this.defaultPgnSource.GetPgn(w_pgn_out.PGN_Number);
+                }
+                if (w_pgn_out.PGN_Number == 65534u && pgnDefinition != null)
+                {
+                    pgnDefinition.Priority = 7;
                 }
                 w_pgn_out.Description = pgnDefinition.Description;
                 // -1 means no custom rate, so the definition's rate is copied in. This only
@@ -373,21 +379,21 @@ namespace App.Grid
 
         internal void SendPgnItem(SAE_Item_PGN_Full item)
         {
-            // Formats below 240 are destination specific, so PDU_Specific carries the destination.
-            // DestinationAddress must have a value here or .Value throws.
+            // Formats below 240 are destination specific, so PDU_Specific carries the destination;
+            // a null DestinationAddress goes to 255, the global address.
             if (item.Properties.PDU_Format < 240)
             {
                 ItemProperties properties = item.Properties;
                 byte? destinationAddress = item.DestinationAddress;
-                properties.PDU_Specific = destinationAddress.Value;
+                properties.PDU_Specific = destinationAddress.GetValueOrDefault(255);
             }
-            uint arbAddress = PgnDefinition.BuildArbitrationId(item.Properties.Priority, item.Properties.ExtendedDataPage, item.Properties.DataPage, item.Properties.PDU_Format, item.Properties.PDU_Specific, item.SourceAddress);
+            uint arbAddress = PgnDefinition.BuildCanId(item.Properties.Priority, item.Properties.ExtendedDataPage, item.Properties.DataPage, item.Properties.PDU_Format, item.Properties.PDU_Specific, item.SourceAddress);
             if (item.DataLength > 8)
             {
                 byte? destinationAddress = item.DestinationAddress;
-                // Null or 254 destination uses broadcast (BAM). Any other destination opens an
-                // RTS/CTS session.
-                J1939_TP_TypeOfTransportEnum typeOfTransport = ((!destinationAddress.HasValue || destinationAddress.GetValueOrDefault() == 254) ? J1939_TP_TypeOfTransportEnum.BAM : J1939_TP_TypeOfTransportEnum.CMD_RTS);
+                // Null, 254 or the global 255 destination uses broadcast (BAM). Any other
+                // destination opens an RTS/CTS session.
+                J1939_TP_TypeOfTransportEnum typeOfTransport = ((!destinationAddress.HasValue || destinationAddress.GetValueOrDefault() >= 254) ? J1939_TP_TypeOfTransportEnum.BAM_SEND : J1939_TP_TypeOfTransportEnum.RTS_SEND);
                 this._tp_processor.Request_For_TP_StartSend(new J1939_TP_RequestForTPSendEventArgs
                 {
                     TransportDataItem = item,

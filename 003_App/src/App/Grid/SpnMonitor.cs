@@ -36,6 +36,14 @@ namespace App.Grid
             transportProtocol.TP_Status += TP_Status;
         }
 
+        /// <summary>
+        /// Sets this node's own address; the core calls it when its source address changes.
+        /// </summary>
+        internal void SetSourceAddress(byte sourceAddress)
+        {
+            this.sourceAddress = sourceAddress;
+        }
+
         private void TP_Status(J1939_TP_StatusExEventArgs e)
         {
             // Only filtered groups are passed on, and only once their multi-packet transfer has
@@ -147,8 +155,8 @@ namespace App.Grid
                 if (staticData != null)
                 {
                     spn_item.IsActive = (bool)staticData.IsActive;
-                    // Compatible slots carry a text value, and all others a numeric one.
-                    if (SlotChecker.CheckCompatibility(information.Slot))
+                    // Text slots carry a text value, and all others a numeric one.
+                    if (SlotChecker.IsTextSlot(information.Slot))
                         spn_item.Value_String = staticData.Value_String;
                     else
                         spn_item.Value = staticData.Value;
@@ -226,9 +234,9 @@ namespace App.Grid
 
             // 59904 is the J1939 Request group. The filter must hold its definition, because its
             // fields build the identifier.
-            PgnDefinition pgn = Filter.Get_Element_byPGN(59904u);
+            PgnDefinition pgn = Filter.GetPgn(59904u);
 
-            UInt32 pgn_request_id = PgnDefinition.makeID(pgn.Priority, pgn.ExtendedDataPage, pgn.DataPage, pgn.PDU_Format, pgn.PDU_Specific, sourceAddress);
+            UInt32 pgn_request_id = PgnDefinition.BuildCanId(pgn.Priority, pgn.ExtendedDataPage, pgn.DataPage, pgn.PDU_Format, destinationAddress, sourceAddress);
             CanMessage?.Invoke(new CAN_MessageEventArgs { ID = pgn_request_id, Data = data });
         }
     }

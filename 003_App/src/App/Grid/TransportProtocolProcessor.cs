@@ -38,6 +38,11 @@ namespace App.Grid
 
     internal TransportProtocolProcessor(PgnFilter pgnFilter) => this.pgnFilter = pgnFilter;
 
+    /// <summary>
+    /// Sets this node's own address; the core calls it when its source address changes.
+    /// </summary>
+    internal void SetSourceAddress(byte sourceAddress) => this.sourceAddress = sourceAddress;
+
     public event CAN_MessageEventHandler CanMessage;
 
     public event J1939_TP_StatusExEventHandler TP_Status;
@@ -116,7 +121,7 @@ namespace App.Grid
       // The buffer is sized from the PGN definition before the caller's data is copied in.
       SAE_Item_PGN_Full full = new SAE_Item_PGN_Full()
       {
-        SourceAddress = this.sourceAddress,
+        SourceAddress = sa,
         DestinationAddress = new byte?(da),
         Description = pgnDefinition.Description,
         PGN_Number = pgnDefinition.PGN_Number,
@@ -215,7 +220,7 @@ namespace App.Grid
       numArray[1] = groupFunction;
       numArray[2] = byte.MaxValue;
       numArray[3] = byte.MaxValue;
-      numArray[4] = sa;
+      numArray[4] = num;
       // The PGN goes out little-endian. For example, 60416 = 0x00EC00 gives bytes 0x00, 0xEC,
       // 0x00.
       numArray[5] = (byte) (pgnNumber & (uint) byte.MaxValue);
@@ -229,8 +234,8 @@ namespace App.Grid
     {
       switch (e.Status)
       {
-        case J1939_TP_MultipacketStateEnum.TransportFinished:
-        case J1939_TP_MultipacketStateEnum.TransportAborted:
+        case J1939_TP_MultipacketStateEnum.mpt_endOfMessage:
+        case J1939_TP_MultipacketStateEnum.mpt_connectionAbort:
           // When a transfer finishes or aborts, its pair slot and data item are marked inactive.
           // This lets the next RTS, BAM or send request for that pair be accepted.
           if (e.TypeOfTransport == J1939_TP_TypeOfTransportEnum.BAM_RECEIVE || e.TypeOfTransport == J1939_TP_TypeOfTransportEnum.RTS_RECEIVE)
@@ -247,7 +252,8 @@ namespace App.Grid
             SAE_Item_TP saeItemTp2 = (SAE_Item_TP) this.sendTpItems[e.SourceAddress, new byte?(e.DestinationAddress)];
             if (saeItemTp2 != null)
               saeItemTp2.IsActive = false;
-            SAE_Item_Data_Base saeItemDataBase2 = (SAE_Item_Data_Base) this.TP_PGN_Collection_Out[e.SourceAddress, new byte?(e.DestinationAddress), true];
+            // A send item without a destination is reported with 255.
+            SAE_Item_Data_Base saeItemDataBase2 = (SAE_Item_Data_Base) (this.TP_PGN_Collection_Out[e.SourceAddress, new byte?(e.DestinationAddress), true] ?? (e.DestinationAddress == byte.MaxValue ? this.TP_PGN_Collection_Out[e.SourceAddress, null, true] : null));
             if (saeItemDataBase2 != null)
               saeItemDataBase2.IsActive = false;
             break;
@@ -332,7 +338,7 @@ namespace App.Grid
                         {
                             if (this.TP_ControlMode == J1939_TP_CM_ControlModeEnum.TransportProtocol_TX_RX)
                             {
-                                this.SendAcknowledgement(J1939_MA_AcknowledgementEnum.CannotRespond, pgn, 0, sa, da);
+                                this.SendAcknowledgement(J1939_MA_AcknowledgementEnum.CannotRespond, pgn, 0, this.sourceAddress, sa);
                                 break;
                             }
                         }
@@ -376,7 +382,7 @@ namespace App.Grid
                     });
                     break;
                 case 17:
-                    SAE_Item_Data_Base saeItemDataBase2 = (SAE_Item_Data_Base)this.TP_PGN_Collection_Out[sa, da];
+                    SAE_Item_Data_Base saeItemDataBase2 = (SAE_Item_Data_Base)this.TP_PGN_Collection_Out[(byte)da, sa];
                     if (this.TP_ControlMode != J1939_TP_CM_ControlModeEnum.TransportProtocol_TX_RX || saeItemDataBase2 == null)
                         break;
                     saeItemDataBase2.TP.ProcessClearToSend(data);
@@ -443,7 +449,7 @@ namespace App.Grid
                     });
                     break;
                 case 19:
-                    SAE_Item_Data_Base saeItemDataBase1 = (SAE_Item_Data_Base)this.TP_PGN_Collection_Out[sa, da, true];
+                    SAE_Item_Data_Base saeItemDataBase1 = (SAE_Item_Data_Base)this.TP_PGN_Collection_Out[(byte)da, sa, true];
                     if (saeItemDataBase1 == null)
                         break;
                     saeItemDataBase1.TP.EndOfMessageAcknowledged();
@@ -485,11 +491,13 @@ namespace App.Grid
             // A MessageLength of -1 means none was set, so the data buffer's length is used
             // instead.
             num = saeItemDataBase.MessageLength > -1 ? saeItemDataBase.MessageLength : saeItemDataBase.DataLength;
+            saeItemDataBase.TP.CurrentTime = this.CurrentTime;
             saeItemDataBase.TP.StartSendRts(0, num);
             break;
           case J1939_TP_QueueEnum.RequestToStartSend_BAM:
             saeItemDataBase.J1939_TP_Queue = J1939_TP_QueueEnum.BeingProcessed;
             num = saeItemDataBase.MessageLength > -1 ? saeItemDataBase.MessageLength : saeItemDataBase.DataLength;
+            saeItemDataBase.TP.CurrentTime = this.CurrentTime;
             saeItemDataBase.TP.StartSendBam(0, num);
             break;
           case J1939_TP_QueueEnum.BeingProcessed:
