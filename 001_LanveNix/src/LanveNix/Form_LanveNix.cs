@@ -285,25 +285,24 @@ namespace LanveNix
             EcuConfiguration ecu = ecuList.FirstOrDefault(item => item.SourceAddress == e.SourceAddress);
             if (ecu != null)
             {
-                // Type 1 enables SPN transmission and type 2 enables DM transmission. This handler
-                // only ever switches transmission on, never off.
+                // Type 1 is SPN transmission and type 2 DM transmission; each follows the new mode.
                 if (e.SourceType == 1)
                 {
-                    ecu.SPN_Tx_Enable = true;
+                    ecu.SPN_Tx_Enable = e.TranmsittMode;
                     // The transmitter control is switched only when it is currently showing this
                     // ECU. Otherwise only the stored ECU flag changes, and the control picks it up
                     // when that ECU is shown.
                     if (spnTransmitter.ControlSourceAddress == e.SourceAddress)
                     {
-                        spnTransmitter.SetTransmitMode(true);
+                        spnTransmitter.SetTransmitMode(e.TranmsittMode);
                     }
                 }
                 else if (e.SourceType == 2)
                 {
-                    ecu.DM_Tx_Enable = true;
+                    ecu.DM_Tx_Enable = e.TranmsittMode;
                     if (dmTransmitter.ControlSourceAddress == e.SourceAddress)
                     {
-                        dmTransmitter.SetTransmitMode(true);
+                        dmTransmitter.SetTransmitMode(e.TranmsittMode);
                     }
                 }
             }

@@ -160,7 +160,7 @@ namespace App.Grid
         /// startBit 2, bitCount 2 gives mask 12, cleared 243, result 251. value must fit in
         /// bitCount bits or it spills into higher bits.
         /// </summary>
-        private static byte SetBits(byte target, byte value, int startBit, int bitCount)
+        protected static byte SetBits(byte target, byte value, int startBit, int bitCount)
         {
             int numBits = (int)System.Math.Pow(2.0, bitCount) - 1;
             numBits <<= startBit;

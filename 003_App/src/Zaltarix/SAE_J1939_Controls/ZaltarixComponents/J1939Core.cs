@@ -95,9 +95,9 @@ namespace Zaltarix.SAE_J1939_Controls.ZaltarixComponents
                 lock (this.sync)
                 {
                     this.controlSourceAddress = value;
-                    this.tpProcessor.sourceAddress = value;
-                    this.spnMonitor.sourceAddress = value;
-                    this.ecu.sourceAddress = value;
+                    this.tpProcessor.SetSourceAddress(value);
+                    this.spnMonitor.SetSourceAddress(value);
+                    this.ecu.SetSourceAddress(value);
                 }
             }
         }
@@ -621,10 +621,7 @@ namespace Zaltarix.SAE_J1939_Controls.ZaltarixComponents
         /// </summary>
         public void StartThread_TX()
         {
-            if (this.threadTx != null)
-            {
-                return;
-            }
+            this.StopThread_TX();
             this.Thread_TX = true;
             this.ecu.CircularBuffer_SendMsg = this.sendQueue.Queue;
             this.threadTx = new Thread(this.RunThreadTx) { IsBackground = true };
@@ -662,10 +659,7 @@ namespace Zaltarix.SAE_J1939_Controls.ZaltarixComponents
         /// </summary>
         public void StartThread_RX()
         {
-            if (this.threadRx != null)
-            {
-                return;
-            }
+            this.StopThread_RX();
             this.Thread_RX = true;
             this.threadRx = new Thread(this.RunThreadRx) { IsBackground = true };
             this.threadRx.Start();

@@ -89,10 +89,10 @@ namespace Zaltarix.SAE_J1939_Controls.ZaltarixComponents
             }
             _j1939_Controller.Tx_Message += OnCoreTxMessage;
             this._cryptoLicenseProvider();
-            // This timer fires on a thread-pool thread, first after 1000 ms and then every 10 ms.
-            // Each call adds timestampTickTimer.Interval (15) to TimeStamp, so after ten calls
-            // TimeStamp reads 150.
-            this.timestampTimer = new System.Threading.Timer(new TimerCallback(this.OnTimestampTimer), 10, 1000, 10);
+            // This timer fires on a thread-pool thread, first after 1000 ms and then every
+            // timestampTickTimer.Interval (15) ms, and each call adds that interval to TimeStamp, so
+            // TimeStamp counts milliseconds.
+            this.timestampTimer = new System.Threading.Timer(new TimerCallback(this.OnTimestampTimer), 10, 1000, this.timestampTickTimer.Interval);
             // Packet handling is chosen on the first idle pass of the message loop after
             // construction. Until then ManagePacketCAN drops every packet.
             Application.Idle += Application_Idle;
@@ -109,7 +109,7 @@ namespace Zaltarix.SAE_J1939_Controls.ZaltarixComponents
             }
             _j1939_Controller.Tx_Message += OnCoreTxMessage;
             this._cryptoLicenseProvider();
-            this.timestampTimer = new System.Threading.Timer(new TimerCallback(this.OnTimestampTimer), 10, 1000, 10);
+            this.timestampTimer = new System.Threading.Timer(new TimerCallback(this.OnTimestampTimer), 10, 1000, this.timestampTickTimer.Interval);
             Application.Idle += Application_Idle;
         }
 
@@ -513,12 +513,12 @@ namespace Zaltarix.SAE_J1939_Controls.ZaltarixComponents
             this._j1939_Controller.StopThread_RX();
         }
 
-        internal Spn GetPgnEntry(uint pgn, byte sourceAddress, bool exact = false)
+        internal PgnDefinition GetPgnEntry(uint pgn, byte sourceAddress, bool exact = false)
         {
             return this._j1939_Controller.GetPgnEntry(pgn, sourceAddress, exact);
         }
 
-        internal PgnDefinition GetSpnEntry(uint spn, byte sourceAddress, bool exact = false)
+        internal Spn GetSpnEntry(uint spn, byte sourceAddress, bool exact = false)
         {
             return this._j1939_Controller.GetSpnEntry(spn, sourceAddress, exact);
         }
