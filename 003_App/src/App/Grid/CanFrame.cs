@@ -6,7 +6,7 @@ namespace App.Grid
     /// <summary>
     /// CAN Nachrichten Struktur (ID + 8 Byte Daten)
     /// </summary>
-    internal class CanFrame
+    public class CanFrame
     {
         bool _invalid = false; 
         
