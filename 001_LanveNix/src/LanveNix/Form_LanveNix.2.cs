@@ -91,15 +91,15 @@ namespace LanveNix
             // While the tracer is active, frames go to tracerController only and the main
             // controller sees none.
             if(pgnTracer.Active)
-                tracerController.ManagePacketCAN(message.CAN_ID, message.DataCAN, message.TimeStamp);
+                tracerController.ManagePacketCAN(message.ID, message.DataCAN, message.TimeStamp);
             else
-                controller.ManagePacketCAN(message.CAN_ID, message.DataCAN, message.TimeStamp);
+                controller.ManagePacketCAN(message.ID, message.DataCAN, message.TimeStamp);
         }
         private void HandleAdapterTwoMessage(ZaltarixMessageCAN_Base message)
         {
             // Every frame from adapter two reaches both controllers, raw data first.
-            rawDataController.ManagePacketCAN(message.CAN_ID, message.DataCAN, message.TimeStamp);
-            multiController.ManagePacketCAN(message.CAN_ID, message.DataCAN, message.TimeStamp);
+            rawDataController.ManagePacketCAN(message.ID, message.DataCAN, message.TimeStamp);
+            multiController.ManagePacketCAN(message.ID, message.DataCAN, message.TimeStamp);
         }
         private void ClearModifiedFlags()
         {

@@ -72,8 +72,8 @@ namespace AdapterImplementations
         private int _channelIndex = -1;
 
         /// <summary>
-        /// Input is in kb/s. Any rate not listed, including 125 and 62, falls back to 250 kb/s; for
-        /// example, MapBitRate(125) returns -3.
+        /// Input is in kb/s. Any rate not listed falls back to 250 kb/s; for example, MapBitRate(82)
+        /// returns -3.
         /// </summary>
         public static int MapBitRate(int bauds)
         {
@@ -82,8 +82,10 @@ namespace AdapterImplementations
                 case 1000: return canBITRATE_1M;
                 case 500: return canBITRATE_500K;
                 case 250: return canBITRATE_250K;
+                case 125: return canBITRATE_125K;
                 case 100: return canBITRATE_100K;
                 case 83: return canBITRATE_83K;
+                case 62: return canBITRATE_62K;
                 case 50: return canBITRATE_50K;
                 case 10: return canBITRATE_10K;
             }
@@ -144,7 +146,10 @@ namespace AdapterImplementations
                 }
 
                 // Staring reading process
-                var task = System.Threading.Tasks.Task.Factory.StartNew(ReceiveLoop, cancelToken, System.Threading.Tasks.TaskCreationOptions.LongRunning, System.Threading.Tasks.TaskScheduler.Current);
+                // A fresh token per open: the one cancelled by CloseAdapter would stop the new loop.
+                cancelTokenknSource = new System.Threading.CancellationTokenSource();
+                cancelToken = cancelTokenknSource.Token;
+                var task = System.Threading.Tasks.Task.Factory.StartNew(ReceiveLoop, cancelToken, cancelToken, System.Threading.Tasks.TaskCreationOptions.LongRunning, System.Threading.Tasks.TaskScheduler.Current);
 
                 return true;
             }
@@ -168,9 +173,9 @@ namespace AdapterImplementations
         /// <summary>
         /// ReadMessage here never returns null, so only Invalid is checked.
         /// </summary>
-        public void ReceiveLoop()
+        public void ReceiveLoop(object state)
         {
-            while (!cancelToken.IsCancellationRequested)
+            while (!((System.Threading.CancellationToken)state).IsCancellationRequested)
             {
                 var msg = ReadMessage();
                 if (!msg.Invalid)
@@ -198,7 +203,7 @@ namespace AdapterImplementations
                 // Invalid and dropped by ReceiveLoop.
                 if (((Flags)flags).HasFlag(Flags.EXT))
                 {
-                    message.CAN_ID = (uint)id;
+                    message.ID = (uint)id;
                     // The CANlib timestamp is truncated to 32 bits.
                     message.TimeStamp = (uint)time;
                     message.DataCAN = msg;

@@ -200,7 +200,10 @@ namespace RenteRa
             if (_isOpen)
             {
                 // Staring reading process
-                var task = System.Threading.Tasks.Task.Factory.StartNew(ReceiveLoop, cancelToken, System.Threading.Tasks.TaskCreationOptions.LongRunning, System.Threading.Tasks.TaskScheduler.Current);
+                // A fresh token per open, so a reopened adapter receives again.
+                cancelTokenknSource = new System.Threading.CancellationTokenSource();
+                cancelToken = cancelTokenknSource.Token;
+                var task = System.Threading.Tasks.Task.Factory.StartNew(ReceiveLoop, cancelToken, cancelToken, System.Threading.Tasks.TaskCreationOptions.LongRunning, System.Threading.Tasks.TaskScheduler.Current);
             }
 
             return _isOpen;
@@ -215,6 +218,8 @@ namespace RenteRa
             if (_isOpen)
             {
                 _isOpen = false;
+                // Stops this open's receive loop; otherwise every reopen adds one more.
+                cancelTokenknSource.Cancel();
                 try
                 {
                     // Reselects this adapter because Close and Destroy act on the selected one.
@@ -270,11 +275,11 @@ namespace RenteRa
                     NativeCanMessage rcvMsg = ReadMessageInternal();
 
                     var RxCAN = new ZaltarixMessageCAN_Base();
-                    RxCAN.CAN_ID = rcvMsg.CanId;
+                    RxCAN.ID = rcvMsg.CanId;
                     // IDs up to 2046 are always reported as standard whatever the native flag
                     // says. For example, 0x123 is standard. From 2047 up the native Extended flag
                     // is used, so 0x18DAF110 keeps it.
-                    if (RxCAN.CAN_ID < 2047)
+                    if (RxCAN.ID < 2047)
                     {
                         RxCAN.Extended = false;
                     }
@@ -348,9 +353,9 @@ namespace RenteRa
         /// Polls ReadMessage with no wait between calls. Null (nothing buffered) and Invalid
         /// messages are skipped.
         /// </summary>
-        public void ReceiveLoop()
+        public void ReceiveLoop(object state)
         {
-            while (!cancelToken.IsCancellationRequested)
+            while (!((System.Threading.CancellationToken)state).IsCancellationRequested)
             {
                 var mess = ReadMessage();
                 if (mess != null) {
