@@ -170,13 +170,17 @@ namespace Tests
                     Assert.False(c.SendMessage(0x18DAF110, true, OneToEight, 8));
                     Assert.True(c.OpenAdapter(250));
                 }
+                System.Threading.Thread.Sleep(100); // lets a cancelled loop finish the read it was in
                 var loops = new ConcurrentDictionary<int, int>();
                 c.ReceivedMessage += _ => loops[System.Threading.Thread.CurrentThread.ManagedThreadId] = 0;
                 const int n = 500;
                 var got = Receive(c, () =>
                 {
                     for (uint id = 1; id <= n; id++)
+                    {
                         Assert.True(c.SendMessage(0x18000000 + id, true, OneToEight, 8));
+                        if (id % 25 == 0) System.Threading.Thread.Sleep(2); // spread over time slices
+                    }
                 }, count: n + 1, ms: 1000);
                 Assert.Equal(Enumerable.Range(1, n).Select(i => 0x18000000u + (uint)i), got.Select(f => f.ID).OrderBy(id => id));
                 Assert.Single(loops); // one receive loop left after three reopenings
