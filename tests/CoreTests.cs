@@ -58,11 +58,17 @@ namespace Tests
                     from.Tx_Message += e => to.ManagePacketCAN(e.ID, e.Data, 0);
         }
 
+        /// <summary>
+        /// Polls every core, ticking its clock by 10 ms, until the bus is quiet.
+        /// </summary>
         private static void Pump(params J1939Core[] cores)
         {
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < 20; i++)
                 foreach (J1939Core core in cores)
+                {
+                    core.TimeStamp += 10;
                     core.PollReceive();
+                }
         }
 
         private static byte[] Bytes(string hex) => hex.Split(' ').Select(b => Convert.ToByte(b, 16)).ToArray();
@@ -393,17 +399,18 @@ namespace Tests
         }
 
         [Fact]
-        public void Memory_read_is_served_by_the_device_to_the_tool()
+        public void Memory_read_is_served_by_the_device_to_the_tool_over_transport()
         {
             var (tool, device, maTool, maDevice) = MemoryAccessPair();
-            maDevice.GetData_ReadCommand += e => e.TransportDataBytes = new byte[] { 1, 2, 3, 4 };
+            byte[] memory = Enumerable.Range(1, 20).Select(i => (byte)i).ToArray();
+            maDevice.GetData_ReadCommand += e => e.TransportDataBytes = memory;
             object read = null;
             J1939_MA_ProgressProperties progress = null;
             maTool.MA_ProcessData_ReadCommand = (mode, sa, da, p, data) => { read = data; progress = p; };
 
-            SAE_Item_MA_RequestSession session = maTool.StartMemoryAccessRequestSession_Read(J1939_MA_MemoryAccessModeEnum.Direct, 0x30, 0, new[] { 0x1000 }, 4);
+            SAE_Item_MA_RequestSession session = maTool.StartMemoryAccessRequestSession_Read(J1939_MA_MemoryAccessModeEnum.Direct, 0x30, 0, new[] { 0x1000 }, 20);
             Pump(tool, device);
-            Assert.Equal(new byte[] { 1, 2, 3, 4 }, read);
+            Assert.Equal(memory, read);
             Assert.Equal(0x1000, ((J1939_MA_ProgressProperties_DirectAccess)progress).MemoryAddress);
             Assert.False(session.IsActive);
             Assert.False(maDevice.RQ_R_Sessions[0].IsActive);

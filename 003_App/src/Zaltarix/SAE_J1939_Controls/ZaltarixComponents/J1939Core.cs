@@ -76,9 +76,10 @@ namespace Zaltarix.SAE_J1939_Controls.ZaltarixComponents
         public event CAN_MessageEventHandler Tx_Message;
 
         /// <summary>
-        /// The definition database (shipped, undocumented and proprietary definitions).
+        /// The definition database (shipped, undocumented and proprietary definitions); the tracer
+        /// control looks its PGNs up here.
         /// </summary>
-        internal PgnFilter Filter
+        internal PgnFilter PgnDatabase
         {
             get { return this.filter; }
         }
