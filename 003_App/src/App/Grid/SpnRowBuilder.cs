@@ -180,7 +180,7 @@ namespace App.Grid
             if (extendedView)
             {
                 // The nine cells are SPN name, PGN label, acronym with PGN, source, destination,
-                // value, unit, priority and rate. RefreshHeader reads cells 5 to 7 by index, so
+                // value, unit, priority and rate. RefreshHeader reads cells 5 to 8 by index, so
                 // their positions must not move.
                 rowValues = new string[]
                 {
@@ -313,7 +313,7 @@ namespace App.Grid
                         var pgnText = !ShowHex ? pgnItem.PGN_Number.ToString() : CommonItems.FormatHexaString(pgnItem.PGN_Number.ToString(StringTable.Get(5603)), 4);
                         var sourceText = !ShowHex ? spn.SourceAddress.ToString() : CommonItems.FormatHexaString(spn.SourceAddress.ToString(StringTable.Get(5603)));
                         var destinationText = spn.DestinationAddress.HasValue ? (!ShowHex ? spn.DestinationAddress.ToString() : CommonItems.FormatHexaString(spn.DestinationAddress.Value.ToString(StringTable.Get(5603)))) : StringTable.Get(14080);
-                        // Value, unit and priority are copied from cells 5 to 7 as they are shown,
+                        // Value, unit, priority and rate are copied from cells 5 to 8 as they are shown,
                         // so switching the number base changes only the PGN, source and
                         // destination text.
                         var rowValues = new string[]
@@ -325,7 +325,8 @@ namespace App.Grid
                             destinationText,
                             row.Values[5],
                             row.Values[6],
-                            row.Values[7]
+                            row.Values[7],
+                            row.Values[8]
                         };
                         row.SetValues(rowValues);
                     }

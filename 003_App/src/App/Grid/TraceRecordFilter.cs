@@ -4,15 +4,12 @@ using System.ComponentModel.Design;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using Zaltarix.SAE_J1939;
-using Zaltarix.SAE_J1939.IO;
 using Zaltarix.SAE_J1939.SAE_Items;
 using Zaltarix.SAE_J1939.SAE_Declaration.Diagnostic;
 using Zaltarix.SAE_J1939_Controls;
-using Zaltarix.SAE_J1939_Controls.C1;
 using static Zaltarix.SAE_J1939_Controls.CommonItems;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using Zaltarix.SAE_J1939_Controls.Common.UI.Sae1939.PGN_Trace;
 namespace App.Grid
 {
     internal class TraceRecordFilter : FilterItemBase

@@ -216,6 +216,7 @@ namespace Zaltarix.SAE_J1939_Controls {
         /// files still load.
         /// </summary>
         public virtual void LoadFromXML(XmlNode node) {
+            if (node == null) return;
             if (node.Attributes[XML_NAME] != null) {
                 Name = node.Attributes[XML_NAME].Value;
             }
@@ -290,7 +291,7 @@ namespace Zaltarix.SAE_J1939_Controls {
                     ((System.Windows.Forms.UserControl)_parentControl).Invalidate();
                     break;
             }
-            _parentControl.Modified = true;
+            if (_parentControl != null) _parentControl.Modified = true;
         }
 
         /// <summary>
@@ -305,7 +306,7 @@ namespace Zaltarix.SAE_J1939_Controls {
                 ActionsMenuAvailable = ActionsMenuAvailable,
                 StatusBarVisible = StatusBarVisible,
                 TopMenuBackColor = TopMenuBackColor,
-                TopMenuPanelVisible = TopMenuPanelVisible
+                MouseOverColor = MouseOverColor
             };
 
             res.GridSettings.BackColorActive = this.GridSettings.BackColorActive;

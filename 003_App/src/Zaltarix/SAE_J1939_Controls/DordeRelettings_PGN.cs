@@ -26,7 +26,7 @@ namespace Zaltarix.SAE_J1939_Controls {
                 StatusBarVisible = this.StatusBarVisible,
                 DisplayHexa = this.DisplayHexa,
                 TopMenuBackColor = this.TopMenuBackColor,
-                TopMenuPanelVisible = this.TopMenuPanelVisible
+                MouseOverColor = this.MouseOverColor
             };
 
             res.GridSettings.BackColorActive = this.GridSettings.BackColorActive;

@@ -68,7 +68,7 @@ namespace Zaltarix.SAE_J1939_Controls {
                 PGN_DescriptionPanelVisible = this.PGN_DescriptionPanelVisible,
                 StatusBarVisible = this.StatusBarVisible,
                 TopMenuBackColor = this.TopMenuBackColor,
-                TopMenuPanelVisible = this.TopMenuPanelVisible
+                MouseOverColor = this.MouseOverColor
             };
 
             res.GridSettings.BackColorActive = this.GridSettings.BackColorActive;
@@ -106,6 +106,7 @@ namespace Zaltarix.SAE_J1939_Controls {
         /// attribute is absent.
         /// </summary>
         public override void LoadFromXML(XmlNode node) {
+            if (node == null) return;
             base.LoadFromXML(node);
             if (node.Attributes[XML_PGN_DATA_PANEL_VISIBLE] != null) {
                 _pgn_DataPanelVisible = node.Attributes[XML_PGN_DATA_PANEL_VISIBLE].Value == Tools.TRUE_STRING;

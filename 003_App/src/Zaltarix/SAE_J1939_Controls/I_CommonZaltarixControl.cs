@@ -20,5 +20,6 @@ namespace Zaltarix.SAE_J1939_Controls
         bool Modified { get; set; }
         string GetControlType();
         string GetDataType();
+        string Name { get; set; }
     }
 }

@@ -1,9 +1,7 @@
 using App.Grid;
 using Zaltarix.SAE_J1939;
 using Zaltarix.SAE_J1939.SAE_Interface;
-using Zaltarix.SAE_J1939_Controls.ZaltarixTabControl;
 using Zaltarix.SAE_J1939.SAE_Items;
-using Zaltarix.SAE_J1939.SAE_Device;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -47,7 +45,7 @@ public partial class Zaltarix_PGN_Tracer_Virtual : UserControl, I_CommonZaltarix
 		mergedRecords.AddRange(internalRecords);
 
 		object obj4 = statusLabel.Invoke(new Action(ShowSortingStatus));
-		mergedRecords.Sort();
+		mergedRecords.OrderCollection();
 	}
 
 	private void ShowMergingStatus()
@@ -107,7 +105,7 @@ public partial class Zaltarix_PGN_Tracer_Virtual : UserControl, I_CommonZaltarix
 						// The lookup uses both PGN number and source address; if m_CommonItems is
 						// not a PgnDatabase, the cast gives null and the catch below ends the
 						// pass.
-						sAE_TraceRecordItem.InternalPGN = (Owner.m_CommonItems as PgnDatabase).GetPGN_DescriptionItem_Instance(sAE_TraceRecordItem.PGN_Number, sAE_TraceRecordItem.SourceAddress);
+						sAE_TraceRecordItem.InternalPGN = (Owner.m_CommonItems as PgnFilter).GetPGN_DescriptionItem_Instance(sAE_TraceRecordItem.PGN_Number, sAE_TraceRecordItem.SourceAddress);
 					}
 
 					// If InternalPGN is null, the whole fallback applies: the table text followed

@@ -260,7 +260,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
                 }
             }
 
-            if (CurrentSA == null) return;
+            if (CurrentSA == null || this.cc8f6c417743a083c9ba11e345dc96578 == null) return;
 
             this.FormsSetSubAddress(CurrentSA, this.cc8f6c417743a083c9ba11e345dc96578.PGN_Number, Is_Already_Used_SA, this.cc8f6c417743a083c9ba11e345dc96578);
         }

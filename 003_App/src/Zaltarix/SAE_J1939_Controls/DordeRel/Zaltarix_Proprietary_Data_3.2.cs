@@ -1,0 +1,314 @@
+using System;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using App.Grid;
+using Zaltarix.SAE_J1939_Controls.ZaltarixComponents;
+
+namespace Zaltarix.SAE_J1939_Controls.DordeRel
+{
+    /// <summary>
+    /// The proprietary PGN and SPN definitions per source address: entries (one per address),
+    /// their PGNs and the SPNs of the current PGN, with the current SPN's layout. Set changes
+    /// hands them to the controller; the DBC import adds PGNs and SPNs through AddPGN and AddSPN.
+    /// </summary>
+    public partial class Zaltarix_Proprietary_Data_3
+    {
+        private PgnDefinition importTarget;
+        private ProprietaryDataEntry importEntry;
+
+        /// <summary>
+        /// The last message shown, also while the control is not on screen.
+        /// </summary>
+        internal string LastMessage;
+
+        public Zaltarix_Proprietary_Data_3()
+        {
+            this.InitializeComponent();
+        }
+
+        /// <summary>
+        /// Raised by the Apply button after the definitions went to the controller.
+        /// </summary>
+        public event EventHandler DataChanged;
+
+        [Category("Zaltarix")]
+        public Zaltarix_J1939_Controller J1939_Controller { get; set; }
+
+        /// <summary>
+        /// Edits made in this control since the definitions were loaded or applied.
+        /// </summary>
+        [Browsable(false)]
+        public bool Modified_Internal { get; set; }
+
+        /// <summary>
+        /// Definitions added from outside (the DBC import) since they were loaded or applied.
+        /// </summary>
+        [Browsable(false)]
+        public bool Modified_External { get; set; }
+
+        internal ProprietaryDataList ProprietaryData { get; private set; } = new ProprietaryDataList();
+
+        /// <summary>
+        /// Takes the workspace section (StringTable id 4897): its list element (id 7458), or the
+        /// node itself when it is the list; null gives no definitions. Clears both flags.
+        /// </summary>
+        public void LoadData(XmlNode node)
+        {
+            XmlNode list = node?.ChildNodes.Cast<XmlNode>().FirstOrDefault(child => child.LocalName == StringTable.GetString(7458)) ?? node;
+            this.ProprietaryData = ProprietaryDataList.FromXmlNode(list) ?? new ProprietaryDataList();
+            this.Modified_Internal = false;
+            this.Modified_External = false;
+            this.importTarget = null;
+            this.cf0fcb1272a3f3ececc3a361083a8f9bf.Rows.Clear();
+            this.cd918a1c4c27760848c9b6f091cb73d8e.Rows.Clear();
+            this.cebc8c151f7b6d6dc89987ae0b4b1fd53.Rows.Clear();
+            this.cf6e707454c8942a3323cb6b6cee5f4eb = null;
+            this.cc8f6c417743a083c9ba11e345dc96578 = null;
+            this.c724dff34b5bb0b53964657ee310d6697 = null;
+            foreach (ProprietaryDataEntry entry in this.ProprietaryData.ProprietaryDataCollection)
+            {
+                this.AddBrightNewSPAndSelect(entry);
+            }
+            if (this.ProprietaryData.ProprietaryDataCollection.Count > 0)
+            {
+                this.cf6e707454c8942a3323cb6b6cee5f4eb = this.ProprietaryData.ProprietaryDataCollection[0];
+                this.FillListOfPGN();
+            }
+        }
+
+        /// <summary>
+        /// The workspace section (an element named by StringTable id 4897) holding the list, the
+        /// shape LoadData and the controller read.
+        /// </summary>
+        public XmlNode GetProprietaryNode()
+        {
+            XmlDocument doc = new XmlDocument();
+            XmlNode section = doc.CreateNode(XmlNodeType.Element, StringTable.GetString(4897), null);
+            section.AppendChild(doc.ImportNode(this.ProprietaryData.ToXmlNode(), true));
+            return section;
+        }
+
+        /// <summary>
+        /// Hands the definitions to the controller and clears both flags.
+        /// </summary>
+        public void SetChanges()
+        {
+            if (this.ce56e89f596e6220bf676a72cee506d71)
+            {
+                this.ApplyPendingChanges();
+            }
+            if (this.J1939_Controller != null)
+            {
+                this.J1939_Controller.ProprietaryXmlData = this.GetProprietaryNode();
+            }
+            this.Modified_Internal = false;
+            this.Modified_External = false;
+        }
+
+        /// <summary>
+        /// Adds (or replaces) a PGN in the entry of the source address, made when missing; the
+        /// SPNs of following AddSPN calls go into it.
+        /// </summary>
+        public void AddPGN(uint pgn, byte sa, byte priority, int size, int cycleMs, string name)
+        {
+            ProprietaryDataEntry entry = this.ProprietaryData.ProprietaryDataCollection.FirstOrDefault(e => e.SourceAddress == sa);
+            if (entry == null)
+            {
+                entry = new ProprietaryDataEntry { SourceAddress = sa };
+                this.ProprietaryData.ProprietaryDataCollection.Add(entry);
+                this.AddBrightNewSPAndSelect(entry);
+            }
+            this.importTarget = SpnDefinitions.AddPgn(entry.InternalData, pgn, name, priority, size, cycleMs);
+            this.importEntry = entry;
+            this.Modified_External = true;
+            if (entry == this.cf6e707454c8942a3323cb6b6cee5f4eb)
+            {
+                this.FillListOfPGN();
+            }
+        }
+
+        /// <summary>
+        /// Adds an SPN to the PGN of the last AddPGN, at the start bit counted over the whole
+        /// payload, scaled by factor and offset within min..max. Nothing happens before an AddPGN.
+        /// </summary>
+        public void AddSPN(string name, uint spn, int startBit, int size, double factor, double offset, double min, double max)
+        {
+            if (this.importTarget == null)
+            {
+                return;
+            }
+            SpnDefinitions.AddSpn(this.importEntry.InternalData, this.importTarget, spn, name, "", startBit / 8, startBit % 8, size, factor, offset, min, max);
+            this.Modified_External = true;
+            if (this.importTarget == this.cc8f6c417743a083c9ba11e345dc96578)
+            {
+                this.FillListOfSPN();
+            }
+        }
+
+        /// <summary>
+        /// Shows the text in a message box while the control is on screen.
+        /// </summary>
+        internal void ShowMsg(string text)
+        {
+            this.LastMessage = text;
+            if (this.Visible)
+            {
+                MessageBox.Show(this, text);
+            }
+        }
+
+        /// <summary>
+        /// Lists the SPNs of the current PGN; the first becomes the current SPN.
+        /// </summary>
+        private void FillListOfSPN()
+        {
+            bool guard = this.cf0d6e5f09d4f0cb69aecf7310c61da35;
+            this.cf0d6e5f09d4f0cb69aecf7310c61da35 = true;
+            this.cebc8c151f7b6d6dc89987ae0b4b1fd53.Rows.Clear();
+            this.c724dff34b5bb0b53964657ee310d6697 = null;
+            if (this.cc8f6c417743a083c9ba11e345dc96578 != null)
+            {
+                foreach (Spn spn in this.cc8f6c417743a083c9ba11e345dc96578.SPNs)
+                {
+                    int row = this.cebc8c151f7b6d6dc89987ae0b4b1fd53.Rows.Add(spn.SPN_Number, spn.Description?.SPN_Name);
+                    this.cebc8c151f7b6d6dc89987ae0b4b1fd53.Rows[row].Tag = spn;
+                }
+                this.ShowSpn(this.cc8f6c417743a083c9ba11e345dc96578.SPNs.FirstOrDefault());
+            }
+            this.cf0d6e5f09d4f0cb69aecf7310c61da35 = guard;
+        }
+
+        /// <summary>
+        /// Makes the SPN current and shows its layout in the entries.
+        /// </summary>
+        private void ShowSpn(Spn spn)
+        {
+            bool guard = this.cf0d6e5f09d4f0cb69aecf7310c61da35;
+            this.cf0d6e5f09d4f0cb69aecf7310c61da35 = true;
+            this.c724dff34b5bb0b53964657ee310d6697 = spn;
+            if (spn != null)
+            {
+                this.cde6f95eb1a747f6030dfd07e168dfdec.Value = Math.Min(spn.PropertiesSPN.StartPosByte, (int)this.cde6f95eb1a747f6030dfd07e168dfdec.Maximum);
+                this.cc324c1052f73368167d19c167e14afa3.Value = Math.Min(spn.PropertiesSPN.StartPosBit, 7);
+                this.cbeee0fbf5e8fcf2eedbeec6085a42eac.Value = Math.Max(1, Math.Min(spn.PropertiesSPN.Length, 64));
+            }
+            this.cf0d6e5f09d4f0cb69aecf7310c61da35 = guard;
+        }
+
+        /// <summary>
+        /// Applies the entries to the current SPN: whole bytes from byte 0 of its start byte in
+        /// length mode, else start byte, start bit and length. Clears the pending flag.
+        /// </summary>
+        private void ApplyPendingChanges()
+        {
+            Spn spn = this.c724dff34b5bb0b53964657ee310d6697;
+            if (spn != null)
+            {
+                spn.PropertiesSPN.StartPosByte = (int)this.cde6f95eb1a747f6030dfd07e168dfdec.Value;
+                if (this.cdb095c725eb565969f10e48da544b27e.Checked)
+                {
+                    spn.PropertiesSPN.StartPosBit = 0;
+                    spn.PropertiesSPN.Length = (int)this.c2afb7a26bef21d1b75691f08ee377123.Value * 8;
+                }
+                else
+                {
+                    spn.PropertiesSPN.StartPosBit = (int)this.cc324c1052f73368167d19c167e14afa3.Value;
+                    spn.PropertiesSPN.Length = (int)this.cbeee0fbf5e8fcf2eedbeec6085a42eac.Value;
+                }
+                if (spn.Slot != null)
+                {
+                    spn.Slot.Bit_Length = spn.PropertiesSPN.Length;
+                }
+            }
+            this.ce56e89f596e6220bf676a72cee506d71 = false;
+            this.Modified_Internal = true;
+        }
+
+        private string ConvertDEC_To_HEX(uint pgn)
+        {
+            return CommonItems.FormatHexaString(pgn.ToString("X"));
+        }
+
+        private string ConvertSA_To_HEX(uint sa)
+        {
+            return CommonItems.FormatHexaByte((byte)sa);
+        }
+
+        /// <summary>
+        /// Empty when the cell holds an address (0-255 in decimal), else the error text.
+        /// </summary>
+        private string ConvertDataBase_To_DataBase(int column, int row)
+        {
+            object value = this.cf0fcb1272a3f3ececc3a361083a8f9bf[column, row].Value;
+            return byte.TryParse(value?.ToString(), out byte _) ? "" : "THE SOURCE ADDRESS MUST BE A NUMBER FROM 0 TO 255.";
+        }
+
+        /// <summary>
+        /// Copies the PGN definition with its SPNs into the target entry unless the entry already
+        /// defines that PGN.
+        /// </summary>
+        private void FormsSetSubAddress(ProprietaryDataEntry target, uint pgn, byte sa, PgnDefinition definition)
+        {
+            if (target.FindPgn(pgn) != null)
+            {
+                return;
+            }
+            PgnDefinition copy = SpnDefinitions.AddPgn(target.InternalData, pgn, definition.Description.PGN_Label, definition.Priority, definition.DataLength, definition.Description.TransmissionRate);
+            copy.Description.PGN_Acronym = definition.Description.PGN_Acronym;
+            foreach (Spn spn in definition.SPNs)
+            {
+                SpnDefinitions.AddSpn(target.InternalData, copy, spn.SPN_Number, spn.Description?.SPN_Name, spn.Description?.SPN_Unit, spn.PropertiesSPN.StartPosByte, spn.PropertiesSPN.StartPosBit,
+                    spn.PropertiesSPN.Length, spn.Slot?.Scaling ?? 1, spn.Slot?.Offset ?? 0, spn.Slot?.RangeFrom ?? 0, spn.Slot?.RangeTo ?? 0);
+            }
+            this.Modified_Internal = true;
+        }
+
+        /// <summary>
+        /// Adds an SPN with the proposed number (one byte at byte 0) to the current PGN.
+        /// </summary>
+        private void AddSpnToCurrentPgn()
+        {
+            if (this.cf6e707454c8942a3323cb6b6cee5f4eb == null || this.cc8f6c417743a083c9ba11e345dc96578 == null)
+            {
+                return;
+            }
+            uint number = (uint)this.c778b1a81402cf0cef77635dacf89e855.Value;
+            SpnDefinitions.AddSpn(this.cf6e707454c8942a3323cb6b6cee5f4eb.InternalData, this.cc8f6c417743a083c9ba11e345dc96578, number, "SPN " + number.ToString(), "", 0, 0, 8, 1, 0, 0, 255);
+            this.Modified_Internal = true;
+            this.FillListOfSPN();
+        }
+
+        private void OnPgnRowEnter(object sender, DataGridViewCellEventArgs e)
+        {
+            if (this.cf0d6e5f09d4f0cb69aecf7310c61da35 || !(this.cd918a1c4c27760848c9b6f091cb73d8e.Rows[e.RowIndex].Tag is PgnDefinition pgn))
+            {
+                return;
+            }
+            this.cc8f6c417743a083c9ba11e345dc96578 = pgn;
+            this.FillListOfSPN();
+        }
+
+        private void OnSpnRowEnter(object sender, DataGridViewCellEventArgs e)
+        {
+            if (this.cf0d6e5f09d4f0cb69aecf7310c61da35)
+            {
+                return;
+            }
+            if (this.ce56e89f596e6220bf676a72cee506d71)
+            {
+                this.ApplyPendingChanges();
+            }
+            this.ShowSpn(this.cebc8c151f7b6d6dc89987ae0b4b1fd53.Rows[e.RowIndex].Tag as Spn);
+        }
+
+        private void OnLayoutChanged(object sender, EventArgs e)
+        {
+            if (!this.cf0d6e5f09d4f0cb69aecf7310c61da35)
+            {
+                this.ce56e89f596e6220bf676a72cee506d71 = true;
+            }
+        }
+    }
+}

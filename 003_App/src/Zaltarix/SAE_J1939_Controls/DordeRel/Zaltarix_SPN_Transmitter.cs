@@ -1,0 +1,359 @@
+using App.Grid;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using Zaltarix.SAE_J1939.SAE_Interface;
+using Zaltarix.SAE_J1939.SAE_Items;
+using Zaltarix.SAE_J1939_Controls.ZaltarixComponents;
+
+namespace Zaltarix.SAE_J1939_Controls.DordeRel
+{
+    /// <summary>
+    /// The outgoing SPNs of one simulated ECU: the transmitter of the multi-controller's ECU at
+    /// the assigned source address, or the controller's own transmitter without a
+    /// multi-controller. Values are edited in the grid; a double click on an SPN row edits the
+    /// bytes of its PGN.
+    /// </summary>
+    public partial class Zaltarix_SPN_Transmitter : ZaltarixGridControl
+    {
+        private const int ValueColumn = 5;
+
+        private readonly SpnRowBuilder builder = new SpnRowBuilder();
+        private readonly SAE_Items_SPN_Collection noSpns = new SAE_Items_SPN_Collection();
+        private readonly NumericUpDown newSpn = Number(524287);
+        private readonly NumericUpDown newAddress = Number(255, 255);
+        private readonly GroupBox addSpnBox;
+        private readonly CheckBox enableBox;
+        private Zaltarix_J1939_MultiController multiController;
+        private I_SPN_Transmitter transmitter;
+        private byte boundAddress;
+        private bool? pendingEnable;
+        private bool showingMode;
+
+        public Zaltarix_SPN_Transmitter() : base(new DataGridHost(), Zaltarix_SPN_Listener.SpnColumns)
+        {
+            this.UserSettings = new DordeRelettings_SPN(this);
+            this.builder.Grid = this.grid;
+            this.grid.ReadOnly = false;
+            foreach (DataGridViewColumn column in this.grid.Columns)
+            {
+                column.ReadOnly = column.Index != ValueColumn;
+            }
+            this.grid.CellBeginEdit += (s, e) => e.Cancel = DataGridHost.ContextOf(this.grid.Rows[e.RowIndex])?.DataReference_1 is not SAE_Item_SPN_Full;
+            this.grid.CellEndEdit += (s, e) => this.SetValue(DataGridHost.ContextOf(this.grid.Rows[e.RowIndex]), this.grid[e.ColumnIndex, e.RowIndex].Value as string);
+            this.grid.CellDoubleClick += (s, e) => this.EditPgn(e.RowIndex);
+            this.enableBox = this.AddCheckBox("Transmit", (s, e) =>
+            {
+                if (!this.showingMode)
+                {
+                    this.SetTransmitMode(this.enableBox.Checked);
+                }
+            });
+            this.AddButton("Select all", (s, e) => this.All_SPN_Selection(true));
+            this.AddButton("Select none", (s, e) => this.All_SPN_Selection(false));
+            Button add = new Button { Text = "Add", AutoSize = true };
+            add.Click += (s, e) => this.AddSpn((uint)this.newSpn.Value, (byte)this.newAddress.Value);
+            this.addSpnBox = this.AddBox("Add SPN", Caption("SPN"), this.newSpn, Caption("DA"), this.newAddress, add);
+        }
+
+        [Category("Zaltarix")]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public DordeRelettings_SPN UserSettings { get; set; }
+
+        /// <summary>
+        /// With a multi-controller the control shows the ECU at CurrentMultiControllerSA (or the
+        /// address last assigned); without one, the transmitter of J1939_Controller.
+        /// </summary>
+        [Category("Zaltarix")]
+        public Zaltarix_J1939_MultiController MultiController
+        {
+            get => this.multiController;
+            set
+            {
+                this.multiController = value;
+                this.AssignController(this.CurrentMultiControllerSA);
+            }
+        }
+
+        [Category("Zaltarix")]
+        public byte CurrentMultiControllerSA { get; set; }
+
+        /// <summary>
+        /// The source address of the transmitter shown.
+        /// </summary>
+        [Browsable(false)]
+        public byte ControlSourceAddress => this.multiController != null ? this.boundAddress : (this.J1939_Controller?.ControlSourceAddress ?? CommonItems.NULL_ADDRESS);
+
+        /// <summary>
+        /// The transmitter's enable flag; kept here until a transmitter is bound.
+        /// </summary>
+        [Category("Zaltarix")]
+        public bool SPN_TransmitEnable
+        {
+            get => this.transmitter?.SPN_TransmitEnable ?? this.pendingEnable ?? false;
+            set
+            {
+                if (this.transmitter != null)
+                {
+                    this.transmitter.SPN_TransmitEnable = value;
+                }
+                else
+                {
+                    this.pendingEnable = value;
+                }
+                this.ShowMode();
+            }
+        }
+
+        /// <summary>
+        /// The transmitted items as the XML text of their collection; setting text loads them.
+        /// </summary>
+        [Category("Zaltarix")]
+        public string SPN_TransmitterData
+        {
+            get => this.SPN_Collection_Out.ToXML_string(false);
+            set => this.TransmittedItemsFromString_XML(value);
+        }
+
+        [Browsable(false)]
+        public SAE_Items_SPN_Collection SPN_Collection_Out => this.transmitter?.SPN_Collection_Out ?? this.noSpns;
+
+        internal override DordeRelettings Settings => this.UserSettings;
+
+        internal override RowBuilderBase Builder => this.builder;
+
+        public override string GetControlType() => nameof(Zaltarix_SPN_Transmitter);
+
+        public override string GetDataType() => SAE_Item_SPN_Full.ItemTypeName;
+
+        internal override void SetDefaultGroupRules(GroupRulesCollections rules) => rules.SetDefaultCollection_SPN();
+
+        internal override IList<Enum> EffectiveGroups() => WithoutNone(this.CurrentGroups(GroupEnum_SPN.NONE), GroupEnum_SPN.NONE);
+
+        internal override void AdoptSettings(DordeRelettings settings)
+        {
+            if (settings is DordeRelettings_SPN own)
+            {
+                this.UserSettings = own;
+            }
+        }
+
+        internal override void ApplyPanels(DordeRelettings settings)
+        {
+            if (settings is DordeRelettings_SPN spn)
+            {
+                this.addSpnBox.Visible = spn.AddSPN_PanelVisible;
+            }
+        }
+
+        /// <summary>
+        /// Shows the ECU at the source address (multi-controller) and binds its transmitter.
+        /// </summary>
+        public void AssignController(byte sourceAddress)
+        {
+            this.CurrentMultiControllerSA = sourceAddress;
+            this.boundAddress = sourceAddress;
+            this.BindController();
+        }
+
+        internal override void BindController()
+        {
+            if (this.transmitter != null)
+            {
+                this.transmitter.SPN_TransmittModeChanged -= this.OnTransmitModeChanged;
+            }
+            this.transmitter = this.multiController != null ? this.multiController.Get_SPN_Transmitter(this.boundAddress) : this.J1939_Controller?.Get_SPN_Transmitter();
+            if (this.transmitter != null)
+            {
+                this.transmitter.SPN_TransmittModeChanged += this.OnTransmitModeChanged;
+                if (this.pendingEnable.HasValue)
+                {
+                    this.transmitter.SPN_TransmitEnable = this.pendingEnable.Value;
+                    this.pendingEnable = null;
+                }
+            }
+            this.statusLabel.Text = this.transmitter == null ? DordeRelettings.ControllerNotConnectedMessage : "";
+            this.ShowMode();
+            this.RebuildGrid();
+        }
+
+        /// <summary>
+        /// Fills the grid again from the transmitted items.
+        /// </summary>
+        public void AssignItemCollection()
+        {
+            this.RebuildGrid();
+        }
+
+        internal override void RebuildGrid()
+        {
+            this.builder.Clear();
+            this.builder.Groups = this.CurrentGroups(GroupEnum_SPN.NONE);
+            foreach (SAE_Item_SPN_Full spn in this.SPN_Collection_Out.SAE_ItemList.OfType<SAE_Item_SPN_Full>().ToList())
+            {
+                this.ShowItem(spn, spn.ParentPGN, true);
+            }
+        }
+
+        internal override void RefreshHex()
+        {
+            this.builder.ShowHex = this.HexaMode;
+            foreach (DataGridViewRow row in this.grid.Rows)
+            {
+                FilterContext context = DataGridHost.ContextOf(row);
+                if (context != null)
+                {
+                    this.builder.RefreshHeader(context);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Switches transmission on or off; the transmitter raises its mode event on a change.
+        /// </summary>
+        public void SetTransmitMode(bool enable)
+        {
+            if (this.transmitter != null)
+            {
+                this.transmitter.SetTransmitMode(enable);
+            }
+            else
+            {
+                this.pendingEnable = enable;
+            }
+            this.ShowMode();
+        }
+
+        /// <summary>
+        /// Marks every SPN and PGN active or not; the transmitter sends only active items.
+        /// </summary>
+        public void All_SPN_Selection(bool selected)
+        {
+            foreach (SAE_Item_Base item in this.SPN_Collection_Out.SAE_ItemList)
+            {
+                item.IsActive = selected;
+            }
+            if (this.transmitter != null)
+            {
+                foreach (SAE_Item_Base item in this.transmitter.PGN_Collection_Out.SAE_ItemList)
+                {
+                    item.IsActive = selected;
+                }
+            }
+            this.RefreshItemRows();
+            this.Modified = true;
+        }
+
+        /// <summary>
+        /// Replaces the transmitted items by those of the collection XML text; empty text loads
+        /// nothing.
+        /// </summary>
+        public void TransmittedItemsFromString_XML(string xml)
+        {
+            if (string.IsNullOrEmpty(xml))
+            {
+                return;
+            }
+            if (this.multiController != null)
+            {
+                this.multiController.TransmittedItemsFromString_XML_SPN(this.boundAddress, xml);
+                this.BindController();
+                return;
+            }
+            if (this.transmitter != null)
+            {
+                XmlDocument doc = new XmlDocument();
+                doc.LoadXml(xml);
+                SAE_Items_SPN_Collection items = new SAE_Items_SPN_Collection();
+                items.FromXML(this.GetControlType(), this.GetDataType(), doc.DocumentElement, false);
+                this.transmitter.Clear_SPNs_Out();
+                foreach (SAE_Item_SPN_Full spn in items.SAE_ItemList.OfType<SAE_Item_SPN_Full>())
+                {
+                    this.transmitter.Add_SPN_Out(spn);
+                }
+            }
+            this.RebuildGrid();
+        }
+
+        internal void AddSpn(uint spnNumber, byte destinationAddress)
+        {
+            SAE_Item_SPN_Full spn = this.transmitter?.Add_SPN_Out(spnNumber, destinationAddress);
+            if (spn == null)
+            {
+                this.ShowMessage(DordeRelettings.TransmitterErrorMessage);
+                return;
+            }
+            this.ShowItem(spn, spn.ParentPGN, true);
+            this.Modified = true;
+        }
+
+        internal override void DeleteItem(FilterContext row)
+        {
+            if (row.DataReference_1 is SAE_Item_SPN_Full spn)
+            {
+                this.transmitter?.Delete_SPN_Out(spn);
+                this.builder.RemoveRow(row);
+            }
+        }
+
+        internal override void ClearItems()
+        {
+            this.transmitter?.Clear_SPNs_Out();
+            this.builder.Clear();
+        }
+
+        /// <summary>
+        /// Takes an edited value cell into the SPN: text for a text slot, else a number; text
+        /// that is not a number leaves the value.
+        /// </summary>
+        private void SetValue(FilterContext row, string text)
+        {
+            if (!(row?.DataReference_1 is SAE_Item_SPN_Full spn))
+            {
+                return;
+            }
+            if (spn.Slot != null && SlotChecker.IsTextSlot(spn.Slot))
+            {
+                spn.Value_String = text ?? "";
+            }
+            else if (SAE_Item_Base.ParseDouble(text, out double value))
+            {
+                spn.Value = value;
+            }
+            this.ShowItem(spn, spn.ParentPGN, true);
+            this.Modified = true;
+        }
+
+        private void EditPgn(int rowIndex)
+        {
+            FilterContext row = rowIndex >= 0 ? DataGridHost.ContextOf(this.grid.Rows[rowIndex]) : null;
+            if (row == null || row.IsGroupRow || !(row.DataReference_2 is SAE_Item_PGN_Full pgn))
+            {
+                return;
+            }
+            using (FormEditPGN form = new FormEditPGN { ECU_SPN = this, PGN = pgn })
+            {
+                if (form.ShowDialog(this) == DialogResult.OK)
+                {
+                    this.RefreshItemRows();
+                    this.Modified = true;
+                }
+            }
+        }
+
+        private void OnTransmitModeChanged(TransmittModeChangesEventArgs e)
+        {
+            this.RunOnUi(this.ShowMode);
+        }
+
+        private void ShowMode()
+        {
+            this.showingMode = true;
+            this.enableBox.Checked = this.SPN_TransmitEnable;
+            this.showingMode = false;
+        }
+    }
+}
