@@ -103,7 +103,7 @@ public partial class Zaltarix_PGN_Tracer_Virtual : UserControl, I_CommonZaltarix
 					if (sAE_TraceRecordItem != null)
 					{
 						// The lookup uses both PGN number and source address; if m_CommonItems is
-						// not a PgnDatabase, the cast gives null and the catch below ends the
+						// not a PgnFilter, the cast gives null and the catch below ends the
 						// pass.
 						sAE_TraceRecordItem.InternalPGN = (Owner.m_CommonItems as PgnFilter).GetPGN_DescriptionItem_Instance(sAE_TraceRecordItem.PGN_Number, sAE_TraceRecordItem.SourceAddress);
 					}
