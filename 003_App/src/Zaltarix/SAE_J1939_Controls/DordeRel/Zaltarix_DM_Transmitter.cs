@@ -179,9 +179,9 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
 
         internal override RowBuilderBase Builder => this.builder;
 
-        public override string GetControlType() => nameof(Zaltarix_DM_Transmitter);
+        public override string GetControlType() => Zaltarix_J1939_MultiController.DM_ControlType;
 
-        public override string GetDataType() => SAE_Item_DTC.DtcItemKindName;
+        public override string GetDataType() => Zaltarix_J1939_MultiController.DM_DataType;
 
         internal override void SetDefaultGroupRules(GroupRulesCollections rules) => rules.SetDefaultCollection_DM();
 

@@ -166,7 +166,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         /// </summary>
         internal void RequestSpn(uint spnNumber, byte destinationAddress)
         {
-            PgnDefinition pgn = this.J1939_Controller?.GetSpnEntry(spnNumber, destinationAddress);
+            PgnDefinition pgn = this.J1939_Controller?.GetSpnEntry(spnNumber, destinationAddress)?.ParentPGNs.FirstOrDefault();
             if (pgn == null || this.listener == null)
             {
                 this.ShowMessage(DordeRelettings.SpnNotFoundMessage);

@@ -125,9 +125,9 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
 
         internal override RowBuilderBase Builder => this.builder;
 
-        public override string GetControlType() => nameof(Zaltarix_SPN_Transmitter);
+        public override string GetControlType() => Zaltarix_J1939_MultiController.SPN_ControlType;
 
-        public override string GetDataType() => SAE_Item_SPN_Full.ItemTypeName;
+        public override string GetDataType() => Zaltarix_J1939_MultiController.SPN_DataType;
 
         internal override void SetDefaultGroupRules(GroupRulesCollections rules) => rules.SetDefaultCollection_SPN();
 
