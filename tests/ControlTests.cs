@@ -473,6 +473,7 @@ namespace Tests
             Assert.Equal(((byte?)10, 65280u, 1, 2.0), (entry.SourceAddress, entry.FindPgn(65280).PGN_Number, spn.PropertiesSPN.StartPosByte, spn.Slot.Scaling));
             Assert.Null(entry.FindSpn(520001));
             Assert.False(loaded.Modified_External);
+            Assert.Null(loaded.LastMessage);
 
             editor.SetChanges();
             Assert.False(editor.Modified_External);
@@ -525,6 +526,35 @@ namespace Tests
             manager.ClearItems();
             Assert.Equal(0, manager.grid.Rows.Count);
             manager.FindForm().Close();
+        }
+
+        private class LampEditor : LampStatusEditor
+        {
+            public bool Key(Keys key) => this.ProcessDialogKey(key);
+        }
+
+        [Fact]
+        public void Lamp_cells_of_the_dtc_grid_commit_on_return_and_restore_on_escape()
+        {
+            Zaltarix_DM_Transmitter transmitter = Hosted(new Zaltarix_DM_Transmitter { J1939_Controller = Controller() });
+            transmitter.AddDtc(J1939_DM_MessageTypeEnum.DM1, 100, 1, 3);
+            SAE_Item_DTC dtc = (SAE_Item_DTC)transmitter.DTC_Collection_Out[0];
+            DataGridView grid = transmitter.grid;
+
+            grid.CurrentCell = grid[6, 0];
+            LampEditor editor = new LampEditor { EditingControlDataGridView = grid, EditingControlRowIndex = 0 };
+            dtc.Status_Full.StatusMIL.LampStatus = J1939_DM_LampStatusEnum.ON;
+            editor.Key(Keys.Return);
+            Assert.Equal("ON/NOT", grid[6, 0].Value);
+            Assert.Equal(LampStatusEditor.MilColor, grid[6, 0].Style.BackColor);
+
+            grid.CurrentCell = grid[7, 0];
+            editor = new LampEditor { EditingControlDataGridView = grid, EditingControlRowIndex = 0 };
+            dtc.Status_Full.StatusAWL.LampStatus = J1939_DM_LampStatusEnum.ON;
+            editor.Key(Keys.Escape);
+            Assert.Equal(J1939_DM_LampStatusEnum.OFF, dtc.Status_Full.StatusAWL.LampStatus);
+            Assert.Equal("OFF/NOT", grid[7, 0].Value);
+            Assert.Equal(Color.White, grid[7, 0].Style.BackColor);
         }
     }
 }

@@ -55,9 +55,9 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
                 column.ReadOnly = !LampColumns.Contains(column.HeaderText);
             }
             this.grid.CellBeginEdit += (s, e) => e.Cancel = DataGridHost.ContextOf(this.grid.Rows[e.RowIndex])?.DataReference_1 is not SAE_Item_DTC;
-            this.grid.CellValueChanged += (s, e) =>
+            this.grid.CellEndEdit += (s, e) =>
             {
-                if (!this.showing && e.ColumnIndex >= DtcColumns.Length)
+                if (e.ColumnIndex >= DtcColumns.Length)
                 {
                     this.Modified = true;
                 }
@@ -249,14 +249,12 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
 
         internal override void RebuildGrid()
         {
-            this.showing = true;
             this.builder.Clear();
             this.builder.Groups = this.CurrentGroups(GroupEnum_DM.NONE);
             foreach (SAE_Item_DTC dtc in this.DTC_Collection_Out.SAE_ItemList.OfType<SAE_Item_DTC>().ToList())
             {
                 this.ShowItem(dtc);
             }
-            this.showing = false;
         }
 
         internal override void RefreshHex()

@@ -231,7 +231,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             this.spnList.Items.Clear();
             if (record != null)
             {
-                this.spnList.Items.AddRange(TraceGridView.DecodeSpns(record, null).ToArray<object>());
+                this.spnList.Items.AddRange(TraceGridView.DecodeSpns(record, this.J1939_Controller?._j1939_Controller.PgnDatabase).ToArray<object>());
             }
         }
 

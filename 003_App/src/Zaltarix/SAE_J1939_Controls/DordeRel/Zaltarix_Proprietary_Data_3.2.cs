@@ -303,6 +303,18 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             this.ShowSpn(this.cebc8c151f7b6d6dc89987ae0b4b1fd53.Rows[e.RowIndex].Tag as Spn);
         }
 
+        /// <summary>
+        /// Edits of an address cell; values the code puts in while the guard is raised are not
+        /// edits (Mono reports the cells of added rows as changed).
+        /// </summary>
+        private void OnSaCellValueChanged(object sender, DataGridViewCellEventArgs e)
+        {
+            if (!this.cf0d6e5f09d4f0cb69aecf7310c61da35 && e.RowIndex >= 0)
+            {
+                this.dataGridViewPROP_SA_CellValueChanged(sender, e);
+            }
+        }
+
         private void OnLayoutChanged(object sender, EventArgs e)
         {
             if (!this.cf0d6e5f09d4f0cb69aecf7310c61da35)

@@ -85,7 +85,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             this.cc324c1052f73368167d19c167e14afa3.ValueChanged += this.OnLayoutChanged;
             this.cbeee0fbf5e8fcf2eedbeec6085a42eac.ValueChanged += this.OnLayoutChanged;
             this.cf0fcb1272a3f3ececc3a361083a8f9bf.RowEnter += this.dataGridViewPROP_SA_SelectionChanged;
-            this.cf0fcb1272a3f3ececc3a361083a8f9bf.CellValueChanged += this.dataGridViewPROP_SA_CellValueChanged;
+            this.cf0fcb1272a3f3ececc3a361083a8f9bf.CellValueChanged += this.OnSaCellValueChanged;
             this.cd918a1c4c27760848c9b6f091cb73d8e.RowEnter += this.dataGridViewPGN_SelectionChanged;
             this.cd918a1c4c27760848c9b6f091cb73d8e.RowEnter += this.OnPgnRowEnter;
             this.cebc8c151f7b6d6dc89987ae0b4b1fd53.RowEnter += this.OnSpnRowEnter;
