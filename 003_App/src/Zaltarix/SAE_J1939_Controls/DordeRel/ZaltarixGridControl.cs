@@ -32,7 +32,11 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         private readonly int uiThread = Thread.CurrentThread.ManagedThreadId;
         private Zaltarix_J1939_Controller controller;
         private bool hexaMode;
-        private bool fillingGroups;
+
+        /// <summary>
+        /// The control's settings object, of the type its UserSettings property names.
+        /// </summary>
+        internal DordeRelettings settings;
 
         /// <summary>
         /// The last message shown, also while the control is not on screen.
@@ -76,7 +80,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         }
 
         #region what each control supplies
-        internal abstract DordeRelettings Settings { get; }
+        internal DordeRelettings Settings => this.settings;
 
         internal abstract void SetDefaultGroupRules(GroupRulesCollections rules);
 
@@ -98,13 +102,6 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         internal virtual RowBuilderBase Builder => null;
 
         /// <summary>
-        /// Takes the settings object when it is the control's own settings type.
-        /// </summary>
-        internal virtual void AdoptSettings(DordeRelettings settings)
-        {
-        }
-
-        /// <summary>
         /// Shows or hides the control's additional boxes.
         /// </summary>
         internal virtual void ApplyPanels(DordeRelettings settings)
@@ -120,8 +117,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         }
 
         /// <summary>
-        /// Shows the rows again in the current number base: headers and cells through the
-        /// builder, or a rebuild where the builder has no RefreshHeader of its own.
+        /// Shows the rows again in the current number base, through the builder's RefreshHeader.
         /// </summary>
         internal virtual void RefreshHex()
         {
@@ -130,7 +126,14 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
                 return;
             }
             this.Builder.ShowHex = this.hexaMode;
-            this.RebuildGrid();
+            foreach (DataGridViewRow row in this.grid.Rows)
+            {
+                FilterContext context = DataGridHost.ContextOf(row);
+                if (context != null)
+                {
+                    this.Builder.RefreshHeader(context);
+                }
+            }
         }
 
         public abstract string GetControlType();
@@ -213,25 +216,12 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             {
                 return;
             }
-            this.AdoptSettings(settings);
-            this.topPanel.BackColor = settings.TopMenuBackColor;
-            this.topPanel.Visible = settings.TopMenuPanelVisible;
-            this.groupsCombo.Visible = settings.GroupsPanelVisible;
-            this.statusStrip.Visible = settings.StatusBarVisible;
-            this.grid.ContextMenuStrip = settings.ActionsMenuAvailable ? this.gridMenu : null;
-            foreach (Control control in this.topPanel.Controls)
+            if (settings.GetType() == this.settings.GetType())
             {
-                if (control is ButtonBase button)
-                {
-                    button.FlatAppearance.MouseOverBackColor = settings.MouseOverColor;
-                }
+                this.settings = settings;
             }
+            ApplyFrame(this, settings, this.topPanel, this.groupsCombo, this.statusStrip, this.grid, this.gridMenu);
             this.ApplyPanels(settings);
-            if (!string.IsNullOrEmpty(settings.GroupRules) && settings.GroupRules != this.GroupRulesString)
-            {
-                this.GroupRulesString = settings.GroupRules;
-            }
-            this.SelectedGroupRule = settings.SelectedGroupRules;
             if (this.hexaMode != settings.DisplayHexa)
             {
                 this.HexaMode = settings.DisplayHexa;
@@ -340,26 +330,72 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
 
         private void FillGroupsCombo()
         {
-            this.fillingGroups = true;
-            this.groupsCombo.Items.Clear();
-            foreach (GroupRule rule in this.groupRules.GroupItemList)
-            {
-                this.groupsCombo.Items.Add(rule.Name);
-            }
-            this.groupsCombo.SelectedItem = this.groupRules.CurrentItem;
-            this.fillingGroups = false;
+            FillGroups(this.groupsCombo, this.groupRules);
         }
 
         private void OnGroupSelected()
         {
-            if (this.fillingGroups || this.groupsCombo.SelectedItem == null)
+            if (GroupSelected(this, this.groupsCombo))
             {
-                return;
+                this.GroupsChanged();
             }
-            this.SelectedGroupRule = (string)this.groupsCombo.SelectedItem;
-            this.Settings.SelectedGroupRules = this.groupRules.CurrentItem;
-            this.Settings.GroupRules = this.GroupRulesString;
-            this.Modified = true;
+        }
+
+        /// <summary>
+        /// Lists the rules in the combo box with the current one selected.
+        /// </summary>
+        internal static void FillGroups(ComboBox combo, GroupRulesCollections rules)
+        {
+            combo.Items.Clear();
+            foreach (GroupRule rule in rules.GroupItemList)
+            {
+                combo.Items.Add(rule.Name);
+            }
+            combo.SelectedItem = rules.CurrentItem;
+        }
+
+        /// <summary>
+        /// Makes the rule picked in the combo box current and keeps it in the settings; false when
+        /// the pick is no change (as while the box is filled).
+        /// </summary>
+        internal static bool GroupSelected(I_CommonZaltarixControl control, ComboBox combo)
+        {
+            string name = combo.SelectedItem as string;
+            if (name == null || name == control.GroupRules.CurrentItem)
+            {
+                return false;
+            }
+            control.GroupRules.CurrentItem = name;
+            DordeRelettings settings = (DordeRelettings)control.GetUserSettings();
+            settings.SelectedGroupRules = name;
+            settings.GroupRules = control.GroupRulesString;
+            control.Modified = true;
+            return true;
+        }
+
+        /// <summary>
+        /// Applies the settings every control shares: top strip colour and visibility, groups box,
+        /// status strip, context menu, button colour, and group rules when given.
+        /// </summary>
+        internal static void ApplyFrame(I_CommonZaltarixControl control, DordeRelettings settings, Control top, Control groups, Control status, DataGridView grid, ContextMenuStrip menu)
+        {
+            top.BackColor = settings.TopMenuBackColor;
+            top.Visible = settings.TopMenuPanelVisible;
+            groups.Visible = settings.GroupsPanelVisible;
+            status.Visible = settings.StatusBarVisible;
+            grid.ContextMenuStrip = settings.ActionsMenuAvailable ? menu : null;
+            foreach (Control child in top.Controls)
+            {
+                if (child is ButtonBase button)
+                {
+                    button.FlatAppearance.MouseOverBackColor = settings.MouseOverColor;
+                }
+            }
+            if (!string.IsNullOrEmpty(settings.GroupRules) && settings.GroupRules != control.GroupRulesString)
+            {
+                control.GroupRulesString = settings.GroupRules;
+            }
+            control.SelectedGroupRule = settings.SelectedGroupRules;
         }
         #endregion
 

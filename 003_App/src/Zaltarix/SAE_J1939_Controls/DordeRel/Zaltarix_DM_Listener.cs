@@ -36,12 +36,10 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
 
         [Category("Zaltarix")]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-        public DordeRelettings_DM UserSettings { get; set; }
+        public DordeRelettings_DM UserSettings { get => (DordeRelettings_DM)this.settings; set => this.settings = value; }
 
         [Browsable(false)]
         public SAE_Items_DM_Collection DM_Collection_In => this.listener?.DM_Collection_In ?? this.noDtcs;
-
-        internal override DordeRelettings Settings => this.UserSettings;
 
         internal override RowBuilderBase Builder => this.builder;
 
@@ -52,14 +50,6 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         internal override void SetDefaultGroupRules(GroupRulesCollections rules) => rules.SetDefaultCollection_DM();
 
         internal override IList<Enum> EffectiveGroups() => WithoutNone(this.CurrentGroups(GroupEnum_DM.NONE), GroupEnum_DM.NONE);
-
-        internal override void AdoptSettings(DordeRelettings settings)
-        {
-            if (settings is DordeRelettings_DM own)
-            {
-                this.UserSettings = own;
-            }
-        }
 
         internal override void ApplyPanels(DordeRelettings settings)
         {
@@ -101,19 +91,6 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             foreach (SAE_Item_DTC dtc in this.DM_Collection_In.SAE_ItemList.OfType<SAE_Item_DTC>().ToList())
             {
                 this.ShowItem(dtc);
-            }
-        }
-
-        internal override void RefreshHex()
-        {
-            this.builder.ShowHex = this.HexaMode;
-            foreach (DataGridViewRow row in this.grid.Rows)
-            {
-                FilterContext context = DataGridHost.ContextOf(row);
-                if (context != null)
-                {
-                    this.builder.RefreshHeader(context);
-                }
             }
         }
 

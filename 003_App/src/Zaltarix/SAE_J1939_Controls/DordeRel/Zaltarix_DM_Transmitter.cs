@@ -17,7 +17,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
     /// address, or the controller's own DM transmitter), with their lamps edited in the MIL, AWL,
     /// RSL and PL cells, and the DM2/DM3 support flags.
     /// </summary>
-    public partial class Zaltarix_DM_Transmitter : ZaltarixGridControl
+    public partial class Zaltarix_DM_Transmitter : ZaltarixEcuControl
     {
         internal static readonly string[] DtcColumns = { "DM", "SPN", "Name", "FMI", "OC", "SA" };
         internal static readonly string[] LampColumns = { "MIL", "AWL", "RSL", "PL" };
@@ -35,9 +35,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         private readonly GroupBox addDtcBox;
         private readonly GroupBox requestsBox;
         private readonly CheckBox enableBox;
-        private Zaltarix_J1939_MultiController multiController;
         private I_DM_Transmitter transmitter;
-        private byte boundAddress;
         private bool? pendingEnable, pendingMptCm, pendingDm2, pendingDm3, pendingZero;
         private bool showing;
 
@@ -86,24 +84,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
 
         [Category("Zaltarix")]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-        public DordeRelettings_DM UserSettings { get; set; }
-
-        [Category("Zaltarix")]
-        public Zaltarix_J1939_MultiController MultiController
-        {
-            get => this.multiController;
-            set
-            {
-                this.multiController = value;
-                this.AssignController(this.CurrentMultiControllerSA);
-            }
-        }
-
-        [Category("Zaltarix")]
-        public byte CurrentMultiControllerSA { get; set; }
-
-        [Browsable(false)]
-        public byte ControlSourceAddress => this.multiController != null ? this.boundAddress : (this.J1939_Controller?.ControlSourceAddress ?? CommonItems.NULL_ADDRESS);
+        public DordeRelettings_DM UserSettings { get => (DordeRelettings_DM)this.settings; set => this.settings = value; }
 
         #region flags of the transmitter, kept here until one is bound
         [Category("Zaltarix")]
@@ -175,8 +156,6 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         [Browsable(false)]
         public SAE_Items_DM_Collection DTC_Collection_Out => this.transmitter?.DTC_Collection_Out ?? this.noDtcs;
 
-        internal override DordeRelettings Settings => this.UserSettings;
-
         internal override RowBuilderBase Builder => this.builder;
 
         public override string GetControlType() => Zaltarix_J1939_MultiController.DM_ControlType;
@@ -187,14 +166,6 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
 
         internal override IList<Enum> EffectiveGroups() => WithoutNone(this.CurrentGroups(GroupEnum_DM.NONE), GroupEnum_DM.NONE);
 
-        internal override void AdoptSettings(DordeRelettings settings)
-        {
-            if (settings is DordeRelettings_DM own)
-            {
-                this.UserSettings = own;
-            }
-        }
-
         internal override void ApplyPanels(DordeRelettings settings)
         {
             if (settings is DordeRelettings_DM dm)
@@ -202,13 +173,6 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
                 this.addDtcBox.Visible = dm.AdditionalPanelVisible;
                 this.requestsBox.Visible = dm.AdditionalPanelVisible;
             }
-        }
-
-        public void AssignController(byte sourceAddress)
-        {
-            this.CurrentMultiControllerSA = sourceAddress;
-            this.boundAddress = sourceAddress;
-            this.BindController();
         }
 
         internal override void BindController()
@@ -220,7 +184,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
                 this.transmitter.OnDM3 -= this.OnDm3;
                 this.transmitter.OnClearAll_DTC -= this.OnClearAll;
             }
-            this.transmitter = this.multiController != null ? this.multiController.Get_DM_Transmitter(this.boundAddress) : this.J1939_Controller?.Get_DM_Transmitter();
+            this.transmitter = this.MultiController != null ? this.MultiController.Get_DM_Transmitter(this.boundAddress) : this.J1939_Controller?.Get_DM_Transmitter();
             if (this.transmitter != null)
             {
                 this.transmitter.DM_TransmittModeChanged += this.OnTransmitModeChanged;
@@ -257,19 +221,6 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             }
         }
 
-        internal override void RefreshHex()
-        {
-            this.builder.ShowHex = this.HexaMode;
-            foreach (DataGridViewRow row in this.grid.Rows)
-            {
-                FilterContext context = DataGridHost.ContextOf(row);
-                if (context != null)
-                {
-                    this.builder.RefreshHeader(context);
-                }
-            }
-        }
-
         public void SetTransmitMode(bool enable)
         {
             if (this.transmitter != null) this.transmitter.SetTransmitMode(enable); else this.pendingEnable = enable;
@@ -303,35 +254,24 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             this.showing = false;
         }
 
-        /// <summary>
-        /// Replaces the transmitted DTCs by those of the collection XML text; empty text loads
-        /// nothing.
-        /// </summary>
-        public void TransmittedItemsFromString_XML(string xml)
+        internal override void LoadEcuItems(Zaltarix_J1939_MultiController multi, string xml)
         {
-            if (string.IsNullOrEmpty(xml))
+            multi.TransmittedItemsFromString_XML_DM(this.boundAddress, xml);
+        }
+
+        internal override void ReplaceItems(XmlNode node)
+        {
+            if (this.transmitter == null)
             {
                 return;
             }
-            if (this.multiController != null)
+            SAE_Items_DM_Collection items = new SAE_Items_DM_Collection();
+            items.FromXML(this.GetControlType(), this.GetDataType(), node, false);
+            this.transmitter.Clear_DTCs_Out();
+            foreach (SAE_Item_DTC dtc in items.SAE_ItemList.OfType<SAE_Item_DTC>())
             {
-                this.multiController.TransmittedItemsFromString_XML_DM(this.boundAddress, xml);
-                this.BindController();
-                return;
+                this.transmitter.Add_DTC_Out(dtc);
             }
-            if (this.transmitter != null)
-            {
-                XmlDocument doc = new XmlDocument();
-                doc.LoadXml(xml);
-                SAE_Items_DM_Collection items = new SAE_Items_DM_Collection();
-                items.FromXML(this.GetControlType(), this.GetDataType(), doc.DocumentElement, false);
-                this.transmitter.Clear_DTCs_Out();
-                foreach (SAE_Item_DTC dtc in items.SAE_ItemList.OfType<SAE_Item_DTC>())
-                {
-                    this.transmitter.Add_DTC_Out(dtc);
-                }
-            }
-            this.RebuildGrid();
         }
 
         /// <summary>

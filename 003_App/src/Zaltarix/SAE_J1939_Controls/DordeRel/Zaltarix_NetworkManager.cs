@@ -26,20 +26,13 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
 
         [Category("Zaltarix")]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-        public DordeRelettings UserSettings { get; set; }
-
-        internal override DordeRelettings Settings => this.UserSettings;
+        public DordeRelettings UserSettings { get => (DordeRelettings)this.settings; set => this.settings = value; }
 
         public override string GetControlType() => nameof(Zaltarix_NetworkManager);
 
         public override string GetDataType() => J1939_NetworkMember.XML_NETWORK_MEMBER;
 
         internal override void SetDefaultGroupRules(GroupRulesCollections rules) => rules.SetDefaultCollection_PGN();
-
-        internal override void AdoptSettings(DordeRelettings settings)
-        {
-            this.UserSettings = settings;
-        }
 
         internal override void BindController()
         {

@@ -111,7 +111,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
 
         [Category("Zaltarix")]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-        public DordeRelettings_Trace UserSettings { get; set; }
+        public DordeRelettings_Trace UserSettings { get => (DordeRelettings_Trace)this.settings; set => this.settings = value; }
 
         /// <summary>
         /// Asks the program to open a graph of the trace.
@@ -143,21 +143,11 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         [Browsable(false)]
         public SAE_TraceRecordItem_Collection TraceRecordItem_Collection_Out => this.player?.TraceRecordItem_Collection_Out ?? this.noRecords;
 
-        internal override DordeRelettings Settings => this.UserSettings;
-
         public override string GetControlType() => nameof(Zaltarix_PGN_Player_Virtual);
 
         public override string GetDataType() => SAE_TraceRecordItem.TraceRecordItemTypeName;
 
         internal override void SetDefaultGroupRules(GroupRulesCollections rules) => rules.SetDefaultCollection_SPN();
-
-        internal override void AdoptSettings(DordeRelettings settings)
-        {
-            if (settings is DordeRelettings_Trace own)
-            {
-                this.UserSettings = own;
-            }
-        }
 
         internal override void ApplyPanels(DordeRelettings settings)
         {

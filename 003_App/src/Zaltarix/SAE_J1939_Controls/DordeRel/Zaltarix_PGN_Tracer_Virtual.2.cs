@@ -192,24 +192,8 @@ public partial class Zaltarix_PGN_Tracer_Virtual
             return;
         }
         this.UserSettings = settings;
-        this.topPanel.BackColor = settings.TopMenuBackColor;
-        this.topPanel.Visible = settings.TopMenuPanelVisible;
-        this.groupsCombo.Visible = settings.GroupsPanelVisible;
-        this.statusPanel.Visible = settings.StatusBarVisible;
-        this.traceGrid.ContextMenuStrip = settings.ActionsMenuAvailable ? this.gridMenu : null;
+        ZaltarixGridControl.ApplyFrame(this, settings, this.topPanel, this.groupsCombo, this.statusPanel, this.traceGrid, this.gridMenu);
         this.spnList.Visible = settings.SPN_DataPanelVisible;
-        foreach (Control control in this.topPanel.Controls)
-        {
-            if (control is ButtonBase button)
-            {
-                button.FlatAppearance.MouseOverBackColor = settings.MouseOverColor;
-            }
-        }
-        if (!string.IsNullOrEmpty(settings.GroupRules) && settings.GroupRules != this.GroupRulesString)
-        {
-            this.GroupRulesString = settings.GroupRules;
-        }
-        this.SelectedGroupRule = settings.SelectedGroupRules;
         if (this.hexaMode != settings.DisplayHexa)
         {
             this.HexaMode = settings.DisplayHexa;
@@ -450,31 +434,18 @@ public partial class Zaltarix_PGN_Tracer_Virtual
     #region view
     private void FillGroupsCombo()
     {
-        if (this.groupsCombo == null)
+        if (this.groupsCombo != null)
         {
-            return;
+            ZaltarixGridControl.FillGroups(this.groupsCombo, this.groupRules);
         }
-        this.showing = true;
-        this.groupsCombo.Items.Clear();
-        foreach (GroupRule rule in this.groupRules.GroupItemList)
-        {
-            this.groupsCombo.Items.Add(rule.Name);
-        }
-        this.groupsCombo.SelectedItem = this.groupRules.CurrentItem;
-        this.showing = false;
     }
 
     private void OnGroupSelected()
     {
-        if (this.showing || this.groupsCombo.SelectedItem == null)
+        if (ZaltarixGridControl.GroupSelected(this, this.groupsCombo))
         {
-            return;
+            this.RunWorker(this.InitializeGroups);
         }
-        this.groupRules.CurrentItem = (string)this.groupsCombo.SelectedItem;
-        this.UserSettings.SelectedGroupRules = this.groupRules.CurrentItem;
-        this.UserSettings.GroupRules = this.GroupRulesString;
-        this.Modified = true;
-        this.RunWorker(this.InitializeGroups);
     }
 
     private void SetAllExpanded(bool expanded)

@@ -50,7 +50,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
 
         [Category("Zaltarix")]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-        public DordeRelettings_PGN UserSettings { get; set; }
+        public DordeRelettings_PGN UserSettings { get => (DordeRelettings_PGN)this.settings; set => this.settings = value; }
 
         [Browsable(false)]
         public SAE_Items_PGN_Collection PGN_Collection_Out => this.transmitter?.PGN_Collection_Out ?? this.noPgns;
@@ -96,8 +96,6 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             }
         }
 
-        internal override DordeRelettings Settings => this.UserSettings;
-
         internal override RowBuilderBase Builder => this.builder;
 
         public override string GetControlType() => nameof(Zaltarix_RawData_Transmitter);
@@ -107,14 +105,6 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         internal override void SetDefaultGroupRules(GroupRulesCollections rules) => rules.SetDefaultCollection_PGN();
 
         internal override IList<Enum> EffectiveGroups() => WithoutNone(this.CurrentGroups(GroupEnum_PGN.NONE), GroupEnum_PGN.NONE);
-
-        internal override void AdoptSettings(DordeRelettings settings)
-        {
-            if (settings is DordeRelettings_PGN own)
-            {
-                this.UserSettings = own;
-            }
-        }
 
         internal override void BindController()
         {
@@ -160,6 +150,15 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             {
                 this.ShowItem(Shown(pgn));
             }
+        }
+
+        /// <summary>
+        /// The PGN rows have no RefreshHeader of their own, so they are made again.
+        /// </summary>
+        internal override void RefreshHex()
+        {
+            this.builder.ShowHex = this.HexaMode;
+            this.RebuildGrid();
         }
 
         /// <summary>

@@ -45,7 +45,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
 
         [Category("Zaltarix")]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-        public DordeRelettings_SPN UserSettings { get; set; }
+        public DordeRelettings_SPN UserSettings { get => (DordeRelettings_SPN)this.settings; set => this.settings = value; }
 
         /// <summary>
         /// The listener's received PGNs; empty while no controller is bound.
@@ -59,8 +59,6 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         [Browsable(false)]
         public SAE_Items_SPN_Collection SPN_Collection_In => this.listener?.SPN_Collection_In ?? this.noSpns;
 
-        internal override DordeRelettings Settings => this.UserSettings;
-
         internal override RowBuilderBase Builder => this.builder;
 
         public override string GetControlType() => nameof(Zaltarix_SPN_Listener);
@@ -70,14 +68,6 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         internal override void SetDefaultGroupRules(GroupRulesCollections rules) => rules.SetDefaultCollection_SPN();
 
         internal override IList<Enum> EffectiveGroups() => WithoutNone(this.CurrentGroups(GroupEnum_SPN.NONE), GroupEnum_SPN.NONE);
-
-        internal override void AdoptSettings(DordeRelettings settings)
-        {
-            if (settings is DordeRelettings_SPN own)
-            {
-                this.UserSettings = own;
-            }
-        }
 
         internal override void ApplyPanels(DordeRelettings settings)
         {
@@ -113,22 +103,6 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             foreach (SAE_Item_SPN_Full spn in this.SPN_Collection_In.SAE_ItemList.OfType<SAE_Item_SPN_Full>().ToList())
             {
                 this.ShowItem(spn, spn.ParentPGN, true);
-            }
-        }
-
-        /// <summary>
-        /// Group headers and the PGN and address cells follow the number base; values stay.
-        /// </summary>
-        internal override void RefreshHex()
-        {
-            this.builder.ShowHex = this.HexaMode;
-            foreach (DataGridViewRow row in this.grid.Rows)
-            {
-                FilterContext context = DataGridHost.ContextOf(row);
-                if (context != null)
-                {
-                    this.builder.RefreshHeader(context);
-                }
             }
         }
 

@@ -17,7 +17,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
     /// multi-controller. Values are edited in the grid; a double click on an SPN row edits the
     /// bytes of its PGN.
     /// </summary>
-    public partial class Zaltarix_SPN_Transmitter : ZaltarixGridControl
+    public partial class Zaltarix_SPN_Transmitter : ZaltarixEcuControl
     {
         private const int ValueColumn = 5;
 
@@ -27,9 +27,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         private readonly NumericUpDown newAddress = Number(255, 255);
         private readonly GroupBox addSpnBox;
         private readonly CheckBox enableBox;
-        private Zaltarix_J1939_MultiController multiController;
         private I_SPN_Transmitter transmitter;
-        private byte boundAddress;
         private bool? pendingEnable;
         private bool showingMode;
 
@@ -61,31 +59,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
 
         [Category("Zaltarix")]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-        public DordeRelettings_SPN UserSettings { get; set; }
-
-        /// <summary>
-        /// With a multi-controller the control shows the ECU at CurrentMultiControllerSA (or the
-        /// address last assigned); without one, the transmitter of J1939_Controller.
-        /// </summary>
-        [Category("Zaltarix")]
-        public Zaltarix_J1939_MultiController MultiController
-        {
-            get => this.multiController;
-            set
-            {
-                this.multiController = value;
-                this.AssignController(this.CurrentMultiControllerSA);
-            }
-        }
-
-        [Category("Zaltarix")]
-        public byte CurrentMultiControllerSA { get; set; }
-
-        /// <summary>
-        /// The source address of the transmitter shown.
-        /// </summary>
-        [Browsable(false)]
-        public byte ControlSourceAddress => this.multiController != null ? this.boundAddress : (this.J1939_Controller?.ControlSourceAddress ?? CommonItems.NULL_ADDRESS);
+        public DordeRelettings_SPN UserSettings { get => (DordeRelettings_SPN)this.settings; set => this.settings = value; }
 
         /// <summary>
         /// The transmitter's enable flag; kept here until a transmitter is bound.
@@ -121,8 +95,6 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         [Browsable(false)]
         public SAE_Items_SPN_Collection SPN_Collection_Out => this.transmitter?.SPN_Collection_Out ?? this.noSpns;
 
-        internal override DordeRelettings Settings => this.UserSettings;
-
         internal override RowBuilderBase Builder => this.builder;
 
         public override string GetControlType() => Zaltarix_J1939_MultiController.SPN_ControlType;
@@ -133,14 +105,6 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
 
         internal override IList<Enum> EffectiveGroups() => WithoutNone(this.CurrentGroups(GroupEnum_SPN.NONE), GroupEnum_SPN.NONE);
 
-        internal override void AdoptSettings(DordeRelettings settings)
-        {
-            if (settings is DordeRelettings_SPN own)
-            {
-                this.UserSettings = own;
-            }
-        }
-
         internal override void ApplyPanels(DordeRelettings settings)
         {
             if (settings is DordeRelettings_SPN spn)
@@ -149,23 +113,13 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             }
         }
 
-        /// <summary>
-        /// Shows the ECU at the source address (multi-controller) and binds its transmitter.
-        /// </summary>
-        public void AssignController(byte sourceAddress)
-        {
-            this.CurrentMultiControllerSA = sourceAddress;
-            this.boundAddress = sourceAddress;
-            this.BindController();
-        }
-
         internal override void BindController()
         {
             if (this.transmitter != null)
             {
                 this.transmitter.SPN_TransmittModeChanged -= this.OnTransmitModeChanged;
             }
-            this.transmitter = this.multiController != null ? this.multiController.Get_SPN_Transmitter(this.boundAddress) : this.J1939_Controller?.Get_SPN_Transmitter();
+            this.transmitter = this.MultiController != null ? this.MultiController.Get_SPN_Transmitter(this.boundAddress) : this.J1939_Controller?.Get_SPN_Transmitter();
             if (this.transmitter != null)
             {
                 this.transmitter.SPN_TransmittModeChanged += this.OnTransmitModeChanged;
@@ -195,19 +149,6 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             foreach (SAE_Item_SPN_Full spn in this.SPN_Collection_Out.SAE_ItemList.OfType<SAE_Item_SPN_Full>().ToList())
             {
                 this.ShowItem(spn, spn.ParentPGN, true);
-            }
-        }
-
-        internal override void RefreshHex()
-        {
-            this.builder.ShowHex = this.HexaMode;
-            foreach (DataGridViewRow row in this.grid.Rows)
-            {
-                FilterContext context = DataGridHost.ContextOf(row);
-                if (context != null)
-                {
-                    this.builder.RefreshHeader(context);
-                }
             }
         }
 
@@ -247,35 +188,24 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             this.Modified = true;
         }
 
-        /// <summary>
-        /// Replaces the transmitted items by those of the collection XML text; empty text loads
-        /// nothing.
-        /// </summary>
-        public void TransmittedItemsFromString_XML(string xml)
+        internal override void LoadEcuItems(Zaltarix_J1939_MultiController multi, string xml)
         {
-            if (string.IsNullOrEmpty(xml))
+            multi.TransmittedItemsFromString_XML_SPN(this.boundAddress, xml);
+        }
+
+        internal override void ReplaceItems(XmlNode node)
+        {
+            if (this.transmitter == null)
             {
                 return;
             }
-            if (this.multiController != null)
+            SAE_Items_SPN_Collection items = new SAE_Items_SPN_Collection();
+            items.FromXML(this.GetControlType(), this.GetDataType(), node, false);
+            this.transmitter.Clear_SPNs_Out();
+            foreach (SAE_Item_SPN_Full spn in items.SAE_ItemList.OfType<SAE_Item_SPN_Full>())
             {
-                this.multiController.TransmittedItemsFromString_XML_SPN(this.boundAddress, xml);
-                this.BindController();
-                return;
+                this.transmitter.Add_SPN_Out(spn);
             }
-            if (this.transmitter != null)
-            {
-                XmlDocument doc = new XmlDocument();
-                doc.LoadXml(xml);
-                SAE_Items_SPN_Collection items = new SAE_Items_SPN_Collection();
-                items.FromXML(this.GetControlType(), this.GetDataType(), doc.DocumentElement, false);
-                this.transmitter.Clear_SPNs_Out();
-                foreach (SAE_Item_SPN_Full spn in items.SAE_ItemList.OfType<SAE_Item_SPN_Full>())
-                {
-                    this.transmitter.Add_SPN_Out(spn);
-                }
-            }
-            this.RebuildGrid();
         }
 
         internal void AddSpn(uint spnNumber, byte destinationAddress)

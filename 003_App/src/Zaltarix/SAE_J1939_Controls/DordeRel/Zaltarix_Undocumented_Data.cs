@@ -47,20 +47,13 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
 
         [Category("Zaltarix")]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-        public DordeRelettings UserSettings { get; set; }
-
-        internal override DordeRelettings Settings => this.UserSettings;
+        public DordeRelettings UserSettings { get => (DordeRelettings)this.settings; set => this.settings = value; }
 
         public override string GetControlType() => nameof(Zaltarix_Undocumented_Data);
 
         public override string GetDataType() => StringTable.GetString(4930);
 
         internal override void SetDefaultGroupRules(GroupRulesCollections rules) => rules.SetDefaultCollection_PGN();
-
-        internal override void AdoptSettings(DordeRelettings settings)
-        {
-            this.UserSettings = settings;
-        }
 
         internal override void BindController()
         {
