@@ -190,12 +190,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
 
         internal override void RefreshHex()
         {
-            this.rowSource.UseHexFormat = this.HexaMode;
-            foreach (GridTreeNode node in this.rowSource.GridHeaderNodes)
-            {
-                this.rowSource.UpdateHeaderText(node);
-            }
-            this.grid.Invalidate();
+            this.RebuildGrid();
         }
 
         private void ShowRows()

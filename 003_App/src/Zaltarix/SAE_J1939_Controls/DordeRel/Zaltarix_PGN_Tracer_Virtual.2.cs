@@ -147,7 +147,7 @@ public partial class Zaltarix_PGN_Tracer_Virtual
             if (value != null)
             {
                 this.groupRules = value;
-                this.FillGroupsCombo();
+                this.GroupsChanged();
             }
         }
     }
@@ -160,7 +160,7 @@ public partial class Zaltarix_PGN_Tracer_Virtual
         {
             if (ZaltarixGridControl.ParseGroupRules(this.groupRules, value, rules => rules.SetDefaultCollection_SPN()))
             {
-                this.FillGroupsCombo();
+                this.GroupsChanged();
             }
         }
     }
@@ -171,10 +171,10 @@ public partial class Zaltarix_PGN_Tracer_Virtual
         get => this.groupRules.CurrentItem;
         set
         {
-            if (!string.IsNullOrEmpty(value) && this.groupRules[value] != null)
+            if (!string.IsNullOrEmpty(value) && this.groupRules[value] != null && value != this.groupRules.CurrentItem)
             {
                 this.groupRules.CurrentItem = value;
-                this.FillGroupsCombo();
+                this.GroupsChanged();
             }
         }
     }
@@ -242,7 +242,7 @@ public partial class Zaltarix_PGN_Tracer_Virtual
             this.hexaMode = value;
             this.UserSettings.DisplayHexa = value;
             this.rowSource.UseHexFormat = value;
-            foreach (GridTreeNode node in this.rowSource.GridHeaderNodes)
+            foreach (GridTreeNode node in this.rowSource.GridHeaderNodes.Concat(this.AllGroupNodes(this.rowSource.GroupRoots)))
             {
                 this.rowSource.UpdateHeaderText(node);
             }
@@ -432,6 +432,18 @@ public partial class Zaltarix_PGN_Tracer_Virtual
     #endregion
 
     #region view
+    /// <summary>
+    /// Shows the rules, and the trace grouped by the current one once the control has a window.
+    /// </summary>
+    private void GroupsChanged()
+    {
+        this.FillGroupsCombo();
+        if (this.IsHandleCreated)
+        {
+            this.InitializeGroups();
+        }
+    }
+
     private void FillGroupsCombo()
     {
         if (this.groupsCombo != null)
