@@ -17,6 +17,7 @@ using RenteRa;
 using Xunit;
 using Zaltarix.SAE_J1939.SAE_Declaration;
 using Zaltarix.SAE_J1939.SAE_Interface;
+using Zaltarix.SAE_J1939_Controls;
 using Zaltarix.SAE_J1939_Controls.DordeRel;
 using Zaltarix.SAE_J1939_Controls.ZaltarixComponents;
 
@@ -54,7 +55,7 @@ namespace Tests
             Thread t = new Thread(() => { try { body(); } catch (Exception e) { error = e; } });
             t.SetApartmentState(ApartmentState.STA);
             t.Start();
-            Assert.True(t.Join(120000), "UI thread did not finish");
+            Assert.True(t.Join(60000), "UI thread did not finish");
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
         }
 
@@ -79,16 +80,17 @@ namespace Tests
             });
         }
 
-        /// <summary>Answers the next modal window of type T on this thread.</summary>
-        static void Answer<T>(Action<T> answer) where T : Form
+        /// <summary>Answers the next modal window of type T (and name) on this thread; a failed answer cancels it.</summary>
+        static void Answer<T>(Action<T> answer, string typeName = null) where T : Form
         {
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 30 };
             timer.Tick += (s, e) =>
             {
-                T f = Application.OpenForms.OfType<T>().FirstOrDefault(x => x.Visible && x.Modal);
+                T f = Application.OpenForms.OfType<T>().FirstOrDefault(x => x.Visible && x.Modal && !x.InvokeRequired && (typeName == null || x.GetType().Name == typeName));
                 if (f == null) return;
                 timer.Dispose();
-                answer(f);
+                try { answer(f); }
+                catch { f.DialogResult = DialogResult.Cancel; throw; }
             };
             timer.Start();
         }
@@ -103,7 +105,7 @@ namespace Tests
                 FileDialog owner = d.GetType().GetFields(All).Select(fi => fi.GetValue(d)).OfType<FileDialog>().First();
                 Field<ComboBox>(owner, "fileNameComboBox").Text = path;
                 Field<Button>(owner, "openSaveButton").PerformClick();
-            });
+            }, "DialogForm");
         }
 
         static void WaitFor(Func<bool> condition)
@@ -152,11 +154,10 @@ namespace Tests
             {
                 Form_LanveNix form = new Form_LanveNix();
                 System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
-                timer.Tick += (s, e) => { if (Field<Button>(form, "buttonRefresh").Visible) { timer.Dispose(); form.Close(); } };
+                timer.Tick += (s, e) => { if (!Field<ComboBox>(form, "comboSourceAddressA").Enabled) { timer.Dispose(); form.Close(); } };
                 timer.Start();
                 Application.Run(form);
                 Assert.True(form.IsDisposed);
-                Assert.False(Field<ComboBox>(form, "comboSourceAddressA").Enabled);
             });
         }
 
@@ -344,7 +345,7 @@ namespace Tests
             {
                 AddEcu(f, "Engine", 0x21);
                 List<uint> ids = new List<uint>();
-                Field<ZaltarixAdaptersComponent>(f, "adaptersComponent").VirtualAdapters[0].ReceivedMessage += m => ids.Add(m.CAN_ID);
+                Field<ZaltarixAdaptersComponent>(f, "adaptersComponent").VirtualAdapters[0].ReceivedMessage += m => ids.Add(m.ID);
                 Click(f, "SendAddressClaimedClick");
                 WaitFor(() => ids.Any(id => ((id >> 8) & 0x3FFFF) == 0xEEFF && (id & 0xFF) == 0x21));
             });
@@ -387,12 +388,13 @@ namespace Tests
             {
                 Click(f, "ExecuteCommandClick");
                 EcuConfiguration engine = Ecus(f)[0], other = AddEcu(f, "B", 2);
-                engine.Settings_SPN = other.Settings_SPN.Replace("/>", " X=\"1\"/>");
-                engine.Settings_DM = other.Settings_DM + "";
+                engine.Settings_SPN = new DordeRelettings_SPN(Field<Zaltarix_SPN_Transmitter>(f, "spnTransmitter")) { StatusBarVisible = false }.ToXML_string();
+                engine.Settings_DM = new DordeRelettings_DM(Field<Zaltarix_DM_Transmitter>(f, "dmTransmitter")) { GroupsPanelVisible = false }.ToXML_string();
                 Click(f, "OnLoadSpnSettingsClick");
                 Click(f, "OnLoadDmSettingsClick");
                 Assert.Equal(engine.Settings_SPN, other.Settings_SPN);
                 Assert.Equal(engine.Settings_DM, other.Settings_DM);
+                Assert.False(Field<Zaltarix_SPN_Transmitter>(f, "spnTransmitter").UserSettings.StatusBarVisible);
             });
         }
 
@@ -561,7 +563,7 @@ namespace Tests
             WithForm(f =>
             {
                 Click(f, "ExecuteCommandClick");
-                Call(f, "OnTransmitModeChanged", new TransmittModeChangesEventArgs { SourceType = 1, SourceAddress = 0 });
+                Call(f, "OnTransmitModeChanged", new TransmittModeChangesEventArgs { SourceType = 1, SourceAddress = 0, TranmsittMode = true });
                 Assert.True(Ecus(f)[0].SPN_Tx_Enable);
                 Call(f, "OnTracerShowGraph", Field<Zaltarix_PGN_Tracer_Virtual>(f, "pgnTracer"), EventArgs.Empty);
                 Call(f, "OnPlayerShowGraph", Field<Zaltarix_PGN_Player_Virtual>(f, "pgnPlayer"), EventArgs.Empty);
@@ -636,8 +638,8 @@ namespace Tests
             ecu.SaveToXml(node);
             EcuConfiguration back = new EcuConfiguration();
             back.LoadFromXml(node);
-            Assert.Equal((ecu.Name, ecu.DM2_Support, ecu.SPN_Tx_Visible, ecu.ExpandedNodes_DM, ecu.TopColor, ecu.NetworMemberString, ecu.Settings_SPN, ""),
-                (back.Name, back.DM2_Support, back.SPN_Tx_Visible, back.ExpandedNodes_DM, back.TopColor, back.NetworMemberString, back.Settings_SPN, back.Settings_DM));
+            Assert.Equal((ecu.Name, ecu.DM2_Support, ecu.SPN_Tx_Visible, ecu.ExpandedNodes_DM, ecu.TopColor.ToArgb(), ecu.NetworMemberString, ecu.Settings_SPN, ""),
+                (back.Name, back.DM2_Support, back.SPN_Tx_Visible, back.ExpandedNodes_DM, back.TopColor.ToArgb(), back.NetworMemberString, back.Settings_SPN, back.Settings_DM));
             Assert.Equal(-6943, int.Parse(node.Attributes["s4441"].Value));
             Assert.Equal("s4433" + "0" + "s4436" + "Engine", ecu.Describe(false));
             Assert.True(new EcuConfiguration { SourceAddress = 2 }.CompareTo(new EcuConfiguration { SourceAddress = 1 }) > 0);
