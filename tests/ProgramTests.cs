@@ -9,7 +9,9 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
+using App.Grid;
 using AssemblyLoading;
+using Zaltarix_MacroButtonsEditor = DordeRel.DordeRelLibrary.Zaltarix_MacroButtonsEditor;
 using DordeRel.ZaltarixSC;
 using LanveNix;
 using LogicNP.CryptoLicensing;
@@ -126,6 +128,31 @@ namespace Tests
                 return r.ReadToEnd();
         }
 
+        /// <summary>The built-in project with a macro, a macro button and a gauge, both windows shown.</summary>
+        static string ProjectWithWindows()
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(DefaultProject());
+            SetOfMacros macros = new SetOfMacros();
+            macros.MacroList.Add(new Macro { Name = "M" });
+            MacroButtonCollection buttons = new MacroButtonCollection();
+            buttons.Buttons.Add(new MacroButton { Text = "Go", MacroName = "M", FormVisible = true });
+            GaugeCollection gauges = new GaugeCollection();
+            gauges.Gauges.Add(new DisplayItem { Name = "Speed", SPN_Number = 190, FormVisible = true });
+            doc.DocumentElement["s5235"].AppendChild(macros.ToXmlNode(doc));
+            doc.DocumentElement["s5248"].AppendChild(buttons.ToXmlElement(doc));
+            doc.DocumentElement["s5275"].AppendChild(gauges.CreateGaugesNode(doc));
+            return doc.OuterXml;
+        }
+
+        static void Open(Form_LanveNix f, string text)
+        {
+            string path = TempFile("open.js2c");
+            File.WriteAllText(path, text);
+            AnswerFile(path);
+            Click(f, "OpenConfigurationClick");
+        }
+
         static List<EcuConfiguration> Ecus(Form_LanveNix f) => Field<List<EcuConfiguration>>(f, "ecuList");
         static WorkspaceConfig Workspace(Form_LanveNix f) => Field<WorkspaceConfig>(f, "simulationController");
 
@@ -235,6 +262,13 @@ namespace Tests
                 Assert.Equal(new[] { "s5235", "s5248", "s5275", "s5288" }, w.document.DocumentElement.ChildNodes.Cast<XmlNode>().Select(n => n.Name));
                 Assert.NotNull(w.RawDataTransmitterConfiguration.PGN_Tx_Data);
                 Assert.Null(Field<Zaltarix_J1939_MultiController>(f, "multiController").Get_SPN_data(0));
+
+                string path = TempFile("new.js2c");   // saved without ECUs, it opens again
+                Call(f, "SaveConfiguration", path);
+                AnswerFile(path);
+                Click(f, "OpenConfigurationClick");
+                Assert.Empty(Ecus(f));
+                Assert.Equal(path, Workspace(f).FileName);
             });
         }
 
@@ -404,6 +438,7 @@ namespace Tests
             WithForm(f =>
             {
                 EcuConfiguration ecu = AddEcu(f, "A", 26);
+                Assert.Equal(ecu.DisplayName, Field<ListBox>(f, "ecuListBox").GetItemText(ecu));
                 Field<CheckBox>(f, "checkBoxEnable").Checked = true;
                 Assert.Equal(ecu.Describe(true), ecu.DisplayName);
                 Assert.Equal(ecu.DisplayName, Field<ListBox>(f, "ecuListBox").GetItemText(ecu));
@@ -509,9 +544,12 @@ namespace Tests
             File.WriteAllText(path, Dbc);
             WithForm(f =>
             {
-                WorkspaceConfig w = Workspace(f);
-                w.Simulations.Add(new TransmitterSettings());
-                w.Simulations.Add(new TransmitterSettings());
+                XmlDocument project = new XmlDocument();
+                project.LoadXml(DefaultProject());
+                project.DocumentElement["s5143"].RemoveAll();
+                project.DocumentElement["s5091"].InnerXml = "<s5114 NAME=\"A\" SA=\"1\"/><s5114 NAME=\"B\" SA=\"2\"/>";
+                Open(f, project.OuterXml);
+                Assert.Equal(new[] { "A:1", "B:2" }, Ecus(f).Select(e => e.Name + ":" + e.SourceAddress));
                 AnswerFile(path);
                 Answer<FormNodesDBC>(DialogResult.OK);
                 Click(f, "ImportDbcClick");
@@ -531,6 +569,51 @@ namespace Tests
                 Assert.True(builder.Visible);
                 builder.Close();
                 Assert.False(builder.Visible || builder.IsDisposed);
+            });
+        }
+
+        [Fact]
+        public void Gauge_and_macro_button_windows_follow_the_window_commands()
+        {
+            WithForm(f =>
+            {
+                Open(f, ProjectWithWindows());
+                Form gauge = Field<Zaltarix_GaugesEditor>(f, "gaugesEditor").windows.Single();
+                Form button = Field<Zaltarix_MacroButtonsEditor>(f, "macroButtonsEditor").windows.Single();
+                Click(f, "AllGaugesTopMostClick");
+                Click(f, "AllMacroWindowsTopMostClick");
+                Assert.True(gauge.TopMost && button.TopMost);
+                Click(f, "AllGaugesNormalClick");
+                Click(f, "AllMacroWindowsNormalClick");
+                Assert.False(gauge.TopMost || button.TopMost);
+                Click(f, "HideAllGaugesClick");
+                Click(f, "HideAllMacroWindowsClick");
+                Assert.False(gauge.Visible || button.Visible);
+                Click(f, "ShowAllGaugesClick");
+                Click(f, "ShowAllMacroWindowsClick");
+                Assert.True(gauge.Visible && button.Visible);
+            });
+        }
+
+        [Fact]
+        public void Transmitter_tabs_move_with_their_settings()
+        {
+            WithForm(f =>
+            {
+                TabControl tabs = Field<TabControl>(f, "innerTabs");
+                TabPage first = tabs.TabPages[0], second = tabs.TabPages[1];
+                first.Tag = 0;
+                second.Tag = 1;
+                TransmitterSettings a = new TransmitterSettings(), b = new TransmitterSettings();
+                Workspace(f).Simulations.AddRange(new[] { a, b });
+                tabs.SelectedIndex = 0;
+                Click(f, "MoveTabRightClick");
+                Assert.Equal(new[] { b, a }, Workspace(f).Simulations);
+                Assert.Equal(new[] { second, first }, tabs.TabPages.Cast<TabPage>().Take(2));
+                Assert.Same(first, tabs.SelectedTab);
+                Click(f, "MoveTabLeftClick");
+                Assert.Equal(new[] { a, b }, Workspace(f).Simulations);
+                Assert.Equal(new[] { first, second }, tabs.TabPages.Cast<TabPage>().Take(2));
             });
         }
 
@@ -581,7 +664,7 @@ namespace Tests
             string path = TempFile("w.js2c");
             WithForm(f =>
             {
-                Click(f, "ExecuteCommandClick");
+                Open(f, ProjectWithWindows());
                 WorkspaceConfig w = Workspace(f);
                 w.Name = "Bench";
                 w.Adapter1 = "K1";
@@ -597,9 +680,12 @@ namespace Tests
                 Assert.Equal(new[] { "Engine:0", "Gearbox:3" }, back.Multi_ECU_configurations.Select(e => e.Name + ":" + e.SourceAddress));
                 Assert.Equal(-16776961, back.Multi_ECU_configurations[1].TopColor.ToArgb());
                 Assert.Equal(w.Multi_ECU_configurations[1].SPN_Collection_Out_string, back.Multi_ECU_configurations[1].SPN_Collection_Out_string);
-                Assert.NotNull(back.XmlNode_Macros);
-                Assert.NotNull(back.XmlNode_MacroButtons);
-                Assert.NotNull(back.XmlNode_Gauges);
+                XmlDocument doc = new XmlDocument();
+                Assert.Equal(Field<FormMacroBuilder>(f, "macroBuilder").Macros.ToXmlNode(doc).OuterXml, back.XmlNode_Macros.OuterXml);
+                Assert.Equal(Field<Zaltarix_MacroButtonsEditor>(f, "macroButtonsEditor").ToXmlNode(doc).OuterXml, back.XmlNode_MacroButtons.OuterXml);
+                Assert.Equal(Field<Zaltarix_GaugesEditor>(f, "gaugesEditor").ToXmlNode(doc).OuterXml, back.XmlNode_Gauges.OuterXml);
+                Assert.Contains("Speed", back.XmlNode_Gauges.OuterXml);
+                Assert.Contains("Go", back.XmlNode_MacroButtons.OuterXml);
             });
         }
 
