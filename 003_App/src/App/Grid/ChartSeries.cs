@@ -372,7 +372,7 @@ namespace App.Grid
             }
             foreach (XmlNode child in node.ChildNodes)
             {
-                if (child.LocalName == StringTable.Get(6114))
+                if (child.LocalName == SeriesStyle.LinePropsKey)
                 {
                     // Each matching child replaces the style, so the last one wins. Without one,
                     // the current style is kept.

@@ -1,4 +1,3 @@
-using Zaltarix.SAE_J1939.KWP;
 using Zaltarix.SAE_J1939.SAE_Items;
 using System.Linq;
 using System.Xml;

@@ -95,8 +95,8 @@ namespace App.Grid
             
             switch(conditionType)
             {
-                case ConditionType.PGN_ACTIVITY:
-                case ConditionType.SPN_ACTIVITY:
+                case ConditionType.PGN_Is_Available:
+                case ConditionType.SPN_Is_Available:
                     flag = false;
                     bool.TryParse(text, out flag);
 
