@@ -632,7 +632,7 @@ namespace App.Grid
                     {
                         if (States[cxxint_2].MacroExecuted != true)
                         {
-                            States[cxxint_2].StateMacro.Execute();
+                            States[cxxint_2].StateMacro.Start();
                         }
                         // The flag stays true for as long as the state remains met, so repeated
                         // calls do not run the macro again.

@@ -1,5 +1,3 @@
-using Zaltarix.SAE_J1939.Utils;
-using Zaltarix.Utils;
 using C1.Win.FlexChart;
 using System;
 using System.Collections.Generic;
@@ -8,8 +6,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.Xml;
 using static App.Grid.PgnMacroItem;
-using static Zaltarix.SAE_J1939.PDU;
-using static Zaltarix.SAE_J1939.SAE_Items;
+using Zaltarix.SAE_J1939.SAE_Items;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement;
 
 
@@ -57,7 +54,7 @@ namespace App.Grid
                 {
                     // Each SPN is recomputed from the converted bytes so that the signal values
                     // match the new data.
-                    PGN_Full.SPNsInside[i].Value=ItemValueFormatter.ExtractValue((int)PGN_Full.SPNsInside[i].Slot,(int)PGN_Full.SPNsInside[i].PropertiesSPN.StartPosBit, bytes, (int)PGN_Full.SPNsInside[i].PropertiesSPN.StartPosByte) ;
+                    PGN_Full.SPNsInside[i].Value=ItemValueFormatter.ExtractValue(PGN_Full.SPNsInside[i].Slot,(int)PGN_Full.SPNsInside[i].PropertiesSPN.StartPosBit, bytes, (int)PGN_Full.SPNsInside[i].PropertiesSPN.StartPosByte) ;
                 }
             }
         }

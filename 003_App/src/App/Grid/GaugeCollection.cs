@@ -44,7 +44,7 @@ namespace App.Grid
             // Only children with the gauge element name become gauges. Other children are ignored.
             foreach (XmlNode item in node.ChildNodes)
             {
-                if (item.LocalName == StringTable.GetString(15365))
+                if (item.LocalName == DisplayItem.OneGaugeKey)
                 {
                     DisplayItem ibutton = DisplayItem.FromXmlNode(item, macros);
                     Gauges.Add(ibutton);

@@ -27,8 +27,8 @@ namespace App.Grid
                 conditionGrid[1, rowIndex].Value = spnCondition.Condition_SA;
                 conditionGrid[2, rowIndex].Value = spnCondition.SPN_Name;
                 conditionGrid[3, rowIndex].Value = spnCondition.Condition.ToString();
-                conditionGrid[4, rowIndex].Value = spnCondition.ConditionValueFrom.ToString();
-                conditionGrid[5, rowIndex].Value = spnCondition.Enable;
+                conditionGrid[4, rowIndex].Value = spnCondition.DescribeCondition();
+                conditionGrid[6, rowIndex].Value = spnCondition.Enable;
                 return;
             }
 
@@ -39,8 +39,19 @@ namespace App.Grid
                 conditionGrid[1, rowIndex].Value = pgnCondition.Condition_SA;
                 conditionGrid[2, rowIndex].Value = pgnCondition.PGN_Label;
                 conditionGrid[3, rowIndex].Value = pgnCondition.Condition.ToString();
-                conditionGrid[4, rowIndex].Value = pgnCondition.ConditionValueFrom.ToString();
-                conditionGrid[5, rowIndex].Value = pgnCondition.Enable;
+                conditionGrid[4, rowIndex].Value = pgnCondition.DescribeCondition();
+                conditionGrid[6, rowIndex].Value = pgnCondition.Enable;
+            }
+
+            SpnAvailableCondition spnAvailableCondition = condition as SpnAvailableCondition;
+            if (spnAvailableCondition != null)
+            {
+                conditionGrid[0, rowIndex].Value = spnAvailableCondition.SPN_Number;
+                conditionGrid[1, rowIndex].Value = spnAvailableCondition.Condition_SA;
+                conditionGrid[2, rowIndex].Value = spnAvailableCondition.SPN_Name;
+                conditionGrid[3, rowIndex].Value = spnAvailableCondition.Condition.ToString();
+                conditionGrid[4, rowIndex].Value = spnAvailableCondition.DescribeCondition();
+                conditionGrid[6, rowIndex].Value = spnAvailableCondition.Enable;
             }
         }
 
@@ -109,8 +120,8 @@ namespace App.Grid
                 Condition_SA = (byte)priorityBox.Value,
                 Enable = true,
                 Condition = ConditionType.Equals_SPN_Value,
-                ConditionValueFrom = nameBox.Text,
-                ConditionValueTo = conditionTextBox.Text,
+                ConditionValueFrom = ValueCondition.ParseConditionValue(ConditionType.Equals_SPN_Value, nameBox.Text),
+                ConditionValueTo = ValueCondition.ParseConditionValue(ConditionType.Equals_SPN_Value, conditionTextBox.Text),
                 SPN_Number = (uint)pgnNumberBox.Value
             };
             SPN_DescriptionEventArgs description = RaiseSpnDescription(condition.SPN_Number);
@@ -182,7 +193,7 @@ namespace App.Grid
 
         private void OnCreateOutputClick(object sender, EventArgs e)
         {
-            macroName = currentMacro2.CreateOutput();
+            macroName = currentMacro2.ToXmlString();
         }
 
         private void OnHeaderForeColorClick(object sender, EventArgs e)
@@ -234,7 +245,7 @@ namespace App.Grid
                 case 0:
                     currentMacro.StateText = macroGrid[e.ColumnIndex, e.RowIndex].Value.ToString();
                     return;
-                case 5:
+                case 3:
                     float fontSize = 0f;
                     // Text that does not parse as a number leaves the state's font size unchanged.
                     if (float.TryParse(macroGrid[e.ColumnIndex, e.RowIndex].Value.ToString(), out fontSize))

@@ -55,9 +55,9 @@ namespace App.Grid
 
                 if (rangeForm.ShowDialog() == DialogResult.OK)
                 {
-                    // The edited bounds are stored as the strings the dialog returns.
-                    condition.ConditionValueFrom = rangeForm.ConditionValueFrom;
-                    condition.ConditionValueTo = rangeForm.ConditionValueTo;
+                    // The edited bounds are stored as numbers, as IsConditionMet casts them.
+                    condition.ConditionValueFrom = ValueCondition.ParseConditionValue(condition.Condition, rangeForm.ConditionValueFrom);
+                    condition.ConditionValueTo = ValueCondition.ParseConditionValue(condition.Condition, rangeForm.ConditionValueTo);
 
                     // The description cell sits one column to the left of the button column, so
                     // the button column cannot be the first.

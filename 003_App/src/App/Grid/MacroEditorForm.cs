@@ -2,6 +2,7 @@ namespace App.Grid
 {
     using Zaltarix.SAE_J1939_Controls.DordeRel;
     using Zaltarix.SAE_J1939;
+    using SAE_Declaration = Zaltarix.SAE_J1939.SAE_Declaration;
     using Zaltarix.SAE_J1939_Controls;
     using System;
     using System.Drawing;

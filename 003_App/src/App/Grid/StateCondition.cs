@@ -213,7 +213,7 @@ internal class StateCondition
 
         internal System.Xml.XmlNode ToXml(System.Xml.XmlDocument doc)
         {
-            System.Xml.XmlNode node = doc.CreateNode(System.Xml.XmlNodeType.Element, "StateInModule", null);
+            System.Xml.XmlNode node = doc.CreateNode(System.Xml.XmlNodeType.Element, "ONE_GAUGE_STATE", null);
 
             // Atributes
             {
