@@ -263,7 +263,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         }
 
         /// <summary>
-        /// The previously highlighted row gets its normal colour back: Command steps use silver and
+        /// The previously highlighted row gets its normal colour back: Comment steps use silver and
         /// all other steps use white. An index past the last row leaves the previous highlight
         /// removed and selectedRow_index unchanged.
         /// </summary>
@@ -273,7 +273,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             {
                 if (selectedRow_index < dgv_macroItems.RowCount)
                 {
-                    if (tempMacro.Items[selectedRow_index].MacroEvent == MacroEventKind.Command)
+                    if (tempMacro.Items[selectedRow_index].MacroEvent == MacroEventKind.Comment)
                         SetMacroEventStyle(selectedRow_index, defaultCellStyle);
                     else
                         SetMacroEventStyle(selectedRow_index, commandCellStyle);
@@ -314,7 +314,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             for (int i = 0; i < addToCollection.Items.Count; i++)
             {
                 Ecu _source = ecus.FirstOrDefault(c => c.source_address
-                    == addToCollection.Items[i].Transmitter_Source_Address);
+                    == addToCollection.Items[i].ECU_SA);
 
                 if (_source != null)
                 {
