@@ -1,0 +1,396 @@
+using System;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml;
+using App.Grid;
+using DordeRel.DordeRelLibrary;
+using Xunit;
+using Zaltarix.SAE_J1939_Controls;
+using Zaltarix.SAE_J1939_Controls.DordeRel;
+using Zaltarix.SAE_J1939.SAE_Items;
+
+namespace Tests
+{
+    public class MacroTests
+    {
+        static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+
+        static void Pump(Func<bool> done)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!done() && watch.ElapsedMilliseconds < 5000)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(5);
+            }
+            Assert.True(done());
+        }
+
+        static SAE_Item_SPN_Full Spn(uint number, byte sa = 3) =>
+            new SAE_Item_SPN_Full { SPN_Number = number, SourceAddress = sa, Slot = new SlotInfo { Bit_Length = 8, Scaling = 1 }, PropertiesSPN = new SpnProperties { StartPosByte = 1, Length = 8 } };
+
+        static SpnMacroItem SpnStep(SAE_Item_SPN_Full spn, MacroEventKind kind, string value, bool enable = true) =>
+            new SpnMacroItem { SPN_Full = spn, SPN_Number = spn.SPN_Number, MacroEvent = kind, MacroEventValue = value, Enable = enable };
+
+        static string Describe(SetOfMacros set) => string.Join("|", set.MacroList.Select(m => m.Name + ":" + string.Join(",", m.Items.Select(i =>
+            i.GetType().Name + "/" + i.Enable + "/" + i.ECU_SA + "/" + i.ECU_Name + "/" + i.MacroEvent + "/" + (i.MacroEventValue ?? "null") + "/"
+            + ((i as SpnMacroItem)?.SPN_Number ?? (i as PgnMacroItem2)?.PGN_Number)))));
+
+        static SetOfMacros SampleSet()
+        {
+            Macro macro = new Macro { Name = "Run" };
+            macro.Items.Add(new MacroItem { Enable = true, ECU_SA = 16, ECU_Name = "E1", MacroEvent = MacroEventKind.Comment, MacroEventValue = "hello" });
+            macro.Items.Add(new MacroItem { Enable = true, ECU_SA = 16, ECU_Name = "E1", MacroEvent = MacroEventKind.TimeInterval, MacroEventValue = "200" });
+            macro.Items.Add(new SpnMacroItem { Enable = false, ECU_SA = 16, ECU_Name = "E1", MacroEvent = MacroEventKind.SetValue_SPN, MacroEventValue = "12", SPN_Number = 190 });
+            macro.Items.Add(new PgnMacroItem2 { Enable = true, ECU_SA = 16, ECU_Name = "E1", MacroEvent = MacroEventKind.SendPGN, PGN_Number = 61444 });
+            macro.Items.Add(new PgnMacroItem { Enable = true, ECU_SA = 16, ECU_Name = "E1", MacroEvent = MacroEventKind.SetPGNBytes, MacroEventValue = "1;2;3", PGN_Number = 65262 });
+            SetOfMacros set = new SetOfMacros();
+            set.MacroList.Add(macro);
+            set.MacroList.Add(new Macro { Name = "Empty" });
+            return set;
+        }
+
+        [Fact]
+        public void Macro_set_round_trips_through_node_and_file()
+        {
+            SetOfMacros set = SampleSet();
+            SetOfMacros loaded = new SetOfMacros();
+            Assert.Equal(LoadResultEnum.OK, loaded.FromXML(set.ToXmlNode(new XmlDocument())));
+            Assert.Equal(Describe(set), Describe(loaded));
+            Assert.Null(loaded.MacroList[0].Items[3].MacroEventValue);
+
+            string file = Path.GetTempFileName();
+            set.SaveToXML(file);
+            SetOfMacros fromFile = new SetOfMacros();
+            Assert.Equal(LoadResultEnum.OK, fromFile.LoadFromXML(file));
+            Assert.Equal(Describe(set), Describe(fromFile));
+            File.Delete(file);
+
+            // A missing file or a null node keeps the list; unknown children are skipped and an
+            // unknown event reads as Comment.
+            Assert.Equal(LoadResultEnum.NotValidControlType, fromFile.LoadFromXML(file));
+            Assert.Equal(LoadResultEnum.NotValidData, fromFile.FromXML((XmlNode)null));
+            Assert.Equal(2, fromFile.MacroList.Count);
+            fromFile.FromXML("<s15706><s15668 s6479=\"X\"><OTHER/><s15476 s15537=\"Bogus\"/></s15668></s15706>");
+            Assert.Equal("X:MacroItem/True/0//Comment/null/", Describe(fromFile));
+        }
+
+        [Fact]
+        public void Macro_timer_applies_enabled_steps_in_order_after_their_intervals()
+        {
+            SAE_Item_SPN_Full a = Spn(1), b = Spn(2), skipped = Spn(3);
+            Macro macro = new Macro();
+            macro.Items.Add(SpnStep(a, MacroEventKind.SetValue_SPN, "5"));
+            macro.Items.Add(new MacroItem { Enable = true, MacroEvent = MacroEventKind.TimeInterval, MacroEventValue = "300" });
+            macro.Items.Add(SpnStep(skipped, MacroEventKind.SetValue_SPN, "9", false));
+            macro.Items.Add(SpnStep(b, MacroEventKind.SetValue_SPN, "7"));
+            macro.Start();
+            macro.Start();
+            Assert.Equal(new uint[] { 100, 400, 400, 400 }, macro.Items.Select(i => i.TimerClock));
+
+            Stopwatch watch = Stopwatch.StartNew();
+            long atA = -1, atB = -1;
+            Pump(() =>
+            {
+                if (atA < 0 && a.Value == 5) atA = watch.ElapsedMilliseconds;
+                if (atB < 0 && b.Value == 7) atB = watch.ElapsedMilliseconds;
+                return !macro.TickTimer.Enabled;
+            });
+            Assert.True(atA >= 0 && atB - atA >= 250, atA + " " + atB);
+            Assert.Null(skipped.Value);
+
+            Macro empty = new Macro();
+            empty.Start();
+            Pump(() => !empty.TickTimer.Enabled);
+        }
+
+        [Fact]
+        public void Steps_set_spn_values_and_pgn_bytes()
+        {
+            SAE_Item_SPN_Full spn = Spn(190);
+            spn.Last_RX = 99;
+            SpnStep(spn, MacroEventKind.SetValue_SPN, 12.5.ToString()).ApplyEvent();
+            Assert.Equal(12.5, spn.Value);
+            Assert.Equal(0ul, spn.Last_RX);
+            SpnStep(spn, MacroEventKind.SetValue_SPN, "abc").ApplyEvent();
+            Assert.Equal(12.5, spn.Value);
+            SpnStep(spn, MacroEventKind.Transmit_SPN, "True").ApplyEvent();
+            Assert.True(spn.IsActive);
+            SpnStep(spn, MacroEventKind.Transmit_SPN, "False").ApplyEvent();
+            Assert.False(spn.IsActive);
+            SpnStep(spn, MacroEventKind.SetValueAndTransmit_SPN, "7").ApplyEvent();
+            Assert.True(spn.IsActive && spn.Value == 7);
+
+            SAE_Item_PGN_Full pgn = new SAE_Item_PGN_Full { PGN_Number = 65262, Data = new byte[] { 9, 9, 9, 9, 9, 9, 9, 9 } };
+            pgn.SPNsInside.Add(spn);
+            new PgnMacroItem { PGN_Full = pgn, MacroEventValue = "1;2;300" }.ApplyEvent();
+            Assert.Equal(new byte[] { 1, 2, 0, 9, 9, 9, 9, 9 }, pgn.Data);
+            Assert.Equal(2, spn.Value);
+            new PgnMacroItem2 { PGN_Full = pgn, MacroEvent = MacroEventKind.Transmit_PGN, MacroEventValue = "True" }.ApplyEvent();
+            Assert.True(pgn.IsActive);
+
+            Assert.Equal(0u, MacroItem.ConvertEventValue(MacroEventKind.TimeInterval, "abc"));
+            Assert.Equal(false, MacroItem.ConvertEventValue(MacroEventKind.Transmit_SPN, "x"));
+            Assert.Null(MacroItem.ConvertEventValue(MacroEventKind.SetPGNBytes, null));
+            Assert.Equal(12.0, MacroItem.ConvertEventValue(MacroEventKind.SetValue_SPN, "12"));
+            Assert.Equal("abc", MacroItem.ConvertEventValue(MacroEventKind.Comment, "abc"));
+        }
+
+        [Fact]
+        public void Conditions_are_met_by_their_items_and_chained_by_and_or()
+        {
+            SAE_Item_SPN_Full spn = Spn(190);
+            SpnCondition range = new SpnCondition { ConditionValueFrom = 1.0, ConditionValueTo = 5.0 };
+            Assert.False(range.IsConditionMet());
+            range.SPN_Full = spn;
+            spn.IsActive = true;
+            spn.Value = 5;
+            Assert.True(range.IsConditionMet());
+            spn.Value = 6;
+            Assert.False(range.IsConditionMet());
+            spn.Value = 1;
+            spn.IsActive = false;
+            Assert.False(range.IsConditionMet());
+
+            SpnAvailableCondition available = new SpnAvailableCondition { ConditionValueFrom = false };
+            Assert.True(available.IsConditionMet());
+            available.ConditionValueFrom = true;
+            available.SPN_Full = spn;
+            Assert.False(available.IsConditionMet());
+            spn.IsActive = true;
+            Assert.True(available.IsConditionMet());
+
+            SAE_Item_PGN_Full pgn = new SAE_Item_PGN_Full();
+            PgnCondition active = new PgnCondition { Condition = ConditionType.PGN_Is_Available, ConditionValueFrom = true, ConditionValueTo = true, PGN_Full = pgn };
+            Assert.False(active.IsConditionMet());
+            pgn.SPNsInside.Add(spn);
+            Assert.True(active.IsConditionMet());
+            Assert.False(new ValueCondition().IsConditionMet());
+
+            // A saved PGN condition reads its values back as bools (M5).
+            PgnCondition reloaded = new PgnCondition { PGN_Full = pgn };
+            reloaded.LoadFromXml(active.SaveToXml(new XmlDocument()));
+            Assert.True(reloaded.IsConditionMet());
+
+            StateCondition state = new StateCondition();
+            Assert.True(state.Evaluate());
+            state.ChainedByAnd = false;
+            Assert.False(state.Evaluate());
+            state.Conditions.Add(active);
+            state.Conditions.Add(new ValueCondition());
+            Assert.True(state.Evaluate());
+            state.ChainedByAnd = true;
+            Assert.False(state.Evaluate());
+        }
+
+        static DisplayItem SampleGauge(SetOfMacros macros)
+        {
+            DisplayItem gauge = new DisplayItem { Name = "Speed", ShowValueOnly = false, SPN_Number = 190, SPN_SA = 3, HeaderBackColor = Color.Red, FormVisible = true, Form_L = 20 };
+            StateCondition high = new StateCondition { StateText = "High", MacroName = "M", StateMacro = macros.MacroList[0], FontSize = 14, ChainedByAnd = false };
+            high.Conditions.Add(new SpnCondition { SPN_Number = 190, Condition_SA = 3, Condition = ConditionType.Equals_SPN_Value, ConditionValueFrom = 1000.0, ConditionValueTo = 2000.0, SPN_Name = "Engine speed", SPN_Unit = "rpm", Enable = true });
+            high.Conditions.Add(new SpnAvailableCondition { SPN_Number = 91, Condition_SA = 3, Condition = ConditionType.SPN_Is_Available, ConditionValueFrom = true, ConditionValueTo = true, SPN_Name = "Pedal" });
+            high.Conditions.Add(new PgnCondition { PGN_Number = 61444, Condition_SA = 3, Condition = ConditionType.PGN_Is_Available, ConditionValueFrom = false, ConditionValueTo = false, PGN_Label = "EEC1" });
+            high.Conditions.Add(new ValueCondition { Condition = ConditionType.NOT_SET, ConditionValueFrom = 1.0, ConditionValueTo = 2.0 });
+            gauge.States.Add(high);
+            gauge.States.Add(new StateCondition { StateText = "Low", MacroName = "M" });
+            return gauge;
+        }
+
+        static SetOfMacros OneMacro()
+        {
+            SetOfMacros macros = new SetOfMacros();
+            macros.MacroList.Add(new Macro { Name = "M" });
+            macros.MacroList[0].Items.Add(new MacroItem { Enable = true, MacroEvent = MacroEventKind.TimeInterval, MacroEventValue = "100000" });
+            return macros;
+        }
+
+        [Fact]
+        public void Gauge_state_comes_from_the_listener_and_runs_its_macro_once_per_change()
+        {
+            SetOfMacros macros = OneMacro();
+            SAE_Item_SPN_Full spn = Spn(190);
+            spn.Description = new SpnDescription { SPN_Unit = "rpm" };
+            Zaltarix_SPN_Listener listener = new Zaltarix_SPN_Listener();
+            listener.SPN_Collection_In.AddItem(spn);
+            GaugeCollection gauges = new GaugeCollection();
+            gauges.Gauges.Add(SampleGauge(macros));
+            gauges.Gauges[0].States[0].Conditions.RemoveRange(1, 3);
+            Macro macro = macros.MacroList[0];
+            spn.IsActive = true;
+            spn.Value = 1250;
+            using (Zaltarix_GaugesEditor editor = new Zaltarix_GaugesEditor() { ECU_Listener = listener })
+            {
+                editor.LoadGauges(gauges.CreateGaugesNode(new XmlDocument()), macros);
+                editor.Start();
+                Pump(() => editor.windows[0].body.Text == "High");
+                editor.Stop();
+                Assert.True(macro.TickTimer.Enabled);
+                macro.TickTimer.Enabled = false;
+
+                DisplayItem gauge = editor.gauges.Gauges[0];
+                Assert.Same(spn, ((SpnCondition)gauge.States[0].Conditions[0]).SPN_Full);
+                gauge.GetCurrentState();
+                Assert.False(macro.TickTimer.Enabled);
+                spn.Value = 500;
+                Assert.Equal("Low", gauge.GetCurrentState().StateText);
+                spn.Value = 1500;
+                Assert.Equal("High", gauge.GetCurrentState().StateText);
+                Assert.True(macro.TickTimer.Enabled);
+                macro.TickTimer.Enabled = false;
+            }
+
+            DisplayItem value = new DisplayItem { SPN_Number = 190, SPN_SA = 3, ECU_Listener = listener };
+            Assert.Equal("- ", value.GetCurrentState().StateText);
+            value.BindListenerItems();
+            spn.Value = 1250;
+            Assert.Equal("1250 rpm", value.GetCurrentState().StateText);
+        }
+
+        [Fact]
+        public void Gauges_round_trip_with_states_conditions_and_macros()
+        {
+            SetOfMacros macros = OneMacro();
+            GaugeCollection gauges = new GaugeCollection();
+            gauges.Gauges.Add(SampleGauge(macros));
+            XmlDocument doc = new XmlDocument();
+            XmlNode node = gauges.CreateGaugesNode(doc);
+
+            GaugeCollection loaded = new GaugeCollection();
+            loaded.ReadGauges(node, macros);
+            Assert.Equal(gauges.Gauges[0].ToXmlString(), loaded.Gauges[0].ToXmlString());
+            StateCondition high = loaded.Gauges[0].States[0];
+            Assert.Equal(new[] { typeof(SpnCondition), typeof(SpnAvailableCondition), typeof(PgnCondition), typeof(ValueCondition) }, high.Conditions.Select(c => c.GetType()));
+            Assert.False(high.ChainedByAnd);
+            Assert.Same(macros.MacroList[0], high.StateMacro);
+
+            using (Zaltarix_GaugesEditor editor = new Zaltarix_GaugesEditor())
+            {
+                editor.LoadGauges(node, macros);
+                Assert.Single(editor.windows);
+                editor.windows[0].Hide();
+                XmlNode saved = editor.ToXmlNode(doc);
+                Assert.Contains("FORM_VISIBLE=\"FALSE\"", saved.OuterXml);
+                editor.LoadGauges(saved, macros);
+                Assert.Empty(editor.windows);
+                Assert.Equal(saved.OuterXml, editor.ToXmlNode(doc).OuterXml);
+                Assert.Same(macros.MacroList[0], editor.gauges.Gauges[0].States[1].StateMacro);
+            }
+        }
+
+        [Fact]
+        public void Gauge_dialog_returns_the_edited_gauge()
+        {
+            SetOfMacros macros = OneMacro();
+            DisplayItem gauge = SampleGauge(macros);
+            ((SpnCondition)gauge.States[0].Conditions[0]).SPN_Name = "";
+            using (Zaltarix_GaugesEditor editor = new Zaltarix_GaugesEditor() { Macros = macros })
+            {
+                uint asked = 0;
+                editor.RequestFor_SPN_Description += e => { asked = e.SPN_Number; e.SPN_Name = "Engine speed"; };
+                using (MacroEditorForm form = editor.CreateEditorForm(gauge.ToXmlString()))
+                {
+                    Assert.Equal(190u, asked);
+                    ((SpnCondition)gauge.States[0].Conditions[0]).SPN_Name = "Engine speed";
+                    form.Show();
+                    Field<Button>(form, "macroSaveButton").PerformClick();
+                    Assert.Equal(gauge.ToXmlString(), form.MacroName);
+
+                    // The font size cell edits its state (M16); an SPN condition added by its
+                    // button holds numbers (M14).
+                    DataGridView states = Field<DataGridView>(form, "macroGrid");
+                    states.CurrentCell = states[3, 0];
+                    states.BeginEdit(true);
+                    states.EditingControl.Text = "16";
+                    states.EndEdit();
+                    Field<NumericUpDown>(form, "pgnNumberBox").Value = 190;
+                    Field<TextBox>(form, "nameBox").Text = "1";
+                    Field<TextBox>(form, "conditionTextBox").Text = "5";
+                    Field<Button>(form, "conditionAddButton").PerformClick();
+                    Field<Button>(form, "macroSaveButton").PerformClick();
+                    StateCondition edited = DisplayItem.FromXmlString(form.MacroName, macros).States[0];
+                    Assert.Equal(16f, edited.FontSize);
+                    Assert.Equal(5, edited.Conditions.Count);
+                    SpnCondition added = (SpnCondition)edited.Conditions[4];
+                    Assert.Equal(5.0, added.ConditionValueTo);
+                    added.SPN_Full = Spn(190);
+                    added.SPN_Full.IsActive = true;
+                    added.SPN_Full.Value = 3;
+                    Assert.True(added.IsConditionMet());
+                }
+            }
+        }
+
+        static Button FindButton(Control parent, string text) =>
+            parent.Controls.OfType<Button>().FirstOrDefault(b => b.Text == text) ?? parent.Controls.Cast<Control>().Select(c => FindButton(c, text)).FirstOrDefault(b => b != null);
+
+        [Fact]
+        public void Macro_buttons_round_trip_and_run_their_macro()
+        {
+            SetOfMacros macros = OneMacro();
+            MacroButtonCollection buttons = new MacroButtonCollection();
+            buttons.Buttons.Add(new MacroButton { Text = "Go", Row = 1, Col = 2, MacroName = "M", ForeColor = Color.Blue, BackColor = Color.Yellow, FormVisible = true, Form_L = 5, Form_T = 6, Form_W = 150, Form_H = 70 });
+            XmlDocument doc = new XmlDocument();
+            XmlNode node = buttons.ToXmlElement(doc);
+            using (Form host = new Form())
+            using (Zaltarix_MacroButtonsEditor editor = new Zaltarix_MacroButtonsEditor() { Macros = macros })
+            {
+                host.Controls.Add(editor);
+                host.Show();
+                editor.LoadButtonsSet(node);
+                editor.LoadButtonsSet(null);
+                editor.AssignButtonWindows();
+                MacroButtonWindow window = Assert.Single(editor.windows);
+                window.Bounds = new Rectangle(5, 6, 150, 70);
+                Assert.Equal(node.OuterXml, editor.ToXmlNode(doc).OuterXml);
+
+                window.button.PerformClick();
+                Assert.True(macros.MacroList[0].TickTimer.Enabled);
+                macros.MacroList[0].TickTimer.Enabled = false;
+
+                string edited = null;
+                editor.EditMacro += e => edited = e.MacroName;
+                Field<ListBox>(editor, "listButtons").SelectedIndex = 0;
+                FindButton(editor, "Edit macro").PerformClick();
+                Assert.Equal("M", edited);
+            }
+        }
+
+        [Fact]
+        public void Chart_series_widen_their_axis_keep_a_window_and_round_trip()
+        {
+            ChartSeries series = new ChartSeries { WindowSize = 10 };
+            double[] xs = { 12.7, 15, 21.9, 22, 30 };
+            for (int i = 0; i < xs.Length; i++)
+                series.AddPoint(xs[i], new[] { 3, -5, 10, 0, 1 }[i]);
+            Assert.Equal(new[] { -5.0, 10, 3 }, new[] { series.ValueAxis.Min, series.ValueAxis.Max, series.ValueAxis.MajorUnit });
+            series.ApplyWindow();
+            Assert.Equal(new[] { 12.7, 15, 21.9 }, series.SerieDataSubset.Select(p => p.DataX));
+            series.WindowStartIdx = 5;
+            series.ApplyWindow();
+            Assert.Equal(3, series.SerieDataSubset.Count);
+
+            GraphDocument document = new GraphDocument();
+            series.SPN_Number = 190;
+            series.MinValue = 1.5;
+            series.Properties.MarkerShape = C1.Chart.SymbolMarker.Box;
+            document.GraphSeries.Add(series);
+            string file = Path.GetTempFileName();
+            document.Save(file);
+            GraphDocument loaded = new GraphDocument();
+            loaded.Load(file);
+            File.Delete(file);
+            ChartSeries back = Assert.Single(loaded.GraphSeries);
+            Assert.Equal(190u, back.SPN_Number);
+            Assert.Null(back.DestinationAddress);
+            Assert.Equal(1.5, back.ValueAxis.Min);
+            Assert.Equal(C1.Chart.SymbolMarker.Box, back.Properties.MarkerShape);
+
+            Assert.Equal(Color.White, Zaltarix_Graph.GetReadableForeColor(Color.Black));
+            Assert.Equal(Color.Black, Zaltarix_Graph.GetReadableForeColor(Color.White));
+        }
+    }
+}
