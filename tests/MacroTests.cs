@@ -392,5 +392,25 @@ namespace Tests
             Assert.Equal(Color.White, Zaltarix_Graph.GetReadableForeColor(Color.Black));
             Assert.Equal(Color.Black, Zaltarix_Graph.GetReadableForeColor(Color.White));
         }
+            [Fact]
+        public void Graph_shows_the_spn_series_of_a_played_trace()
+        {
+            Zaltarix_PGN_Player_Virtual player = new Zaltarix_PGN_Player_Virtual();
+            player.TraceRecordItem_Collection_Out.AddItem(new SAE_TraceRecordItem { PGN_Number = 61444, SourceAddress = 0, TimeStamp = 1000, Data = new byte[] { 255, 255, 255, 0x40, 0x1F, 255, 255, 255 } });
+            player.TraceRecordItem_Collection_Out.AddItem(new SAE_TraceRecordItem { PGN_Number = 61444, SourceAddress = 0, TimeStamp = 2500, Data = new byte[] { 255, 255, 255, 0x80, 0x3E, 255, 255, 255 } });
+            player.TraceRecordItem_Collection_Out.AddItem(new SAE_TraceRecordItem { PGN_Number = 65535, SourceAddress = 0, TimeStamp = 3000, Data = new byte[8] });
+            using (Form host = new Form())
+            {
+                Zaltarix_Graph graph = new Zaltarix_Graph();
+                host.Controls.Add(graph);
+                host.Show();
+                graph.SetCollection(player);
+                Pump(() => !graph.TaskIsRunning);
+                Pump(() => Field<ListBox>(graph, "listBox_Series").Items.Count == 1);
+                ChartSeries series = Assert.Single(Field<Zaltarix_FlexGraph>(graph, "zaltarix_FlexGraph1").GraphSeries);
+                Assert.Equal(new[] { 1.0, 1000, 2.5, 2000 }, series.SerieData.SelectMany(p => new[] { p.DataX, p.DataY }));
+                Assert.Equal(2000, series.ValueAxis.Max);
+            }
+        }
     }
 }
