@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
@@ -11,7 +12,9 @@ using DordeRel.DordeRelLibrary;
 using Xunit;
 using Zaltarix.SAE_J1939_Controls;
 using Zaltarix.SAE_J1939_Controls.DordeRel;
+using Zaltarix.SAE_J1939.SAE_Declaration;
 using Zaltarix.SAE_J1939.SAE_Items;
+using Zaltarix.SAE_J1939_Controls.ZaltarixComponents;
 
 namespace Tests
 {
@@ -79,29 +82,47 @@ namespace Tests
             Assert.Equal("X:MacroItem/True/0//Comment/null/", Describe(fromFile));
         }
 
+        static Ecu NewEcu(Zaltarix_J1939_MultiController multi, List<CAN_MessageEventArgs> frames)
+        {
+            multi.Add_SA(0x10);
+            multi.Tx_Message += e => frames.Add(e);
+            Ecu ecu = (Ecu)multi.Get_SPN_Transmitter(0x10);
+            ecu.SetTransmitMode(false);
+            return ecu;
+        }
+
         [Fact]
         public void Macro_timer_applies_enabled_steps_in_order_after_their_intervals()
         {
-            SAE_Item_SPN_Full a = Spn(1), b = Spn(2), skipped = Spn(3);
-            Macro macro = new Macro();
-            macro.Items.Add(SpnStep(a, MacroEventKind.SetValue_SPN, "5"));
-            macro.Items.Add(new MacroItem { Enable = true, MacroEvent = MacroEventKind.TimeInterval, MacroEventValue = "300" });
-            macro.Items.Add(SpnStep(skipped, MacroEventKind.SetValue_SPN, "9", false));
-            macro.Items.Add(SpnStep(b, MacroEventKind.SetValue_SPN, "7"));
-            macro.Start();
-            macro.Start();
-            Assert.Equal(new uint[] { 100, 400, 400, 400 }, macro.Items.Select(i => i.TimerClock));
-
-            Stopwatch watch = Stopwatch.StartNew();
-            long atA = -1, atB = -1;
-            Pump(() =>
+            List<CAN_MessageEventArgs> frames = new List<CAN_MessageEventArgs>();
+            using (Zaltarix_J1939_MultiController multi = new Zaltarix_J1939_MultiController())
             {
-                if (atA < 0 && a.Value == 5) atA = watch.ElapsedMilliseconds;
-                if (atB < 0 && b.Value == 7) atB = watch.ElapsedMilliseconds;
-                return !macro.TickTimer.Enabled;
-            });
-            Assert.True(atA >= 0 && atB - atA >= 250, atA + " " + atB);
-            Assert.Null(skipped.Value);
+                Ecu ecu = NewEcu(multi, frames);
+                SAE_Item_SPN_Full spn = ecu.Add_SPN_Out(190, 61444, null), skipped = Spn(3);
+                Macro macro = new Macro();
+                macro.Items.Add(new PgnMacroItem { Enable = true, ECU = ecu, PGN_Full = spn.ParentPGN, MacroEvent = MacroEventKind.SetPGNBytes, MacroEventValue = "1;2" });
+                macro.Items.Add(SpnStep(spn, MacroEventKind.SetValueAndTransmit_SPN, "1000"));
+                macro.Items.Add(new MacroItem { Enable = true, MacroEvent = MacroEventKind.TimeInterval, MacroEventValue = "300" });
+                macro.Items.Add(SpnStep(skipped, MacroEventKind.SetValue_SPN, "9", false));
+                macro.Items.Add(new PgnMacroItem2 { Enable = true, ECU = ecu, PGN_Full = spn.ParentPGN, MacroEvent = MacroEventKind.SendPGN });
+                macro.Start();
+                macro.Start();
+                Assert.Equal(new uint[] { 100, 100, 400, 400, 400 }, macro.Items.Select(i => i.TimerClock));
+
+                Stopwatch watch = Stopwatch.StartNew();
+                long applied = -1, sent = -1;
+                Pump(() =>
+                {
+                    if (applied < 0 && spn.ParentPGN.Data[0] == 1) applied = watch.ElapsedMilliseconds;
+                    if (sent < 0 && frames.Count > 0) sent = watch.ElapsedMilliseconds;
+                    return !macro.TickTimer.Enabled;
+                });
+                Assert.True(applied >= 0 && sent - applied >= 250, applied + " " + sent);
+                Assert.Null(skipped.Value);
+                CAN_MessageEventArgs frame = Assert.Single(frames);
+                Assert.Equal(0x0CF00410u, frame.ID);
+                Assert.Equal(new byte[] { 1, 2, 255, 0x40, 0x1F, 255, 255, 255 }, frame.Data);
+            }
 
             Macro empty = new Macro();
             empty.Start();
@@ -132,6 +153,18 @@ namespace Tests
             Assert.Equal(2, spn.Value);
             new PgnMacroItem2 { PGN_Full = pgn, MacroEvent = MacroEventKind.Transmit_PGN, MacroEventValue = "True" }.ApplyEvent();
             Assert.True(pgn.IsActive);
+
+            using (Zaltarix_J1939_MultiController multi = new Zaltarix_J1939_MultiController())
+            {
+                Ecu ecu = NewEcu(multi, new List<CAN_MessageEventArgs>());
+                SAE_Item_SPN_Full sent = ecu.Add_SPN_Out(190, 61444, null);
+                new MacroItem { ECU = ecu, MacroEvent = MacroEventKind.Transmit_ECU, MacroEventValue = "True" }.ApplyEvent();
+                Assert.True(ecu.SPN_TransmitEnable);
+                new MacroItem { ECU = ecu, MacroEvent = MacroEventKind.SelectItems_ECU, MacroEventValue = "False" }.ApplyEvent();
+                Assert.False(sent.IsActive);
+                new MacroItem { ECU = ecu, MacroEvent = MacroEventKind.SelectItems_ECU, MacroEventValue = "yes" }.ApplyEvent();
+                Assert.False(sent.IsActive);
+            }
 
             Assert.Equal(0u, MacroItem.ConvertEventValue(MacroEventKind.TimeInterval, "abc"));
             Assert.Equal(false, MacroItem.ConvertEventValue(MacroEventKind.Transmit_SPN, "x"));
@@ -356,6 +389,46 @@ namespace Tests
                 Field<ListBox>(editor, "listButtons").SelectedIndex = 0;
                 FindButton(editor, "Edit macro").PerformClick();
                 Assert.Equal("M", edited);
+            }
+        }
+
+        [Fact]
+        public void Macro_builder_links_loads_saves_and_selects_macros()
+        {
+            using (Zaltarix_J1939_MultiController multi = new Zaltarix_J1939_MultiController())
+            using (Zaltarix_MacroEditor editor = new Zaltarix_MacroEditor() { J1939_MultiController = multi })
+            {
+                Ecu ecu = NewEcu(multi, new List<CAN_MessageEventArgs>());
+                SAE_Item_SPN_Full spn = ecu.Add_SPN_Out(190, 61444, null);
+                Assert.False(Field<TableLayoutPanel>(editor, "tableLayoutPanel1").Visible);
+                editor.AddECU("E1", 0x10);
+                int loaded = 0;
+                editor.MacroSetWasLoaded += (s, e) => loaded++;
+                SetOfMacros shared = editor.Macros;
+                editor.LoadMacroSet(SampleSet().ToXmlNode(new XmlDocument()));
+                Assert.Equal(1, loaded);
+                Assert.Equal(new[] { "Empty", "Run" }, shared.MacroList.Select(m => m.Name));
+                List<MacroItem> steps = shared.MacroList[1].Items;
+                Assert.Same(spn, ((SpnMacroItem)steps[2]).SPN_Full);
+                Assert.Same(spn.ParentPGN, ((PgnMacroItem2)steps[3]).PGN_Full);
+                Assert.Same(ecu, steps[3].ECU);
+                Assert.Null(steps[0].ECU);
+
+                string file = Path.GetTempFileName();
+                editor.Save(file);
+                Assert.Equal(file, editor.MacroSetFile);
+                string saved = Describe(shared);
+                editor.ClearAll();
+                Assert.Single(shared.MacroList);
+                Assert.Equal(LoadResultEnum.NotValidControlType, editor.LoadMacroSet(file + ".none"));
+                Assert.Equal(LoadResultEnum.OK, editor.LoadMacroSet(file));
+                File.Delete(file);
+                Assert.Equal(2, loaded);
+                Assert.Equal(saved, Describe(shared));
+
+                editor.EditMacro(new EditMacro_EventArgs { MacroName = "Run" });
+                editor.DisplayCurrentMacro();
+                Assert.Equal(5, Field<DataGridView>(editor, "dgv_macroItems").RowCount);
             }
         }
 
