@@ -18,6 +18,12 @@ using Zaltarix.SAE_J1939_Controls.ZaltarixComponents;
 
 namespace Tests
 {
+    /// <summary>
+    /// Forms, grids and timers of these tests run on one thread at a time: Mono's WinForms and
+    /// libgdiplus crash when UI from other test classes runs alongside.
+    /// </summary>
+    [CollectionDefinition(nameof(MacroTests), DisableParallelization = true)]
+    [Collection(nameof(MacroTests))]
     public class MacroTests
     {
         static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);

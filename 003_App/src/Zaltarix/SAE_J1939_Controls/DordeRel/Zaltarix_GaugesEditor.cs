@@ -330,7 +330,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             body.ForeColor = state.ForeColor;
             body.BackColor = state.BackColor;
             if (body.Font.Size != state.FontSize && state.FontSize > 0)
-                body.Font = new Font(body.Font.FontFamily, state.FontSize);
+                body.Font = new Font(body.Font.Name, state.FontSize);
         }
 
         protected override void OnActivated(EventArgs e)
