@@ -3,6 +3,8 @@ using System.Windows.Forms;
 using System.Security.Principal;
 using System.ComponentModel;
 using System.Windows.Forms.VisualStyles;
+using C1.Win.FlexChart;
+using C1.Chart;
 
 using Zaltarix.SAE_J1939;
 using Zaltarix.SAE_J1939_Controls;
