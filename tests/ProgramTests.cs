@@ -625,6 +625,9 @@ namespace Tests
                 PGN_DescriptionEventArgs e = new PGN_DescriptionEventArgs { PGN_Number = 61444 };
                 Call(f, "RequestPgnDescription", e);
                 Assert.NotEqual("", e.PGN_Label);
+                SPN_DescriptionEventArgs s = new SPN_DescriptionEventArgs { SPN_Number = 190 };
+                Call(f, "RequestSpnDescription", s);
+                Assert.NotEqual("", s.SPN_Name);
             });
         }
 
@@ -692,7 +695,7 @@ namespace Tests
         [Fact]
         public void Workspace_load_rules()
         {
-            WorkspaceConfig w = new WorkspaceConfig(null, null, null, null);
+            WorkspaceConfig w = new WorkspaceConfig(new Zaltarix_SPN_Listener(), new Zaltarix_DM_Listener(), new Zaltarix_PGN_Tracer_Virtual(), new Zaltarix_PGN_Player_Virtual());
             string name = w.FileName;
             string path = TempFile("r.js2c");
             Assert.Equal(Zaltarix.SAE_J1939.SAE_Items.LoadResultEnum.FileNotExists, w.LoadFromFile(path));
@@ -708,7 +711,7 @@ namespace Tests
             Assert.True(w.SimulationVisible);
             Assert.Null(w.Proprietary);
             Assert.NotNull(w.document.DocumentElement["s4897"]);
-            Assert.Throws<NullReferenceException>(() => w.SaveToXmlNode(w.document.DocumentElement));
+            Assert.Throws<NullReferenceException>(() => w.SaveToXmlNode(w.document.DocumentElement));   // no raw data store
         }
 
         [Fact]
@@ -801,6 +804,14 @@ namespace Tests
             Assert.Empty(none.Nodes);
         }
         #endregion
+
+        [Fact]
+        public void Trace_generator_behaviours_turn_into_labels_and_back()
+        {
+            foreach (TraceGenBehaviour b in Enum.GetValues(typeof(TraceGenBehaviour)))
+                Assert.Equal(b, TraceGenBehaviourExtensions.ParseTraceGenBehaviour(b.ToDisplayString()));
+            Assert.Equal(TraceGenBehaviour.NotSet, TraceGenBehaviourExtensions.ParseTraceGenBehaviour("triangle line"));
+        }
 
         #region Licence files and dialogs
         [Fact]
