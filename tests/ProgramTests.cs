@@ -38,7 +38,6 @@ namespace Tests
 
         static FieldInfo FindField(Type t, string name) => t.GetField(name, All) ?? FindField(t.BaseType, name);
         static T Field<T>(object o, string name) => (T)FindField(o.GetType(), name).GetValue(o);
-        static void SetField(object o, string name, object value) => FindField(o.GetType(), name).SetValue(o, value);
 
         static object Call(object o, string name, params object[] args)
         {
@@ -191,12 +190,10 @@ namespace Tests
         [Fact]
         public void Project_file_is_opened_and_saved()
         {
-            string open = TempFile("p.js2c"), saved = Path.Combine(Path.GetDirectoryName(open), "q.js2c");
-            File.WriteAllText(open, DefaultProject());
+            string saved = TempFile("q.js2c");
             WithForm(f =>
             {
-                AnswerFile(open);
-                Click(f, "OpenConfigurationClick");
+                Open(f, DefaultProject());
                 Assert.Equal(new object[] { "Engine" }, Field<ToolStripComboBox>(f, "comboRecentFiles").Items.Cast<object>());
                 Assert.Single(Field<ListBox>(f, "ecuListBox").Items);
                 AnswerFile(saved);
@@ -212,14 +209,11 @@ namespace Tests
         [Fact]
         public void Open_of_a_file_that_is_no_project_shows_the_error_text()
         {
-            string path = TempFile("x.js2c");
-            File.WriteAllText(path, "<other/>");
             WithForm(f =>
             {
                 string text = null;
-                AnswerFile(path);
                 Answer<FormZaltarixMessage>(m => { text = Field<TextBox>(m, "textBox1").Text; m.DialogResult = DialogResult.Yes; });
-                Click(f, "OpenConfigurationClick");
+                Open(f, "<other/>");
                 Assert.Equal(Field<System.Resources.ResourceManager>(f, "Resources").GetString("File_Format_error"), text);
             });
         }

@@ -592,7 +592,7 @@ namespace LanveNix
                 // on internal control
                 multiController.SetTransmittMode_DM(ecuList[i].SourceAddress, true);
 
-            }// endfor Multi_ECU_configurations
+            }// endfor ecuList
 
             // Control as all
             dmTransmitter.SetTransmitMode(true);
