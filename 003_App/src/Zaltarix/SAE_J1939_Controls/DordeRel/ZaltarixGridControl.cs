@@ -595,6 +595,18 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             return this.grid.SelectedRows.Count > 0 ? DataGridHost.ContextOf(this.grid.SelectedRows[0]) : DataGridHost.ContextOf(this.grid.CurrentRow);
         }
 
+        /// <summary>
+        /// Deletes the row's item through the role when it is a T, and removes its row.
+        /// </summary>
+        internal void DeleteRowItem<T>(FilterContext row, Action<T> delete) where T : class
+        {
+            if (row.DataReference_1 is T item)
+            {
+                delete(item);
+                this.Builder.RemoveRow(row);
+            }
+        }
+
         internal virtual void DeleteSelected()
         {
             FilterContext row = this.SelectedContext();

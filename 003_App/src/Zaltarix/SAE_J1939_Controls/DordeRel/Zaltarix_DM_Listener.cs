@@ -94,14 +94,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             }
         }
 
-        internal override void DeleteItem(FilterContext row)
-        {
-            if (row.DataReference_1 is SAE_Item_DTC dtc)
-            {
-                this.listener?.Delete_DTC_In(dtc);
-                this.builder.RemoveRow(row);
-            }
-        }
+        internal override void DeleteItem(FilterContext row) => this.DeleteRowItem<SAE_Item_DTC>(row, dtc => this.listener?.Delete_DTC_In(dtc));
 
         internal override void ClearItems()
         {

@@ -296,14 +296,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             this.Modified = true;
         }
 
-        internal override void DeleteItem(FilterContext row)
-        {
-            if (row.DataReference_1 is SAE_Item_DTC dtc)
-            {
-                this.transmitter?.Delete_DTC_Out(dtc);
-                this.builder.RemoveRow(row);
-            }
-        }
+        internal override void DeleteItem(FilterContext row) => this.DeleteRowItem<SAE_Item_DTC>(row, dtc => this.transmitter?.Delete_DTC_Out(dtc));
 
         internal override void ClearItems()
         {

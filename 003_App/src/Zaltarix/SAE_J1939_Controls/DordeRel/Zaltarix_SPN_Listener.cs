@@ -106,14 +106,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             }
         }
 
-        internal override void DeleteItem(FilterContext row)
-        {
-            if (row.DataReference_1 is SAE_Item_SPN_Full spn)
-            {
-                this.listener?.Delete_SPN_In(spn);
-                this.builder.RemoveRow(row);
-            }
-        }
+        internal override void DeleteItem(FilterContext row) => this.DeleteRowItem<SAE_Item_SPN_Full>(row, spn => this.listener?.Delete_SPN_In(spn));
 
         internal override void ClearItems()
         {

@@ -220,14 +220,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             this.Modified = true;
         }
 
-        internal override void DeleteItem(FilterContext row)
-        {
-            if (row.DataReference_1 is SAE_Item_SPN_Full spn)
-            {
-                this.transmitter?.Delete_SPN_Out(spn);
-                this.builder.RemoveRow(row);
-            }
-        }
+        internal override void DeleteItem(FilterContext row) => this.DeleteRowItem<SAE_Item_SPN_Full>(row, spn => this.transmitter?.Delete_SPN_Out(spn));
 
         internal override void ClearItems()
         {
