@@ -13,9 +13,6 @@ namespace App.Grid
     /// </summary>
     internal class MemoryAccessDevice : MemoryAccessEngine, I_MemoryAccess_Device
     {
-        private readonly SAE_Items_RQ_RESP_Collection rqRItems = new SAE_Items_RQ_RESP_Collection();
-        private readonly SAE_Items_RQ_RESP_Collection rqRSessions = new SAE_Items_RQ_RESP_Collection();
-
         internal MemoryAccessDevice(Ecu transmitter, PgnFilter filter)
             : base(transmitter, filter)
         {

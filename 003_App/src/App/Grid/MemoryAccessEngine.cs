@@ -15,6 +15,8 @@ namespace App.Grid
         protected readonly Ecu transmitter;
         protected readonly PgnFilter filter;
         protected readonly Dictionary<SAE_Item_MA_RequestSession, SessionState> states = new Dictionary<SAE_Item_MA_RequestSession, SessionState>();
+        protected readonly SAE_Items_RQ_RESP_Collection rqRItems = new SAE_Items_RQ_RESP_Collection();
+        protected readonly SAE_Items_RQ_RESP_Collection rqRSessions = new SAE_Items_RQ_RESP_Collection();
 
         protected MemoryAccessEngine(Ecu transmitter, PgnFilter filter)
         {

@@ -12,9 +12,6 @@ namespace App.Grid
     /// </summary>
     internal class MemoryAccessTool : MemoryAccessEngine, I_MemoryAccess_Tool
     {
-        private readonly SAE_Items_RQ_RESP_Collection rqRItems = new SAE_Items_RQ_RESP_Collection();
-        private readonly SAE_Items_RQ_RESP_Collection rqRSessions = new SAE_Items_RQ_RESP_Collection();
-
         internal MemoryAccessTool(Ecu transmitter, PgnFilter filter)
             : base(transmitter, filter)
         {
