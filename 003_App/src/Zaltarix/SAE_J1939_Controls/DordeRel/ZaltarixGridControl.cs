@@ -607,6 +607,18 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             }
         }
 
+        /// <summary>
+        /// Deletes each T of the items through the role and clears the rows.
+        /// </summary>
+        internal void ClearRowItems<T>(List<SAE_Item_Base> items, Action<T> delete)
+        {
+            foreach (T item in items.OfType<T>().ToList())
+            {
+                delete(item);
+            }
+            this.Builder.Clear();
+        }
+
         internal virtual void DeleteSelected()
         {
             FilterContext row = this.SelectedContext();

@@ -96,14 +96,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
 
         internal override void DeleteItem(FilterContext row) => this.DeleteRowItem<SAE_Item_DTC>(row, dtc => this.listener?.Delete_DTC_In(dtc));
 
-        internal override void ClearItems()
-        {
-            foreach (SAE_Item_DTC dtc in this.DM_Collection_In.SAE_ItemList.OfType<SAE_Item_DTC>().ToList())
-            {
-                this.listener?.Delete_DTC_In(dtc);
-            }
-            this.builder.Clear();
-        }
+        internal override void ClearItems() => this.ClearRowItems<SAE_Item_DTC>(this.DM_Collection_In.SAE_ItemList, dtc => this.listener?.Delete_DTC_In(dtc));
 
         private void OnDtc(J1939_DTC_ItemEventArgs e)
         {

@@ -108,14 +108,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
 
         internal override void DeleteItem(FilterContext row) => this.DeleteRowItem<SAE_Item_SPN_Full>(row, spn => this.listener?.Delete_SPN_In(spn));
 
-        internal override void ClearItems()
-        {
-            foreach (SAE_Item_SPN_Full spn in this.SPN_Collection_In.SAE_ItemList.OfType<SAE_Item_SPN_Full>().ToList())
-            {
-                this.listener?.Delete_SPN_In(spn);
-            }
-            this.builder.Clear();
-        }
+        internal override void ClearItems() => this.ClearRowItems<SAE_Item_SPN_Full>(this.SPN_Collection_In.SAE_ItemList, spn => this.listener?.Delete_SPN_In(spn));
 
         private void OnSpnReceived(SAE_Item_EventArgs e)
         {
