@@ -25,6 +25,4 @@ namespace App.Grid
             }
         }
     }
-
-    internal delegate void PropertiesEventHandler(GaugeEventArgs e);
 }

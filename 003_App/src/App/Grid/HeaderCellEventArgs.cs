@@ -25,8 +25,4 @@ namespace App.Grid
         public int ColumnIndex { get => _ColumnIndex; set => _ColumnIndex = value; }
         public int RowIndex { get => _RowIndex; set => _RowIndex = value; }
     }
-
-    internal delegate void ChangeEventHandler(object sender, HeaderCellEventArgs e);
-
-    internal delegate void RequestEventHandler(HeaderCellEventArgs e);
 }

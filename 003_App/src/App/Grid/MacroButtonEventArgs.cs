@@ -16,6 +16,4 @@ namespace App.Grid
             set { macroButton = value; }
         }
     }
-
-    internal delegate void RecordEventHandler(MacroButtonEventArgs e);
 }

@@ -5,10 +5,14 @@ namespace App.Grid
     /// the event data.
     /// </summary>
     internal delegate void ItemEventHandler(MessageEventArgs e);
+    internal delegate void RecordEventHandler(MacroButtonEventArgs e);
+    internal delegate void PropertiesEventHandler(GaugeEventArgs e);
     internal delegate void SessionEventHandler(ProgressEventArgs e);
     internal delegate void TransferEventHandler(PgnEventArgs e);
     internal delegate void StatusEventHandler(MenuCheckEventArgs e);
+    internal delegate void ChangeEventHandler(object sender, HeaderCellEventArgs e);
     internal delegate void ResponseEventHandler(DataItemEventArgs e);
+    internal delegate void RequestEventHandler(HeaderCellEventArgs e);
     internal delegate void DataEventHandler(DataEventArgs e);
     internal delegate void ProgressEventHandler(ProgressEventArgs e);
     internal delegate void ModeEventHandler(PgnMessageEventArgs e);
