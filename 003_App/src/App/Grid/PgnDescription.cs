@@ -7,7 +7,7 @@ namespace App.Grid
     /// <summary>
     /// PGN Listenelement
     /// </summary>
-    internal class PgnDescription
+    class PgnDescription
     {
         /// <summary>
         /// Data holder for one PGN list entry. Nothing is validated; strings stay null and the

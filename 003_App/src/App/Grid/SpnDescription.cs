@@ -7,7 +7,7 @@ namespace App.Grid
     /// <summary>
     /// SPN Listenelement
     /// </summary>
-    internal class SpnDescription
+    class SpnDescription
     {
         /// <summary>
         /// Data holder for one SPN list entry. Nothing is validated; strings stay null and the
