@@ -10,8 +10,7 @@ namespace LogicNP.CryptoLicensing
     public enum LicenseStatus
     {
         Valid = 0,
-        InValid = 1,
-        NotValidated = 2
+        InValid = 1
     }
 
     public enum LicenseStorageMode
@@ -23,16 +22,12 @@ namespace LogicNP.CryptoLicensing
 
     public class CryptoLicense
     {
-        public CryptoLicense() : this(LicenseStorageMode.None, "") { }
+        public CryptoLicense() { }
 
         public CryptoLicense(LicenseStorageMode storageMode, string validationKey)
         {
-            StorageMode = storageMode;
-            ValidationKey = validationKey;
         }
 
-        public LicenseStorageMode StorageMode { get; set; }
-        public string ValidationKey { get; set; }
         public string LicenseCode { get; set; } = "";
 
         /// <summary>Never Valid.</summary>
