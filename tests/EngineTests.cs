@@ -265,6 +265,21 @@ namespace Tests
         }
 
         [Fact]
+        public void Rts_sender_waiting_for_cts_past_t2_aborts()
+        {
+            ushort t2 = new J1939_TP_StandardTimeoutsClass().MPT_T2;
+            tp.Request_For_TP_StartSend(J1939_TP_TypeOfTransportEnum.RTS_SEND, 0xFECA, Message, 0x20, 0x30, true);
+            tp.CurrentTime = 10;
+
+            tp.CurrentTime = 10UL + t2;
+            Assert.Equal(1, frames.Count);
+            tp.CurrentTime = 11UL + t2;
+            Assert.Equal(0x1CEC3020u, frames[1].ID);
+            Assert.Equal(Cm(0xFF, 3, 0xFF, 0xFF, 0xFF), frames[1].Data);
+            Assert.Equal(J1939_TP_MultipacketStateEnum.mpt_connectionAbort, LastStatus);
+        }
+
+        [Fact]
         public void Bam_send_paces_packets_50_ms_apart_from_its_start_and_the_item_ends_inactive()
         {
             SAE_Item_Data_Base item = new SAE_Item_Data_Base { SourceAddress = 0x20, PGN_Number = 0xFECA, Data = Message };
