@@ -223,9 +223,9 @@ namespace Tests
             spns[0].Value = 2;
             FilterContext row = builder.CreateRow(spns[0], pgn, true);
 
-            Assert.Single(builder.RootRows);
-            Assert.Single(builder.RootRows[0].ChildNodes);
-            Assert.Equal(2, builder.RootRows[0].ChildNodes[0].ChildNodes.Count);
+            FilterContext root = DataGridHost.ContextOf(grid.Rows[0]);
+            Assert.Single(root.ChildNodes);
+            Assert.Equal(2, root.ChildNodes[0].ChildNodes.Count);
             Assert.Equal(4, grid.Rows.Count);
             Assert.Equal("2", grid[5, row.ParentRow.Index].Value);
             Assert.Null(builder.CreateRow(pgn, spns[0]));
@@ -303,7 +303,7 @@ namespace Tests
                 transmitter.GroupRulesString = "PGN/PGN;0;3;3";
                 transmitter.AddSpn(190, 255);
                 transmitter.AddSpn(1, 255);
-                Assert.Equal(DordeRelettings.TransmitterErrorMessage, transmitter.LastMessage);
+                Assert.Equal(DordeRelettings.TransmitterErrorMessage, transmitter.statusLabel.Text);
                 SAE_Item_SPN_Full spn = (SAE_Item_SPN_Full)transmitter.SPN_Collection_Out[0];
                 spn.Value = 1200;
                 transmitter.ExpandAll();
@@ -343,9 +343,9 @@ namespace Tests
 
                 transmitter.AddDtc(J1939_DM_MessageTypeEnum.DM1, 100, 1, 3);
                 transmitter.AddDtc(J1939_DM_MessageTypeEnum.DM1, 100, 1, 7);
-                Assert.Equal(DordeRelettings.DtcAlreadyExistsMessage, transmitter.LastMessage);
+                Assert.Equal(DordeRelettings.DtcAlreadyExistsMessage, transmitter.statusLabel.Text);
                 transmitter.AddDtc(J1939_DM_MessageTypeEnum.DM1, 0, 1, 7);
-                Assert.Equal(DordeRelettings.InvalidNewDtcMessage, transmitter.LastMessage);
+                Assert.Equal(DordeRelettings.InvalidNewDtcMessage, transmitter.statusLabel.Text);
                 Assert.Single(transmitter.DTC_Collection_Out.SAE_ItemList);
                 string xml = transmitter.DM_TransmitterData;
 
@@ -473,7 +473,6 @@ namespace Tests
             Assert.Equal(((byte?)10, 65280u, 1, 2.0), (entry.SourceAddress, entry.FindPgn(65280).PGN_Number, spn.PropertiesSPN.StartPosByte, spn.Slot.Scaling));
             Assert.Null(entry.FindSpn(520001));
             Assert.False(loaded.Modified_External);
-            Assert.Null(loaded.LastMessage);
 
             editor.SetChanges();
             Assert.False(editor.Modified_External);

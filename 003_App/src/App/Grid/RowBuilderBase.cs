@@ -19,8 +19,6 @@ namespace App.Grid
 
         public bool ShowHex { get; set; }
 
-        public List<FilterContext> RootRows => this.rootRows;
-
         public virtual FilterContext CreateRow(params object[] args)
         {
             return null;

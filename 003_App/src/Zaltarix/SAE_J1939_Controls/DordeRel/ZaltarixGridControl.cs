@@ -38,11 +38,6 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         /// </summary>
         internal DordeRelettings settings;
 
-        /// <summary>
-        /// The last message shown, also while the control is not on screen.
-        /// </summary>
-        internal string LastMessage;
-
         internal ZaltarixGridControl(DataGridHost grid, params string[] columns)
         {
             this.grid = grid;
@@ -528,7 +523,6 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         /// </summary>
         internal void ShowMessage(string text)
         {
-            this.LastMessage = text;
             this.statusLabel.Text = text;
             if (this.Visible)
             {

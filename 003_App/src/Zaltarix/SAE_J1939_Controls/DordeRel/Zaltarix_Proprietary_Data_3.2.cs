@@ -18,11 +18,6 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         private PgnDefinition importTarget;
         private ProprietaryDataEntry importEntry;
 
-        /// <summary>
-        /// The last message shown, also while the control is not on screen.
-        /// </summary>
-        internal string LastMessage;
-
         public Zaltarix_Proprietary_Data_3()
         {
             this.InitializeComponent();
@@ -152,7 +147,6 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         /// </summary>
         internal void ShowMsg(string text)
         {
-            this.LastMessage = text;
             if (this.Visible)
             {
                 MessageBox.Show(this, text);
