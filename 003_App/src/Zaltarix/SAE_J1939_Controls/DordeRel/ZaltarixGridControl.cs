@@ -190,12 +190,10 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             get => this.groupRules.CurrentItem;
             set
             {
-                if (string.IsNullOrEmpty(value) || this.groupRules[value] == null || value == this.groupRules.CurrentItem)
+                if (SelectRule(this.groupRules, value))
                 {
-                    return;
+                    this.GroupsChanged();
                 }
-                this.groupRules.CurrentItem = value;
-                this.GroupsChanged();
             }
         }
 
@@ -309,6 +307,19 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             {
                 rules.CurrentItem = rules.GroupItemList[0].Name;
             }
+            return true;
+        }
+
+        /// <summary>
+        /// Makes the named rule current; false (no change) for an unknown name or the current one.
+        /// </summary>
+        internal static bool SelectRule(GroupRulesCollections rules, string name)
+        {
+            if (string.IsNullOrEmpty(name) || rules[name] == null || name == rules.CurrentItem)
+            {
+                return false;
+            }
+            rules.CurrentItem = name;
             return true;
         }
 
@@ -461,9 +472,17 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         #region helpers for the controls
         internal Button AddButton(string text, EventHandler click)
         {
+            return AddButton(this.topPanel, text, click);
+        }
+
+        /// <summary>
+        /// A flat button of the top strip.
+        /// </summary>
+        internal static Button AddButton(Control top, string text, EventHandler click)
+        {
             Button button = new Button { Text = text, AutoSize = true, FlatStyle = FlatStyle.Flat };
             button.Click += click;
-            this.topPanel.Controls.Add(button);
+            top.Controls.Add(button);
             return button;
         }
 

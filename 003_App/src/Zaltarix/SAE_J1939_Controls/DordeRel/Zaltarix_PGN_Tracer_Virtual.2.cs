@@ -171,9 +171,8 @@ public partial class Zaltarix_PGN_Tracer_Virtual
         get => this.groupRules.CurrentItem;
         set
         {
-            if (!string.IsNullOrEmpty(value) && this.groupRules[value] != null && value != this.groupRules.CurrentItem)
+            if (ZaltarixGridControl.SelectRule(this.groupRules, value))
             {
-                this.groupRules.CurrentItem = value;
                 this.GroupsChanged();
             }
         }
@@ -505,10 +504,7 @@ public partial class Zaltarix_PGN_Tracer_Virtual
 
     private Button AddButton(string text, EventHandler click)
     {
-        Button button = new Button { Text = text, AutoSize = true, FlatStyle = FlatStyle.Flat };
-        button.Click += click;
-        this.topPanel.Controls.Add(button);
-        return button;
+        return ZaltarixGridControl.AddButton(this.topPanel, text, click);
     }
 
     private void InitializeComponent()
