@@ -12,6 +12,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
     internal class Zaltarix_FlexGraph : UserControl
     {
         private readonly FlexChart flexChart;
+        private readonly GraphDocument document = new GraphDocument();
 
         public Zaltarix_FlexGraph()
         {
@@ -19,12 +20,10 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             Controls.Add(flexChart);
         }
 
-        public GraphDocument Document { get; } = new GraphDocument();
-
         public List<ChartSeries> GraphSeries
         {
-            get { return Document.GraphSeries; }
-            set { Document.GraphSeries = value; }
+            get { return document.GraphSeries; }
+            set { document.GraphSeries = value; }
         }
 
         /// <summary>
