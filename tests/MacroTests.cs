@@ -210,7 +210,7 @@ namespace Tests
             Assert.True(active.IsConditionMet());
             Assert.False(new ValueCondition().IsConditionMet());
 
-            // A saved PGN condition reads its values back as bools (M5).
+            // A saved PGN condition reads its values back as bools.
             PgnCondition reloaded = new PgnCondition { PGN_Full = pgn };
             reloaded.LoadFromXml(active.SaveToXml(new XmlDocument()));
             Assert.True(reloaded.IsConditionMet());
@@ -338,8 +338,8 @@ namespace Tests
                     Field<Button>(form, "macroSaveButton").PerformClick();
                     Assert.Equal(gauge.ToXmlString(), form.MacroName);
 
-                    // The font size cell edits its state (M16); an SPN condition added by its
-                    // button holds numbers (M14).
+                    // The font size cell edits its state; an SPN condition added by its button
+                    // holds numbers.
                     DataGridView states = Field<DataGridView>(form, "macroGrid");
                     states.CurrentCell = states[3, 0];
                     states.BeginEdit(true);
@@ -471,7 +471,8 @@ namespace Tests
             Assert.Equal(Color.White, Zaltarix_Graph.GetReadableForeColor(Color.Black));
             Assert.Equal(Color.Black, Zaltarix_Graph.GetReadableForeColor(Color.White));
         }
-            [Fact]
+
+        [Fact]
         public void Graph_shows_the_spn_series_of_a_played_trace()
         {
             Zaltarix_PGN_Player_Virtual player = new Zaltarix_PGN_Player_Virtual();
