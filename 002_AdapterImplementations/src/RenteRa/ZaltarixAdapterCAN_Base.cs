@@ -79,10 +79,5 @@ namespace RenteRa
         {
             return SendMessage(id, extended, data, length);
         }
-
-        public override string ToString()
-        {
-            return Name ?? base.ToString();
-        }
     }
 }
