@@ -40,6 +40,17 @@ namespace LanveNix
             }
         }
 
+        /// <summary>
+        /// Shows the splash on the calling thread until it closes. It is not modal: under Mono a
+        /// modal loop disables and re-enables every other window, and the main window belongs to
+        /// another thread.
+        /// </summary>
+        public new DialogResult ShowDialog()
+        {
+            Application.Run(this);
+            return DialogResult;
+        }
+
         protected override void OnShown(EventArgs e)
         {
             base.OnShown(e);
