@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using System.Xml;
 using App.Grid;
 using DordeRel.DordeRelLibrary;
+using DordeRel.DordeRelLibrary.Folder_DesignerForms;
 using Xunit;
 using Zaltarix.SAE_J1939_Controls;
 using Zaltarix.SAE_J1939_Controls.DordeRel;
@@ -490,6 +491,16 @@ namespace Tests
                 ChartSeries series = Assert.Single(Field<Zaltarix_FlexGraph>(graph, "zaltarix_FlexGraph1").GraphSeries);
                 Assert.Equal(new[] { 1.0, 1000, 2.5, 2000 }, series.SerieData.SelectMany(p => new[] { p.DataX, p.DataY }));
                 Assert.Equal(2000, series.ValueAxis.Max);
+            }
+        }
+
+        [Fact]
+        public void Macro_manager_window_opens_with_its_editor()
+        {
+            using (FormBuildMacroSet window = new FormBuildMacroSet())
+            {
+                window.Show();
+                Assert.True(Assert.Single(window.Controls.OfType<Zaltarix_MacroEditor>()).Visible);
             }
         }
     }
