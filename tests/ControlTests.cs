@@ -367,11 +367,12 @@ namespace Tests
             List<CAN_MessageEventArgs> sent = new List<CAN_MessageEventArgs>();
             Zaltarix_J1939_Controller controller = Controller(sent);
             Zaltarix_RawData_Transmitter transmitter = Hosted(new Zaltarix_RawData_Transmitter { PGN_TransmitEnable = true, J1939_Controller = controller });
-            SAE_Item_PGN_Full pgn = transmitter.AddPgn(65280, 255, 100, 6);
+            SAE_Item_PGN_Full pgn = transmitter.AddPgn(65280, 255, 100, 3);
             pgn.Data[0] = 0x12;
             controller._j1939_Controller.TimeStamp = 101;
             CAN_MessageEventArgs frame = Assert.Single(sent);
-            Assert.Equal(0x18FF00FEu, frame.ID);
+            Assert.Equal(0x0CFF00FEu, frame.ID);
+            Assert.Equal("3", transmitter.grid[12, 0].Value);
             Assert.Equal(0x12, frame.Data[0]);
 
             XmlDocument doc = new XmlDocument();
