@@ -77,12 +77,13 @@ namespace Tests
             new SAE_Item_DTC { DM_Type = type, SPN_Number = spn, FMI = fmi, Occurence = oc, IsActive = true, Status_Full = new J1939_DM_WholeMessageStatus_Full(0x40, 0x00) };
 
         /// <summary>
-        /// A PGN with one 8-bit SPN (scaling 2) at byte 1, and one 2-bit SPN at byte 0, bits 2-3.
+        /// A PGN (8 bytes unless given) with one 8-bit SPN (scaling 2) at byte 1, and one 2-bit SPN
+        /// at byte 0, bits 2-3.
         /// </summary>
-        private static PgnFilter Definitions(uint pgnNumber, int pf)
+        private static PgnFilter Definitions(uint pgnNumber, int pf, int dataLength = 8)
         {
             PgnFilter filter = new PgnFilter();
-            PgnDefinition pgn = new PgnDefinition { PGN_Number = pgnNumber, DataLength = 8, PDU_Format = (byte)pf, PDU_Specific = (byte)pgnNumber, Priority = 6, Description = new PgnDescription { PGN_Number = (int)pgnNumber, PGN_Label = "Own", IsNotDestinationSpecific = pf >= 240 } };
+            PgnDefinition pgn = new PgnDefinition { PGN_Number = pgnNumber, DataLength = dataLength, PDU_Format = (byte)pf, PDU_Specific = (byte)pgnNumber, Priority = 6, Description = new PgnDescription { PGN_Number = (int)pgnNumber, PGN_Label = "Own", IsNotDestinationSpecific = pf >= 240 } };
             filter.ListOf_Standard_PGN.Add(pgn);
             foreach (var (number, startByte, startBit, length, scaling) in new[] { (520000u, 1, 0, 8, 2.0), (520001u, 0, 2, 2, 1.0) })
             {
@@ -488,6 +489,34 @@ namespace Tests
             Assert.NotEqual(Thread.CurrentThread.ManagedThreadId, Assert.Single(sent).Thread);
             core.TimeStamp = 202;
             Assert.Equal(Thread.CurrentThread.ManagedThreadId, sent[1].Thread);
+        }
+
+        [Fact]
+        public void Long_pgn_repeats_at_its_rate_by_bam_and_by_rts_cts_and_its_rows_stay_active()
+        {
+            List<Frame> sent = new List<Frame>();
+            J1939Core core = Core(0x21, sent), peer = Core(0x30, new List<Frame>());
+            Bus(core, peer);
+            ProprietaryDataList list = new ProprietaryDataList();
+            list.ProprietaryDataCollection.Add(new ProprietaryDataEntry { SourceAddress = 0x21, InternalData = Definitions(0xEF00, 0xEF, 20) });
+            core.UpdateProp_SPN(list.ToXmlString());
+            Ecu ecu = core.Get_PGN_Transmitter();
+            ecu.PGN_TransmitEnable = true;
+            SAE_Item_PGN_Full[] rows = { ecu.Add_PGN_Out(0xEF00, null, 0, 0), ecu.Add_PGN_Out(0xEF00, 0x30, 0, 0) };
+            foreach (SAE_Item_PGN_Full row in rows)
+            {
+                row.CustomRepRate = 1000;
+                row.IsActive = true;
+            }
+
+            for (int i = 0; i < 20; i++)
+                Pump(core, peer);
+
+            // About 4 s: each row starts a transfer (BAM, or RTS answered by CTS) once a second.
+            Assert.InRange(sent.Count(f => f.ID == 0x1CECFF21 && f.Data[0] == 0x20), 3, 4);
+            Assert.InRange(sent.Count(f => f.ID == 0x1CEC3021 && f.Data[0] == 0x10), 3, 4);
+            Assert.Equal(3 * sent.Count(f => f.ID == 0x1CEC3021 && f.Data[0] == 0x10), sent.Count(f => f.ID == 0x1CEB3021));
+            Assert.All(rows, r => Assert.True(r.IsActive));
         }
 
         [Fact]

@@ -394,9 +394,11 @@ namespace App.Grid
                 // Null, 254 or the global 255 destination uses broadcast (BAM). Any other
                 // destination opens an RTS/CTS session.
                 J1939_TP_TypeOfTransportEnum typeOfTransport = ((!destinationAddress.HasValue || destinationAddress.GetValueOrDefault() >= 254) ? J1939_TP_TypeOfTransportEnum.BAM_SEND : J1939_TP_TypeOfTransportEnum.RTS_SEND);
+                // The transfer runs on a copy: its end marks that copy inactive, not the item,
+                // whose IsActive is the user's transmit switch.
                 this._tp_processor.Request_For_TP_StartSend(new J1939_TP_RequestForTPSendEventArgs
                 {
-                    TransportDataItem = item,
+                    TransportDataItem = new SAE_Item_Data_Base { SourceAddress = item.SourceAddress, DestinationAddress = item.DestinationAddress, PGN_Number = item.PGN_Number, Data = item.Data },
                     TypeTP = typeOfTransport
                 });
             }
