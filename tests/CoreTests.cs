@@ -177,6 +177,23 @@ namespace Tests
         }
 
         [Fact]
+        public void Proprietary_pgn_received_by_bam_gives_its_spn_value_in_the_listener()
+        {
+            J1939Core core = Core(0x21, new List<Frame>());
+            ProprietaryDataList list = new ProprietaryDataList();
+            list.ProprietaryDataCollection.Add(new ProprietaryDataEntry { SourceAddress = 0x30, InternalData = Definitions(0xEF00, 0xEF, 20) });
+            core.UpdateProp_SPN(list.ToXmlString());
+
+            Feed(core, 0x1CECFF30, 0x20, 20, 0, 3, 0xFF, 0x00, 0xEF, 0x00);
+            Feed(core, 0x1CEBFF30, 1, 0xFF, 21, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF);
+            Feed(core, 0x1CEBFF30, 2, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF);
+            Feed(core, 0x1CEBFF30, 3, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF);
+            core.TimeStamp = 10;
+            core.PollReceive();
+            Assert.Equal(42, core.Get_SPN_Listener().SPN_Collection_In.Find_SPN_Full(520000).Value);
+        }
+
+        [Fact]
         public void Undocumented_definitions_serve_packing_on_an_ecu_and_decoding()
         {
             List<Frame> sent = new List<Frame>();

@@ -48,7 +48,7 @@ namespace App.Grid
         {
             // Only filtered groups are passed on, and only once their multi-packet transfer has
             // finished.
-            if (Filter.Contains_PGN(e.PGN_Number))
+            if (Filter.GetPGN_DescriptionItem_Instance(e.PGN_Number, e.SourceAddress) != null)
             {
                 if (e.Status == J1939_TP_MultipacketStateEnum.mpt_endOfMessage)
                 {
