@@ -554,6 +554,24 @@ namespace Tests
         }
 
         [Fact]
+        public void Player_refuses_a_file_that_is_not_xml_and_keeps_its_records()
+        {
+            string path = TempFile("notes.txt");
+            File.WriteAllText(path, "not a trace");
+            WithForm(f =>
+            {
+                Zaltarix_PGN_Player_Virtual player = Field<Zaltarix_PGN_Player_Virtual>(f, "pgnPlayer");
+                player.Add_TraceItem_Out(0x0CF00400, 61444, 0, null, new byte[8], 0);
+                Field<TabControl>(f, "innerTabs").SelectedTab = Field<TabPage>(f, "tabTracer");
+                AnswerFile(path);
+                Answer<Form>(m => m.DialogResult = DialogResult.OK, "MessageBoxForm");
+                player.topPanel.Controls.OfType<Button>().First(b => b.Text == "Load").PerformClick();
+                Assert.Equal(DordeRelettings.WrongControlDataMessage, player.statusLabel.Text);
+                Assert.Equal(1, player.TraceRecordItem_Collection_Out.Count);
+            });
+        }
+
+        [Fact]
         public void Macro_builder_closes_to_hidden()
         {
             WithForm(f =>

@@ -271,9 +271,16 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         internal void LoadTrace(string path)
         {
             XmlDocument doc = new XmlDocument();
-            doc.Load(path);
             SAE_TraceRecordItem_Collection records = new SAE_TraceRecordItem_Collection();
-            if (records.FromXML(nameof(Zaltarix_PGN_Tracer_Virtual), SAE_TraceRecordItem.TraceRecordItemTypeName, doc.DocumentElement, false) != LoadResultEnum.OK)
+            try
+            {
+                doc.Load(path);
+            }
+            catch (XmlException)
+            {
+                doc = null;
+            }
+            if (doc == null || records.FromXML(nameof(Zaltarix_PGN_Tracer_Virtual), SAE_TraceRecordItem.TraceRecordItemTypeName, doc.DocumentElement, false) != LoadResultEnum.OK)
             {
                 this.ShowMessage(DordeRelettings.WrongControlDataMessage);
                 return;
