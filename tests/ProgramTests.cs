@@ -549,7 +549,10 @@ namespace Tests
                 Click(f, "ImportDbcClick");
                 Assert.Equal(new[] { "Engine:33", ":254" }, Ecus(f).Select(e => e.Name + ":" + e.SourceAddress));
                 Assert.Equal(2, Field<ListBox>(f, "ecuListBox").Items.Count);
-                Assert.Contains("65298", Field<Zaltarix_Proprietary_Data_3>(f, "proprietaryData").GetProprietaryNode().OuterXml);
+                Zaltarix_Proprietary_Data_3 proprietary = Field<Zaltarix_Proprietary_Data_3>(f, "proprietaryData");
+                Assert.Contains("65298", proprietary.GetProprietaryNode().OuterXml);
+                Assert.Equal("0xFF12", Field<DataGridView>(proprietary, "cd918a1c4c27760848c9b6f091cb73d8e")[0, 0].Value);
+                Assert.Equal("Level", Field<DataGridView>(proprietary, "cebc8c151f7b6d6dc89987ae0b4b1fd53")[1, 0].Value);
             });
         }
 

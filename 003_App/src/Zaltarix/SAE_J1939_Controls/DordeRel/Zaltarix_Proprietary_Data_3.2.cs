@@ -114,6 +114,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
                 entry = new ProprietaryDataEntry { SourceAddress = sa };
                 this.ProprietaryData.ProprietaryDataCollection.Add(entry);
                 this.AddBrightNewSPAndSelect(entry);
+                this.cf6e707454c8942a3323cb6b6cee5f4eb = entry;
             }
             this.importTarget = SpnDefinitions.AddPgn(entry.InternalData, pgn, name, priority, size, cycleMs);
             this.importEntry = entry;
@@ -231,12 +232,14 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         }
 
         /// <summary>
-        /// Empty when the cell holds an address (0-255 in decimal), else the error text.
+        /// Empty when the cell holds an address (0-255 in decimal) or the text the grid writes for
+        /// the row's address, else the error text.
         /// </summary>
         private string ConvertDataBase_To_DataBase(int column, int row)
         {
             object value = this.cf0fcb1272a3f3ececc3a361083a8f9bf[column, row].Value;
-            return byte.TryParse(value?.ToString(), out byte _) ? "" : "THE SOURCE ADDRESS MUST BE A NUMBER FROM 0 TO 255.";
+            bool own = Equals(value, CommonItems.FormatHexaByte((this.cf0fcb1272a3f3ececc3a361083a8f9bf.Rows[row].Tag as ProprietaryDataEntry)?.SourceAddress));
+            return own || byte.TryParse(value?.ToString(), out byte _) ? "" : "THE SOURCE ADDRESS MUST BE A NUMBER FROM 0 TO 255.";
         }
 
         /// <summary>
