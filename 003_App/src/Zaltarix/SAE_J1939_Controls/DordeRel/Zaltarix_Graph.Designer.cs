@@ -72,11 +72,11 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         }
 
         /// <summary>
-        /// Draws the SPN values of the records the tracer received.
+        /// Draws the SPN values of the records the tracer shows.
         /// </summary>
         public void SetCollection(Zaltarix_PGN_Tracer_Virtual tracer_Virtual)
         {
-            StartDecoding(tracer_Virtual.TraceRecordItem_Collection_In);
+            StartDecoding(tracer_Virtual.mergedRecords);
         }
 
         /// <summary>
