@@ -549,7 +549,28 @@ namespace Tests
                 Click(f, "ImportDbcClick");
                 Assert.Equal(new[] { "Engine:33", ":254" }, Ecus(f).Select(e => e.Name + ":" + e.SourceAddress));
                 Assert.Equal(2, Field<ListBox>(f, "ecuListBox").Items.Count);
-                Assert.Contains("65298", Field<Zaltarix_Proprietary_Data_3>(f, "proprietaryData").GetProprietaryNode().OuterXml);
+                Zaltarix_Proprietary_Data_3 proprietary = Field<Zaltarix_Proprietary_Data_3>(f, "proprietaryData");
+                Assert.Contains("65298", proprietary.GetProprietaryNode().OuterXml);
+                Assert.Equal("0xFF12", Field<DataGridView>(proprietary, "cd918a1c4c27760848c9b6f091cb73d8e")[0, 0].Value);
+                Assert.Equal("Level", Field<DataGridView>(proprietary, "cebc8c151f7b6d6dc89987ae0b4b1fd53")[1, 0].Value);
+            });
+        }
+
+        [Fact]
+        public void Player_refuses_a_file_that_is_not_xml_and_keeps_its_records()
+        {
+            string path = TempFile("notes.txt");
+            File.WriteAllText(path, "not a trace");
+            WithForm(f =>
+            {
+                Zaltarix_PGN_Player_Virtual player = Field<Zaltarix_PGN_Player_Virtual>(f, "pgnPlayer");
+                player.Add_TraceItem_Out(0x0CF00400, 61444, 0, null, new byte[8], 0);
+                Field<TabControl>(f, "innerTabs").SelectedTab = Field<TabPage>(f, "tabTracer");
+                AnswerFile(path);
+                Answer<Form>(m => m.DialogResult = DialogResult.OK, "MessageBoxForm");
+                player.topPanel.Controls.OfType<Button>().First(b => b.Text == "Load").PerformClick();
+                Assert.Equal(DordeRelettings.WrongControlDataMessage, player.statusLabel.Text);
+                Assert.Equal(1, player.TraceRecordItem_Collection_Out.Count);
             });
         }
 
