@@ -499,7 +499,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         /// </summary>
         internal GroupBox AddBox(string text, params Control[] controls)
         {
-            FlowLayoutPanel flow = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoSize = true, WrapContents = false };
+            FlowLayoutPanel flow = new FlowLayoutPanel { Location = new System.Drawing.Point(3, 16), AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, WrapContents = false };
             flow.Controls.AddRange(controls);
             GroupBox box = new GroupBox { Text = text, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink };
             box.Controls.Add(flow);

@@ -36,8 +36,11 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             });
             Button add = new Button { Text = "Add", AutoSize = true };
             add.Click += (s, e) => this.AddSpn();
-            this.AddBox("Add SPN", Caption("PGN"), this.newPgn, Caption("SPN"), this.newSpn, Caption("Name"), this.newName, Caption("Unit"), this.newUnit,
+            GroupBox box = this.AddBox("Add SPN", Caption("PGN"), this.newPgn, Caption("SPN"), this.newSpn, Caption("Name"), this.newName, Caption("Unit"), this.newUnit,
                 Caption("Byte"), this.newByte, Caption("Bit"), this.newBit, Caption("Bits"), this.newLength, Caption("Scaling"), this.newScaling, Caption("Offset"), this.newOffset, add);
+            FlowLayoutPanel flow = (FlowLayoutPanel)box.Controls[0];
+            flow.WrapContents = true;
+            flow.SetFlowBreak(this.newUnit, true);
         }
 
         /// <summary>
