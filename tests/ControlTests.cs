@@ -555,5 +555,21 @@ namespace Tests
             Assert.Equal("OFF/NOT", grid[7, 0].Value);
             Assert.Equal(Color.White, grid[7, 0].Style.BackColor);
         }
+
+        [Fact]
+        public void Lamp_set_through_the_dtc_grid_cell_editor_goes_out_in_dm1()
+        {
+            List<CAN_MessageEventArgs> sent = new List<CAN_MessageEventArgs>();
+            Zaltarix_J1939_Controller controller = Controller(sent);
+            Zaltarix_DM_Transmitter transmitter = Hosted(new Zaltarix_DM_Transmitter { J1939_Controller = controller });
+            transmitter.AddDtc(J1939_DM_MessageTypeEnum.DM1, 100, 1, 3);
+            transmitter.SetTransmitMode(true);
+
+            transmitter.grid.CurrentCell = transmitter.grid[6, 0];
+            transmitter.grid.BeginEdit(true);
+            ((RadioButton)transmitter.grid.EditingControl.Controls.Find("ON", true).Single()).Checked = true;
+            controller._j1939_Controller.ProcessPeriodic();
+            Assert.Equal(0x40, sent.Last(e => e.ID == 0x18FECAFEu).Data[0]);
+        }
     }
 }

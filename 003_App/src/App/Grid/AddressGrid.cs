@@ -61,5 +61,29 @@ namespace App.Grid
     internal class LampStatusCell : DataGridViewTextBoxCell
     {
         public override Type EditType => typeof(LampStatusEditor);
+
+        /// <summary>
+        /// Mono's text-box cell puts its own TextBox in as the editing control; the base runs only
+        /// when the grid's editing control is a TextBox, so the lamp editor stays.
+        /// </summary>
+        public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
+        {
+            if (this.DataGridView.EditingControl is TextBox)
+            {
+                base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+            }
+        }
+
+        /// <summary>
+        /// The lamp editor keeps its own size, since its buttons do not fit in a cell, and moves
+        /// left or up as far as it needs to stay inside the grid.
+        /// </summary>
+        public override void PositionEditingControl(bool setLocation, bool setSize, Rectangle cellBounds, Rectangle cellClip, DataGridViewCellStyle cellStyle,
+            bool singleVerticalBorderAdded, bool singleHorizontalBorderAdded, bool isFirstDisplayedColumn, bool isFirstDisplayedRow)
+        {
+            Size room = this.DataGridView.ClientSize - this.DataGridView.EditingControl.Size;
+            cellBounds.Location = new Point(Math.Max(0, Math.Min(cellBounds.X, room.Width)), Math.Max(0, Math.Min(cellBounds.Y, room.Height)));
+            base.PositionEditingControl(setLocation, false, cellBounds, cellClip, cellStyle, singleVerticalBorderAdded, singleHorizontalBorderAdded, isFirstDisplayedColumn, isFirstDisplayedRow);
+        }
     }
 }
