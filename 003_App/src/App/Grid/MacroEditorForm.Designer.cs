@@ -164,6 +164,7 @@ namespace App.Grid
             this.defaultRadioButton.Text = "Value";
             this.defaultRadioButton.Location = new Point(0, 2);
             this.defaultRadioButton.AutoSize = true;
+            this.defaultRadioButton.Size = new Size(52, 17);
             this.defaultRadioButton.Name = "defaultRadioButton";
             this.fullModeRadio.Text = "States";
             this.fullModeRadio.Location = new Point(60, 2);
@@ -190,6 +191,7 @@ namespace App.Grid
             this.defaultFontSizeBox.Minimum = 1;
             this.defaultFontSizeBox.Maximum = 100;
             this.defaultFontSizeBox.Value = 11;
+            this.defaultFontSizeBox.Dock = DockStyle.Fill;
             this.defaultFontSizeBox.Name = "defaultFontSizeBox";
             this.hideLabel.Text = "Hide";
             this.hideLabel.Anchor = AnchorStyles.Left;
@@ -197,10 +199,12 @@ namespace App.Grid
             this.spnLabel.Text = "SPN";
             this.spnLabel.Anchor = AnchorStyles.Left;
             this.minValueUpDown.Maximum = 524287;
+            this.minValueUpDown.Dock = DockStyle.Fill;
             this.minValueUpDown.Name = "minValueUpDown";
             this.spnSourceLabel.Text = "SA";
             this.spnSourceLabel.Anchor = AnchorStyles.Left;
             this.maxValueUpDown.Maximum = 255;
+            this.maxValueUpDown.Dock = DockStyle.Fill;
             this.maxValueUpDown.Name = "maxValueUpDown";
             // 
             // stateLayout: the states grid and its buttons
@@ -315,6 +319,7 @@ namespace App.Grid
             this.stateRadio.Text = "AND";
             this.stateRadio.Location = new Point(140, 2);
             this.stateRadio.AutoSize = true;
+            this.stateRadio.Size = new Size(46, 17);
             this.stateRadio.Name = "stateRadio";
             this.conditionRadio.Text = "OR";
             this.conditionRadio.Location = new Point(200, 2);
@@ -372,10 +377,12 @@ namespace App.Grid
             this.pgnLabel.Text = "SPN";
             this.pgnLabel.Anchor = AnchorStyles.Left;
             this.pgnNumberBox.Maximum = 524287;
+            this.pgnNumberBox.Dock = DockStyle.Fill;
             this.pgnNumberBox.Name = "pgnNumberBox";
             this.previewLabel.Text = "SA of SPN value";
             this.previewLabel.Anchor = AnchorStyles.Left;
             this.priorityBox.Maximum = 255;
+            this.priorityBox.Dock = DockStyle.Fill;
             this.priorityBox.Name = "priorityBox";
             this.colorLabel.Text = "From";
             this.colorLabel.Anchor = AnchorStyles.Left;
@@ -384,10 +391,12 @@ namespace App.Grid
             this.valueLabel.Text = "PGN";
             this.valueLabel.Anchor = AnchorStyles.Left;
             this.stateNumberBox.Maximum = 262143;
+            this.stateNumberBox.Dock = DockStyle.Fill;
             this.stateNumberBox.Name = "stateNumberBox";
             this.fontSizeLabel.Text = "SA of PGN / SPN available";
             this.fontSizeLabel.Anchor = AnchorStyles.Left;
             this.fontSizeBox.Maximum = 255;
+            this.fontSizeBox.Dock = DockStyle.Fill;
             this.fontSizeBox.Name = "fontSizeBox";
             this.macroLabel.Text = "To";
             this.macroLabel.Anchor = AnchorStyles.Left;

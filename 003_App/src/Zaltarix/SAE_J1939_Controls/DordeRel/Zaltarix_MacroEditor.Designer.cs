@@ -316,7 +316,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
 
         private Button StepButton(MacroEventKind kind)
         {
-            Button button = new Button() { Text = kind.ToString(), Dock = DockStyle.Fill };
+            Button button = new Button() { Text = kind.ToString(), Dock = DockStyle.Fill, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink };
             button.Click += (sender, e) => AddStep(kind);
             return button;
         }
@@ -486,6 +486,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             this.radioButton1.Text = "True";
             this.radioButton1.Checked = true;
             this.radioButton1.AutoSize = true;
+            this.radioButton1.Size = new Size(47, 17);
             this.radioButton1.Location = new Point(0, 2);
             this.radioButton2.Text = "False";
             this.radioButton2.AutoSize = true;
@@ -517,7 +518,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
                 MacroEventKind.Transmit_SPN, MacroEventKind.SetValue_SPN, MacroEventKind.SetValueAndTransmit_SPN, MacroEventKind.SetPGNBytes, MacroEventKind.SendPGN };
             for (int i = 0; i < kinds.Length; i++)
             {
-                this.tableLayoutPanel4.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 20F));
+                this.tableLayoutPanel4.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
                 this.tableLayoutPanel4.Controls.Add(StepButton(kinds[i]), i % 5, i / 5);
             }
             // 
