@@ -233,6 +233,19 @@ namespace Tests
         }
 
         [Fact]
+        public void Transmitter_edit_asks_to_save_before_closing()
+        {
+            WithForm(f =>
+            {
+                Click(f, "ExecuteCommandClick");
+                Field<Zaltarix_SPN_Transmitter>(f, "spnTransmitter").AddSpn(190, 255);
+                Answer<FormZaltarixMessage>(DialogResult.Cancel);
+                Click(f, "ExitClick");
+                Assert.True(f.Visible);
+            });
+        }
+
+        [Fact]
         public void Builtin_configuration_loads()
         {
             WithForm(f =>

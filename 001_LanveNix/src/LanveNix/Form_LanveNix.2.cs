@@ -121,6 +121,8 @@ namespace LanveNix
             proprietaryData.Modified_Internal = false;
             proprietaryData.Modified_External = false;
             undocumentedData.Modified = false;
+            spnTransmitter.Modified = false;
+            dmTransmitter.Modified = false;
         }
 
         /// <summary>
@@ -295,6 +297,9 @@ namespace LanveNix
 
                 currentItem.HexaMode_SPN = spnTransmitter.HexaMode;
                 currentItem.HexaMode_DM = dmTransmitter.HexaMode;
+
+                currentItem.Modified_SPN |= spnTransmitter.Modified;
+                currentItem.Modified_DM |= dmTransmitter.Modified;
 
                 // currentItem is the same object held in ecuList, so these writes update the list
                 // that gets saved.

@@ -196,6 +196,8 @@ namespace LanveNix
 
             bool b = false;
 
+            // The selected ECU's transmitter edits are taken into its entry first.
+            CaptureCurrentSettings();
             // One modified ECU is enough to prompt, so the scan stops at the first hit.
             for (int i = 0; i < ecuList.Count; i++)
             {
