@@ -700,6 +700,24 @@ namespace Tests
         }
 
         [Fact]
+        public void Proprietary_and_undocumented_data_are_saved()
+        {
+            string path = TempFile("p.js2c");
+            WithForm(f =>
+            {
+                Field<Zaltarix_Proprietary_Data_3>(f, "proprietaryData").AddPGN(65298, 33, 6, 8, 100, "PropB");
+                Zaltarix_Undocumented_Data undocumented = Field<Zaltarix_Undocumented_Data>(f, "undocumentedData");
+                Field<NumericUpDown>(undocumented, "newSpn").Value = 520001;
+                undocumented.AddSpn();
+                Call(f, "SaveConfiguration", path);
+            });
+            XmlDocument doc = new XmlDocument();
+            doc.Load(path);
+            Assert.Contains("65298", doc.DocumentElement["s4897"].InnerXml);
+            Assert.Contains("520001", doc.DocumentElement["s4930"].InnerXml);
+        }
+
+        [Fact]
         public void Workspace_load_rules()
         {
             WorkspaceConfig w = new WorkspaceConfig(new Zaltarix_SPN_Listener(), new Zaltarix_DM_Listener(), new Zaltarix_PGN_Tracer_Virtual(), new Zaltarix_PGN_Player_Virtual());

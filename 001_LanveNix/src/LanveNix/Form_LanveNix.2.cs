@@ -139,6 +139,8 @@ namespace LanveNix
             simulationController.SplitterDist = splitMain.SplitterDistance;
             simulationController.Multi_ECU_configurations = ecuList;
             simulationController.Maximized = WindowState == FormWindowState.Maximized;
+            simulationController.Proprietary = proprietaryData.GetProprietaryNode();
+            simulationController.Undocumented = undocumentedData.GetUndocumentedNode();
             simulationController.SaveFormLayout(FileName, this);
 
             // These four nodes are built against document after SaveFormLayout and must be
