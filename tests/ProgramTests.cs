@@ -325,6 +325,7 @@ namespace Tests
                 Click(f, "OnRemoveEcuClick");
                 Assert.Same(first, Ecus(f).Single());
                 Assert.False(first.SPN_Tx_Enable);
+                Assert.Null(Field<Zaltarix_J1939_MultiController>(f, "multiController").Get_SPN_data(2));
             });
         }
 

@@ -107,6 +107,7 @@ namespace LanveNix
 			FormZaltarixMessage fam = new FormZaltarixMessage("Do you wish to delete or just hide the ECU?", "Delete ECU", MessageEnum.YesCancelNo);
 			if(fam.ShowDialog() == DialogResult.Yes )
 			{
+				if (currentItem != null) multiController.Remove_SA(currentItem.SourceAddress);
 				bool yup = ecuList.Remove(currentItem);
 				ecuListBox.Items.Remove(currentItem);
 				// The first unit is made current and selected only when units remain.

@@ -132,17 +132,29 @@ namespace Zaltarix.SAE_J1939_Controls.ZaltarixComponents
         }
 
         /// <summary>
-        /// Removes every ECU.
+        /// Removes the ECU of source address sa, if there is one; it sends nothing more.
         /// </summary>
-        public void Clear()
+        public void Remove_SA(byte sa)
         {
-            foreach (Zaltarix_J1939_Controller controller in this.controllers.Values)
+            Zaltarix_J1939_Controller controller;
+            if (this.controllers.TryGetValue(sa, out controller))
             {
                 controller.Tx_Message -= this.OnTxMessage;
                 controller.timestampTimer.Dispose();
                 controller.Dispose();
+                this.controllers.Remove(sa);
             }
-            this.controllers.Clear();
+        }
+
+        /// <summary>
+        /// Removes every ECU.
+        /// </summary>
+        public void Clear()
+        {
+            foreach (byte sa in new List<byte>(this.controllers.Keys))
+            {
+                this.Remove_SA(sa);
+            }
         }
 
         /// <summary>
