@@ -167,7 +167,7 @@ namespace Tests
             loaded.FromXML_string(member.ToXML_string());
             Assert.Equal(member.NAME, loaded.NAME);
             loaded.FromXML_string("");
-            Assert.Equal(member.NAME, loaded.NAME);
+            Assert.Equal(0UL, loaded.NAME);
         }
 
         [Fact]

@@ -377,6 +377,9 @@ namespace Tests
                 });
                 Click(f, "OnEditNetworkMemberClick");
                 Assert.Equal("Engine(F9) " + maker, Field<Label>(f, "infoLabel").Text);
+                EcuConfiguration next = AddEcu(f, "Gearbox", 3);   // given no NAME
+                Call(f, "CaptureCurrentSettings");
+                Assert.Equal(new J1939_NetworkMember().ToXML_string(), next.NetworMemberString);
             });
         }
 

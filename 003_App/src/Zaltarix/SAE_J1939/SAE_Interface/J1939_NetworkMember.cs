@@ -115,12 +115,14 @@ namespace Zaltarix.SAE_J1939.SAE_Interface
         }
 
         /// <summary>
-        /// Null or empty text changes nothing; otherwise the top NETWORK_MEMBER element is read.
+        /// Null or empty text (no NAME) zeroes every field; otherwise the top NETWORK_MEMBER element
+        /// is read.
         /// </summary>
         public void FromXML_string(string xml_string)
         {
             if (string.IsNullOrEmpty(xml_string))
             {
+                NAME = 0;
                 return;
             }
             XmlDocument doc = new XmlDocument();
