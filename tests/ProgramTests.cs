@@ -388,11 +388,13 @@ namespace Tests
         {
             WithForm(f =>
             {
-                AddEcu(f, "Engine", 0x21);
-                List<uint> ids = new List<uint>();
-                Field<ZaltarixAdaptersComponent>(f, "adaptersComponent").VirtualAdapters[0].ReceivedMessage += m => ids.Add(m.ID);
+                J1939_NetworkMember name = new J1939_NetworkMember { IdentityNumber = 77, ManufacturerCode = 11 };
+                Answer<FormEditECU>(d => { d.NameECU = "Engine"; d.SourceAddress = 0x21; d.NetworkMemberString = name.ToXML_string(); d.DialogResult = DialogResult.OK; });
+                Click(f, "OnAddEcuClick");
+                List<ZaltarixMessageCAN_Base> frames = new List<ZaltarixMessageCAN_Base>();
+                Field<ZaltarixAdaptersComponent>(f, "adaptersComponent").VirtualAdapters[0].ReceivedMessage += m => frames.Add(m);
                 Click(f, "SendAddressClaimedClick");
-                WaitFor(() => ids.Any(id => ((id >> 8) & 0x3FFFF) == 0xEEFF && (id & 0xFF) == 0x21));
+                WaitFor(() => frames.Any(m => ((m.ID >> 8) & 0x3FFFF) == 0xEEFF && (m.ID & 0xFF) == 0x21 && m.DataCAN.SequenceEqual(BitConverter.GetBytes(name.NAME))));
             });
         }
 

@@ -237,6 +237,7 @@ namespace LanveNix
                 Client_1.Settings_DM = ACSDM.ToXML_string();
 
                 Client_1.NetworMemberString = simulationController.Simulations[j].NetworkMember.ToXML_string();
+                multiController.Set_NAME(Client_1.SourceAddress, Client_1.NetworMemberString);
 
                 Client_1.DisplayName = Client_1.Describe(checkBoxEnable.Checked);
 
@@ -346,6 +347,7 @@ namespace LanveNix
                     EcuConfiguration Client_1 = ecuList[i];
 
                     multiController.Add_SA(Client_1.SourceAddress);
+                    multiController.Set_NAME(Client_1.SourceAddress, Client_1.NetworMemberString);
 
                     multiController.SetTransmittMode_SPN(Client_1.SourceAddress, Client_1.SPN_Tx_Enable);
                     multiController.SetTransmittMode_DM(Client_1.SourceAddress, Client_1.DM_Tx_Enable);

@@ -48,6 +48,7 @@ namespace LanveNix
 				ecuID.TopColor = fee.TopColor;
 				ecuID.NetworMemberString = fee.NetworkMemberString;
 				networkMember.FromXML_string(ecuID.NetworMemberString);
+				multiController.Set_NAME(ecuID.SourceAddress, ecuID.NetworMemberString);
 				ecuID.DisplayName = ecuID.Describe(checkBoxEnable.Checked);
 				// Clearing DisplayMember and setting it again makes the list box re-read
 				// DisplayName. Setting the same value alone does not refresh the shown text.
@@ -77,6 +78,7 @@ namespace LanveNix
 				ecuID.NetworMemberString = fee.NetworkMemberString;
 				ecuID.DisplayName = ecuID.Describe(checkBoxEnable.Checked);
 				multiController.Add_SA(ecuID.SourceAddress);
+				multiController.Set_NAME(ecuID.SourceAddress, ecuID.NetworMemberString);
 				ecuList.Add(ecuID);
 				int i = ecuListBox.Items.Add(ecuID);
 				// Add appends, so selecting the last entry shows the new unit.
@@ -94,6 +96,7 @@ namespace LanveNix
 			if (fn.ShowDialog() == DialogResult.OK)
 			{
 				networkMember.FromXML_string(fn.NetworkMemberString);
+				multiController.Set_NAME(currentItem.SourceAddress, fn.NetworkMemberString);
 				networkMember.MemberManufacturer = FindManufacturerByCode(networkMember.ManufacturerCode);
 				// Falls back to "Unknown" when no manufacturer matches the code.
 				string Name = networkMember.MemberManufacturer?.Name ?? "Unknown";

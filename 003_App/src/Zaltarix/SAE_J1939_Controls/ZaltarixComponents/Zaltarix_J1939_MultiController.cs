@@ -311,6 +311,19 @@ namespace Zaltarix.SAE_J1939_Controls.ZaltarixComponents
             }
         }
 
+        /// <summary>
+        /// Gives the ECU sa the NAME saved as XML (J1939_NetworkMember.ToXML_string); its address
+        /// claims carry it.
+        /// </summary>
+        public void Set_NAME(byte sa, string xml)
+        {
+            Zaltarix_J1939_Controller controller;
+            if (this.controllers.TryGetValue(sa, out controller))
+            {
+                controller.NAME.FromXML_string(xml);
+            }
+        }
+
         private static XmlNode Parse(string xml)
         {
             XmlDocument doc = new XmlDocument();
