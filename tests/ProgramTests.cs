@@ -289,6 +289,10 @@ namespace Tests
                 Assert.Same(ecu, Field<ListBox>(f, "ecuListBox").SelectedItem);
                 Assert.True(Field<TabControl>(f, "mainTabControl").Enabled);
                 Assert.NotNull(Field<Zaltarix_J1939_MultiController>(f, "multiController").Get_SPN_data(3));
+                Assert.Contains("Gearbox", Field<ToolStripComboBox>(f, "comboRecentFiles").Items.Cast<object>());
+                Assert.Contains("Gearbox", Field<ToolStripComboBox>(f, "comboAdapterSelect").Items.Cast<object>());
+                Zaltarix_MacroEditor macros = Field<Zaltarix_MacroEditor>(Field<FormMacroBuilder>(f, "macroBuilder"), "zaltarix_MacroEditorTop1");
+                Assert.Contains("Gearbox", Field<ComboBox>(macros, "cb_ECU_name").Items.Cast<object>());
             });
         }
 

@@ -79,6 +79,9 @@ namespace LanveNix
 				ecuID.DisplayName = ecuID.Describe(checkBoxEnable.Checked);
 				multiController.Add_SA(ecuID.SourceAddress);
 				multiController.Set_NAME(ecuID.SourceAddress, ecuID.NetworMemberString);
+				comboRecentFiles.Items.Add(ecuID.Name);
+				comboAdapterSelect.Items.Add(ecuID.Name);
+				macroBuilder.AddEcu(ecuID.Name, ecuID.SourceAddress);
 				ecuList.Add(ecuID);
 				int i = ecuListBox.Items.Add(ecuID);
 				// Add appends, so selecting the last entry shows the new unit.
