@@ -590,6 +590,24 @@ namespace Tests
         }
 
         [Fact]
+        public void Macros_built_in_a_project_without_macros_reach_buttons_and_gauges()
+        {
+            WithForm(f =>
+            {
+                Open(f, DefaultProject());
+                Zaltarix_MacroEditor editor = Field<Zaltarix_MacroEditor>(Field<FormMacroBuilder>(f, "macroBuilder"), "zaltarix_MacroEditorTop1");
+                Call(editor, "NewMacro_Click", null, EventArgs.Empty);   // the builder's buttons, hidden without a licence
+                Field<TextBox>(editor, "textBox2").Text = "Blink";
+                Call(editor, "RenameMacro_Click", null, EventArgs.Empty);
+                object[] offered = null;
+                Answer<Form>(d => { offered = Field<ComboBox>(d, "macro").Items.Cast<object>().ToArray(); d.DialogResult = DialogResult.Cancel; }, "MacroButtonForm");
+                Call(Field<Zaltarix_MacroButtonsEditor>(f, "macroButtonsEditor"), "EditButton", -1);
+                Assert.Contains("Blink", offered);
+                Assert.Contains(Field<Zaltarix_GaugesEditor>(f, "gaugesEditor").Macros.MacroList, m => m.Name == "Blink");
+            });
+        }
+
+        [Fact]
         public void Gauge_and_macro_button_windows_follow_the_window_commands()
         {
             WithForm(f =>

@@ -94,10 +94,10 @@ namespace LanveNix
         }
         public SetOfMacros LoadMacroSet(XmlNode root)
         {
-            // A null root leaves the editor untouched and returns null instead of the current
-            // macros.
+            // A null root leaves the editor untouched and returns its current macros, which the
+            // buttons and gauges editors then share.
             if (root == null)
-                return null;
+                return this.zaltarix_MacroEditorTop1.Macros;
             this.zaltarix_MacroEditorTop1.LoadMacroSet(root);
             return this.zaltarix_MacroEditorTop1.Macros;
         }
