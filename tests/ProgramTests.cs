@@ -233,6 +233,19 @@ namespace Tests
         }
 
         [Fact]
+        public void Transmitter_edit_asks_to_save_before_closing()
+        {
+            WithForm(f =>
+            {
+                Click(f, "ExecuteCommandClick");
+                Field<Zaltarix_SPN_Transmitter>(f, "spnTransmitter").AddSpn(190, 255);
+                Answer<FormZaltarixMessage>(DialogResult.Cancel);
+                Click(f, "ExitClick");
+                Assert.True(f.Visible);
+            });
+        }
+
+        [Fact]
         public void Builtin_configuration_loads()
         {
             WithForm(f =>
@@ -276,6 +289,10 @@ namespace Tests
                 Assert.Same(ecu, Field<ListBox>(f, "ecuListBox").SelectedItem);
                 Assert.True(Field<TabControl>(f, "mainTabControl").Enabled);
                 Assert.NotNull(Field<Zaltarix_J1939_MultiController>(f, "multiController").Get_SPN_data(3));
+                Assert.Contains("Gearbox", Field<ToolStripComboBox>(f, "comboRecentFiles").Items.Cast<object>());
+                Assert.Contains("Gearbox", Field<ToolStripComboBox>(f, "comboAdapterSelect").Items.Cast<object>());
+                Zaltarix_MacroEditor macros = Field<Zaltarix_MacroEditor>(Field<FormMacroBuilder>(f, "macroBuilder"), "zaltarix_MacroEditorTop1");
+                Assert.Contains("Gearbox", Field<ComboBox>(macros, "cb_ECU_name").Items.Cast<object>());
             });
         }
 
@@ -312,6 +329,7 @@ namespace Tests
                 Click(f, "OnRemoveEcuClick");
                 Assert.Same(first, Ecus(f).Single());
                 Assert.False(first.SPN_Tx_Enable);
+                Assert.Null(Field<Zaltarix_J1939_MultiController>(f, "multiController").Get_SPN_data(2));
             });
         }
 
@@ -363,6 +381,9 @@ namespace Tests
                 });
                 Click(f, "OnEditNetworkMemberClick");
                 Assert.Equal("Engine(F9) " + maker, Field<Label>(f, "infoLabel").Text);
+                EcuConfiguration next = AddEcu(f, "Gearbox", 3);   // given no NAME
+                Call(f, "CaptureCurrentSettings");
+                Assert.Equal(new J1939_NetworkMember().ToXML_string(), next.NetworMemberString);
             });
         }
 
@@ -371,11 +392,13 @@ namespace Tests
         {
             WithForm(f =>
             {
-                AddEcu(f, "Engine", 0x21);
-                List<uint> ids = new List<uint>();
-                Field<ZaltarixAdaptersComponent>(f, "adaptersComponent").VirtualAdapters[0].ReceivedMessage += m => ids.Add(m.ID);
+                J1939_NetworkMember name = new J1939_NetworkMember { IdentityNumber = 77, ManufacturerCode = 11 };
+                Answer<FormEditECU>(d => { d.NameECU = "Engine"; d.SourceAddress = 0x21; d.NetworkMemberString = name.ToXML_string(); d.DialogResult = DialogResult.OK; });
+                Click(f, "OnAddEcuClick");
+                List<ZaltarixMessageCAN_Base> frames = new List<ZaltarixMessageCAN_Base>();
+                Field<ZaltarixAdaptersComponent>(f, "adaptersComponent").VirtualAdapters[0].ReceivedMessage += m => frames.Add(m);
                 Click(f, "SendAddressClaimedClick");
-                WaitFor(() => ids.Any(id => ((id >> 8) & 0x3FFFF) == 0xEEFF && (id & 0xFF) == 0x21));
+                WaitFor(() => frames.Any(m => ((m.ID >> 8) & 0x3FFFF) == 0xEEFF && (m.ID & 0xFF) == 0x21 && m.DataCAN.SequenceEqual(BitConverter.GetBytes(name.NAME))));
             });
         }
 
@@ -588,6 +611,24 @@ namespace Tests
         }
 
         [Fact]
+        public void Macros_built_in_a_project_without_macros_reach_buttons_and_gauges()
+        {
+            WithForm(f =>
+            {
+                Open(f, DefaultProject());
+                Zaltarix_MacroEditor editor = Field<Zaltarix_MacroEditor>(Field<FormMacroBuilder>(f, "macroBuilder"), "zaltarix_MacroEditorTop1");
+                Call(editor, "NewMacro_Click", null, EventArgs.Empty);   // the builder's buttons, hidden without a licence
+                Field<TextBox>(editor, "textBox2").Text = "Blink";
+                Call(editor, "RenameMacro_Click", null, EventArgs.Empty);
+                object[] offered = null;
+                Answer<Form>(d => { offered = Field<ComboBox>(d, "macro").Items.Cast<object>().ToArray(); d.DialogResult = DialogResult.Cancel; }, "MacroButtonForm");
+                Call(Field<Zaltarix_MacroButtonsEditor>(f, "macroButtonsEditor"), "EditButton", -1);
+                Assert.Contains("Blink", offered);
+                Assert.Contains(Field<Zaltarix_GaugesEditor>(f, "gaugesEditor").Macros.MacroList, m => m.Name == "Blink");
+            });
+        }
+
+        [Fact]
         public void Gauge_and_macro_button_windows_follow_the_window_commands()
         {
             WithForm(f =>
@@ -705,6 +746,24 @@ namespace Tests
                 Assert.Contains("Speed", back.XmlNode_Gauges.OuterXml);
                 Assert.Contains("Go", back.XmlNode_MacroButtons.OuterXml);
             });
+        }
+
+        [Fact]
+        public void Proprietary_and_undocumented_data_are_saved()
+        {
+            string path = TempFile("p.js2c");
+            WithForm(f =>
+            {
+                Field<Zaltarix_Proprietary_Data_3>(f, "proprietaryData").AddPGN(65298, 33, 6, 8, 100, "PropB");
+                Zaltarix_Undocumented_Data undocumented = Field<Zaltarix_Undocumented_Data>(f, "undocumentedData");
+                Field<NumericUpDown>(undocumented, "newSpn").Value = 520001;
+                undocumented.AddSpn();
+                Call(f, "SaveConfiguration", path);
+            });
+            XmlDocument doc = new XmlDocument();
+            doc.Load(path);
+            Assert.Contains("65298", doc.DocumentElement["s4897"].InnerXml);
+            Assert.Contains("520001", doc.DocumentElement["s4930"].InnerXml);
         }
 
         [Fact]

@@ -121,6 +121,8 @@ namespace LanveNix
             proprietaryData.Modified_Internal = false;
             proprietaryData.Modified_External = false;
             undocumentedData.Modified = false;
+            spnTransmitter.Modified = false;
+            dmTransmitter.Modified = false;
         }
 
         /// <summary>
@@ -137,6 +139,8 @@ namespace LanveNix
             simulationController.SplitterDist = splitMain.SplitterDistance;
             simulationController.Multi_ECU_configurations = ecuList;
             simulationController.Maximized = WindowState == FormWindowState.Maximized;
+            simulationController.Proprietary = proprietaryData.GetProprietaryNode();
+            simulationController.Undocumented = undocumentedData.GetUndocumentedNode();
             simulationController.SaveFormLayout(FileName, this);
 
             // These four nodes are built against document after SaveFormLayout and must be
@@ -233,6 +237,7 @@ namespace LanveNix
                 Client_1.Settings_DM = ACSDM.ToXML_string();
 
                 Client_1.NetworMemberString = simulationController.Simulations[j].NetworkMember.ToXML_string();
+                multiController.Set_NAME(Client_1.SourceAddress, Client_1.NetworMemberString);
 
                 Client_1.DisplayName = Client_1.Describe(checkBoxEnable.Checked);
 
@@ -296,6 +301,9 @@ namespace LanveNix
                 currentItem.HexaMode_SPN = spnTransmitter.HexaMode;
                 currentItem.HexaMode_DM = dmTransmitter.HexaMode;
 
+                currentItem.Modified_SPN |= spnTransmitter.Modified;
+                currentItem.Modified_DM |= dmTransmitter.Modified;
+
                 // currentItem is the same object held in ecuList, so these writes update the list
                 // that gets saved.
                 currentItem.NetworMemberString = networkMember.ToXML_string();
@@ -339,6 +347,7 @@ namespace LanveNix
                     EcuConfiguration Client_1 = ecuList[i];
 
                     multiController.Add_SA(Client_1.SourceAddress);
+                    multiController.Set_NAME(Client_1.SourceAddress, Client_1.NetworMemberString);
 
                     multiController.SetTransmittMode_SPN(Client_1.SourceAddress, Client_1.SPN_Tx_Enable);
                     multiController.SetTransmittMode_DM(Client_1.SourceAddress, Client_1.DM_Tx_Enable);

@@ -48,6 +48,7 @@ namespace LanveNix
 				ecuID.TopColor = fee.TopColor;
 				ecuID.NetworMemberString = fee.NetworkMemberString;
 				networkMember.FromXML_string(ecuID.NetworMemberString);
+				multiController.Set_NAME(ecuID.SourceAddress, ecuID.NetworMemberString);
 				ecuID.DisplayName = ecuID.Describe(checkBoxEnable.Checked);
 				// Clearing DisplayMember and setting it again makes the list box re-read
 				// DisplayName. Setting the same value alone does not refresh the shown text.
@@ -77,6 +78,10 @@ namespace LanveNix
 				ecuID.NetworMemberString = fee.NetworkMemberString;
 				ecuID.DisplayName = ecuID.Describe(checkBoxEnable.Checked);
 				multiController.Add_SA(ecuID.SourceAddress);
+				multiController.Set_NAME(ecuID.SourceAddress, ecuID.NetworMemberString);
+				comboRecentFiles.Items.Add(ecuID.Name);
+				comboAdapterSelect.Items.Add(ecuID.Name);
+				macroBuilder.AddEcu(ecuID.Name, ecuID.SourceAddress);
 				ecuList.Add(ecuID);
 				int i = ecuListBox.Items.Add(ecuID);
 				// Add appends, so selecting the last entry shows the new unit.
@@ -94,6 +99,7 @@ namespace LanveNix
 			if (fn.ShowDialog() == DialogResult.OK)
 			{
 				networkMember.FromXML_string(fn.NetworkMemberString);
+				multiController.Set_NAME(currentItem.SourceAddress, fn.NetworkMemberString);
 				networkMember.MemberManufacturer = FindManufacturerByCode(networkMember.ManufacturerCode);
 				// Falls back to "Unknown" when no manufacturer matches the code.
 				string Name = networkMember.MemberManufacturer?.Name ?? "Unknown";
@@ -107,6 +113,7 @@ namespace LanveNix
 			FormZaltarixMessage fam = new FormZaltarixMessage("Do you wish to delete or just hide the ECU?", "Delete ECU", MessageEnum.YesCancelNo);
 			if(fam.ShowDialog() == DialogResult.Yes )
 			{
+				if (currentItem != null) multiController.Remove_SA(currentItem.SourceAddress);
 				bool yup = ecuList.Remove(currentItem);
 				ecuListBox.Items.Remove(currentItem);
 				// The first unit is made current and selected only when units remain.
