@@ -382,8 +382,8 @@ namespace Tests
             transmitter.ClearItems();
             transmitter.TransmittedItemsFromXML(node);
             SAE_Item_PGN_Full loaded = (SAE_Item_PGN_Full)Assert.Single(transmitter.PGN_Collection_Out.SAE_ItemList);
-            Assert.Equal((65280u, (byte)0x12, 100), (loaded.PGN_Number, loaded.Data[0], loaded.CustomRepRate));
-            Assert.Equal("18", transmitter.grid[4, 0].Value);
+            Assert.Equal((65280u, (byte)0x12, 100, (byte)3), (loaded.PGN_Number, loaded.Data[0], loaded.CustomRepRate, loaded.Properties.Priority));
+            Assert.Equal(("18", "3"), (transmitter.grid[4, 0].Value, transmitter.grid[12, 0].Value));
         }
 
         [Fact]

@@ -315,7 +315,7 @@ namespace App.Grid
                     PDUType = pgnDefinition.PDUType,
                     PDU_Format = pgnDefinition.PDU_Format,
                     PDU_Specific = pgnDefinition.PDU_Specific,
-                    Priority = pgnDefinition.Priority
+                    Priority = w_pgn_out.CustomPriority > -1 ? (byte)w_pgn_out.CustomPriority : pgnDefinition.Priority
                 };
             }
             return this.PGN_Collection_Out.AddItem(w_pgn_out);

@@ -206,7 +206,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             }
             SAE_Item_PGN_Full pgn = this.transmitter.Add_PGN_Out(pgnNumber, destinationAddress == 255 ? (byte?)null : destinationAddress, rate, priority);
             pgn.CustomRepRate = (int)rate;
-            pgn.Properties.Priority = priority;
+            pgn.CustomPriority = pgn.Properties.Priority = priority;
             pgn.IsActive = true;
             this.ShowItem(Shown(pgn));
             this.Modified = true;
