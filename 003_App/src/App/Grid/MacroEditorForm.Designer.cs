@@ -146,14 +146,17 @@ namespace App.Grid
             this.colorLayout.Controls.Add(this.maxValueUpDown, 3, 3);
             this.nameLabel.Text = "Name";
             this.nameLabel.Anchor = AnchorStyles.Left;
+            this.nameLabel.MinimumSize = new Size(36, 0);
             this.macroNameBox.Dock = DockStyle.Fill;
             this.macroNameBox.Name = "macroNameBox";
             this.defaultTextLabel.Text = "Default text";
             this.defaultTextLabel.Anchor = AnchorStyles.Left;
+            this.defaultTextLabel.MinimumSize = new Size(68, 0);
             this.defaultTextBox.Dock = DockStyle.Fill;
             this.defaultTextBox.Name = "defaultTextBox";
             this.modeLabel.Text = "Mode";
             this.modeLabel.Anchor = AnchorStyles.Left;
+            this.modeLabel.MinimumSize = new Size(33, 0);
             // 
             // valuePanel: the two mode radio buttons share this container
             // 
@@ -172,6 +175,7 @@ namespace App.Grid
             this.fullModeRadio.Name = "fullModeRadio";
             this.defaultForeColorLabel.Text = "Default colours";
             this.defaultForeColorLabel.Anchor = AnchorStyles.Left;
+            this.defaultForeColorLabel.MinimumSize = new Size(87, 0);
             this.defaultForeColorButton.Text = "Text";
             this.defaultForeColorButton.Dock = DockStyle.Fill;
             this.defaultForeColorButton.Name = "defaultForeColorButton";
@@ -180,6 +184,7 @@ namespace App.Grid
             this.defaultBackColorButton.Name = "defaultBackColorButton";
             this.headerLabel.Text = "Header colours";
             this.headerLabel.Anchor = AnchorStyles.Left;
+            this.headerLabel.MinimumSize = new Size(88, 0);
             this.headerForeColorButton.Text = "Text";
             this.headerForeColorButton.Dock = DockStyle.Fill;
             this.headerForeColorButton.Name = "headerForeColorButton";
@@ -188,6 +193,7 @@ namespace App.Grid
             this.headerBackColorButton.Name = "headerBackColorButton";
             this.defaultFontLabel.Text = "Default font size";
             this.defaultFontLabel.Anchor = AnchorStyles.Left;
+            this.defaultFontLabel.MinimumSize = new Size(93, 0);
             this.defaultFontSizeBox.Minimum = 1;
             this.defaultFontSizeBox.Maximum = 100;
             this.defaultFontSizeBox.Value = 11;
@@ -263,33 +269,43 @@ namespace App.Grid
             this.buttonLayout.Controls.Add(this.stateApplyButton, 9, 0);
             this.saveButton.Text = "Add state";
             this.saveButton.AutoSize = true;
+            this.saveButton.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             this.saveButton.Name = "saveButton";
             this.removeStateButton.Text = "Remove state";
             this.removeStateButton.AutoSize = true;
+            this.removeStateButton.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             this.removeStateButton.Name = "removeStateButton";
             this.editStateButton.Text = "Clear states";
             this.editStateButton.AutoSize = true;
+            this.editStateButton.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             this.editStateButton.Name = "editStateButton";
             this.cancelButton.Text = "Reset";
             this.cancelButton.AutoSize = true;
+            this.cancelButton.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             this.cancelButton.Name = "cancelButton";
             this.conditionAddButton.Text = "Add SPN value";
             this.conditionAddButton.AutoSize = true;
+            this.conditionAddButton.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             this.conditionAddButton.Name = "conditionAddButton";
             this.editButton.Text = "Add PGN active";
             this.editButton.AutoSize = true;
+            this.editButton.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             this.editButton.Name = "editButton";
             this.conditionEditButton.Text = "Add SPN available";
             this.conditionEditButton.AutoSize = true;
+            this.conditionEditButton.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             this.conditionEditButton.Name = "conditionEditButton";
             this.moveUpButton.Text = "Move up";
             this.moveUpButton.AutoSize = true;
+            this.moveUpButton.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             this.moveUpButton.Name = "moveUpButton";
             this.deleteButton.Text = "Remove condition";
             this.deleteButton.AutoSize = true;
+            this.deleteButton.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             this.deleteButton.Name = "deleteButton";
             this.stateApplyButton.Text = "Clear conditions";
             this.stateApplyButton.AutoSize = true;
+            this.stateApplyButton.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             this.stateApplyButton.Name = "stateApplyButton";
             // 
             // conditionLayout: chaining, the conditions of the current state, new-condition inputs
@@ -381,6 +397,7 @@ namespace App.Grid
             this.pgnNumberBox.Name = "pgnNumberBox";
             this.previewLabel.Text = "SA of SPN value";
             this.previewLabel.Anchor = AnchorStyles.Left;
+            this.previewLabel.MinimumSize = new Size(91, 0);
             this.priorityBox.Maximum = 255;
             this.priorityBox.Dock = DockStyle.Fill;
             this.priorityBox.Name = "priorityBox";
@@ -395,6 +412,7 @@ namespace App.Grid
             this.stateNumberBox.Name = "stateNumberBox";
             this.fontSizeLabel.Text = "SA of PGN / SPN available";
             this.fontSizeLabel.Anchor = AnchorStyles.Left;
+            this.fontSizeLabel.MinimumSize = new Size(145, 0);
             this.fontSizeBox.Maximum = 255;
             this.fontSizeBox.Dock = DockStyle.Fill;
             this.fontSizeBox.Name = "fontSizeBox";
