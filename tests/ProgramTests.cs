@@ -334,6 +334,54 @@ namespace Tests
         }
 
         [Fact]
+        public void Edited_address_moves_the_simulated_ecu()
+        {
+            WithForm(f =>
+            {
+                AddEcu(f, "Engine", 0);
+                AddEcu(f, "Transmission", 3);
+                Field<Zaltarix_SPN_Transmitter>(f, "spnTransmitter").AddSpn(190, 255);
+                Zaltarix_J1939_MultiController multi = Field<Zaltarix_J1939_MultiController>(f, "multiController");
+                I_SPN_Transmitter held = multi.Get_SPN_Transmitter(3);   // what the macro builder holds
+                Answer<FormEditECU>(d => { d.NameECU = "Gearbox TCM"; d.SourceAddress = 5; d.DialogResult = DialogResult.OK; });
+                Click(f, "OnEditEcuClick");
+                Assert.StartsWith("Gearbox TCM (Address: 5 ", Field<Label>(f, "infoLabel").Text);
+                Assert.Null(multi.Get_SPN_data(3));
+                Assert.Same(held, multi.Get_SPN_Transmitter(5));
+                Assert.Equal(5, multi.Get_SPN_data(5)[0].SourceAddress);
+            });
+        }
+
+        [Fact]
+        public void Removing_one_of_two_ecus_on_an_address_keeps_the_other_simulated()
+        {
+            WithForm(f =>
+            {
+                AddEcu(f, "Transmission", 3);
+                AddEcu(f, "Retarder", 3);
+                Answer<FormZaltarixMessage>(DialogResult.Yes);
+                Click(f, "OnRemoveEcuClick");
+                Assert.NotNull(Field<Zaltarix_J1939_MultiController>(f, "multiController").Get_SPN_data(3));
+            });
+        }
+
+        [Fact]
+        public void Copy_settings_boxes_follow_renames_and_removals()
+        {
+            WithForm(f =>
+            {
+                AddEcu(f, "Transmission", 3);
+                Answer<FormEditECU>(d => { d.NameECU = "Gearbox TCM"; d.DialogResult = DialogResult.OK; });
+                Click(f, "OnEditEcuClick");
+                ToolStripComboBox[] boxes = { Field<ToolStripComboBox>(f, "comboRecentFiles"), Field<ToolStripComboBox>(f, "comboAdapterSelect") };
+                Assert.All(boxes, b => Assert.Equal("Gearbox TCM", b.Items[b.Items.Count - 1]));
+                Answer<FormZaltarixMessage>(DialogResult.Yes);
+                Click(f, "OnRemoveEcuClick");
+                Assert.All(boxes, b => Assert.DoesNotContain("Gearbox TCM", b.Items.Cast<object>()));
+            });
+        }
+
+        [Fact]
         public void Switching_ecus_keeps_each_ecus_editor_state()
         {
             WithForm(f =>

@@ -31,6 +31,9 @@ namespace LanveNix
 			if (currentItem == null) return;
 			// The current unit is changed in place, and only when the dialog returns OK.
 			EcuConfiguration ecuID = currentItem;
+			byte sa = ecuID.SourceAddress;
+			// The editors' state (NAME, items, transmit modes) is taken into the unit first.
+			CaptureCurrentSettings();
 			FormEditECU fee = new FormEditECU();
 			fee.NameECU =  ecuID.Name;
 			fee.SourceAddress = ecuID.SourceAddress;
@@ -41,6 +44,11 @@ namespace LanveNix
 			fee.Manufacturers = controller.Manufacturers;
 			if (fee.ShowDialog() == DialogResult.OK)
 			{
+				// The copy-settings boxes list the ECUs by name, so the new name replaces the old.
+				int k = comboRecentFiles.Items.IndexOf(ecuID.Name);
+				if (k >= 0) comboRecentFiles.Items[k] = fee.NameECU;
+				k = comboAdapterSelect.Items.IndexOf(ecuID.Name);
+				if (k >= 0) comboAdapterSelect.Items[k] = fee.NameECU;
 				ecuID.Name = fee.NameECU;
 				ecuID.SourceAddress = fee.SourceAddress;
 				ecuID.SPN_Tx_Visible = fee.SPN_TX_Visible;
@@ -48,12 +56,23 @@ namespace LanveNix
 				ecuID.TopColor = fee.TopColor;
 				ecuID.NetworMemberString = fee.NetworkMemberString;
 				networkMember.FromXML_string(ecuID.NetworMemberString);
+				if (ecuID.SourceAddress != sa)
+				{
+					// The simulated ECU (the object the macro builder holds) moves to the new
+					// address, unless another listed ECU still uses the old one; its items are
+					// loaded there again so they go out from the new address.
+					if (ecuList.Exists(x => x.SourceAddress == sa)) multiController.Add_SA(ecuID.SourceAddress); else multiController.Move_SA(sa, ecuID.SourceAddress);
+					multiController.TransmittedItemsFromString_XML_SPN(ecuID.SourceAddress, ecuID.SPN_Collection_Out_string);
+					multiController.TransmittedItemsFromString_XML_DM(ecuID.SourceAddress, ecuID.DTC_Collection_Out_string);
+				}
 				multiController.Set_NAME(ecuID.SourceAddress, ecuID.NetworMemberString);
 				ecuID.DisplayName = ecuID.Describe(checkBoxEnable.Checked);
 				// Clearing DisplayMember and setting it again makes the list box re-read
 				// DisplayName. Setting the same value alone does not refresh the shown text.
 				ecuListBox.DisplayMember = "";
 				ecuListBox.DisplayMember = "DisplayName";
+				// The transmitters and the label show the ECU under its new name and address.
+				ApplyNodeSettings();
 			}
 		}
 
@@ -113,7 +132,13 @@ namespace LanveNix
 			FormZaltarixMessage fam = new FormZaltarixMessage("Do you wish to delete or just hide the ECU?", "Delete ECU", MessageEnum.YesCancelNo);
 			if(fam.ShowDialog() == DialogResult.Yes )
 			{
-				if (currentItem != null) multiController.Remove_SA(currentItem.SourceAddress);
+				if (currentItem != null)
+				{
+					// The address stays simulated while another listed ECU uses it.
+					if (!ecuList.Exists(x => x != currentItem && x.SourceAddress == currentItem.SourceAddress)) multiController.Remove_SA(currentItem.SourceAddress);
+					comboRecentFiles.Items.Remove(currentItem.Name);
+					comboAdapterSelect.Items.Remove(currentItem.Name);
+				}
 				bool yup = ecuList.Remove(currentItem);
 				ecuListBox.Items.Remove(currentItem);
 				// The first unit is made current and selected only when units remain.

@@ -147,6 +147,22 @@ namespace Zaltarix.SAE_J1939_Controls.ZaltarixComponents
         }
 
         /// <summary>
+        /// Moves the ECU of source address from, the same object, to the address to; where to has an
+        /// ECU already, the one at from is removed. Its items keep their address until loaded again.
+        /// </summary>
+        public void Move_SA(byte from, byte to)
+        {
+            Zaltarix_J1939_Controller controller;
+            if (!this.controllers.ContainsKey(to) && this.controllers.TryGetValue(from, out controller))
+            {
+                this.controllers.Remove(from);
+                controller.ControlSourceAddress = to;
+                this.controllers.Add(to, controller);
+            }
+            this.Remove_SA(from);
+        }
+
+        /// <summary>
         /// Removes every ECU.
         /// </summary>
         public void Clear()
