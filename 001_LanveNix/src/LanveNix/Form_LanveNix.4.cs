@@ -659,9 +659,10 @@ namespace LanveNix
             dmTransmitter.HexaMode = checkBoxEnable.Checked;
 
             // Clearing DisplayMember and setting it again makes the list box re-read DisplayName,
-            // which was regenerated above for the new mode.
+            // which was regenerated above for the new mode; the repaint shows it under Mono too.
             ecuListBox.DisplayMember = "";
             ecuListBox.DisplayMember = "DisplayName";
+            ecuListBox.Invalidate();
 
             spnListener.HexaMode = checkBoxEnable.Checked;
             dmListener.HexaMode = checkBoxEnable.Checked;

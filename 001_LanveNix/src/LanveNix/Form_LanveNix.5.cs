@@ -68,9 +68,11 @@ namespace LanveNix
 				multiController.Set_NAME(ecuID.SourceAddress, ecuID.NetworMemberString);
 				ecuID.DisplayName = ecuID.Describe(checkBoxEnable.Checked);
 				// Clearing DisplayMember and setting it again makes the list box re-read
-				// DisplayName. Setting the same value alone does not refresh the shown text.
+				// DisplayName. Setting the same value alone does not refresh the shown text,
+				// and under Mono the list shows it only once repainted.
 				ecuListBox.DisplayMember = "";
 				ecuListBox.DisplayMember = "DisplayName";
+				ecuListBox.Invalidate();
 				// The transmitters and the label show the ECU under its new name and address.
 				ApplyNodeSettings();
 			}
