@@ -659,7 +659,8 @@ namespace LanveNix
             dmTransmitter.HexaMode = checkBoxEnable.Checked;
 
             // Clearing DisplayMember and setting it again makes the list box re-read DisplayName,
-            // which was regenerated above for the new mode; the repaint shows it under Mono too.
+            // which was regenerated above for the new mode.
+            // Under Mono the list shows it only once repainted.
             ecuListBox.DisplayMember = "";
             ecuListBox.DisplayMember = "DisplayName";
             ecuListBox.Invalidate();

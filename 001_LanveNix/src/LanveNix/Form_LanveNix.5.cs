@@ -68,8 +68,8 @@ namespace LanveNix
 				multiController.Set_NAME(ecuID.SourceAddress, ecuID.NetworMemberString);
 				ecuID.DisplayName = ecuID.Describe(checkBoxEnable.Checked);
 				// Clearing DisplayMember and setting it again makes the list box re-read
-				// DisplayName. Setting the same value alone does not refresh the shown text,
-				// and under Mono the list shows it only once repainted.
+				// DisplayName. Setting the same value alone does not refresh the shown text.
+				// Under Mono the list shows it only once repainted.
 				ecuListBox.DisplayMember = "";
 				ecuListBox.DisplayMember = "DisplayName";
 				ecuListBox.Invalidate();
