@@ -655,6 +655,9 @@ namespace Tests
                 Assert.True(builder.Visible);
                 builder.Close();
                 Assert.False(builder.Visible || builder.IsDisposed);
+                FormClosingEventArgs exit = new FormClosingEventArgs(CloseReason.ApplicationExitCall, false);
+                Call(builder, "FormMacroBuilder_FormClosing", null, exit);
+                Assert.False(exit.Cancel);
             });
         }
 
@@ -834,6 +837,12 @@ namespace Tests
             Assert.Null(w.Proprietary);
             Assert.NotNull(w.document.DocumentElement["s4897"]);
             Assert.Throws<NullReferenceException>(() => w.SaveToXmlNode(w.document.DocumentElement));   // no raw data store
+
+            File.WriteAllText(path, "<s5210><s5091><s5114 NAME=\"A\" SA=\"1\"/></s5091><s5143><s5178/></s5143></s5210>");
+            w.LoadFromFile(path);
+            w.LoadFromFile(path);
+            w.ReloadFromDocument();
+            Assert.Equal((1, 1), (w.Simulations.Count, w.Multi_ECU_configurations.Count));
         }
 
         [Fact]
@@ -881,10 +890,12 @@ namespace Tests
             CAN_DbcAttrDef def = CAN_DbcAttrDef.FromString("BA_DEF_ BO_ \"NetMsgCycleTime\" INT 0 0;");
             Assert.Equal((CAN_DbcObjectTypeEnum.BO, CAN_DbcValueTypeEnum.INT, "NetMsgCycleTime", "0", "0;"), (def.ObjectType, def.ValueType, def.Name, def.AttrDefault, def.AttrValue));
             def = CAN_DbcAttrDef.FromString("BA_DEF_  \"BusType\" STRING;");
-            Assert.Equal((CAN_DbcObjectTypeEnum.NONE, CAN_DbcValueTypeEnum.INT, "BusType"), (def.ObjectType, def.ValueType, def.Name));
+            Assert.Equal((CAN_DbcObjectTypeEnum.NONE, CAN_DbcValueTypeEnum.STRING, "BusType"), (def.ObjectType, def.ValueType, def.Name));
+            def = CAN_DbcAttrDef.FromString("BA_DEF_ SG_ \"GenSigSendType\" ENUM \"Binary\",\"Cycle Time\",\"On Change\";");
+            Assert.Equal((CAN_DbcValueTypeEnum.ENUM, "\"Binary\",\"Cycle Time\",\"On Change\";", ""), (def.ValueType, def.AttrDefault, def.AttrValue));
             CAN_DbcAttrValue value = CAN_DbcAttrValue.FromString("BA_ \"GenSigStartValue\" SG_ 2147483786 Mux_Idx 65535;");
             Assert.Equal((CAN_DbcObjectTypeEnum.SG, "2147483786", "Mux_Idx", "65535"), (value.ObjectType, value.MessageID, value.SignalName, value.AttrValue));
-            Assert.Equal("\"CAN\";", CAN_DbcAttrValue.FromString("BA_ \"BusType\" \"CAN\";").AttrValue);
+            Assert.Equal("\"CAN\"", CAN_DbcAttrValue.FromString("BA_ \"BusType\" \"CAN\";").AttrValue);
 
             foreach (var m in new[] { (2364540158u, 61444, 254, 3), (2566853153u, 65298, 33, 6), (2364473377u, 61184, 33, 3) })
             {
@@ -982,6 +993,42 @@ namespace Tests
                 Assert.True(button(all, "button2").Visible && button(all, "button3").Visible);
                 Call(all, "FormZaltarixMessage_PreviewKeyDown", null, new PreviewKeyDownEventArgs(Keys.Escape));
                 Assert.Equal(DialogResult.Cancel, all.DialogResult);
+            });
+        }
+
+        [Fact]
+        public void Message_box_and_name_dialog_are_released_when_closed()
+        {
+            OnSta(() =>
+            {
+                FormZaltarixMessage box = null;
+                Answer<FormZaltarixMessage>(m => { box = m; m.DialogResult = DialogResult.No; });
+                Assert.Equal(DialogResult.No, FormZaltarixMessage.Show("t", "c", MessageEnum.YesNo));
+                Assert.True(box.IsDisposed);
+
+                string name = new J1939_NetworkMember { IdentityNumber = 5 }.ToXML_string();
+                FormNAME dialog = null;
+                Answer<FormNAME>(d => { dialog = d; d.NetworkMemberString = name; d.DialogResult = DialogResult.OK; });
+                FormEditECU edit = new FormEditECU { Manufacturers = new List<Manufacturer>() };
+                Click(edit, "buttonEditNAME_Click");
+                Assert.Equal(name, edit.NetworkMemberString);
+                Assert.True(dialog.IsDisposed);
+                edit.Dispose();
+            });
+        }
+
+        [Fact]
+        public void Multi_ecu_dialog_lists_the_units_assigned_again()
+        {
+            OnSta(() =>
+            {
+                FormMultiECUs form = new FormMultiECUs();
+                List<TransmitterSettings> units = new List<TransmitterSettings> { new TransmitterSettings { NetworkName = "A", SourceAddress = 1 } };
+                form.EcuConfigs = units;
+                units.Add(new TransmitterSettings { NetworkName = "B", SourceAddress = 2 });
+                form.EcuConfigs = units;
+                Assert.Equal(new[] { "A 01 ()", "B 02 ()" }, Field<ListBox>(form, "cb_Configs").Items.Cast<EcuConfiguration>().Select(e => e.Name));
+                form.Dispose();
             });
         }
 

@@ -843,24 +843,25 @@ namespace AssemblyLoading
                 }
                 else if (section.LocalName == StringTable.GetString(5091))
                 {
+                    this.Simulations.Clear();
                     foreach (XmlNode simulationNode in section.ChildNodes)
                     {
                         TransmitterSettings simulation = new TransmitterSettings();
                         simulation.LoadFromXml(simulationNode);
-                        // Loaded simulations are added after any already in the list. The list is
-                        // not cleared here, so loading twice into the same object repeats the
-                        // entries.
+                        // The list was cleared above, so loading twice into the same object does
+                        // not repeat the entries.
                         this.Simulations.Add(simulation);
                     }
                 }
                 else if (section.LocalName == StringTable.GetString(5143))
                 {
+                    this.Multi_ECU_configurations.Clear();
                     foreach (XmlNode ecuNode in section.ChildNodes)
                     {
                         EcuConfiguration ecuConfiguration = new EcuConfiguration();
                         ecuConfiguration.LoadFromXml(ecuNode);
-                        // As with simulations, the configurations are added to the existing list
-                        // without clearing it first.
+                        // As with simulations, the configurations replace those of the list,
+                        // which was cleared first.
                         this.Multi_ECU_configurations.Add(ecuConfiguration);
                     }
                 }
@@ -1045,8 +1046,8 @@ namespace AssemblyLoading
 
         public void ReloadFromDocument()
         {
-            // This reapplies the current in-memory document. The lists are appended to again, as
-            // in any load.
+            // This reapplies the current in-memory document. The lists are loaded anew, as in any
+            // load.
             foreach (XmlNode node in this.document.ChildNodes)
             {
                 if (node.LocalName == StringTable.GetString(5210))

@@ -68,8 +68,9 @@ namespace LanveNix
 
             // The split is on single spaces, so a double space gives an empty token and shifts the
             // later positions. For `BA_DEF_  "BusType" STRING;` token 1 is "", so the object type
-            // stays NONE and the name comes from token 2.
-            string []sElement = s.Split(new char[] { ' ' });
+            // stays NONE and the name comes from token 2. A space inside quotes does not split, so
+            // an ENUM's quoted value list stays whole in token 4.
+            string []sElement = System.Text.RegularExpressions.Regex.Split(s, " (?=(?:[^\"]*\"[^\"]*\")*[^\"]*$)");
             // The line must contain at least one space, otherwise this index throws
             // IndexOutOfRangeException.
             string s1 = sElement[1];
@@ -99,7 +100,7 @@ namespace LanveNix
             // Matching is exact and case-sensitive, so any other spelling leaves the INT default.
             if (sElement.Length > 3)
             {
-                s1 = sElement[3];
+                s1 = CAN_Dbc.Replace(';', sElement[3]);
 
                 // A value type that specifies the value type of the attribute values.
                 // The value types STRING, INT, HEX and FLOAT are available. 

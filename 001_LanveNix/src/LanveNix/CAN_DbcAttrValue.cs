@@ -149,9 +149,9 @@ namespace LanveNix
                 }
                 else
                 {
-                    // The token is stored exactly as split. `BA_ "BusType" "CAN";` stores "CAN";
-                    // with its quotes and ';', because it is not passed through Replace.
-                    aAttrValue.AttrValue = sElement[2];
+                    // As in the other branches the closing ';' goes. `BA_ "BusType" "CAN";` stores
+                    // "CAN" with its quotes.
+                    aAttrValue.AttrValue = CAN_Dbc.Replace(';', sElement[2]);
                 }
             }
             return aAttrValue;

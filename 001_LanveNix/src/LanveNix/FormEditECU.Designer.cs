@@ -58,6 +58,7 @@ namespace LanveNix
             {
                 this.NetworkMemberString = formNAME.NetworkMemberString;
             }
+            formNAME.Dispose();
         }
 
         private void numericUpDownSA_Enter(object sender, EventArgs e)

@@ -82,8 +82,11 @@ namespace LanveNix
         }
         private void FormMacroBuilder_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Closing only hides the form, so the instance and its editor keep their ECUs and
-            // macros and can be shown again without rebuilding them.
+            // Closing by the user only hides the form, so the instance and its editor keep their
+            // ECUs and macros and can be shown again without rebuilding them. Any other close,
+            // such as application exit or shutdown, goes ahead.
+            if (e.CloseReason != CloseReason.UserClosing)
+                return;
             e.Cancel = true;
             this.Hide();
         }

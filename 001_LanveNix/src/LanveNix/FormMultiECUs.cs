@@ -39,7 +39,8 @@ namespace LanveNix
 
         void Refresh_Name_CB()
         {
-            m_ECU_ConfigList.Clear();
+            // A new list each time, since the list box ignores the same list assigned again.
+            m_ECU_ConfigList = new List<EcuConfiguration>();
 
             SAE_Items_SPN_Collection spn_Tx = new SAE_Items_SPN_Collection();
             SAE_Items_DM_Collection dtc_Tx = new SAE_Items_DM_Collection();

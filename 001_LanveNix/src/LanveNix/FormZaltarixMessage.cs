@@ -51,8 +51,8 @@ namespace LanveNix
 
         public static DialogResult Show(string text, string title, MessageEnum mode)
         {
-            FormZaltarixMessage f = new FormZaltarixMessage(text, title, mode);
-            return f.ShowDialog();
+            using (FormZaltarixMessage f = new FormZaltarixMessage(text, title, mode))
+                return f.ShowDialog();
         }
 
         private void FormZaltarixMessage_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e)
