@@ -233,6 +233,33 @@ namespace Tests
         }
 
         [Fact]
+        public void Closing_asks_for_each_change_and_saves_undocumented_info()
+        {
+            string path = TempFile("u.js2c");
+            WithForm(f =>
+            {
+                Click(f, "ExecuteCommandClick");
+                Call(f, "SaveConfiguration", path);
+                Field<Zaltarix_Undocumented_Data>(f, "undocumentedData").AddSpn();
+                Field<Zaltarix_Proprietary_Data_3>(f, "proprietaryData").Modified_External = true;
+                List<string> prompts = new List<string>();
+                Answer<FormZaltarixMessage>(m =>
+                {
+                    prompts.Add(Field<TextBox>(m, "textBox1").Text);
+                    Answer<FormZaltarixMessage>(n => { prompts.Add(Field<TextBox>(n, "textBox1").Text); n.DialogResult = DialogResult.Yes; });
+                    m.DialogResult = DialogResult.No;
+                });
+                Click(f, "ExitClick");
+                Assert.False(f.Visible);
+                Assert.Equal(2, prompts.Count);
+                Assert.StartsWith("Undocumented", prompts[1]);
+            });
+            XmlDocument doc = new XmlDocument();
+            doc.Load(path);
+            Assert.NotNull(doc.SelectSingleNode("/s5210/s4930/*"));
+        }
+
+        [Fact]
         public void Transmitter_edit_asks_to_save_before_closing()
         {
             WithForm(f =>
@@ -405,8 +432,8 @@ namespace Tests
             WithForm(f =>
             {
                 EcuConfiguration a = AddEcu(f, "A", 1), b = AddEcu(f, "B", 2);
-                Field<ListBox>(f, "ecuListBox").SelectedIndex = 0;
-                Click(f, "OnMoveUpClick");   // the handler names are the other way round
+                Field<ListBox>(f, "ecuListBox").SelectedIndex = 1;
+                Click(f, "OnMoveUpClick");
                 Assert.Equal(new[] { b, a }, Ecus(f));
                 Click(f, "OnMoveDownClick");
                 Assert.Equal(new[] { a, b }, Ecus(f));
@@ -420,15 +447,21 @@ namespace Tests
             {
                 AddEcu(f, "Engine", 0xF9);
                 string maker = null;
+                uint code = 0;
                 Answer<FormNAME>(d =>
                 {
                     Manufacturer m = d.Manufacturers.First(x => x.Code > 0);
                     maker = m.Name;
+                    code = m.Code;
                     d.NetworkMemberString = new J1939_NetworkMember { ManufacturerCode = m.Code }.ToXML_string();
                     d.DialogResult = DialogResult.OK;
                 });
                 Click(f, "OnEditNetworkMemberClick");
                 Assert.Equal("Engine(F9) " + maker, Field<Label>(f, "infoLabel").Text);
+                uint shown = 0;   // the dialog opened again shows the new NAME
+                Answer<FormNAME>(d => { J1939_NetworkMember n = new J1939_NetworkMember(); n.FromXML_string(d.NetworkMemberString); shown = n.ManufacturerCode; d.DialogResult = DialogResult.Cancel; });
+                Click(f, "OnEditNetworkMemberClick");
+                Assert.Equal(code, shown);
                 EcuConfiguration next = AddEcu(f, "Gearbox", 3);   // given no NAME
                 Call(f, "CaptureCurrentSettings");
                 Assert.Equal(new J1939_NetworkMember().ToXML_string(), next.NetworMemberString);

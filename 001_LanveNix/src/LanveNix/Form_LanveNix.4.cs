@@ -177,21 +177,21 @@ namespace LanveNix
                 }
                 else if (r == DialogResult.Cancel)
                     return DialogResult.Abort;
-                else
-                    return DialogResult.OK;
             }
 
             // report with undocumented info
             if (undocumentedData.Modified)
             {
                 r = FormZaltarixMessage.Show("Undocumented info was changed. Save before continue?", "Warning", MessageEnum.YesCancelNo);
-                // Answering Yes here calls SetChanges only, then falls through to OK.
+                // Answering Yes saves the project; No goes on to the next prompt.
                 if (r == DialogResult.Yes)
+                {
                     undocumentedData.SetChanges();
+                    SaveConfiguration(simulationController.FileName);
+                    return DialogResult.OK;
+                }
                 else if (r == DialogResult.Cancel)
                     return DialogResult.Abort;
-
-                return DialogResult.OK;
             }
 
             bool b = false;

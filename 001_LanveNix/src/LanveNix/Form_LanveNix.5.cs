@@ -120,6 +120,7 @@ namespace LanveNix
 			if (fn.ShowDialog() == DialogResult.OK)
 			{
 				networkMember.FromXML_string(fn.NetworkMemberString);
+				currentItem.NetworMemberString = fn.NetworkMemberString;
 				multiController.Set_NAME(currentItem.SourceAddress, fn.NetworkMemberString);
 				networkMember.MemberManufacturer = FindManufacturerByCode(networkMember.ManufacturerCode);
 				// Falls back to "Unknown" when no manufacturer matches the code.
@@ -194,7 +195,7 @@ namespace LanveNix
 
 		private void OnMoveUpClick(object sender, EventArgs e)
 		{
-			MoveSelectedItem(ecuListBox, 1);
+			MoveSelectedItem(ecuListBox, -1);
 			// ecuList is refilled from the list box so its order matches the order now shown.
 			ecuList.Clear();
 			for (int i =0; i< ecuListBox.Items.Count; i++)
@@ -205,7 +206,7 @@ namespace LanveNix
 
 		private void OnMoveDownClick(object sender, EventArgs e)
 		{
-			MoveSelectedItem(ecuListBox, -1);
+			MoveSelectedItem(ecuListBox, 1);
 			ecuList.Clear();
 			for (int i = 0; i < ecuListBox.Items.Count; i++)
 			{
