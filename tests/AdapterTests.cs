@@ -9,9 +9,19 @@ using Xunit;
 
 namespace Tests
 {
+    /// <summary>
+    /// These run alone: the CanLab library acts on one selected adapter for the whole process, and a
+    /// main window that other tests start probes it and moves that selection.
+    /// </summary>
+    [CollectionDefinition(nameof(AdapterTests), DisableParallelization = true)]
+    [Collection(nameof(AdapterTests))]
     public class AdapterTests
     {
         static readonly byte[] OneToEight = { 1, 2, 3, 4, 5, 6, 7, 8 };
+
+        /// <summary>The CanLab stand-in's own query: the bit-rate code its last open was given.</summary>
+        [System.Runtime.InteropServices.DllImport("X2CAN_3th_dll.dll")]
+        static extern int X2CANStub_OpenedBitrate();
 
         /// <summary>Frames <paramref name="a"/> receives while <paramref name="send"/> runs and up to <paramref name="ms"/> after.</summary>
         static ZaltarixMessageCAN_Base[] Receive(ZaltarixAdapterCAN_Base a, Action send, int count = 1, int ms = 2000)
@@ -134,6 +144,10 @@ namespace Tests
                     Canlib.canWrite(h, 0x18FEF100, OneToEight, 8, Canlib.canMSG_EXT);
                 }, count: 2, ms: 500);
                 Assert.Equal(0x18FEF100u, got.Single().ID);
+                // what it sends goes out standard when asked
+                Assert.True(k1.SendMessage(0x123, false, OneToEight, 8));
+                Assert.Equal(Canlib.canStatus.canOK, Canlib.canReadWait(h, out int id, new byte[8], out _, out int flags, out _, 1000));
+                Assert.Equal((0x123, Canlib.canMSG_STD), (id, flags));
             }
             finally { Canlib.canClose(h); k1.CloseAdapter(); }
 
@@ -148,6 +162,45 @@ namespace Tests
         public void Kvaser_maps_125_and_62_kbit_to_their_own_codes()
         {
             Assert.Equal(new[] { -4, -6, -3 }, new[] { 125, 62, 82 }.Select(KvaserCanAdapter.MapBitRate));
+        }
+
+        [Fact]
+        public void CanLab_opens_at_the_chosen_rate_and_a_standard_frame_comes_back_standard()
+        {
+            var c = Discover().ListOfAdapters.OfType<ZaltarixAdapterCAN_AdapterCanLab>().Single();
+            try
+            {
+                Assert.True(c.OpenAdapter(125));
+                Assert.Equal(125, X2CANStub_OpenedBitrate());
+                // 0x7FF is the one standard id whose Extended flag is read from the frame
+                Assert.False(Receive(c, () => Assert.True(c.SendMessage(0x7FF, false, OneToEight, 8))).Single().Extended);
+                Assert.True(c.CloseAdapter());
+                Assert.True(c.OpenAdapter(82)); // the baud boxes' values have no CanLab code: 250 kb/s
+                Assert.Equal(250, X2CANStub_OpenedBitrate());
+            }
+            finally { c.CloseAdapter(); }
+        }
+
+        [Fact]
+        public void CanLab_closed_and_reopened_under_traffic_delivers_no_empty_frame()
+        {
+            var c = Discover().ListOfAdapters.OfType<ZaltarixAdapterCAN_AdapterCanLab>().Single();
+            Assert.True(c.OpenAdapter(250));
+            bool sending = true;
+            var sender = new System.Threading.Thread(() => { while (sending) c.SendMessage(0x18FEF100, true, OneToEight, 8); });
+            try
+            {
+                var got = Receive(c, () =>
+                {
+                    sender.Start();
+                    for (int i = 0; i < 1000; i++) { Assert.True(c.CloseAdapter()); Assert.True(c.OpenAdapter(250)); } // as a new baud rate reopens it
+                    sending = false;
+                    sender.Join();
+                }, count: int.MaxValue, ms: 100);
+                Assert.NotEmpty(got);
+                Assert.All(got, m => Assert.Equal(0x18FEF100u, m.ID));
+            }
+            finally { sending = false; c.CloseAdapter(); }
         }
 
         [Fact]

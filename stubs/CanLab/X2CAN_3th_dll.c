@@ -1,6 +1,8 @@
 /* Stand-in for the CanLab native library X2CAN_3th_dll (outside code, not rebuilt).
  * Exports only the 8 functions ZaltarixAdapterCAN_AdapterCanLab.cs calls, over an in-memory
  * loopback: a frame sent on the selected adapter is queued to that same adapter's RX ring.
+ * X2CANStub_OpenedBitrate is the stand-in's own: it reports the bit-rate code of the last open,
+ * the rate a device would run its bus at, so tests can see it.
  * Built by 002_AdapterImplementations/AdapterImplementations.csproj with gcc into
  * libX2CAN_3th_dll.so, the name Mono's DllImport("X2CAN_3th_dll.dll") loads on Linux. */
 #include <stdint.h>
@@ -36,6 +38,7 @@ typedef struct {
 
 static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
 static Adapter *selected;
+static int opened_bitrate;
 
 static uint32_t now_ms(void)
 {
@@ -59,16 +62,25 @@ void USB2CAN_SelectActualAdapter(void *adapter)
 
 int USB2CAN_Open(int bitrate, int silent, void *customBaudRate, int eightSamplingPoints)
 {
-    (void)bitrate; (void)silent; (void)customBaudRate; (void)eightSamplingPoints;
+    (void)silent; (void)customBaudRate; (void)eightSamplingPoints;
     int ok = 0;
     pthread_mutex_lock(&lock);
     if (selected) {
+        opened_bitrate = bitrate;
         selected->open = 1;
         selected->head = selected->count = 0;
         ok = 1;
     }
     pthread_mutex_unlock(&lock);
     return ok;
+}
+
+int X2CANStub_OpenedBitrate(void)
+{
+    pthread_mutex_lock(&lock);
+    int bitrate = opened_bitrate;
+    pthread_mutex_unlock(&lock);
+    return bitrate;
 }
 
 int USB2CAN_Close(void)

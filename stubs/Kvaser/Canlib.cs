@@ -22,6 +22,7 @@ namespace Kvaser.CanLib
         public const int canCHANNELDATA_CARD_SERIAL_NO = 7;
         public const int canCHANNELDATA_CHANNEL_NAME = 13;
         public const int canOPEN_ACCEPT_VIRTUAL = 0x20;
+        public const int canMSG_STD = 2;
         public const int canMSG_EXT = 4;
 
         const int ChannelCount = 2;

@@ -225,8 +225,8 @@ namespace AdapterImplementations
 
         public override bool SendMessage(uint id, bool extended, byte[] data, int length)
         {
-            // Always sends with canMSG_EXT, so id is treated as a 29-bit identifier.
-            var stat = Canlib.canWrite(_channelIndex, (int)id, data, length, Canlib.canMSG_EXT);
+            // canMSG_EXT treats id as a 29-bit identifier, canMSG_STD as an 11-bit one.
+            var stat = Canlib.canWrite(_channelIndex, (int)id, data, length, extended ? Canlib.canMSG_EXT : Canlib.canMSG_STD);
             return stat == Canlib.canStatus.canOK;
         }
     }

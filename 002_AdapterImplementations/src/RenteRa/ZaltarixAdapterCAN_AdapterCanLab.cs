@@ -43,9 +43,9 @@ namespace RenteRa
             public UInt32 CanId;
             [FieldOffset(12)]
             public Byte Length;
-            [FieldOffset(13)]
+            [FieldOffset(13), MarshalAs(UnmanagedType.U1)]
             public bool Remote;
-            [FieldOffset(14)]
+            [FieldOffset(14), MarshalAs(UnmanagedType.U1)]
             public bool Extended;
             [FieldOffset(15)]
             public Byte Data0;
@@ -132,6 +132,9 @@ namespace RenteRa
         }
         private IntPtr _adapter;
         private bool _isOpen;
+        // Held around every use of the library after open, so close never destroys the adapter
+        // under a read or a send.
+        private readonly object _nativeLock = new object();
 
         private string _posledniChyba = "";
 
@@ -176,8 +179,9 @@ namespace RenteRa
         }
 
         /// <summary>
-        /// Opens at 250 kb/s in silent mode. On success, starts ReceiveLoop on a dedicated
-        /// long-running task that runs until cancelToken is cancelled.
+        /// Opens at the requested kb/s (250 when BaudRateCode has no such rate) in silent mode.
+        /// On success, starts ReceiveLoop on a dedicated long-running task that runs until
+        /// cancelToken is cancelled.
         /// </summary>
         public override bool OpenAdapter(int bauds)
         {
@@ -187,7 +191,7 @@ namespace RenteRa
                 {
                     _adapter = USB2CAN_PrepareAdapterEx(AdapterKind.Primary, AdapterSpec.StrSpec);
                     USB2CAN_SelectActualAdapter(_adapter);
-                    _isOpen = USB2CAN_Open(BaudRateCode.Rate250Kbps, true, IntPtr.Zero, false);
+                    _isOpen = USB2CAN_Open(bauds != 0 && Enum.IsDefined(typeof(BaudRateCode), bauds) ? (BaudRateCode)bauds : BaudRateCode.Rate250Kbps, true, IntPtr.Zero, false);
                 }
                 catch (Exception e)
                 {
@@ -215,6 +219,7 @@ namespace RenteRa
         /// </summary>
         public override bool CloseAdapter()
         {
+            lock (_nativeLock)
             if (_isOpen)
             {
                 _isOpen = false;
@@ -268,6 +273,7 @@ namespace RenteRa
         /// </summary>
         public override ZaltarixMessageCAN_Base ReadMessage()
         {
+            lock (_nativeLock)
             if (_isOpen)
             {
                 if (USB2CAN_GetRXBufferLength() > 0)
@@ -311,7 +317,7 @@ namespace RenteRa
         }
 
         /// <summary>
-        /// Frames are always built as extended. The ID is split into its low 18 bits and the bits
+        /// Frames are extended or standard as asked. The ID is split into its low 18 bits and the bits
         /// above. For example, 0x18DAF110 gives IdLow 0x2F110 and IdHigh 0x636. Length comes from
         /// data.Length, and eight bytes are always read. An array shorter than 8 throws, which is
         /// caught and returns false.
@@ -320,11 +326,12 @@ namespace RenteRa
         {
             bool ret = false;
 
+            lock (_nativeLock)
             if (_isOpen)
             {
                 try
                 {
-                    var mess2send = new NativeCanMessage { Extended = true, IdLow = id & 0x3FFFF, IdHigh = (UInt16)(id >> 18), Remote = false, Length = (Byte)data.Length, Data0 = data[0], Data1 = data[1], Data2 = data[2], Data3 = data[3], Data4 = data[4], Data5 = data[5], Data6 = data[6], Data7 = data[7] };
+                    var mess2send = new NativeCanMessage { Extended = extended, IdLow = id & 0x3FFFF, IdHigh = (UInt16)(id >> 18), Remote = false, Length = (Byte)data.Length, Data0 = data[0], Data1 = data[1], Data2 = data[2], Data3 = data[3], Data4 = data[4], Data5 = data[5], Data6 = data[6], Data7 = data[7] };
                     bool snd = USB2CAN_SendCANMessage(mess2send);
                     ret = snd;
 
