@@ -155,6 +155,8 @@ namespace Tests
 
             DordeRelettings_SPN spn = new DordeRelettings_SPN(null) { MouseOverColor = Color.Blue };
             Assert.Equal(Color.Blue, spn.Clone().MouseOverColor);
+            Assert.Equal(Color.Blue, new DordeRelettings_PGN(null) { MouseOverColor = Color.Blue }.Clone().MouseOverColor);
+            Assert.Equal(Color.Blue, ((DordeRelettings)new DordeRelettings(null) { MouseOverColor = Color.Blue }.Clone()).MouseOverColor);
             Assert.Equal("ZaltarixControl (-)", spn.ToString());
         }
 
@@ -193,6 +195,9 @@ namespace Tests
             listener.GroupRulesString = "A/A;3;3;3/B;0;3;3";
             Assert.Equal(new[] { "A", "B" }, listener.GroupRules.GroupItemList.Select(r => r.Name));
             Assert.Equal("A/A;3;3;3/B;0;3;3", listener.GroupRulesString);
+            GroupRulesCollections none = new GroupRulesCollections { CurrentItem = "A" };
+            none.DeserializeFromString(none.SerializeToString());
+            Assert.Empty(none.GroupItemList);
             listener.SelectedGroupRule = "B";
             Assert.Equal("PGN,NONE,NONE", string.Join(",", listener.CurrentGroups(GroupEnum_SPN.NONE)));
 
@@ -480,6 +485,31 @@ namespace Tests
             Zaltarix_SPN_Listener listener = new Zaltarix_SPN_Listener { J1939_Controller = controller };
             Receive(controller, 0x18FF000A, new byte[] { 0, 50, 0, 0, 0, 0, 0, 0 });
             Assert.Equal(100, ((SAE_Item_SPN_Full)Assert.Single(listener.SPN_Collection_In.SAE_ItemList)).Value);
+        }
+
+        [Fact]
+        public void Proprietary_editor_copies_the_current_pgn_to_the_picked_address_and_releases_the_dialog()
+        {
+            Zaltarix_Proprietary_Data_3 editor = Hosted(new Zaltarix_Proprietary_Data_3());
+            editor.LoadData(null);
+            editor.AddPGN(65280, 10, 6, 8, 100, "Own");
+            editor.AddPGN(65281, 11, 6, 8, 100, "Copied");
+            DordeRel.DordeRelLibrary.FormsSetSA dialog = null;
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 30 };
+            timer.Tick += (s, e) =>
+            {
+                dialog = Application.OpenForms.OfType<DordeRel.DordeRelLibrary.FormsSetSA>().FirstOrDefault();
+                if (dialog != null)
+                {
+                    timer.Dispose();
+                    dialog.Choose(0);
+                }
+            };
+            timer.Start();
+
+            typeof(Zaltarix_Proprietary_Data_3).GetMethod("btnSetAvailableSA_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(editor, new object[] { null, EventArgs.Empty });
+            Assert.NotNull(editor.ProprietaryData.ProprietaryDataCollection[0].FindPgn(65281));
+            Assert.True(dialog.IsDisposed);
         }
 
         [Fact]

@@ -537,6 +537,19 @@ namespace Tests
         }
 
         [Fact]
+        public void Pgn_read_back_without_its_definition_takes_the_proprietary_one_of_its_address()
+        {
+            J1939Core core = Core(0x21, new List<Frame>());
+            ProprietaryDataList list = new ProprietaryDataList();
+            list.ProprietaryDataCollection.Add(new ProprietaryDataEntry { SourceAddress = 0x21, InternalData = Definitions(0xEF00, 0xEF, 20) });
+            core.UpdateProp_SPN(list.ToXmlString());
+            SAE_Item_PGN_Full loaded = new SAE_Item_PGN_Full { PGN_Number = 0xEF00, SourceAddress = 0x21, Data = new byte[20] };
+
+            core.Get_PGN_Transmitter().Add_PGN_Out(loaded);
+            Assert.Equal("Own", loaded.Description.PGN_Label);
+        }
+
+        [Fact]
         public void Controller_clock_counts_milliseconds_and_its_refused_licence_drops_received_frames()
         {
             Zaltarix_J1939_Controller controller = new Zaltarix_J1939_Controller();

@@ -296,12 +296,14 @@ namespace Tests
             SetOfMacros macros = OneMacro();
             GaugeCollection gauges = new GaugeCollection();
             gauges.Gauges.Add(SampleGauge(macros));
+            gauges.Gauges[0].DefaultFontSize = 11.5f;
             XmlDocument doc = new XmlDocument();
             XmlNode node = gauges.CreateGaugesNode(doc);
 
             GaugeCollection loaded = new GaugeCollection();
             loaded.ReadGauges(node, macros);
             Assert.Equal(gauges.Gauges[0].ToXmlString(), loaded.Gauges[0].ToXmlString());
+            Assert.Equal(11.5f, loaded.Gauges[0].DefaultFontSize);
             StateCondition high = loaded.Gauges[0].States[0];
             Assert.Equal(new[] { typeof(SpnCondition), typeof(SpnAvailableCondition), typeof(PgnCondition), typeof(ValueCondition) }, high.Conditions.Select(c => c.GetType()));
             Assert.False(high.ChainedByAnd);
@@ -397,6 +399,13 @@ namespace Tests
                 FindButton(editor, "Edit macro").PerformClick();
                 Assert.Equal("M", edited);
             }
+
+            // A caption XML cannot carry stops the save; the file is not left open.
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
+            buttons.Buttons[0].Text = "Go\u0001";
+            Assert.Throws<ArgumentException>(() => buttons.SaveFile(path));
+            new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+            File.Delete(path);
         }
 
         [Fact]

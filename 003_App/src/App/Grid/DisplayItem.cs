@@ -307,12 +307,12 @@ namespace App.Grid
 
             if (node.Attributes["DEFAULT_FONT_SIZE"] != null)
             {
-                // Only whole numbers parse here. A value such as "11.5", which ToXmlNode can write
-                // for a float size, leaves the current size (11 by default).
+                // Read as a float, as ToXmlNode writes it, so a size such as "11.5" is kept. A
+                // value that does not parse leaves the current size (11 by default).
                 int32_t = 0;
-                if (int.TryParse(node.Attributes["DEFAULT_FONT_SIZE"].Value, out int32_t))
+                if (float.TryParse(node.Attributes["DEFAULT_FONT_SIZE"].Value, out float fontSize))
                 {
-                    cinst_one_gauge.DefaultFontSize = int32_t;
+                    cinst_one_gauge.DefaultFontSize = fontSize;
                 }
             }
 

@@ -165,10 +165,12 @@ namespace App.Grid
             settings.NewLineOnAttributes = true;
             settings.Encoding = System.Text.Encoding.Unicode;
 
-            XmlWriter xmlwriter = XmlWriter.Create(macroButtonsFileName, settings);
-            doc.WriteTo(xmlwriter);
-            xmlwriter.Flush();
-            xmlwriter.Close();
+            using (XmlWriter xmlwriter = XmlWriter.Create(macroButtonsFileName, settings))
+            {
+                doc.WriteTo(xmlwriter);
+                xmlwriter.Flush();
+                xmlwriter.Close();
+            }
         }
     }
 }

@@ -292,6 +292,10 @@ namespace App.Grid
             if (w_pgn_out.Description == null || w_pgn_out.Properties == null)
             {
                 PgnDefinition pgnDefinition = this.pgnFilter.GetPgn(w_pgn_out.PGN_Number);
+                if (pgnDefinition == null && this.proprietaryDataList != null)
+                {
+                    pgnDefinition = this.proprietaryDataList.FindPgn(w_pgn_out.PGN_Number, w_pgn_out.SourceAddress, false);
+                }
                 if (pgnDefinition == null && this.defaultPgnSource != null)
                 {
                     pgnDefinition = this.defaultPgnSource.GetPgn(w_pgn_out.PGN_Number);

@@ -126,11 +126,12 @@ namespace Zaltarix.SAE_J1939_Controls
                 CurrentItem = s1[0];
             }
 
-            // Element 0 is the current name, so rules start at index 1.
+            // Element 0 is the current name, so rules start at index 1. An empty element (an empty
+            // list is written as the name and a '/') holds no rule.
             for (int i = 1; i < s1.Length; i++)
             {
                 GroupRule? rule = GroupRule.DeserializeFromString(s1[i]);
-                if (rule != null)
+                if (rule != null && s1[i].Length > 0)
                     GroupItemList.Add(rule);
             }
             CurrentItem = s1[0];

@@ -288,6 +288,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
                     this.FormsSetSA(Bytler[Bittselp.SelectedAddress]);
                 }
             }
+            Bittselp.Dispose();
         }
 
         private void dataGridViewPGN_SelectionChanged(object sender, DataGridViewCellEventArgs e)
