@@ -237,6 +237,28 @@ namespace Tests
         }
 
         [Fact]
+        public void Pgn_and_trace_rows_of_a_pgn_without_description_show_its_number()
+        {
+            DataGridHost grid = Hosted(new DataGridHost());
+            grid.Columns.AddRange(Zaltarix_RawData_Transmitter.PgnColumns.Select(c => new DataGridViewTextBoxColumn { Name = c }).ToArray());
+            PgnRowBuilder builder = new PgnRowBuilder { Grid = grid };
+            FilterContext row = builder.CreateRow(new SAE_Item_PGN_Full { PGN_Number = 65280, SourceAddress = 3, Data = new byte[8], IsActive = true });
+            Assert.Equal(StringTable.Get(26479) + "65280" + StringTable.Get(26484), grid[0, 0].Value);
+            Assert.True(row.IsActive);
+
+            SAE_TraceRecordItem record = new SAE_TraceRecordItem { PGN_Number = 65280, SourceAddress = 3, Data = new byte[8], InternalPGN = new PgnDefinition { PGN_Number = 65280 } };
+            Assert.Equal("65280" + StringTable.GetString(26479) + "65280" + StringTable.GetString(26484), new TraceRecordFilter(4).CreateItem(record).HeaderText);
+        }
+
+        [Fact]
+        public void Whole_word_search_passes_over_longer_words_both_ways()
+        {
+            Assert.Equal(12, CommonItems.TextMatch("cat", "concatenate cat", 0, true, true, true));
+            Assert.Equal(0, CommonItems.TextMatch("cat", "cat concatenate", 14, false, true, true));
+            Assert.Equal(-1, CommonItems.TextMatch("cat", "concatenate", 10, false, false, true));
+        }
+
+        [Fact]
         public void Pgn_editor_shows_bits_and_writes_its_bytes_back()
         {
             SAE_Item_PGN_Full pgn = new SAE_Item_PGN_Full { PGN_Number = 65280, Data = new byte[] { 1, 0, 0 } };

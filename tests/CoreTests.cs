@@ -549,9 +549,13 @@ namespace Tests
             // The clock starts after 1 s and then adds 15 per 15 ms.
             Thread.Sleep(1500);
             ulong time = controller._j1939_Controller.TimeStamp;
-            controller.timestampTimer.Dispose();
             controller.Dispose();
             Assert.InRange(time, 200UL, 650UL);
+            // Disposing stops the clock.
+            Thread.Sleep(50);
+            time = controller._j1939_Controller.TimeStamp;
+            Thread.Sleep(100);
+            Assert.Equal(time, controller._j1939_Controller.TimeStamp);
         }
 
         #region Multi-controller

@@ -63,6 +63,7 @@ namespace Tests
             Assert.Equal(234, request.PDU_Format);
             Assert.Equal(3, request.DataLength);
             Assert.True(filter.Contains_PGN(60416));
+            Assert.Equal("TP.CM", filter.GetPgn(Zaltarix.SAE_J1939.SAE_Interface.SAE_J1939_Defines.STANDARD_TRANSPORT_CM).Description.PGN_Acronym);
             // Proprietary PGNs are not shipped, so a project's own definitions are not hidden.
             Assert.False(filter.Contains_PGN(65305));
             Assert.Null(filter.FindSpn(2551));

@@ -230,7 +230,7 @@ namespace Tests
         static DisplayItem SampleGauge(SetOfMacros macros)
         {
             DisplayItem gauge = new DisplayItem { Name = "Speed", ShowValueOnly = false, SPN_Number = 190, SPN_SA = 3, HeaderBackColor = Color.Red, FormVisible = true, Form_L = 20 };
-            StateCondition high = new StateCondition { StateText = "High", MacroName = "M", StateMacro = macros.MacroList[0], FontSize = 14, ChainedByAnd = false };
+            StateCondition high = new StateCondition { StateText = "High", MacroName = "M", StateMacro = macros.MacroList[0], FontSize = 14.5f, ChainedByAnd = false };
             high.Conditions.Add(new SpnCondition { SPN_Number = 190, Condition_SA = 3, Condition = ConditionType.Equals_SPN_Value, ConditionValueFrom = 1000.0, ConditionValueTo = 2000.0, SPN_Name = "Engine speed", SPN_Unit = "rpm", Enable = true });
             high.Conditions.Add(new SpnAvailableCondition { SPN_Number = 91, Condition_SA = 3, Condition = ConditionType.SPN_Is_Available, ConditionValueFrom = true, ConditionValueTo = true, SPN_Name = "Pedal" });
             high.Conditions.Add(new PgnCondition { PGN_Number = 61444, Condition_SA = 3, Condition = ConditionType.PGN_Is_Available, ConditionValueFrom = false, ConditionValueTo = false, PGN_Label = "EEC1" });
@@ -305,6 +305,7 @@ namespace Tests
             StateCondition high = loaded.Gauges[0].States[0];
             Assert.Equal(new[] { typeof(SpnCondition), typeof(SpnAvailableCondition), typeof(PgnCondition), typeof(ValueCondition) }, high.Conditions.Select(c => c.GetType()));
             Assert.False(high.ChainedByAnd);
+            Assert.Equal(14.5f, high.FontSize);
             Assert.Same(macros.MacroList[0], high.StateMacro);
 
             using (Zaltarix_GaugesEditor editor = new Zaltarix_GaugesEditor())

@@ -48,6 +48,17 @@ namespace Tests
         }
 
         [Fact]
+        public void Pgn_item_without_data_bytes_saves_and_loads_again()
+        {
+            SAE_Items_SPN_Collection pgns = new SAE_Items_SPN_Collection();
+            pgns.AddItem(new SAE_Item_PGN_Full { PGN_Number = 65280, SourceAddress = 5 });
+
+            SAE_Items_SPN_Collection loaded = new SAE_Items_SPN_Collection();
+            Assert.Equal(LoadResultEnum.OK, loaded.FromXML("SPN_TX", "SPN", Parse(pgns.ToXML_string(false)), false));
+            Assert.Equal(65280u, ((SAE_Item_PGN_Full)Assert.Single(loaded.SAE_ItemList)).PGN_Number);
+        }
+
+        [Fact]
         public void Full_spn_xml_keeps_slot_description_and_properties()
         {
             SAE_Items_SPN_Collection spns = new SAE_Items_SPN_Collection();
@@ -138,9 +149,14 @@ namespace Tests
             SAE_Item_DTC inactiveRsl = new SAE_Item_DTC { IsActive = false };
             inactiveRsl.Status_Full.StatusRSL.LampStatus = J1939_DM_LampStatusEnum.ON;
             inactiveRsl.Status_Full.StatusRSL.LampFlashStatus = J1939_DM_LampFlashStatusEnum.FAST;
+            SAE_Item_DTC slowAwl = new SAE_Item_DTC { IsActive = true };
+            slowAwl.Status_Full.StatusAWL.LampStatus = J1939_DM_LampStatusEnum.ON;
+            slowAwl.Status_Full.StatusAWL.LampFlashStatus = J1939_DM_LampFlashStatusEnum.SLOW;
             dms.AddItem(mil);
             dms.AddItem(awl);
             dms.AddItem(inactiveRsl);
+            // A later slow AWL keeps the fast flash of the earlier one.
+            dms.AddItem(slowAwl);
 
             J1939_DM_WholeMessageStatus_Full status = SAE_Item_DM_Base.BuildWholeMessageStatus(dms);
             Assert.Equal(0x44, status.B0);

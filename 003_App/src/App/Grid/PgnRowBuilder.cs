@@ -142,8 +142,8 @@ namespace App.Grid
             // destination, data bytes 0 to 7, priority and rate. Data must hold at least 8 bytes.
             var rowValues = new string[]
             {
-                pgn.Description.PGN_Acronym + StringTable.Get(26479) + pgnText + StringTable.Get(26484),
-                pgn.Description.PGN_Label,
+                pgn.Description?.PGN_Acronym + StringTable.Get(26479) + pgnText + StringTable.Get(26484),
+                pgn.Description?.PGN_Label,
                 sourceText,
                 destinationText,
                 !ShowHex ? pgn.Data[0].ToString() : CommonItems.FormatHexaStringSimple(pgn.Data[0].ToString(StringTable.Get(5603))),

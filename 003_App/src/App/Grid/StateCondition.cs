@@ -155,8 +155,8 @@ internal class StateCondition
             }
             if (node.Attributes[Statics.FONT_SIZE] != null)
             {
-                int fontSize = 0;
-                if (int.TryParse(node.Attributes[Statics.FONT_SIZE].Value, out fontSize))
+                float fontSize = 0;
+                if (float.TryParse(node.Attributes[Statics.FONT_SIZE].Value, out fontSize))
                 {
                     obj.FontSize = (float)fontSize;
                 }

@@ -77,7 +77,7 @@ namespace App.Grid
             var columns = FormatRecordColumns(record);
 
             // Falls back to the decimal PGN number when the record has no acronym.
-            var acronym = record.InternalPGN?.Description.PGN_Acronym == null ? record.PGN_Number.ToString() : record.InternalPGN?.Description.PGN_Acronym;
+            var acronym = record.InternalPGN?.Description?.PGN_Acronym == null ? record.PGN_Number.ToString() : record.InternalPGN?.Description?.PGN_Acronym;
 
             var node = CreateNode(record, null, acronym + StringTable.GetString(26479) + (UseHexFormat ? FormatHexaString(record.PGN_Number.ToString(StringTable.GetString(5603))) : record.PGN_Number.ToString()) + StringTable.GetString(26484), 0, columns, state);
 

@@ -152,6 +152,8 @@ namespace Zaltarix.SAE_J1939_Controls
                     bool whole_right = ((foundIdx + findWhat.Length) >= findWhere.Length) ||
                         (findWhere[foundIdx+findWhat.Length] == ' ');
                     if (whole_left && whole_right) return foundIdx;
+                    // Part of a longer word: search on past this occurrence.
+                    else if (down || foundIdx + findWhat.Length > 1) return TextMatch(findWhat, findWhere, down ? foundIdx + 1 : foundIdx + findWhat.Length - 2, down, ignoreCase, wholeWord);
                     else return -1;
                 }
                 else return foundIdx;

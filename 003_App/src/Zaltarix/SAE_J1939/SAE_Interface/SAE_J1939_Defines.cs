@@ -50,7 +50,7 @@ namespace Zaltarix.SAE_J1939.SAE_Interface {
         /// </summary>
         public static bool StopReceive;
 
-        public const uint STANDARD_TRANSPORT_CM = 0xFA10;
+        public const uint STANDARD_TRANSPORT_CM = 0xEC00;
         /// <summary>
         /// Group numbers below 0xF000 are peer-to-peer; the standard puts the destination address
         /// in the low byte, so it is kept zero here.

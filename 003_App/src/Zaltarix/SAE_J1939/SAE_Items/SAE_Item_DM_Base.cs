@@ -154,8 +154,8 @@ namespace Zaltarix.SAE_J1939.SAE_Items
                         lampFlashStatus = J1939_DM_LampFlashStatusEnum.NOT;
                         break;
                     }
-                // Unless NOT was already reached, FAST replaces the previous value. The merge is
-                // therefore order dependent: ON/SLOW followed by ON/FAST gives FAST.
+                // Unless NOT was already reached, FAST replaces the previous value, and a later
+                // ON/SLOW keeps it, so ON/SLOW and ON/FAST give FAST in either order.
                 case J1939_DM_LampFlashStatusEnum.FAST:
                     {
                         if (previousLampStatus.LampFlashStatus == J1939_DM_LampFlashStatusEnum.NOT)
@@ -177,7 +177,7 @@ namespace Zaltarix.SAE_J1939.SAE_Items
                         else
                             if (previousLampStatus.LampFlashStatus == J1939_DM_LampFlashStatusEnum.FAST)
                         {
-                            lampFlashStatus = J1939_DM_LampFlashStatusEnum.SLOW;
+                            lampFlashStatus = J1939_DM_LampFlashStatusEnum.FAST;
                         }
                         else
                         {
@@ -213,8 +213,8 @@ namespace Zaltarix.SAE_J1939.SAE_Items
             results.StatusPL.LampStatus = J1939_DM_LampStatusEnum.OFF;
             results.StatusPL.LampFlashStatus = J1939_DM_LampFlashStatusEnum.SLOW;
 
-            // Item order matters for the flash states, since the last ON item with FAST or SLOW
-            // decides the result unless a NOT has appeared.
+            // Item order does not matter for the flash states: any ON item with NOT gives NOT,
+            // else any ON item with FAST gives FAST, else SLOW.
             for (int cc = 0; cc < source.Count; cc++)
             {
                 // only the active DTCs are taken into account 

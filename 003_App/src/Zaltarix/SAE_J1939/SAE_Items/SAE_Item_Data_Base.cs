@@ -127,7 +127,7 @@ namespace Zaltarix.SAE_J1939.SAE_Items
             //Adding Data Array
             string tmrS = "";
             // Same ';'-joined decimal format as SAE_Item_SPN_Full.JoinDataBytes.
-            for (int i = 0; i < Data.Length; i++)
+            for (int i = 0; i < DataLength; i++)
             {
                 tmrS += Data[i].ToString();
                 if (i < Data.Length - 1)

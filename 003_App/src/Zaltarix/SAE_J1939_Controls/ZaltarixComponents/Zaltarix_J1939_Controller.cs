@@ -526,10 +526,11 @@ namespace Zaltarix.SAE_J1939_Controls.ZaltarixComponents
         protected override void Dispose(bool disposing)
         {
             // Disposing components disposes the three Windows Forms timers created in
-            // InitializeComponent.
+            // InitializeComponent; the thread-pool timestamp timer is disposed beside them.
             if (disposing && this.components != null)
             {
                 this.components.Dispose();
+                this.timestampTimer.Dispose();
             }
             base.Dispose(disposing);
         }
