@@ -56,6 +56,7 @@ namespace Tests
             SAE_Items_SPN_Collection loaded = new SAE_Items_SPN_Collection();
             Assert.Equal(LoadResultEnum.OK, loaded.FromXML("SPN_TX", "SPN", Parse(pgns.ToXML_string(false)), false));
             Assert.Equal(65280u, ((SAE_Item_PGN_Full)Assert.Single(loaded.SAE_ItemList)).PGN_Number);
+            Assert.Equal(0, ((SAE_Item_PGN_Full)loaded[0]).DataLength);
         }
 
         [Fact]

@@ -173,7 +173,7 @@ namespace Zaltarix.SAE_J1939.SAE_Items
 
             if (node.Attributes[NAME_DATA_BYTES] != null)
             {
-                string[] tmpData = node.Attributes[NAME_DATA_BYTES].Value.Split(';');
+                string[] tmpData = node.Attributes[NAME_DATA_BYTES].Value == "" ? new string[0] : node.Attributes[NAME_DATA_BYTES].Value.Split(';');
                 this.Data = new byte[tmpData.Length];
                 for (int i = 0; i < tmpData.Length; i++)
                 {
