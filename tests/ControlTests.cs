@@ -558,6 +558,21 @@ namespace Tests
         }
 
         [Fact]
+        public void Lamp_picked_in_the_dtc_grid_shows_in_its_cell_when_another_cell_is_clicked()
+        {
+            Zaltarix_DM_Transmitter transmitter = Hosted(new Zaltarix_DM_Transmitter { J1939_Controller = Controller() });
+            transmitter.AddDtc(J1939_DM_MessageTypeEnum.DM1, 100, 1, 3);
+            DataGridView grid = transmitter.grid;
+
+            grid.CurrentCell = grid[6, 0];
+            grid.BeginEdit(true);
+            ((RadioButton)grid.EditingControl.Controls.Find("ON", true).Single()).Checked = true;
+            grid.CurrentCell = grid[1, 0];
+            Assert.Equal("ON/NOT", grid[6, 0].Value);
+            Assert.Equal(LampStatusEditor.MilColor, grid[6, 0].Style.BackColor);
+        }
+
+        [Fact]
         public void Lamp_set_through_the_dtc_grid_cell_editor_goes_out_in_dm1()
         {
             List<CAN_MessageEventArgs> sent = new List<CAN_MessageEventArgs>();

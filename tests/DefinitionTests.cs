@@ -229,6 +229,24 @@ namespace Tests
         }
 
         [Fact]
+        public void Auto_ui_decodes_only_the_entries_the_bytes_received_so_far_hold()
+        {
+            PgnFilter filter = new PgnFilter();
+            SlotInfo one = new SlotInfo { Scaling = 1, Bit_Length = 8 };
+            AddSpn(filter, null, 3001, 0, 8, one);
+            AddSpn(filter, null, 3002, 0, 8, one);
+            AddSpn(filter, null, 3003, 0, 8, one);
+            byte[] data = { 4, 5, 6 };
+
+            SpnEntryList read = SpnEntryList.Create(filter, 3001, 3, null);
+            Assert.Equal(0, read.ProcessNextValue(data, 2));
+            Assert.Equal(1, read.ProcessNextValue(data, 2));
+            Assert.Equal(-1, read.ProcessNextValue(data, 2));
+            Assert.Equal(2, read.ProcessNextValue(data, 3));
+            Assert.Equal(new object[] { 4.0, 5.0, 6.0 }, read.Items.ConvertAll(e => e.Value));
+        }
+
+        [Fact]
         public void Auto_ui_string_entry_moves_the_offset_by_its_bytes()
         {
             PgnFilter filter = new PgnFilter();

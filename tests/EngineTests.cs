@@ -402,6 +402,29 @@ namespace Tests
         }
 
         [Fact]
+        public void Frame_list_creates_a_missing_frame_without_data_at_the_definition_length()
+        {
+            PgnDefinition definition = new PgnDefinition { PGN_Number = 65300, DataLength = 6 };
+
+            PgnFrame frame = definition.InOutData.GetOrCreate(definition, 0x21, null, null);
+            Assert.Equal(6, frame.DataLength);
+            Assert.Same(frame, definition.InOutData.GetOrCreate(definition, 0x21, null, new byte[] { 1, 2, 3, 4, 5, 6 }));
+            Assert.Equal(new byte[] { 1, 2, 3, 4, 5, 6 }, frame.Data);
+        }
+
+        [Fact]
+        public void Grid_rows_added_or_inserted_with_texts_hold_them()
+        {
+            GridRowCollection rows = new GridRowCollection();
+            rows.AddRow("a", "b");
+            rows.InsertRow(0, "c");
+
+            Assert.Equal("c", rows[0, 0]);
+            Assert.Equal("a", rows[0, 1]);
+            Assert.Equal("b", rows[1, 1]);
+        }
+
+        [Fact]
         public void Transport_cache_holds_one_session_per_key_and_reports_keyed_removal()
         {
             TransportMessageCache cache = new TransportMessageCache();

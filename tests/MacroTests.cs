@@ -181,6 +181,26 @@ namespace Tests
         }
 
         [Fact]
+        public void Pgn_bytes_step_reads_spns_from_the_merged_data_and_keeps_its_bytes_when_cloned_or_saved()
+        {
+            SAE_Item_SPN_Full spn = Spn(190);
+            spn.PropertiesSPN.StartPosByte = 2;
+            SAE_Item_PGN_Full pgn = new SAE_Item_PGN_Full { PGN_Number = 65262, Data = new byte[] { 9, 9, 9, 9 } };
+            pgn.SPNsInside.Add(spn);
+            new PgnMacroItem { PGN_Full = pgn, MacroEventValue = "1;2" }.ApplyEvent();
+            Assert.Equal(new byte[] { 1, 2, 9, 9 }, pgn.Data);
+            Assert.Equal(9.0, spn.Value);
+
+            MacroItem copy = new MacroItem { MacroEvent = MacroEventKind.SetPGNBytes, MacroEventValue = "3;4" }.Clone();
+            Assert.Equal(new byte[] { 3, 4 }, copy.Clone().MacroEventValue);
+            MacroItem read = new MacroItem();
+            read.ReadXml(copy.ToXmlNode(new XmlDocument()));
+            Assert.Equal("3;4", read.MacroEventValue);
+            new PgnMacroItem { PGN_Full = pgn, MacroEventValue = copy.MacroEventValue }.ApplyEvent();
+            Assert.Equal(new byte[] { 3, 4, 9, 9 }, pgn.Data);
+        }
+
+        [Fact]
         public void Conditions_are_met_by_their_items_and_chained_by_and_or()
         {
             SAE_Item_SPN_Full spn = Spn(190);
@@ -361,6 +381,43 @@ namespace Tests
                     added.SPN_Full.Value = 3;
                     Assert.True(added.IsConditionMet());
                 }
+            }
+        }
+
+        /// <summary>
+        /// Hands a grid's cell event to a handler of the form. Mono's grid raises none for header
+        /// cells (index -1), which other grids do.
+        /// </summary>
+        static void Handle(MacroEditorForm form, string handler, DataGridView grid, int column, int row) =>
+            typeof(MacroEditorForm).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { grid, new DataGridViewCellEventArgs(column, row) });
+
+        [Fact]
+        public void Gauge_dialog_ignores_header_clicks_and_a_condition_selection_left_by_a_clear()
+        {
+            SetOfMacros macros = OneMacro();
+            using (Zaltarix_GaugesEditor editor = new Zaltarix_GaugesEditor() { Macros = macros })
+            using (MacroEditorForm form = editor.CreateEditorForm(SampleGauge(macros).ToXmlString()))
+            using (Timer answer = new Timer { Interval = 30 })
+            {
+                form.Show();
+                DataGridView states = Field<DataGridView>(form, "macroGrid");
+                DataGridView conditions = Field<DataGridView>(form, "conditionGrid");
+                states.CurrentCell = states[0, 0];
+                Handle(form, "OnConditionRowHeaderClick", conditions, 0, 1);
+                Handle(form, "OnConditionCellClick", conditions, -1, 1);
+
+                // A colour dialog, if one opens, is answered with OK.
+                answer.Tick += (s, e) =>
+                {
+                    Form colour = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Text == "Color");
+                    if (colour != null) FindButton(colour, "OK").PerformClick();
+                };
+                answer.Start();
+                Handle(form, "OnStateCellClick", states, 1, -1);
+
+                Field<Button>(form, "stateApplyButton").PerformClick();
+                Field<Button>(form, "moveUpButton").PerformClick();
+                Assert.Equal(0, conditions.Rows.Count);
             }
         }
 

@@ -72,7 +72,7 @@ namespace App.Grid
                     Items[outVal].Value = ItemValueFormatter.c3328f6e6e48c28e23b0271b84b312a50(Items[outVal].SPN, data, Items[outVal].Position);
                     Items[outVal].IsProcesses = true;
 
-                    LastProcessedPosition = Items[outVal].Position;
+                    LastProcessedPosition = Items[outVal].Position + tSpace;
                     LastProcessedSPN++;
                     return outVal;
                 }

@@ -122,9 +122,9 @@ namespace App.Grid
       int i = this.Pouzij_Routine_J1939(sourceAddress, destinationAddress);
       if (i == -1)
       {
-        // A new frame is sized from the incoming data, marked active, and takes its PGN from the
-        // definition.
-        PgnFrame oFrame = new PgnFrame(sPGN_New.Length) { PGN_Number = sDS.PGN_Number, SourceAddress = sourceAddress, DestinationAddress = destinationAddress, IsActive = true };
+        // A new frame is sized from the incoming data (from the definition without data), marked
+        // active, and takes its PGN from the definition.
+        PgnFrame oFrame = new PgnFrame(sPGN_New?.Length ?? sDS.DataLength) { PGN_Number = sDS.PGN_Number, SourceAddress = sourceAddress, DestinationAddress = destinationAddress, IsActive = true };
         Frames.Add(oFrame);
         if (sPGN_New != null)
         {

@@ -36,7 +36,7 @@ namespace App.Grid
         public override void ApplyEvent()
         {
             // A null result leaves both the data bytes and the SPN values unchanged.
-            byte[] bytes = (byte[])MacroItem.ConvertEventValue( MacroEventKind.SetPGNBytes , MacroEventValue.ToString());
+            byte[] bytes = (byte[])MacroItem.ConvertEventValue( MacroEventKind.SetPGNBytes , EventValueText);
             //cuando actualiza los bytes
             if (bytes!=null)
             {
@@ -52,9 +52,9 @@ namespace App.Grid
 
                 for (int i = 0; i < PGN_Full.SPNsInside.Count; i++)
                 {
-                    // Each SPN is recomputed from the converted bytes so that the signal values
+                    // Each SPN is recomputed from the merged data so that the signal values
                     // match the new data.
-                    PGN_Full.SPNsInside[i].Value=ItemValueFormatter.ExtractValue(PGN_Full.SPNsInside[i].Slot,(int)PGN_Full.SPNsInside[i].PropertiesSPN.StartPosBit, bytes, (int)PGN_Full.SPNsInside[i].PropertiesSPN.StartPosByte) ;
+                    PGN_Full.SPNsInside[i].Value=ItemValueFormatter.ExtractValue(PGN_Full.SPNsInside[i].Slot,(int)PGN_Full.SPNsInside[i].PropertiesSPN.StartPosBit, PGN_Full.Data, (int)PGN_Full.SPNsInside[i].PropertiesSPN.StartPosByte) ;
                 }
             }
         }

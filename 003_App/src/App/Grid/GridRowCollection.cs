@@ -107,7 +107,8 @@ namespace App.Grid
         public void InsertRow(int index, params string[] values)
         {
             GridRow2 item = new GridRow2 {
-                GridRows = this
+                GridRows = this,
+                HeaderCellTag = new GridTreeNode { Values = new string[values.Length] }
             };
             for (int i = 0; i < values.Length; i++)
             {
@@ -119,7 +120,8 @@ namespace App.Grid
         public void AddRow(params string[] values)
         {
             GridRow2 item = new GridRow2 {
-                GridRows = this
+                GridRows = this,
+                HeaderCellTag = new GridTreeNode { Values = new string[values.Length] }
             };
             for (int i = 0; i < values.Length; i++)
             {

@@ -182,8 +182,8 @@ namespace App.Grid
         }
 
         /// <summary>
-        /// The Return check runs before Escape is rewritten, so a cancelled edit never reaches
-        /// CommitLampStatus. The cell keeps its old text and colour.
+        /// The Return check runs before Escape is rewritten. A cancelled edit puts the snapshot
+        /// back and commits it, so the cell shows its old text and colour again.
         /// </summary>
         protected override bool ProcessDialogKey(Keys keyData)
         {
@@ -196,6 +196,7 @@ namespace App.Grid
             {
                 lampStatus.LampStatus = originalLampStatus.LampStatus;
                 lampStatus.LampFlashStatus = originalLampStatus.LampFlashStatus;
+                CommitLampStatus();
                 // Escape is passed to the base as Return, after lampStatus has been put back to
                 // the snapshot values.
                 keyData = Keys.Return;
@@ -218,6 +219,7 @@ namespace App.Grid
             {
                 lampStatus.LampStatus = originalLampStatus.LampStatus;
                 lampStatus.LampFlashStatus = originalLampStatus.LampFlashStatus;
+                CommitLampStatus();
 
             }
 
@@ -226,8 +228,8 @@ namespace App.Grid
 
         /// <summary>
         /// Setting Checked raises CheckedChanged, whose handlers write the same value back into
-        /// lampStatus. A value outside the listed cases leaves the previous radio button checked,
-        /// which is OFF and SLOW from the designer.
+        /// lampStatus and the cell. A value outside the listed cases leaves the previous radio
+        /// button checked, which is OFF and SLOW from the designer.
         /// </summary>
         private void ShowLampStatus()
         {
@@ -413,13 +415,15 @@ namespace App.Grid
 
         /// <summary>
         /// CheckedChanged fires for both the button being cleared and the one being set. Only the
-        /// one being set writes a value.
+        /// one being set writes a value, and commits it at once: the DTC's lamp has changed, so
+        /// the cell's text and colour follow it however the edit ends.
         /// </summary>
         void rbtnOff_CheckedChanged(object sender, EventArgs e)
         {
             if ((sender as RadioButton).Checked)
             {
                 lampStatus.LampStatus = J1939_DM_LampStatusEnum.OFF;
+                CommitLampStatus();
             }
         }
 
@@ -429,6 +433,7 @@ namespace App.Grid
             if ((sender as RadioButton).Checked)
             {
                 lampStatus.LampStatus = J1939_DM_LampStatusEnum.ON;
+                CommitLampStatus();
             }
         }
 
@@ -437,6 +442,7 @@ namespace App.Grid
             if ((sender as RadioButton).Checked)
             {
                 lampStatus.LampFlashStatus = J1939_DM_LampFlashStatusEnum.SLOW;
+                CommitLampStatus();
             }
         }
 
@@ -446,6 +452,7 @@ namespace App.Grid
             if ((sender as RadioButton).Checked)
             {
                 lampStatus.LampFlashStatus = J1939_DM_LampFlashStatusEnum.FAST;
+                CommitLampStatus();
             }
         }
 
@@ -454,6 +461,7 @@ namespace App.Grid
             if ((sender as RadioButton).Checked)
             {
                 lampStatus.LampFlashStatus = J1939_DM_LampFlashStatusEnum.NOT;
+                CommitLampStatus();
             }
         }
 
@@ -463,6 +471,7 @@ namespace App.Grid
             if ((sender as RadioButton).Checked)
             {
                 lampStatus.LampStatus = J1939_DM_LampStatusEnum.NA;
+                CommitLampStatus();
             }
         }
 

@@ -312,13 +312,14 @@ namespace App.Grid
 
         private void OnMoveConditionUpClick(object sender, EventArgs e)
         {
-            if (selectedConditionIndex <= 0)
+            if (selectedConditionIndex <= 0 || selectedConditionIndex >= conditionGrid.RowCount)
             {
                 return;
             }
             // Moving a condition up swaps it with the one above, both in the state's list and in
-            // the row tags. This keeps row i tied to Conditions[i]. A selection at index 0, or no
-            // selection (-1), is rejected above.
+            // the row tags. This keeps row i tied to Conditions[i]. A selection at index 0, no
+            // selection (-1), or one left past the last row after a clear or a state change is
+            // rejected above.
             GaugeCondition moved = currentMacro.Conditions[selectedConditionIndex];
             GaugeCondition previous = currentMacro.Conditions[selectedConditionIndex - 1];
             currentMacro.Conditions.RemoveAt(selectedConditionIndex);

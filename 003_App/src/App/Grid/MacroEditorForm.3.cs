@@ -43,7 +43,8 @@ namespace App.Grid
             // out of range is ignored.
             if (selectedConditionIndex < 0) return;
             if (selectedConditionIndex >= currentMacro.Conditions.Count) return;
-            if (!(((DataGridView)sender).Columns[e.ColumnIndex] is DataGridViewButtonColumn)) return;
+            // Row header clicks arrive with column index -1.
+            if (e.ColumnIndex < 0 || !(((DataGridView)sender).Columns[e.ColumnIndex] is DataGridViewButtonColumn)) return;
             // Header clicks arrive with row index -1.
             if (e.RowIndex < 0) return;
             var condition = currentMacro.Conditions[selectedConditionIndex] as ValueCondition;

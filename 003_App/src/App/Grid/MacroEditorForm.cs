@@ -290,7 +290,9 @@ namespace App.Grid
         private void OnStateCellClick(object sender, DataGridViewCellEventArgs e)
         {
             int column = e.ColumnIndex;
-            // Only the two colour columns react to a click; the other columns are ignored.
+            // Only the two colour columns react to a click; the other columns and the header
+            // row (row index -1) are ignored.
+            if (e.RowIndex < 0) return;
             switch (column)
             {
                 case 1:

@@ -70,6 +70,15 @@ namespace App.Grid
             set { macroEventValue = value; }
         }
 
+        /// <summary>
+        /// The event value as text. A byte array, which ConvertEventValue gives for SetPGNBytes,
+        /// reads as its bytes joined by ';', the text ConvertEventValue takes back.
+        /// </summary>
+        internal string EventValueText
+        {
+            get { return MacroEventValue is byte[] bytes ? string.Join(";", bytes) : MacroEventValue.ToString(); }
+        }
+
         public UInt32 TimerClock
         {
             get { return timerClock; }
@@ -95,7 +104,7 @@ namespace App.Grid
                 ECU_SA = this.ECU_SA,
                 ECU_Name = this.ECU_Name,
                 MacroEvent = this.MacroEvent,
-                MacroEventValue = this.MacroEventValue == null ? null : ConvertEventValue(this.MacroEvent, this.MacroEventValue.ToString()),
+                MacroEventValue = this.MacroEventValue == null ? null : ConvertEventValue(this.MacroEvent, this.EventValueText),
                 TimerClock = this.TimerClock,
                 ECU = this.ECU
             };
@@ -195,7 +204,7 @@ namespace App.Grid
             // A null value is written as a marker string, which ReadXml maps back to null.
             att = xmlDocument.CreateAttribute(StringTable.GetString(15548));            
             if (MacroEventValue != null)
-                att.Value = MacroEventValue.ToString();
+                att.Value = EventValueText;
             else
                 att.Value = StringTable.GetString(6083);
             XmlAttribute att4 = node.Attributes.Append(att);
