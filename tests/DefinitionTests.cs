@@ -247,6 +247,27 @@ namespace Tests
         }
 
         [Fact]
+        public void Auto_ui_writes_each_value_at_its_entry_and_passes_unknown_spns()
+        {
+            PgnFilter filter = new PgnFilter();
+            SlotInfo one = new SlotInfo { Scaling = 1, Bit_Length = 8 };
+            AddSpn(filter, null, 4001, 0, 8, one);
+            AddSpn(filter, null, 4002, 0, 8, one);
+            AddSpn(filter, null, 4003, 0, 8, one);
+
+            Assert.Equal(new byte[] { 1, 0, 3 }, SpnEntryList.Encode(SpnEntryList.Create(filter, 4001, 3, new List<object> { 1.0, null, 3.0 })));
+            Assert.Equal(new byte[] { 0x41, 0x42 }, SpnEntryList.Encode(SpnEntryList.Create(filter, 4002, 2, new List<object> { "ABCD" })));
+
+            // 4004 is unknown: it takes no byte and reads as null.
+            SpnEntryList list = SpnEntryList.Create(filter, 4003, 2, new List<object> { 7.0, 8.0 });
+            Assert.Equal(new byte[] { 7 }, SpnEntryList.Encode(list));
+            SpnEntryList read = SpnEntryList.Create(filter, 4003, 2, null);
+            Assert.Equal(0, read.ProcessNextValue(new byte[] { 7 }, 1));
+            Assert.Equal(1, read.ProcessNextValue(new byte[] { 7 }, 1));
+            Assert.Equal(new object[] { 7.0, null }, read.Items.ConvertAll(e => e.Value));
+        }
+
+        [Fact]
         public void Auto_ui_string_entry_moves_the_offset_by_its_bytes()
         {
             PgnFilter filter = new PgnFilter();

@@ -422,6 +422,10 @@ namespace Tests
             Assert.Equal("c", rows[0, 0]);
             Assert.Equal("a", rows[0, 1]);
             Assert.Equal("b", rows[1, 1]);
+
+            rows = new GridRowCollection(2);
+            rows[1].IsVisible = true;
+            Assert.Equal(1, rows[1].RowIndex);
         }
 
         [Fact]

@@ -78,6 +78,11 @@ namespace Tests
             SetOfMacros fromFile = new SetOfMacros();
             Assert.Equal(LoadResultEnum.OK, fromFile.LoadFromXML(file));
             Assert.Equal(Describe(set), Describe(fromFile));
+
+            // A name XML cannot hold fails the save, and the file is let go.
+            set.MacroList[1].Name = "a\u0001b";
+            Assert.ThrowsAny<ArgumentException>(() => set.SaveToXML(file));
+            new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
             File.Delete(file);
 
             // A missing file or a null node keeps the list; unknown children are skipped and an
@@ -417,6 +422,17 @@ namespace Tests
 
                 Field<Button>(form, "stateApplyButton").PerformClick();
                 Field<Button>(form, "moveUpButton").PerformClick();
+                Assert.Equal(0, conditions.Rows.Count);
+
+                // With the states cleared, or the only one removed, a new condition goes nowhere.
+                Field<Button>(form, "editStateButton").PerformClick();
+                Field<Button>(form, "conditionAddButton").PerformClick();
+                Assert.Equal(0, conditions.Rows.Count);
+                Field<Button>(form, "saveButton").PerformClick();
+                Field<Button>(form, "conditionAddButton").PerformClick();
+                Assert.Equal(1, conditions.Rows.Count);
+                Field<Button>(form, "removeStateButton").PerformClick();
+                Field<Button>(form, "conditionAddButton").PerformClick();
                 Assert.Equal(0, conditions.Rows.Count);
             }
         }

@@ -24,14 +24,15 @@ namespace App.Grid
         public List<SpnEntry> Items{get;set;}
         /// <summary>
         /// Byte offset just past the last entry, so the list must hold at least one item. A Length
-        /// over 8 takes Length/8 bytes (16 gives 2, 12 gives 1); anything else takes one byte.
+        /// over 8 takes Length/8 bytes (16 gives 2, 12 gives 1); anything else takes one byte, and
+        /// a missing SPN none.
         /// </summary>
         public int NextPosition
         {
             get
             {
-                int outVal = 1;
-                if(Items[Items.Count -1].SPN.PropertiesSPN.Length >8)
+                int outVal = Items[Items.Count - 1].SPN == null ? 0 : 1;
+                if(Items[Items.Count -1].SPN?.PropertiesSPN.Length >8)
                 {
                      outVal = Items[Items.Count - 1].SPN.PropertiesSPN.Length / 8;
                     
@@ -61,8 +62,8 @@ namespace App.Grid
             int outVal = LastProcessedSPN;
             while (outVal < Count)
             {
-                int tSpace = 1;
-                if (Items[outVal].SPN.PropertiesSPN.Length > 8)
+                int tSpace = Items[outVal].SPN == null ? 0 : 1;
+                if (Items[outVal].SPN?.PropertiesSPN.Length > 8)
                 {
                     tSpace = Items[outVal].SPN.PropertiesSPN.Length / 8;
                 }
@@ -133,22 +134,20 @@ namespace App.Grid
         {
             if (list == null) { return null; }
             byte[] buffer = new byte[list.NextPosition];
-            int offset = 0;
             for (int index = 0; index < list.Count; index++)
             {
-                // Only double and string values are written. Any other value leaves its bytes zero
-                // and does not move offset.
+                int offset = list[index].Position;
+                // Only double and string values are written, each at its entry's position. Any
+                // other value leaves its bytes zero.
                 if (list[index].Value is double)
                 {
                     double bValue = (double)list[index].Value;
                     byte[] result = ItemValueFormatter.c2ea2dfab1743d669bba8793453d807db(bValue, list[index].SPN);
                     for (int i = 0; i < result.Length; i++)
                     {
-                        // Bytes past the buffer end are dropped, but offset still moves by the
-                        // full result length.
+                        // Bytes past the buffer end are dropped.
                         if (offset + i < buffer.Length) buffer[offset + i] = result[i];
                     }
-                    offset += result.Length;
                 }
                 else
                 {
@@ -157,10 +156,10 @@ namespace App.Grid
                     {
                         for (int i = 0; i < bValue.Length; i++)
                         {
-                            // The cast keeps only the low 8 bits of each char.
-                            buffer[offset + i] = (byte)bValue[i];
+                            // The cast keeps only the low 8 bits of each char; chars past the
+                            // buffer end are dropped.
+                            if (offset + i < buffer.Length) buffer[offset + i] = (byte)bValue[i];
                         }
-                        offset += list[index].SPN.PropertiesSPN.Length < 8 ? 1 : list[index].SPN.PropertiesSPN.Length / 8;
                     }
                 }
             }

@@ -447,7 +447,8 @@ namespace Zaltarix.SAE_J1939_Controls
         public void SaveToXML(string file)
         {
             // The file is first overwritten with an empty root, then reloaded and filled. If a
-            // later step throws, the file holds only that root.
+            // later step throws, the file holds that root or the part written before the fault,
+            // and it is closed either way.
             XmlDocument xmlDoc = new XmlDocument();
 
             //Crea el archivo XML                   
@@ -487,10 +488,11 @@ namespace Zaltarix.SAE_J1939_Controls
             settings.NewLineOnAttributes = true;
             // The output is UTF-16, with each attribute on its own line.
             settings.Encoding = Encoding.Unicode;
-            XmlWriter xmlWriter = XmlWriter.Create(file, settings);
-            xmlDoc.WriteTo(xmlWriter);
-            xmlWriter.Flush();
-            xmlWriter.Close();            
+            using (XmlWriter xmlWriter = XmlWriter.Create(file, settings))
+            {
+                xmlDoc.WriteTo(xmlWriter);
+                xmlWriter.Flush();
+            }
         }
     }
 }

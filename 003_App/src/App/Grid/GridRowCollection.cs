@@ -23,9 +23,9 @@ namespace App.Grid
             this.rows = new List<GridRow2>(rowCount);
             for (int i = 0; i < rowCount; i++)
             {
-                // Rows made here get no GridRows link, so their IsVisible, RowIndex and
-                // SetCellSelected have no collection to use.
-                this.rows.Add(new GridRow2());
+                // Rows made here are linked back to this collection, as AddRow links them, so
+                // their IsVisible, RowIndex and SetCellSelected can use it.
+                this.rows.Add(new GridRow2 { GridRows = this });
             }
         }
 

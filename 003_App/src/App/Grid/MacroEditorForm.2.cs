@@ -473,9 +473,11 @@ namespace App.Grid
         private void ClearStates()
         {
             // The grid rows and the state list are cleared together so they cannot fall out of
-            // step.
+            // step, and no state stays current with its conditions shown.
             macroGrid.Rows.Clear();
             currentMacro2.States.Clear();
+            currentMacro = null;
+            conditionGrid.Rows.Clear();
         }
 
         private void OnClearStatesClick(object sender, EventArgs e)
@@ -490,13 +492,19 @@ namespace App.Grid
                 return;
             }
             // Only the row of the first selected cell is removed. An untagged row is left in
-            // place.
+            // place. When no other row becomes current, the removed state stops being current and
+            // its conditions leave the grid.
             int rowIndex = macroGrid.SelectedCells[0].RowIndex;
             StateCondition state = macroGrid.Rows[rowIndex].Tag as StateCondition;
             if (state != null)
             {
                 currentMacro2.States.Remove(state);
                 macroGrid.Rows.RemoveAt(rowIndex);
+                if (currentMacro == state)
+                {
+                    currentMacro = null;
+                    conditionGrid.Rows.Clear();
+                }
             }
         }
 
