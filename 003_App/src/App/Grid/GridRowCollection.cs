@@ -23,9 +23,9 @@ namespace App.Grid
             this.rows = new List<GridRow2>(rowCount);
             for (int i = 0; i < rowCount; i++)
             {
-                // Rows made here get no GridRows link, so their IsVisible, RowIndex and
-                // SetCellSelected have no collection to use.
-                this.rows.Add(new GridRow2());
+                // Rows made here are linked back to this collection, as AddRow links them, so
+                // their IsVisible, RowIndex and SetCellSelected can use it.
+                this.rows.Add(new GridRow2 { GridRows = this });
             }
         }
 
@@ -107,7 +107,8 @@ namespace App.Grid
         public void InsertRow(int index, params string[] values)
         {
             GridRow2 item = new GridRow2 {
-                GridRows = this
+                GridRows = this,
+                HeaderCellTag = new GridTreeNode { Values = new string[values.Length] }
             };
             for (int i = 0; i < values.Length; i++)
             {
@@ -119,7 +120,8 @@ namespace App.Grid
         public void AddRow(params string[] values)
         {
             GridRow2 item = new GridRow2 {
-                GridRows = this
+                GridRows = this,
+                HeaderCellTag = new GridTreeNode { Values = new string[values.Length] }
             };
             for (int i = 0; i < values.Length; i++)
             {

@@ -312,13 +312,14 @@ namespace App.Grid
 
         private void OnMoveConditionUpClick(object sender, EventArgs e)
         {
-            if (selectedConditionIndex <= 0)
+            if (selectedConditionIndex <= 0 || selectedConditionIndex >= conditionGrid.RowCount)
             {
                 return;
             }
             // Moving a condition up swaps it with the one above, both in the state's list and in
-            // the row tags. This keeps row i tied to Conditions[i]. A selection at index 0, or no
-            // selection (-1), is rejected above.
+            // the row tags. This keeps row i tied to Conditions[i]. A selection at index 0, no
+            // selection (-1), or one left past the last row after a clear or a state change is
+            // rejected above.
             GaugeCondition moved = currentMacro.Conditions[selectedConditionIndex];
             GaugeCondition previous = currentMacro.Conditions[selectedConditionIndex - 1];
             currentMacro.Conditions.RemoveAt(selectedConditionIndex);
@@ -472,9 +473,11 @@ namespace App.Grid
         private void ClearStates()
         {
             // The grid rows and the state list are cleared together so they cannot fall out of
-            // step.
+            // step, and no state stays current with its conditions shown.
             macroGrid.Rows.Clear();
             currentMacro2.States.Clear();
+            currentMacro = null;
+            conditionGrid.Rows.Clear();
         }
 
         private void OnClearStatesClick(object sender, EventArgs e)
@@ -489,13 +492,19 @@ namespace App.Grid
                 return;
             }
             // Only the row of the first selected cell is removed. An untagged row is left in
-            // place.
+            // place. When no other row becomes current, the removed state stops being current and
+            // its conditions leave the grid.
             int rowIndex = macroGrid.SelectedCells[0].RowIndex;
             StateCondition state = macroGrid.Rows[rowIndex].Tag as StateCondition;
             if (state != null)
             {
                 currentMacro2.States.Remove(state);
                 macroGrid.Rows.RemoveAt(rowIndex);
+                if (currentMacro == state)
+                {
+                    currentMacro = null;
+                    conditionGrid.Rows.Clear();
+                }
             }
         }
 
