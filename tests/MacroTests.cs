@@ -198,6 +198,7 @@ namespace Tests
 
             MacroItem copy = new MacroItem { MacroEvent = MacroEventKind.SetPGNBytes, MacroEventValue = "3;4" }.Clone();
             Assert.Equal(new byte[] { 3, 4 }, copy.Clone().MacroEventValue);
+            Assert.Equal(new byte[] { 3, 4 }, new PgnMacroItem { MacroEvent = MacroEventKind.SetPGNBytes, MacroEventValue = copy.MacroEventValue }.Clone().MacroEventValue);
             MacroItem read = new MacroItem();
             read.ReadXml(copy.ToXmlNode(new XmlDocument()));
             Assert.Equal("3;4", read.MacroEventValue);

@@ -41,7 +41,7 @@ namespace App.Grid
                 ECU_SA = this.ECU_SA,
                 ECU_Name = this.ECU_Name,
                 MacroEvent = this.MacroEvent,
-                MacroEventValue = this.MacroEventValue == null ? null : ConvertEventValue(this.MacroEvent, this.MacroEventValue.ToString()),
+                MacroEventValue = this.MacroEventValue == null ? null : ConvertEventValue(this.MacroEvent, this.EventValueText),
                 TimerClock = this.TimerClock,
                 PGN_Number = this.PGN_Number,
                 PGN_Full = this.PGN_Full,
