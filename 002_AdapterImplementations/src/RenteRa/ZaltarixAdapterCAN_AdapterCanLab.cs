@@ -191,7 +191,7 @@ namespace RenteRa
                 {
                     _adapter = USB2CAN_PrepareAdapterEx(AdapterKind.Primary, AdapterSpec.StrSpec);
                     USB2CAN_SelectActualAdapter(_adapter);
-                    _isOpen = USB2CAN_Open(bauds != 0 && Enum.IsDefined(typeof(BaudRateCode), bauds) ? (BaudRateCode)bauds : BaudRateCode.Rate250Kbps, true, IntPtr.Zero, false);
+                    _isOpen = USB2CAN_Open(Enum.IsDefined(typeof(BaudRateCode), bauds) ? (BaudRateCode)bauds : BaudRateCode.Rate250Kbps, true, IntPtr.Zero, false);
                 }
                 catch (Exception e)
                 {

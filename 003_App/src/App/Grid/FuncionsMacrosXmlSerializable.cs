@@ -492,6 +492,7 @@ namespace Zaltarix.SAE_J1939_Controls
             {
                 xmlDoc.WriteTo(xmlWriter);
                 xmlWriter.Flush();
+                xmlWriter.Close();
             }
         }
     }
