@@ -59,13 +59,13 @@ namespace AdapterImplementations
         private const int canBITRATE_125K = -4;
         private const int canBITRATE_10K = -9;
 
-        System.Threading.CancellationTokenSource cancelTokenknSource;
+        System.Threading.CancellationTokenSource cancelTokenSource;
         System.Threading.CancellationToken cancelToken;
 
         public KvaserCanAdapter(ZaltarixAdapterSpecification adapterSpec) : base(adapterSpec)
         {
-            cancelTokenknSource = new System.Threading.CancellationTokenSource();
-            cancelToken = cancelTokenknSource.Token;
+            cancelTokenSource = new System.Threading.CancellationTokenSource();
+            cancelToken = cancelTokenSource.Token;
         }
 
         public static List<ZaltarixAdapterSpecification> DiscoveredAdapters = new List<ZaltarixAdapterSpecification>();
@@ -147,8 +147,8 @@ namespace AdapterImplementations
 
                 // Staring reading process
                 // A fresh token per open: the one cancelled by CloseAdapter would stop the new loop.
-                cancelTokenknSource = new System.Threading.CancellationTokenSource();
-                cancelToken = cancelTokenknSource.Token;
+                cancelTokenSource = new System.Threading.CancellationTokenSource();
+                cancelToken = cancelTokenSource.Token;
                 var task = System.Threading.Tasks.Task.Factory.StartNew(ReceiveLoop, cancelToken, cancelToken, System.Threading.Tasks.TaskCreationOptions.LongRunning, System.Threading.Tasks.TaskScheduler.Current);
 
                 return true;
@@ -165,7 +165,7 @@ namespace AdapterImplementations
         /// </summary>
         public override bool CloseAdapter()
         {
-            cancelTokenknSource.Cancel();
+            cancelTokenSource.Cancel();
             var stat = Canlib.canClose(_channelIndex);
             return stat == Canlib.canStatus.canOK;
         }

@@ -127,8 +127,8 @@ namespace RenteRa
 
         public ZaltarixAdapterCAN_AdapterCanLab(ZaltarixAdapterSpecification adapterSpec) : base(adapterSpec)
         {
-            cancelTokenknSource = new System.Threading.CancellationTokenSource();
-            cancelToken = cancelTokenknSource.Token;
+            cancelTokenSource = new System.Threading.CancellationTokenSource();
+            cancelToken = cancelTokenSource.Token;
         }
         private IntPtr _adapter;
         private bool _isOpen;
@@ -205,8 +205,8 @@ namespace RenteRa
             {
                 // Staring reading process
                 // A fresh token per open, so a reopened adapter receives again.
-                cancelTokenknSource = new System.Threading.CancellationTokenSource();
-                cancelToken = cancelTokenknSource.Token;
+                cancelTokenSource = new System.Threading.CancellationTokenSource();
+                cancelToken = cancelTokenSource.Token;
                 var task = System.Threading.Tasks.Task.Factory.StartNew(ReceiveLoop, cancelToken, cancelToken, System.Threading.Tasks.TaskCreationOptions.LongRunning, System.Threading.Tasks.TaskScheduler.Current);
             }
 
@@ -224,7 +224,7 @@ namespace RenteRa
             {
                 _isOpen = false;
                 // Stops this open's receive loop; otherwise every reopen adds one more.
-                cancelTokenknSource.Cancel();
+                cancelTokenSource.Cancel();
                 try
                 {
                     // Reselects this adapter because Close and Destroy act on the selected one.
@@ -245,7 +245,7 @@ namespace RenteRa
         }
 
 
-        System.Threading.CancellationTokenSource cancelTokenknSource;
+        System.Threading.CancellationTokenSource cancelTokenSource;
         System.Threading.CancellationToken cancelToken;
 
         /// <summary>
