@@ -69,7 +69,7 @@ namespace AdapterImplementations
         }
 
         public static List<ZaltarixAdapterSpecification> DiscoveredAdapters = new List<ZaltarixAdapterSpecification>();
-        private int _channelIndex = -1;
+        private int _channelHandle = -1;
 
         /// <summary>
         /// Input is in kb/s. Any rate not listed falls back to 250 kb/s; for example, MapBitRate(82)
@@ -131,16 +131,16 @@ namespace AdapterImplementations
             int kvaser_bauds = MapBitRate(bauds);
             // Virtual channels are accepted as well as hardware ones. A negative result is an
             // error, not a handle.
-            _channelIndex = Canlib.canOpenChannel(AdapterSpec.IntSpec, Canlib.canOPEN_ACCEPT_VIRTUAL);
-            if (_channelIndex >= 0)
+            _channelHandle = Canlib.canOpenChannel(AdapterSpec.IntSpec, Canlib.canOPEN_ACCEPT_VIRTUAL);
+            if (_channelHandle >= 0)
             {
                 // The last argument is one sample per bit.
-                if (Canlib.canSetBusParams(_channelIndex, kvaser_bauds, AdapterSpec.TimeSegment1, AdapterSpec.TimeSegment2, AdapterSpec.SJW, 1) != Canlib.canStatus.canOK)
+                if (Canlib.canSetBusParams(_channelHandle, kvaser_bauds, AdapterSpec.TimeSegment1, AdapterSpec.TimeSegment2, AdapterSpec.SJW, 1) != Canlib.canStatus.canOK)
                 {
                     return false;
                 }
 
-                if (Canlib.canBusOn(_channelIndex) != Canlib.canStatus.canOK)
+                if (Canlib.canBusOn(_channelHandle) != Canlib.canStatus.canOK)
                 {
                     return false;
                 }
@@ -166,7 +166,7 @@ namespace AdapterImplementations
         public override bool CloseAdapter()
         {
             cancelTokenSource.Cancel();
-            var stat = Canlib.canClose(_channelIndex);
+            var stat = Canlib.canClose(_channelHandle);
             return stat == Canlib.canStatus.canOK;
         }
 
@@ -194,7 +194,7 @@ namespace AdapterImplementations
             msg = new byte[8];
 
             // Blocks up to 100 ms, so the receive loop does not spin when the bus is idle.
-            var stat = Canlib.canReadWait(_channelIndex, out id, msg, out dlc, out flags, out time, 100);
+            var stat = Canlib.canReadWait(_channelHandle, out id, msg, out dlc, out flags, out time, 100);
 
             var message = new ZaltarixMessageCAN_Base();
             if (stat == Canlib.canStatus.canOK)
@@ -226,7 +226,7 @@ namespace AdapterImplementations
         public override bool SendMessage(uint id, bool extended, byte[] data, int length)
         {
             // canMSG_EXT treats id as a 29-bit identifier, canMSG_STD as an 11-bit one.
-            var stat = Canlib.canWrite(_channelIndex, (int)id, data, length, extended ? Canlib.canMSG_EXT : Canlib.canMSG_STD);
+            var stat = Canlib.canWrite(_channelHandle, (int)id, data, length, extended ? Canlib.canMSG_EXT : Canlib.canMSG_STD);
             return stat == Canlib.canStatus.canOK;
         }
     }
