@@ -149,7 +149,7 @@ namespace AdapterImplementations
                 // A fresh token per open: the one cancelled by CloseAdapter would stop the new loop.
                 cancelTokenSource = new System.Threading.CancellationTokenSource();
                 cancelToken = cancelTokenSource.Token;
-                var task = System.Threading.Tasks.Task.Factory.StartNew(ReceiveLoop, cancelToken, cancelToken, System.Threading.Tasks.TaskCreationOptions.LongRunning, System.Threading.Tasks.TaskScheduler.Current);
+                System.Threading.Tasks.Task.Factory.StartNew(ReceiveLoop, cancelToken, cancelToken, System.Threading.Tasks.TaskCreationOptions.LongRunning, System.Threading.Tasks.TaskScheduler.Current);
 
                 return true;
             }
@@ -166,8 +166,7 @@ namespace AdapterImplementations
         public override bool CloseAdapter()
         {
             cancelTokenSource.Cancel();
-            var stat = Canlib.canClose(_channelHandle);
-            return stat == Canlib.canStatus.canOK;
+            return Canlib.canClose(_channelHandle) == Canlib.canStatus.canOK;
         }
 
         /// <summary>
@@ -226,8 +225,7 @@ namespace AdapterImplementations
         public override bool SendMessage(uint id, bool extended, byte[] data, int length)
         {
             // canMSG_EXT treats id as a 29-bit identifier, canMSG_STD as an 11-bit one.
-            var stat = Canlib.canWrite(_channelHandle, (int)id, data, length, extended ? Canlib.canMSG_EXT : Canlib.canMSG_STD);
-            return stat == Canlib.canStatus.canOK;
+            return Canlib.canWrite(_channelHandle, (int)id, data, length, extended ? Canlib.canMSG_EXT : Canlib.canMSG_STD) == Canlib.canStatus.canOK;
         }
     }
 }

@@ -207,7 +207,7 @@ namespace RenteRa
                 // A fresh token per open, so a reopened adapter receives again.
                 cancelTokenSource = new System.Threading.CancellationTokenSource();
                 cancelToken = cancelTokenSource.Token;
-                var task = System.Threading.Tasks.Task.Factory.StartNew(ReceiveLoop, cancelToken, cancelToken, System.Threading.Tasks.TaskCreationOptions.LongRunning, System.Threading.Tasks.TaskScheduler.Current);
+                System.Threading.Tasks.Task.Factory.StartNew(ReceiveLoop, cancelToken, cancelToken, System.Threading.Tasks.TaskCreationOptions.LongRunning, System.Threading.Tasks.TaskScheduler.Current);
             }
 
             return _isOpen;
@@ -229,7 +229,7 @@ namespace RenteRa
                 {
                     // Reselects this adapter because Close and Destroy act on the selected one.
                     USB2CAN_SelectActualAdapter(_adapter);
-                    bool close = USB2CAN_Close();
+                    USB2CAN_Close();
                     USB2CAN_DestroyAdapter(_adapter);
                     return true;
                 }
@@ -259,7 +259,7 @@ namespace RenteRa
             {
                 if (USB2CAN_GetRXBufferLength() > 0)
                 {
-                    bool message = USB2CAN_GetCANMessage(ref can);
+                    USB2CAN_GetCANMessage(ref can);
                     return can;
                 }
             }
