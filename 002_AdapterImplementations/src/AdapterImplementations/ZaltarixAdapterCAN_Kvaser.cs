@@ -59,17 +59,17 @@ namespace AdapterImplementations
         private const int canBITRATE_125K = -4;
         private const int canBITRATE_10K = -9;
 
-        System.Threading.CancellationTokenSource cancelTokenknSource;
+        System.Threading.CancellationTokenSource cancelTokenSource;
         System.Threading.CancellationToken cancelToken;
 
         public KvaserCanAdapter(ZaltarixAdapterSpecification adapterSpec) : base(adapterSpec)
         {
-            cancelTokenknSource = new System.Threading.CancellationTokenSource();
-            cancelToken = cancelTokenknSource.Token;
+            cancelTokenSource = new System.Threading.CancellationTokenSource();
+            cancelToken = cancelTokenSource.Token;
         }
 
         public static List<ZaltarixAdapterSpecification> DiscoveredAdapters = new List<ZaltarixAdapterSpecification>();
-        private int _channelIndex = -1;
+        private int _channelHandle = -1;
 
         /// <summary>
         /// Input is in kb/s. Any rate not listed falls back to 250 kb/s; for example, MapBitRate(82)
@@ -131,25 +131,25 @@ namespace AdapterImplementations
             int kvaser_bauds = MapBitRate(bauds);
             // Virtual channels are accepted as well as hardware ones. A negative result is an
             // error, not a handle.
-            _channelIndex = Canlib.canOpenChannel(AdapterSpec.IntSpec, Canlib.canOPEN_ACCEPT_VIRTUAL);
-            if (_channelIndex >= 0)
+            _channelHandle = Canlib.canOpenChannel(AdapterSpec.IntSpec, Canlib.canOPEN_ACCEPT_VIRTUAL);
+            if (_channelHandle >= 0)
             {
                 // The last argument is one sample per bit.
-                if (Canlib.canSetBusParams(_channelIndex, kvaser_bauds, AdapterSpec.TimeSegment1, AdapterSpec.TimeSegment2, AdapterSpec.SJW, 1) != Canlib.canStatus.canOK)
+                if (Canlib.canSetBusParams(_channelHandle, kvaser_bauds, AdapterSpec.TimeSegment1, AdapterSpec.TimeSegment2, AdapterSpec.SJW, 1) != Canlib.canStatus.canOK)
                 {
                     return false;
                 }
 
-                if (Canlib.canBusOn(_channelIndex) != Canlib.canStatus.canOK)
+                if (Canlib.canBusOn(_channelHandle) != Canlib.canStatus.canOK)
                 {
                     return false;
                 }
 
                 // Staring reading process
                 // A fresh token per open: the one cancelled by CloseAdapter would stop the new loop.
-                cancelTokenknSource = new System.Threading.CancellationTokenSource();
-                cancelToken = cancelTokenknSource.Token;
-                var task = System.Threading.Tasks.Task.Factory.StartNew(ReceiveLoop, cancelToken, cancelToken, System.Threading.Tasks.TaskCreationOptions.LongRunning, System.Threading.Tasks.TaskScheduler.Current);
+                cancelTokenSource = new System.Threading.CancellationTokenSource();
+                cancelToken = cancelTokenSource.Token;
+                System.Threading.Tasks.Task.Factory.StartNew(ReceiveLoop, cancelToken, cancelToken, System.Threading.Tasks.TaskCreationOptions.LongRunning, System.Threading.Tasks.TaskScheduler.Current);
 
                 return true;
             }
@@ -165,9 +165,8 @@ namespace AdapterImplementations
         /// </summary>
         public override bool CloseAdapter()
         {
-            cancelTokenknSource.Cancel();
-            var stat = Canlib.canClose(_channelIndex);
-            return stat == Canlib.canStatus.canOK;
+            cancelTokenSource.Cancel();
+            return Canlib.canClose(_channelHandle) == Canlib.canStatus.canOK;
         }
 
         /// <summary>
@@ -194,7 +193,7 @@ namespace AdapterImplementations
             msg = new byte[8];
 
             // Blocks up to 100 ms, so the receive loop does not spin when the bus is idle.
-            var stat = Canlib.canReadWait(_channelIndex, out id, msg, out dlc, out flags, out time, 100);
+            var stat = Canlib.canReadWait(_channelHandle, out id, msg, out dlc, out flags, out time, 100);
 
             var message = new ZaltarixMessageCAN_Base();
             if (stat == Canlib.canStatus.canOK)
@@ -226,8 +225,7 @@ namespace AdapterImplementations
         public override bool SendMessage(uint id, bool extended, byte[] data, int length)
         {
             // canMSG_EXT treats id as a 29-bit identifier, canMSG_STD as an 11-bit one.
-            var stat = Canlib.canWrite(_channelIndex, (int)id, data, length, extended ? Canlib.canMSG_EXT : Canlib.canMSG_STD);
-            return stat == Canlib.canStatus.canOK;
+            return Canlib.canWrite(_channelHandle, (int)id, data, length, extended ? Canlib.canMSG_EXT : Canlib.canMSG_STD) == Canlib.canStatus.canOK;
         }
     }
 }
