@@ -537,7 +537,7 @@ namespace Tests
             {
                 EcuConfiguration ecu = AddEcu(f, "A", 26);
                 Assert.Equal(ecu.DisplayName, Field<ListBox>(f, "ecuListBox").GetItemText(ecu));
-                Field<CheckBox>(f, "checkBoxEnable").Checked = true;
+                Field<CheckBox>(f, "checkBoxHexMode").Checked = true;
                 Assert.Equal(ecu.Describe(true), ecu.DisplayName);
                 Assert.Equal(ecu.DisplayName, Field<ListBox>(f, "ecuListBox").GetItemText(ecu));
                 Assert.True(ecu.HexaMode_SPN && ecu.HexaMode_DM);

@@ -395,8 +395,8 @@ namespace LanveNix
 
         private void UpdateTabButtonsEnabled(object sender, System.EventArgs e)
         {
-            buttonMacroDown.Enabled = innerTabs.SelectedTab.Tag != null;
-            buttonMacroUp.Enabled = innerTabs.SelectedTab.Tag != null;
+            buttonMoveTabLeft.Enabled = innerTabs.SelectedTab.Tag != null;
+            buttonMoveTabRight.Enabled = innerTabs.SelectedTab.Tag != null;
         }
 
 
@@ -650,13 +650,13 @@ namespace LanveNix
             // Each ECU's display name is rebuilt so the list shows addresses in the chosen format.
             for (int i = 0; i < ecuList.Count; i++)
             {
-                ecuList[i].HexaMode_SPN = checkBoxEnable.Checked;
-                ecuList[i].HexaMode_DM = checkBoxEnable.Checked;
-                ecuList[i].DisplayName = ecuList[i].Describe(checkBoxEnable.Checked);
+                ecuList[i].HexaMode_SPN = checkBoxHexMode.Checked;
+                ecuList[i].HexaMode_DM = checkBoxHexMode.Checked;
+                ecuList[i].DisplayName = ecuList[i].Describe(checkBoxHexMode.Checked);
             }
 
-            spnTransmitter.HexaMode = checkBoxEnable.Checked;
-            dmTransmitter.HexaMode = checkBoxEnable.Checked;
+            spnTransmitter.HexaMode = checkBoxHexMode.Checked;
+            dmTransmitter.HexaMode = checkBoxHexMode.Checked;
 
             // Clearing DisplayMember and setting it again makes the list box re-read DisplayName,
             // which was regenerated above for the new mode.
@@ -665,13 +665,13 @@ namespace LanveNix
             ecuListBox.DisplayMember = "DisplayName";
             ecuListBox.Invalidate();
 
-            spnListener.HexaMode = checkBoxEnable.Checked;
-            dmListener.HexaMode = checkBoxEnable.Checked;
+            spnListener.HexaMode = checkBoxHexMode.Checked;
+            dmListener.HexaMode = checkBoxHexMode.Checked;
 
-            pgnPlayer.HexaMode = checkBoxEnable.Checked;
+            pgnPlayer.HexaMode = checkBoxHexMode.Checked;
 
-            pgnTracer.HexaMode = checkBoxEnable.Checked;
-            rawDataTransmitter.HexaMode = checkBoxEnable.Checked;
+            pgnTracer.HexaMode = checkBoxHexMode.Checked;
+            rawDataTransmitter.HexaMode = checkBoxHexMode.Checked;
         }
 
         private void HandleNoAction(object sender, EventArgs e)

@@ -239,7 +239,7 @@ namespace LanveNix
                 Client_1.NetworMemberString = simulationController.Simulations[j].NetworkMember.ToXML_string();
                 multiController.Set_NAME(Client_1.SourceAddress, Client_1.NetworMemberString);
 
-                Client_1.DisplayName = Client_1.Describe(checkBoxEnable.Checked);
+                Client_1.DisplayName = Client_1.Describe(checkBoxHexMode.Checked);
 
                 ecuList.Add(Client_1);
             }
@@ -355,7 +355,7 @@ namespace LanveNix
                     multiController.TransmittedItemsFromString_XML_SPN(Client_1.SourceAddress, Client_1.SPN_Collection_Out_string);
                     multiController.TransmittedItemsFromString_XML_DM(Client_1.SourceAddress, Client_1.DTC_Collection_Out_string);
 
-                    Client_1.DisplayName = Client_1.Describe(checkBoxEnable.Checked);
+                    Client_1.DisplayName = Client_1.Describe(checkBoxHexMode.Checked);
 
                     ecuListBox.Items.Add (Client_1);
                 }

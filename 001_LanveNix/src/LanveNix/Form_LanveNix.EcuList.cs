@@ -66,7 +66,7 @@ namespace LanveNix
 					multiController.TransmittedItemsFromString_XML_DM(ecuID.SourceAddress, ecuID.DTC_Collection_Out_string);
 				}
 				multiController.Set_NAME(ecuID.SourceAddress, ecuID.NetworMemberString);
-				ecuID.DisplayName = ecuID.Describe(checkBoxEnable.Checked);
+				ecuID.DisplayName = ecuID.Describe(checkBoxHexMode.Checked);
 				// Clearing DisplayMember and setting it again makes the list box re-read
 				// DisplayName. Setting the same value alone does not refresh the shown text.
 				// Under Mono the list shows it only once repainted.
@@ -97,7 +97,7 @@ namespace LanveNix
 				ecuID.DM_Tx_Visible = fee.DM_TX_Visible;
 				ecuID.TopColor = fee.TopColor;
 				ecuID.NetworMemberString = fee.NetworkMemberString;
-				ecuID.DisplayName = ecuID.Describe(checkBoxEnable.Checked);
+				ecuID.DisplayName = ecuID.Describe(checkBoxHexMode.Checked);
 				multiController.Add_SA(ecuID.SourceAddress);
 				multiController.Set_NAME(ecuID.SourceAddress, ecuID.NetworMemberString);
 				comboRecentFiles.Items.Add(ecuID.Name);
