@@ -194,7 +194,7 @@ namespace Tests
             WithForm(f =>
             {
                 Open(f, DefaultProject());
-                Assert.Equal(new object[] { "Engine" }, Field<ToolStripComboBox>(f, "comboRecentFiles").Items.Cast<object>());
+                Assert.Equal(new object[] { "Engine" }, Field<ToolStripComboBox>(f, "comboSpnSettingsEcu").Items.Cast<object>());
                 Assert.Single(Field<ListBox>(f, "ecuListBox").Items);
                 AnswerFile(saved);
                 Click(f, "OnSaveConfigurationClick");
@@ -316,8 +316,8 @@ namespace Tests
                 Assert.Same(ecu, Field<ListBox>(f, "ecuListBox").SelectedItem);
                 Assert.True(Field<TabControl>(f, "mainTabControl").Enabled);
                 Assert.NotNull(Field<Zaltarix_J1939_MultiController>(f, "multiController").Get_SPN_data(3));
-                Assert.Contains("Gearbox", Field<ToolStripComboBox>(f, "comboRecentFiles").Items.Cast<object>());
-                Assert.Contains("Gearbox", Field<ToolStripComboBox>(f, "comboAdapterSelect").Items.Cast<object>());
+                Assert.Contains("Gearbox", Field<ToolStripComboBox>(f, "comboSpnSettingsEcu").Items.Cast<object>());
+                Assert.Contains("Gearbox", Field<ToolStripComboBox>(f, "comboDmSettingsEcu").Items.Cast<object>());
                 Zaltarix_MacroEditor macros = Field<Zaltarix_MacroEditor>(Field<FormMacroBuilder>(f, "macroBuilder"), "zaltarix_MacroEditorTop1");
                 Assert.Contains("Gearbox", Field<ComboBox>(macros, "cb_ECU_name").Items.Cast<object>());
             });
@@ -400,7 +400,7 @@ namespace Tests
                 AddEcu(f, "Transmission", 3);
                 Answer<FormEditECU>(d => { d.NameECU = "Gearbox TCM"; d.DialogResult = DialogResult.OK; });
                 Click(f, "OnEditEcuClick");
-                ToolStripComboBox[] boxes = { Field<ToolStripComboBox>(f, "comboRecentFiles"), Field<ToolStripComboBox>(f, "comboAdapterSelect") };
+                ToolStripComboBox[] boxes = { Field<ToolStripComboBox>(f, "comboSpnSettingsEcu"), Field<ToolStripComboBox>(f, "comboDmSettingsEcu") };
                 Assert.All(boxes, b => Assert.Equal("Gearbox TCM", b.Items[b.Items.Count - 1]));
                 Answer<FormZaltarixMessage>(DialogResult.Yes);
                 Click(f, "OnRemoveEcuClick");
@@ -489,7 +489,7 @@ namespace Tests
             WithForm(f =>
             {
                 AddEcu(f, "A", 1);
-                ToolStripMenuItem spn = Field<ToolStripMenuItem>(f, "menuEdit"), dtc = Field<ToolStripMenuItem>(f, "menuView");
+                ToolStripMenuItem spn = Field<ToolStripMenuItem>(f, "menuItemToggleAllSpn"), dtc = Field<ToolStripMenuItem>(f, "menuItemToggleAllDtc");
                 Click(f, "OnToggleAllSpnClick");
                 Click(f, "OnToggleAllDtcClick");
                 Assert.True(spn.Checked && dtc.Checked);

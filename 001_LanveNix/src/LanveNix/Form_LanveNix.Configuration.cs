@@ -407,21 +407,21 @@ namespace LanveNix
                 WindowState = FormWindowState.Maximized;
             }
 
-            comboRecentFiles.Items.Clear();
+            comboSpnSettingsEcu.Items.Clear();
 
-            comboAdapterSelect.Items.Clear();
+            comboDmSettingsEcu.Items.Clear();
             
             rawDataTransmitter.TransmittedItemsFromXML(simulationController.RawDataTransmitterConfiguration.PGN_Tx_Data);
 
             macroBuilder.SelectECU(0);
 
-            if (comboRecentFiles.Items.Count > 0)
+            if (comboSpnSettingsEcu.Items.Count > 0)
             {
-                comboRecentFiles.SelectedIndex = 0;
+                comboSpnSettingsEcu.SelectedIndex = 0;
             }
-            if (comboAdapterSelect.Items.Count > 0)
+            if (comboDmSettingsEcu.Items.Count > 0)
             {
-                comboAdapterSelect.SelectedIndex = 0;
+                comboDmSettingsEcu.SelectedIndex = 0;
             }
             
             // The baud text must equal a list item exactly; with no match the selection is left

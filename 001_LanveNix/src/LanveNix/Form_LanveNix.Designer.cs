@@ -115,21 +115,21 @@ namespace LanveNix
             menuItemPlayerSave = new System.Windows.Forms.ToolStripMenuItem();
             menuItemPlayerOptions = new System.Windows.Forms.ToolStripMenuItem();
             menuMain = new System.Windows.Forms.MenuStrip();
-            menuFile = new System.Windows.Forms.ToolStripMenuItem();
-            menuEdit = new System.Windows.Forms.ToolStripMenuItem();
-            menuView = new System.Windows.Forms.ToolStripMenuItem();
+            menuAllEcus = new System.Windows.Forms.ToolStripMenuItem();
+            menuItemToggleAllSpn = new System.Windows.Forms.ToolStripMenuItem();
+            menuItemToggleAllDtc = new System.Windows.Forms.ToolStripMenuItem();
             separatorOne = new System.Windows.Forms.ToolStripSeparator();
-            menuTools = new System.Windows.Forms.ToolStripMenuItem();
-            menuHelp = new System.Windows.Forms.ToolStripMenuItem();
+            menuItemEnableSpnTx = new System.Windows.Forms.ToolStripMenuItem();
+            menuItemEnableDmTx = new System.Windows.Forms.ToolStripMenuItem();
             separatorTwo = new System.Windows.Forms.ToolStripSeparator();
-            menuItemOpen = new System.Windows.Forms.ToolStripMenuItem();
-            menuItemSave = new System.Windows.Forms.ToolStripMenuItem();
+            menuItemDisableSpnTx = new System.Windows.Forms.ToolStripMenuItem();
+            menuItemDisableDmTx = new System.Windows.Forms.ToolStripMenuItem();
             separatorThree = new System.Windows.Forms.ToolStripSeparator();
-            menuItemRecent = new System.Windows.Forms.ToolStripMenuItem();
-            comboRecentFiles = new System.Windows.Forms.ToolStripComboBox();
+            menuItemLoadSpnSettings = new System.Windows.Forms.ToolStripMenuItem();
+            comboSpnSettingsEcu = new System.Windows.Forms.ToolStripComboBox();
             separatorFour = new System.Windows.Forms.ToolStripSeparator();
-            menuItemAdapter = new System.Windows.Forms.ToolStripMenuItem();
-            comboAdapterSelect = new System.Windows.Forms.ToolStripComboBox();
+            menuItemLoadDmSettings = new System.Windows.Forms.ToolStripMenuItem();
+            comboDmSettingsEcu = new System.Windows.Forms.ToolStripComboBox();
             separatorFive = new System.Windows.Forms.ToolStripSeparator();
             checkBoxHexMode = new System.Windows.Forms.CheckBox();
             menuProprietary = new System.Windows.Forms.MenuStrip();
@@ -1484,7 +1484,7 @@ namespace LanveNix
             menuMain.BackColor = System.Drawing.Color.LightCyan;
             menuMain.Dock = System.Windows.Forms.DockStyle.Fill;
             menuMain.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            menuFile});
+            menuAllEcus});
             menuMain.Location = new System.Drawing.Point(623, 1);
             menuMain.Margin = new System.Windows.Forms.Padding(1);
             menuMain.Name = "menuStrip1";
@@ -1492,92 +1492,92 @@ namespace LanveNix
             menuMain.TabIndex = 13;
             menuMain.Text = "menuStrip3";
             // fake_DM_Answers
-            menuFile.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            menuEdit,
-            menuView,
+            menuAllEcus.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            menuItemToggleAllSpn,
+            menuItemToggleAllDtc,
             separatorOne,
-            menuTools,
-            menuHelp,
+            menuItemEnableSpnTx,
+            menuItemEnableDmTx,
             separatorTwo,
-            menuItemOpen,
-            menuItemSave,
+            menuItemDisableSpnTx,
+            menuItemDisableDmTx,
             separatorThree,
-            menuItemRecent,
-            comboRecentFiles,
+            menuItemLoadSpnSettings,
+            comboSpnSettingsEcu,
             separatorFour,
-            menuItemAdapter,
-            comboAdapterSelect,
+            menuItemLoadDmSettings,
+            comboDmSettingsEcu,
             separatorFive});
-            menuFile.Name = "fake_DM_Answers";
-            menuFile.Size = new System.Drawing.Size(157, 16);
-            menuFile.Text = "Allow DM answers from...";
+            menuAllEcus.Name = "fake_DM_Answers";
+            menuAllEcus.Size = new System.Drawing.Size(157, 16);
+            menuAllEcus.Text = "Allow DM answers from...";
             // cb_sendboth_DM24
-            menuEdit.Name = "cb_sendboth_DM24";
-            menuEdit.Size = new System.Drawing.Size(347, 22);
-            menuEdit.Text = "Send both  -  DM24 and DM20 (predefined transmitter)";
-            menuEdit.Click += OnToggleAllSpnClick;
+            menuItemToggleAllSpn.Name = "cb_sendboth_DM24";
+            menuItemToggleAllSpn.Size = new System.Drawing.Size(347, 22);
+            menuItemToggleAllSpn.Text = "Send both  -  DM24 and DM20 (predefined transmitter)";
+            menuItemToggleAllSpn.Click += OnToggleAllSpnClick;
             // cb_sendDM24_DM20
-            menuView.Name = "cb_sendDM24_DM20";
-            menuView.Size = new System.Drawing.Size(347, 22);
-            menuView.Text = "Send DM24 (auxiliary) ONLY";
-            menuView.Click += OnToggleAllDtcClick;
+            menuItemToggleAllDtc.Name = "cb_sendDM24_DM20";
+            menuItemToggleAllDtc.Size = new System.Drawing.Size(347, 22);
+            menuItemToggleAllDtc.Text = "Send DM24 (auxiliary) ONLY";
+            menuItemToggleAllDtc.Click += OnToggleAllDtcClick;
             // toolStripSeparator4
             separatorOne.Name = "toolStripSeparator4";
             separatorOne.Size = new System.Drawing.Size(344, 6);
             // cb_sendboth_Power
-            menuTools.Name = "cb_sendboth_Power";
-            menuTools.Size = new System.Drawing.Size(347, 22);
-            menuTools.Text = "Send both - Power flooding ON and predefined transmitter";
-            menuTools.Click += OnEnableSpnTxClick;
+            menuItemEnableSpnTx.Name = "cb_sendboth_Power";
+            menuItemEnableSpnTx.Size = new System.Drawing.Size(347, 22);
+            menuItemEnableSpnTx.Text = "Send both - Power flooding ON and predefined transmitter";
+            menuItemEnableSpnTx.Click += OnEnableSpnTxClick;
             // cb_SendPowerFlood_Only
-            menuHelp.Name = "cb_SendPowerFlood_Only";
-            menuHelp.Size = new System.Drawing.Size(347, 22);
-            menuHelp.Text = "Send Power Flooding ON ONLY";
-            menuHelp.Click += OnEnableDmTxClick;
+            menuItemEnableDmTx.Name = "cb_SendPowerFlood_Only";
+            menuItemEnableDmTx.Size = new System.Drawing.Size(347, 22);
+            menuItemEnableDmTx.Text = "Send Power Flooding ON ONLY";
+            menuItemEnableDmTx.Click += OnEnableDmTxClick;
             // toolStripSeparator5
             separatorTwo.Name = "toolStripSeparator5";
             separatorTwo.Size = new System.Drawing.Size(344, 6);
             // cb_sendboth_NoAnswers
-            menuItemOpen.Name = "cb_sendboth_NoAnswers";
-            menuItemOpen.Size = new System.Drawing.Size(347, 22);
-            menuItemOpen.Text = "Send both - No answers and predefined transmitter";
-            menuItemOpen.Click += OnDisableSpnTxClick;
+            menuItemDisableSpnTx.Name = "cb_sendboth_NoAnswers";
+            menuItemDisableSpnTx.Size = new System.Drawing.Size(347, 22);
+            menuItemDisableSpnTx.Text = "Send both - No answers and predefined transmitter";
+            menuItemDisableSpnTx.Click += OnDisableSpnTxClick;
             // cb_SendNoAnswers_Only
-            menuItemSave.Name = "cb_SendNoAnswers_Only";
-            menuItemSave.Size = new System.Drawing.Size(347, 22);
-            menuItemSave.Text = "Send No answers ONLY";
-            menuItemSave.Click += OnDisableDmTxClick;
+            menuItemDisableDmTx.Name = "cb_SendNoAnswers_Only";
+            menuItemDisableDmTx.Size = new System.Drawing.Size(347, 22);
+            menuItemDisableDmTx.Text = "Send No answers ONLY";
+            menuItemDisableDmTx.Click += OnDisableDmTxClick;
             // toolStripSeparator8
             separatorThree.Name = "toolStripSeparator8";
             separatorThree.Size = new System.Drawing.Size(344, 6);
             // cb_sendboth_Active
-            menuItemRecent.ForeColor = System.Drawing.Color.ForestGreen;
-            menuItemRecent.Name = "cb_sendboth_Active";
-            menuItemRecent.Size = new System.Drawing.Size(347, 22);
-            menuItemRecent.Text = "Send both - Forced DM variation and predefined transmitter";
-            menuItemRecent.Click += OnLoadSpnSettingsClick;
+            menuItemLoadSpnSettings.ForeColor = System.Drawing.Color.ForestGreen;
+            menuItemLoadSpnSettings.Name = "cb_sendboth_Active";
+            menuItemLoadSpnSettings.Size = new System.Drawing.Size(347, 22);
+            menuItemLoadSpnSettings.Text = "Send both - Forced DM variation and predefined transmitter";
+            menuItemLoadSpnSettings.Click += OnLoadSpnSettingsClick;
             // cb_variation_Active
-            comboRecentFiles.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            comboRecentFiles.FlatStyle = System.Windows.Forms.FlatStyle.Standard;
-            comboRecentFiles.Items.AddRange(new object[] {
+            comboSpnSettingsEcu.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            comboSpnSettingsEcu.FlatStyle = System.Windows.Forms.FlatStyle.Standard;
+            comboSpnSettingsEcu.Items.AddRange(new object[] {
             "Variation 1 - L1 only",
             "Variation 2 - L2 only"});
-            comboRecentFiles.Name = "cb_variation_Active";
-            comboRecentFiles.Size = new System.Drawing.Size(196, 23);
+            comboSpnSettingsEcu.Name = "cb_variation_Active";
+            comboSpnSettingsEcu.Size = new System.Drawing.Size(196, 23);
             // toolStripSeparator7
             separatorFour.Name = "toolStripSeparator7";
             separatorFour.Size = new System.Drawing.Size(344, 6);
             // cb_sendboth_Previous
-            menuItemAdapter.ForeColor = System.Drawing.Color.RoyalBlue;
-            menuItemAdapter.Name = "cb_sendboth_Previous";
-            menuItemAdapter.Size = new System.Drawing.Size(347, 22);
-            menuItemAdapter.Text = "Send both - Forced previous variation and predefined transmitter";
-            menuItemAdapter.Click += OnLoadDmSettingsClick;
+            menuItemLoadDmSettings.ForeColor = System.Drawing.Color.RoyalBlue;
+            menuItemLoadDmSettings.Name = "cb_sendboth_Previous";
+            menuItemLoadDmSettings.Size = new System.Drawing.Size(347, 22);
+            menuItemLoadDmSettings.Text = "Send both - Forced previous variation and predefined transmitter";
+            menuItemLoadDmSettings.Click += OnLoadDmSettingsClick;
             // cb_variation_Previous
-            comboAdapterSelect.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            comboAdapterSelect.FlatStyle = System.Windows.Forms.FlatStyle.Standard;
-            comboAdapterSelect.Name = "cb_variation_Previous";
-            comboAdapterSelect.Size = new System.Drawing.Size(196, 23);
+            comboDmSettingsEcu.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            comboDmSettingsEcu.FlatStyle = System.Windows.Forms.FlatStyle.Standard;
+            comboDmSettingsEcu.Name = "cb_variation_Previous";
+            comboDmSettingsEcu.Size = new System.Drawing.Size(196, 23);
             // toolStripSeparator6
             separatorFive.Name = "toolStripSeparator6";
             separatorFive.Size = new System.Drawing.Size(344, 6);

@@ -45,10 +45,10 @@ namespace LanveNix
 			if (fee.ShowDialog() == DialogResult.OK)
 			{
 				// The copy-settings boxes list the ECUs by name, so the new name replaces the old.
-				int k = comboRecentFiles.Items.IndexOf(ecuID.Name);
-				if (k >= 0) comboRecentFiles.Items[k] = fee.NameECU;
-				k = comboAdapterSelect.Items.IndexOf(ecuID.Name);
-				if (k >= 0) comboAdapterSelect.Items[k] = fee.NameECU;
+				int k = comboSpnSettingsEcu.Items.IndexOf(ecuID.Name);
+				if (k >= 0) comboSpnSettingsEcu.Items[k] = fee.NameECU;
+				k = comboDmSettingsEcu.Items.IndexOf(ecuID.Name);
+				if (k >= 0) comboDmSettingsEcu.Items[k] = fee.NameECU;
 				ecuID.Name = fee.NameECU;
 				ecuID.SourceAddress = fee.SourceAddress;
 				ecuID.SPN_Tx_Visible = fee.SPN_TX_Visible;
@@ -100,8 +100,8 @@ namespace LanveNix
 				ecuID.DisplayName = ecuID.Describe(checkBoxHexMode.Checked);
 				multiController.Add_SA(ecuID.SourceAddress);
 				multiController.Set_NAME(ecuID.SourceAddress, ecuID.NetworMemberString);
-				comboRecentFiles.Items.Add(ecuID.Name);
-				comboAdapterSelect.Items.Add(ecuID.Name);
+				comboSpnSettingsEcu.Items.Add(ecuID.Name);
+				comboDmSettingsEcu.Items.Add(ecuID.Name);
 				macroBuilder.AddEcu(ecuID.Name, ecuID.SourceAddress);
 				ecuList.Add(ecuID);
 				int i = ecuListBox.Items.Add(ecuID);
@@ -139,8 +139,8 @@ namespace LanveNix
 				{
 					// The address stays simulated while another listed ECU uses it.
 					if (!ecuList.Exists(x => x != currentItem && x.SourceAddress == currentItem.SourceAddress)) multiController.Remove_SA(currentItem.SourceAddress);
-					comboRecentFiles.Items.Remove(currentItem.Name);
-					comboAdapterSelect.Items.Remove(currentItem.Name);
+					comboSpnSettingsEcu.Items.Remove(currentItem.Name);
+					comboDmSettingsEcu.Items.Remove(currentItem.Name);
 				}
 				bool yup = ecuList.Remove(currentItem);
 				ecuListBox.Items.Remove(currentItem);

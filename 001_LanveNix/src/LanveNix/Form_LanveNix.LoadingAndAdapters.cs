@@ -95,17 +95,17 @@ namespace LanveNix
             LoadConfiguration(true);
 
             // load ECUs in comboBoxes
-            comboRecentFiles.Items.Clear();
-            comboAdapterSelect.Items.Clear();
+            comboSpnSettingsEcu.Items.Clear();
+            comboDmSettingsEcu.Items.Clear();
             for (int index = 0; index < ecuList.Count; index++)
             {
                 int returnInt;
 
                 // add to comboBoxes controls
-                returnInt = comboRecentFiles.Items.Add(ecuList[index].Name);
+                returnInt = comboSpnSettingsEcu.Items.Add(ecuList[index].Name);
                 // Both boxes list ECU names in ecuList order, so index i in either box matches
                 // ecuList[i].
-                returnInt = comboAdapterSelect.Items.Add(ecuList[index].Name);
+                returnInt = comboDmSettingsEcu.Items.Add(ecuList[index].Name);
 
                 // Configure ECUs
                 macroBuilder.AddEcu(ecuList[index].Name, ecuList[index].SourceAddress);
@@ -113,10 +113,10 @@ namespace LanveNix
             // Both boxes were cleared above, so with no ECUs index 0 does not exist and nothing
             // is selected.
             macroBuilder.SelectECU(0);
-            if (comboRecentFiles.Items.Count > 0)
-                comboRecentFiles.SelectedIndex = 0;
-            if (comboAdapterSelect.Items.Count > 0)
-                comboAdapterSelect.SelectedIndex = 0;
+            if (comboSpnSettingsEcu.Items.Count > 0)
+                comboSpnSettingsEcu.SelectedIndex = 0;
+            if (comboDmSettingsEcu.Items.Count > 0)
+                comboDmSettingsEcu.SelectedIndex = 0;
 
             // load buttons
             SetOfMacros setOfMacros = macroBuilder.LoadMacroSet(simulationController.XmlNode_Macros);
@@ -506,7 +506,7 @@ namespace LanveNix
         {
             // The mode is the inverse of the menu check, which is flipped at the end. For example,
             // unchecked selects all DTCs and becomes checked, and the next click deselects them.
-            bool selectionMode = !menuView.Checked;
+            bool selectionMode = !menuItemToggleAllDtc.Checked;
 
             // common control
             dmTransmitter.All_DTC_Selection(selectionMode);
@@ -519,7 +519,7 @@ namespace LanveNix
             }// endfor number of ECUs
 
             // Finish - Invert button check state
-            menuView.Checked = !menuView.Checked;
+            menuItemToggleAllDtc.Checked = !menuItemToggleAllDtc.Checked;
 
             return;
         }
@@ -533,7 +533,7 @@ namespace LanveNix
         {
             // This works like the DTC toggle: the mode is the inverse of the check, and the check
             // is flipped afterwards.
-            bool selectionMode = !menuEdit.Checked;
+            bool selectionMode = !menuItemToggleAllSpn.Checked;
 
             // common control
             spnTransmitter.All_SPN_Selection(selectionMode);
@@ -546,7 +546,7 @@ namespace LanveNix
             }// endfor number of ECUs
 
             // Finish - Invert button check state
-            menuEdit.Checked = !menuEdit.Checked;
+            menuItemToggleAllSpn.Checked = !menuItemToggleAllSpn.Checked;
 
             return;
         }
@@ -673,12 +673,12 @@ namespace LanveNix
             {
                 // SelectedItem must not be null. The match is by name, so with duplicate names the
                 // first ECU wins.
-                if (ecuList[i].Name == comboRecentFiles.SelectedItem.ToString())
+                if (ecuList[i].Name == comboSpnSettingsEcu.SelectedItem.ToString())
                 {
                     stringEncodedXmlData = ecuList[i].Settings_SPN;
                     selectedECU = i;
                     break;
-                }// endif comboRecentFiles
+                }// endif comboSpnSettingsEcu
             }// endfor ecuList
 
             // Is selected
@@ -716,12 +716,12 @@ namespace LanveNix
             for (int i = 0; i < ecuList.Count; i++)
             {
                 // The match is by name in the second ECU box, and the first match wins.
-                if (ecuList[i].Name == comboAdapterSelect.SelectedItem.ToString())
+                if (ecuList[i].Name == comboDmSettingsEcu.SelectedItem.ToString())
                 {
                     stringEncodedXmlData = ecuList[i].Settings_DM;
                     selectedECU = i;
                     break;
-                }// endif comboAdapterSelect
+                }// endif comboDmSettingsEcu
             }// endfor ecuList
 
             // selected ECU valid
