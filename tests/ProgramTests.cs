@@ -559,8 +559,8 @@ namespace Tests
                 a.SelectedIndex = 0;
                 Assert.Contains(chosen, b.Items.Cast<object>());
 
-                Field<ComboBox>(f, "comboSourceTypeAlt").SelectedIndex = 3;
-                ComboBox other = Field<ComboBox>(f, "comboSourceType");
+                Field<ComboBox>(f, "comboBaudRate1").SelectedIndex = 3;
+                ComboBox other = Field<ComboBox>(f, "comboBaudRate2");
                 Assert.Equal(3, other.SelectedIndex);
                 Assert.Equal(other.SelectedItem.ToString(), Workspace(f).Baud1);
                 Assert.Equal(Workspace(f).Baud1, Workspace(f).Baud2);

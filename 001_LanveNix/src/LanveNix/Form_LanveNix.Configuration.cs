@@ -428,11 +428,11 @@ namespace LanveNix
             // unchanged.
             if (!string.IsNullOrEmpty(simulationController.Baud1))
             {
-                for (int i = 0; i < comboSourceTypeAlt.Items.Count; ++i)
+                for (int i = 0; i < comboBaudRate1.Items.Count; ++i)
                 {
-                    if (comboSourceTypeAlt.Items[i].Equals(simulationController.Baud1))
+                    if (comboBaudRate1.Items[i].Equals(simulationController.Baud1))
                     {
-                        comboSourceTypeAlt.SelectedIndex = i;
+                        comboBaudRate1.SelectedIndex = i;
                         break;
                     }
                 }

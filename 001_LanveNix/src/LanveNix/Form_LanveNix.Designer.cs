@@ -56,13 +56,13 @@ namespace LanveNix
             layoutSplitLeft = new System.Windows.Forms.TableLayoutPanel();
             panelLeft = new System.Windows.Forms.Panel();
             comboSourceAddressA = new System.Windows.Forms.ComboBox();
-            comboSourceTypeAlt = new System.Windows.Forms.ComboBox();
+            comboBaudRate1 = new System.Windows.Forms.ComboBox();
             labelSpn = new System.Windows.Forms.Label();
             labelScale = new System.Windows.Forms.Label();
             layoutSplitRight = new System.Windows.Forms.TableLayoutPanel();
             panelRight = new System.Windows.Forms.Panel();
             comboSourceAddressB = new System.Windows.Forms.ComboBox();
-            comboSourceType = new System.Windows.Forms.ComboBox();
+            comboBaudRate2 = new System.Windows.Forms.ComboBox();
             labelOffset = new System.Windows.Forms.Label();
             labelPgn = new System.Windows.Forms.Label();
             innerTabs = new System.Windows.Forms.TabControl();
@@ -767,7 +767,7 @@ namespace LanveNix
             // panel20
             panelLeft.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             panelLeft.Controls.Add(comboSourceAddressA);
-            panelLeft.Controls.Add(comboSourceTypeAlt);
+            panelLeft.Controls.Add(comboBaudRate1);
             panelLeft.Controls.Add(labelSpn);
             panelLeft.Controls.Add(labelScale);
             panelLeft.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -786,9 +786,9 @@ namespace LanveNix
             comboSourceAddressA.TabIndex = 11;
             comboSourceAddressA.SelectedIndexChanged += OnAdapter1Selected;
             // combo_Offset_Addr
-            comboSourceTypeAlt.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            comboSourceTypeAlt.FormattingEnabled = true;
-            comboSourceTypeAlt.Items.AddRange(new object[] {
+            comboBaudRate1.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            comboBaudRate1.FormattingEnabled = true;
+            comboBaudRate1.Items.AddRange(new object[] {
             "80",
             "81",
             "82",
@@ -797,11 +797,11 @@ namespace LanveNix
             "85",
             "86",
             "87"});
-            comboSourceTypeAlt.Location = new System.Drawing.Point(414, 3);
-            comboSourceTypeAlt.Name = "combo_Offset_Addr";
-            comboSourceTypeAlt.Size = new System.Drawing.Size(55, 21);
-            comboSourceTypeAlt.TabIndex = 13;
-            comboSourceTypeAlt.SelectedIndexChanged += OnBaudRate1Changed;
+            comboBaudRate1.Location = new System.Drawing.Point(414, 3);
+            comboBaudRate1.Name = "combo_Offset_Addr";
+            comboBaudRate1.Size = new System.Drawing.Size(55, 21);
+            comboBaudRate1.TabIndex = 13;
+            comboBaudRate1.SelectedIndexChanged += OnBaudRate1Changed;
             // label1
             labelSpn.AutoSize = true;
             labelSpn.Location = new System.Drawing.Point(5, 7);
@@ -832,7 +832,7 @@ namespace LanveNix
             // panel19
             panelRight.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             panelRight.Controls.Add(comboSourceAddressB);
-            panelRight.Controls.Add(comboSourceType);
+            panelRight.Controls.Add(comboBaudRate2);
             panelRight.Controls.Add(labelOffset);
             panelRight.Controls.Add(labelPgn);
             panelRight.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -852,10 +852,10 @@ namespace LanveNix
             comboSourceAddressB.TabIndex = 12;
             comboSourceAddressB.SelectedIndexChanged += OnAdapter2Selected;
             // cb_Offset_Addr
-            comboSourceType.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            comboSourceType.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            comboSourceType.FormattingEnabled = true;
-            comboSourceType.Items.AddRange(new object[] {
+            comboBaudRate2.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            comboBaudRate2.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            comboBaudRate2.FormattingEnabled = true;
+            comboBaudRate2.Items.AddRange(new object[] {
             "80",
             "81",
             "82",
@@ -864,11 +864,11 @@ namespace LanveNix
             "85",
             "86",
             "87"});
-            comboSourceType.Location = new System.Drawing.Point(719, 3);
-            comboSourceType.Name = "cb_Offset_Addr";
-            comboSourceType.Size = new System.Drawing.Size(55, 21);
-            comboSourceType.TabIndex = 14;
-            comboSourceType.SelectedIndexChanged += OnBaudRate2Changed;
+            comboBaudRate2.Location = new System.Drawing.Point(719, 3);
+            comboBaudRate2.Name = "cb_Offset_Addr";
+            comboBaudRate2.Size = new System.Drawing.Size(55, 21);
+            comboBaudRate2.TabIndex = 14;
+            comboBaudRate2.SelectedIndexChanged += OnBaudRate2Changed;
             // label3
             labelOffset.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             labelOffset.AutoSize = true;

@@ -304,17 +304,17 @@ namespace LanveNix
             int Baud;
 
             // Set baud in first connection
-            int.TryParse(comboSourceTypeAlt.SelectedItem.ToString(), out Baud);
+            int.TryParse(comboBaudRate1.SelectedItem.ToString(), out Baud);
             // The two baud boxes are kept on the same index because one baud rate is shared by
             // both adapters.
-            comboSourceType.SelectedIndex = comboSourceTypeAlt.SelectedIndex;
+            comboBaudRate2.SelectedIndex = comboBaudRate1.SelectedIndex;
 
             adaptersComponent.Bauds = Baud;
 
             // Assign adapter parameters in storing configuration
-            simulationController.Baud1 = comboSourceTypeAlt.SelectedItem.ToString();
+            simulationController.Baud1 = comboBaudRate1.SelectedItem.ToString();
             // Both stored bauds always get the same text, whichever box was changed.
-            simulationController.Baud2 = comboSourceTypeAlt.SelectedItem.ToString();
+            simulationController.Baud2 = comboBaudRate1.SelectedItem.ToString();
 
             // finish
             isInitialized = false;
@@ -334,16 +334,16 @@ namespace LanveNix
             int Baud;
 
             // Set baud in second connection
-            int.TryParse(comboSourceType.SelectedItem.ToString(), out Baud);
+            int.TryParse(comboBaudRate2.SelectedItem.ToString(), out Baud);
             // This mirrors the first box, as in OnBaudRate1Changed. The flag set above stops the
             // mirror from bouncing back.
-            comboSourceTypeAlt.SelectedIndex = comboSourceType.SelectedIndex;
+            comboBaudRate1.SelectedIndex = comboBaudRate2.SelectedIndex;
 
             adaptersComponent.Bauds = Baud;
 
             // Assign adapter parameters in storing configuration
-            simulationController.Baud1 = comboSourceType.SelectedItem.ToString();
-            simulationController.Baud2 = comboSourceType.SelectedItem.ToString();
+            simulationController.Baud1 = comboBaudRate2.SelectedItem.ToString();
+            simulationController.Baud2 = comboBaudRate2.SelectedItem.ToString();
 
             // finish
             isInitialized = false;

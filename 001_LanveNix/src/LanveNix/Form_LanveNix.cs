@@ -81,8 +81,8 @@ namespace LanveNix
         private Label labelSource;
         private ComboBox comboSourceAddressA;
         private ComboBox comboSourceAddressB;
-        private ComboBox comboSourceType;
-        private ComboBox comboSourceTypeAlt;
+        private ComboBox comboBaudRate2;
+        private ComboBox comboBaudRate1;
         private Label labelPgn;
         private Label labelSpn;
         private Label labelOffset;
@@ -255,7 +255,7 @@ namespace LanveNix
             }
 
             // The combo box must already hold at least three items, or setting this index throws.
-            comboSourceTypeAlt.SelectedIndex = 2;            
+            comboBaudRate1.SelectedIndex = 2;            
             // The workspace takes its source address from the main controller as set up by the
             // designer.
             simulationController.SourceAddress = controller.ControlSourceAddress;
