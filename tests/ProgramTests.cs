@@ -279,7 +279,7 @@ namespace Tests
             {
                 Click(f, "ExecuteCommandClick");
                 Assert.Equal("Engine", Ecus(f).Single().Name);
-                Assert.Contains("<embedded-configuration-name>", Field<Label>(f, "labelSource").Text);
+                Assert.Contains("<embedded-configuration-name>", Field<Label>(f, "labelProject").Text);
             });
         }
 

@@ -165,7 +165,7 @@ namespace LanveNix
                 }
             }
             
-            labelSource.Text = "Zaltarix SAE J1939 Simulator - " + (string.IsNullOrEmpty(simulationController.Name) ? "New Project" : simulationController.Name) + " (" + FileName + ")";
+            labelProject.Text = "Zaltarix SAE J1939 Simulator - " + (string.IsNullOrEmpty(simulationController.Name) ? "New Project" : simulationController.Name) + " (" + FileName + ")";
             this.ClearModifiedFlags();
         }
         private void OnSaveConfigurationClick(object sender, EventArgs e)
@@ -459,24 +459,24 @@ namespace LanveNix
             // Red "Hide" text marks a view that is currently shown.
             if (simulationController.NetworkVisible)
             {
-                labelCaptionTwo.Text = "Hide Network View";
-                labelCaptionTwo.ForeColor = Color.Red;
+                labelNetworkView.Text = "Hide Network View";
+                labelNetworkView.ForeColor = Color.Red;
             }
             else
             {
-                labelCaptionTwo.Text = "Show Network View";
-                labelCaptionTwo.ForeColor = Color.Black;
+                labelNetworkView.Text = "Show Network View";
+                labelNetworkView.ForeColor = Color.Black;
             }
 
             if (simulationController.SimulationVisible)
             {
-                labelCaptionOne.Text = "Hide Simulation View";
-                labelCaptionOne.ForeColor = Color.Red;
+                labelSimulationView.Text = "Hide Simulation View";
+                labelSimulationView.ForeColor = Color.Red;
             }
             else
             {
-                labelCaptionOne.Text = "Show Simulation View";
-                labelCaptionOne.ForeColor = Color.Black;
+                labelSimulationView.Text = "Show Simulation View";
+                labelSimulationView.ForeColor = Color.Black;
             }
 
             // SplitContainer never keeps both panels collapsed: collapsing one expands the other.

@@ -137,7 +137,7 @@ namespace LanveNix
             proprietaryData.LoadData(simulationController.Proprietary);
 
             // Set title of controls file loaded
-            labelSource.Text = Resources.GetString("Loaded") + (String.IsNullOrEmpty(simulationController.Name) ? Resources.GetString("No_name") : simulationController.Name) + Resources.GetString("Loaded_from_file") + filename + Resources.GetString("doubleQuoteAfter");
+            labelProject.Text = Resources.GetString("Loaded") + (String.IsNullOrEmpty(simulationController.Name) ? Resources.GetString("No_name") : simulationController.Name) + Resources.GetString("Loaded_from_file") + filename + Resources.GetString("doubleQuoteAfter");
 
             // start gauges with start option activated
             if (simulationController.StartGauges)

@@ -70,15 +70,15 @@ namespace LanveNix
         private TableLayoutPanel mainLayout;
         private TabControl innerTabs;
         private TabPage tabDataDefinitions;
-        private Label labelCaptionOne;
-        private Label labelCaptionTwo;
+        private Label labelSimulationView;
+        private Label labelNetworkView;
         private Zaltarix_J1939_Controller controller;
         private Panel footerPanel;
         private Button buttonOpen;
         private Button buttonSave;
         private TableLayoutPanel buttonLayout;
         private Button buttonExit;
-        private Label labelSource;
+        private Label labelProject;
         private ComboBox comboSourceAddressA;
         private ComboBox comboSourceAddressB;
         private ComboBox comboBaudRate2;
