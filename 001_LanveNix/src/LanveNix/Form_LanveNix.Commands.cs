@@ -7,6 +7,7 @@ using System.Text;
 using System.Xml;
 
 using Zaltarix.SAE_J1939;
+using Zaltarix.SAE_J1939.SAE_Interface;
 using Zaltarix.SAE_J1939_Controls;
 using SAE_Declaration = Zaltarix.SAE_J1939.SAE_Declaration;
 
@@ -762,7 +763,7 @@ namespace LanveNix
         private void SendAddressClaimedClick(object sender, EventArgs e)
         {
             if (currentItem == null) return;
-            multiController.SendAddressClaimed(currentItem.SourceAddress, 255);
+            multiController.SendAddressClaimed(currentItem.SourceAddress, SAE_J1939_Defines.GLOBAL_ADDRESS);
 
         }
     }

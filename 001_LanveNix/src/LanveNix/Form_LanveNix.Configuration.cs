@@ -68,7 +68,7 @@ namespace LanveNix
                 {
                     i = e.Data.Length;
                 }
-                Boolean x = nullSpecAdapterTwo.SendMessage(e.ID, true, e.Data, i);
+                nullSpecAdapterTwo.SendMessage(e.ID, true, e.Data, i);
             }
         }
         private void RelayToAdapterTwo(Zaltarix.SAE_J1939.SAE_Declaration.CAN_MessageEventArgs e)
@@ -80,7 +80,7 @@ namespace LanveNix
                 {
                     i = e.Data.Length;
                 }
-                Boolean x = canAdapterAlternate.SendMessage(e.ID, true, e.Data, i);
+                canAdapterAlternate.SendMessage(e.ID, true, e.Data, i);
             }
             else
             {
@@ -91,7 +91,7 @@ namespace LanveNix
                 {
                     i = e.Data.Length;
                 }
-                Boolean x = nullSpecAdapterOne.SendMessage(e.ID, true, e.Data, i);
+                nullSpecAdapterOne.SendMessage(e.ID, true, e.Data, i);
             }
         }
         private void HandleAdapterOneMessage(ZaltarixMessageCAN_Base message)
@@ -129,7 +129,7 @@ namespace LanveNix
         /// Only checks that Path.GetFullPath accepts the string; any exception counts as invalid,
         /// and the file need not exist.
         /// </summary>
-        private bool IsValidPath(string path) { try { string fileName = Path.GetFullPath(path); return true; } catch (Exception) { return false; } }
+        private bool IsValidPath(string path) { try { Path.GetFullPath(path); return true; } catch (Exception) { return false; } }
 
         private void SaveConfiguration(string FileName)
         {

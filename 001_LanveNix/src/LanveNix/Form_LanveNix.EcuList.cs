@@ -104,7 +104,7 @@ namespace LanveNix
 				comboDmSettingsEcu.Items.Add(ecuID.Name);
 				macroBuilder.AddEcu(ecuID.Name, ecuID.SourceAddress);
 				ecuList.Add(ecuID);
-				int i = ecuListBox.Items.Add(ecuID);
+				ecuListBox.Items.Add(ecuID);
 				// Add appends, so selecting the last entry shows the new unit.
 				ecuListBox.SelectedIndex = ecuListBox.Items.Count - 1;
 				this.mainTabControl.Enabled = true;
@@ -142,7 +142,7 @@ namespace LanveNix
 					comboSpnSettingsEcu.Items.Remove(currentItem.Name);
 					comboDmSettingsEcu.Items.Remove(currentItem.Name);
 				}
-				bool yup = ecuList.Remove(currentItem);
+				ecuList.Remove(currentItem);
 				ecuListBox.Items.Remove(currentItem);
 				// The first unit is made current and selected only when units remain.
 				if (ecuListBox.Items.Count > 0)
@@ -160,7 +160,7 @@ namespace LanveNix
 			ecuListBox.Items.Clear();
 			for(int i=0;i< ecuList.Count;i++)
             {
-				int j = ecuListBox.Items.Add(ecuList[i]);
+				ecuListBox.Items.Add(ecuList[i]);
             }
 		}
 

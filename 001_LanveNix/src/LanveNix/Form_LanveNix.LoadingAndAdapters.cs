@@ -99,13 +99,11 @@ namespace LanveNix
             comboDmSettingsEcu.Items.Clear();
             for (int index = 0; index < ecuList.Count; index++)
             {
-                int returnInt;
-
                 // add to comboBoxes controls
-                returnInt = comboSpnSettingsEcu.Items.Add(ecuList[index].Name);
+                comboSpnSettingsEcu.Items.Add(ecuList[index].Name);
                 // Both boxes list ECU names in ecuList order, so index i in either box matches
                 // ecuList[i].
-                returnInt = comboDmSettingsEcu.Items.Add(ecuList[index].Name);
+                comboDmSettingsEcu.Items.Add(ecuList[index].Name);
 
                 // Configure ECUs
                 macroBuilder.AddEcu(ecuList[index].Name, ecuList[index].SourceAddress);
@@ -200,7 +198,7 @@ namespace LanveNix
                 {
                     canAdapter.IsSelected = false;
                     canAdapter.ReceivedMessage -= new ZaltarixReceivedMessageDelegate(HandleAdapterOneMessage);
-                    bool ret = canAdapter.CloseAdapter();
+                    canAdapter.CloseAdapter();
                     adaptersComponent.CloseAdapter_1();
                     canAdapter = null;
                 }
@@ -209,7 +207,7 @@ namespace LanveNix
                 {
                     canAdapterAlternate.IsSelected = false;
                     canAdapterAlternate.ReceivedMessage -= new ZaltarixReceivedMessageDelegate(HandleAdapterTwoMessage);
-                    bool ret = canAdapterAlternate.CloseAdapter();
+                    canAdapterAlternate.CloseAdapter();
                     adaptersComponent.CloseAdapter_2();
                     canAdapterAlternate = null;
                 }
@@ -256,7 +254,7 @@ namespace LanveNix
                 // Stop splash
                 if (splashForm != null)
                 {
-                    if (true != splashForm.Disposing && true != splashForm.IsDisposed)
+                    if (!splashForm.Disposing && !splashForm.IsDisposed)
                     {
                         // Closes on the splash thread, also when its window is not shown yet
                         splashForm.CloseCurrentSplash();
@@ -361,10 +359,10 @@ namespace LanveNix
                 // The handler is removed before closing so no message reaches this form from a
                 // released adapter. Removing a handler that was never added does nothing.
                 canAdapter.ReceivedMessage -= new ZaltarixReceivedMessageDelegate(HandleAdapterOneMessage);
-                bool ret = canAdapter.CloseAdapter();
+                canAdapter.CloseAdapter();
                 // The adapter being released goes back into the second list so it can be picked
                 // there again.
-                int mret = comboSourceAddressB.Items.Add(canAdapter);
+                comboSourceAddressB.Items.Add(canAdapter);
                 adaptersComponent.CloseAdapter_1();
                 canAdapter = null;
             }// endif canAdapter != null
@@ -400,10 +398,10 @@ namespace LanveNix
             {
                 canAdapterAlternate.IsSelected = false;
                 canAdapterAlternate.ReceivedMessage -= new ZaltarixReceivedMessageDelegate(HandleAdapterTwoMessage);
-                bool ret = canAdapterAlternate.CloseAdapter();
+                canAdapterAlternate.CloseAdapter();
                 // The released adapter returns to the first list, the mirror of the step in
                 // OnAdapter1Selected.
-                int mret = comboSourceAddressA.Items.Add(canAdapterAlternate);
+                comboSourceAddressA.Items.Add(canAdapterAlternate);
 
                 adaptersComponent.CloseAdapter_2();
 

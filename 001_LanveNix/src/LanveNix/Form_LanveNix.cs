@@ -193,8 +193,8 @@ namespace LanveNix
         private Label infoLabel;
         private Button buttonMoveEcuUp;
         private Button buttonMoveEcuDown;
-        private ZaltarixAdapterCAN_Base nullSpecAdapterOne = new ZaltarixAdapterCAN_Base((ZaltarixAdapterSpecification)null);
-        private ZaltarixAdapterCAN_Base nullSpecAdapterTwo = new ZaltarixAdapterCAN_Base((ZaltarixAdapterSpecification)null);
+        private ZaltarixAdapterCAN_Base nullSpecAdapterOne = new ZaltarixAdapterCAN_Base(null);
+        private ZaltarixAdapterCAN_Base nullSpecAdapterTwo = new ZaltarixAdapterCAN_Base(null);
         private string productKey = "<license-validation-key>";
         private string lastFilePath = "";
         private string lastSavedText = "";
@@ -243,15 +243,15 @@ namespace LanveNix
                 "Internal trace record"));            
 
             // Fill combo-boxes with detected adapters ...//
-            int itemRx = comboSourceAddressA.Items.Add(defaultCanAdapter);
+            comboSourceAddressA.Items.Add(defaultCanAdapter);
             // Both selectors list the internal trace record adapter first, so index 0 is always
             // that adapter, with the detected adapters after it in the same order in both lists.
-            int itemTx = comboSourceAddressB.Items.Add(defaultCanAdapter);
+            comboSourceAddressB.Items.Add(defaultCanAdapter);
 
             foreach (var item in adaptersComponent.ListOfAdapters)
             {
-                itemRx = comboSourceAddressA.Items.Add(item);
-                itemTx = comboSourceAddressB.Items.Add(item);
+                comboSourceAddressA.Items.Add(item);
+                comboSourceAddressB.Items.Add(item);
             }
 
             // The combo box must already hold at least three items, or setting this index throws.
