@@ -195,7 +195,7 @@ namespace LanveNix
                     return DialogResult.Abort;
             }
 
-            bool b = false;
+            bool modified = false;
 
             // The selected ECU's transmitter edits are taken into its entry first.
             CaptureCurrentSettings();
@@ -204,21 +204,21 @@ namespace LanveNix
             {
                 if (ecuList[i].Modified_SPN)
                 {
-                    b = true; break;
+                    modified = true; break;
                 }
                     
 
                 if (ecuList[i].Modified_DM)
                 {
-                    b = true; break;
+                    modified = true; break;
                 }
             }
 
-            b = b || dmListener.Modified;
-            b = b || spnListener.Modified;
+            modified = modified || dmListener.Modified;
+            modified = modified || spnListener.Modified;
 
 
-            if (b)
+            if (modified)
             {
                 r = FormZaltarixMessage.Show("Shadowed report data was changed. Save before continue?", "Warning", MessageEnum.YesCancelNo);
                 if (r == DialogResult.Yes)

@@ -145,12 +145,12 @@ namespace LanveNix
 
             // These four nodes are built against document after SaveFormLayout and must be
             // handed to WriteSectionNodes before SaveDocument writes the file.
-            XmlNode MacroNode = macroBuilder.Macros.ToXmlNode(simulationController.document);
-            XmlNode CommonModulesNode = macroButtonsEditor.ToXmlNode(simulationController.document);
-            XmlNode Private_DeclarationsNode = gaugesEditor.ToXmlNode(simulationController.document);
-            XmlNode StartApplication = pgnPlayer.ToXmlNode(simulationController.document);
+            XmlNode macrosNode = macroBuilder.Macros.ToXmlNode(simulationController.document);
+            XmlNode buttonsNode = macroButtonsEditor.ToXmlNode(simulationController.document);
+            XmlNode gaugesNode = gaugesEditor.ToXmlNode(simulationController.document);
+            XmlNode playerNode = pgnPlayer.ToXmlNode(simulationController.document);
 
-            simulationController.WriteSectionNodes(MacroNode, CommonModulesNode, Private_DeclarationsNode, StartApplication);
+            simulationController.WriteSectionNodes(macrosNode, buttonsNode, gaugesNode, playerNode);
             simulationController.SaveDocument(FileName);
             simulationController.FileName = FileName;
             // The project file is already written at this point, so No or Cancel here only skips
@@ -195,53 +195,53 @@ namespace LanveNix
         private void BuildNetworkMemberList()
         {
             ecuList.Clear();
-            SAE_Items_DM_Collection TempDataCollection = new SAE_Items_DM_Collection();
-            DordeRelettings_SPN ACSSPN = new DordeRelettings_SPN(spnTransmitter);
-            DordeRelettings_DM ACSDM = new DordeRelettings_DM(dmTransmitter);
+            SAE_Items_DM_Collection dmItems = new SAE_Items_DM_Collection();
+            DordeRelettings_SPN spnSettings = new DordeRelettings_SPN(spnTransmitter);
+            DordeRelettings_DM dmSettings = new DordeRelettings_DM(dmTransmitter);
             
             for (int j = 0; j < simulationController.Simulations.Count; ++j)
             {
-                TransmitterSettings SingleT = simulationController.Simulations[j];
+                TransmitterSettings transmitter = simulationController.Simulations[j];
 
-                multiController.Add_SA(SingleT.SourceAddress);
+                multiController.Add_SA(transmitter.SourceAddress);
 
                 // SPN items go into multiController first and are read back through Get_SPN_data,
                 // so the stored string matches what the controller transmits.
-                multiController.TransmittedItemsFrom_XML_SPN(SingleT.SourceAddress, SingleT.SPN_Tx_Data);
+                multiController.TransmittedItemsFrom_XML_SPN(transmitter.SourceAddress, transmitter.SPN_Tx_Data);
 
-                LoadResultEnum result = TempDataCollection.FromXML(dmTransmitter.GetControlType(), dmTransmitter.GetDataType(), SingleT.DM_Tx_Data, false);
+                LoadResultEnum result = dmItems.FromXML(dmTransmitter.GetControlType(), dmTransmitter.GetDataType(), transmitter.DM_Tx_Data, false);
 
-                if (SingleT.SPN_UserSettingsForMultiTransmitter != null)
-                    ACSSPN.LoadFromXML(SingleT.SPN_UserSettingsForMultiTransmitter);
+                if (transmitter.SPN_UserSettingsForMultiTransmitter != null)
+                    spnSettings.LoadFromXML(transmitter.SPN_UserSettingsForMultiTransmitter);
                 // Group rules are set from this unit's settings before they are serialized, since
-                // ACSSPN and ACSDM are reused for every unit.
-                spnTransmitter.GroupRules.CurrentItem = ACSSPN.SelectedGroupRules;
+                // spnSettings and dmSettings are reused for every unit.
+                spnTransmitter.GroupRules.CurrentItem = spnSettings.SelectedGroupRules;
 
-                if (SingleT.DM_UserSettingsForMultiTransmitter != null)
-                    ACSDM.LoadFromXML(SingleT.DM_UserSettingsForMultiTransmitter);
-                dmTransmitter.GroupRules.CurrentItem = ACSDM.SelectedGroupRules;
+                if (transmitter.DM_UserSettingsForMultiTransmitter != null)
+                    dmSettings.LoadFromXML(transmitter.DM_UserSettingsForMultiTransmitter);
+                dmTransmitter.GroupRules.CurrentItem = dmSettings.SelectedGroupRules;
                             
-                EcuConfiguration Client_1 = new EcuConfiguration();
+                EcuConfiguration ecu = new EcuConfiguration();
 
-                Client_1.SourceAddress = simulationController.Simulations[j].SourceAddress;
-                Client_1.Name = SingleT.NetworkName ?? Client_1.Name;
-                Client_1.SPN_Collection_Out_string = multiController.Get_SPN_data(Client_1.SourceAddress).ToXML_string(false);
-                Client_1.DTC_Collection_Out_string = TempDataCollection.ToXML_string(false);;
+                ecu.SourceAddress = simulationController.Simulations[j].SourceAddress;
+                ecu.Name = transmitter.NetworkName ?? ecu.Name;
+                ecu.SPN_Collection_Out_string = multiController.Get_SPN_data(ecu.SourceAddress).ToXML_string(false);
+                ecu.DTC_Collection_Out_string = dmItems.ToXML_string(false);
 
                 // DM items are fed to multiController from the same string stored in the entry,
                 // keeping both in step.
-                multiController.TransmittedItemsFromString_XML_DM(Client_1.SourceAddress, Client_1.DTC_Collection_Out_string);
+                multiController.TransmittedItemsFromString_XML_DM(ecu.SourceAddress, ecu.DTC_Collection_Out_string);
 
-                Client_1.Settings_SPN = ACSSPN.ToXML_string();
+                ecu.Settings_SPN = spnSettings.ToXML_string();
 
-                Client_1.Settings_DM = ACSDM.ToXML_string();
+                ecu.Settings_DM = dmSettings.ToXML_string();
 
-                Client_1.NetworMemberString = simulationController.Simulations[j].NetworkMember.ToXML_string();
-                multiController.Set_NAME(Client_1.SourceAddress, Client_1.NetworMemberString);
+                ecu.NetworMemberString = simulationController.Simulations[j].NetworkMember.ToXML_string();
+                multiController.Set_NAME(ecu.SourceAddress, ecu.NetworMemberString);
 
-                Client_1.DisplayName = Client_1.Describe(checkBoxHexMode.Checked);
+                ecu.DisplayName = ecu.Describe(checkBoxHexMode.Checked);
 
-                ecuList.Add(Client_1);
+                ecuList.Add(ecu);
             }
         }
         private void ApplyNodeSettings()
@@ -344,20 +344,20 @@ namespace LanveNix
 
                 for (int i = 0; i < ecuList.Count; ++i)
                 {
-                    EcuConfiguration Client_1 = ecuList[i];
+                    EcuConfiguration ecu = ecuList[i];
 
-                    multiController.Add_SA(Client_1.SourceAddress);
-                    multiController.Set_NAME(Client_1.SourceAddress, Client_1.NetworMemberString);
+                    multiController.Add_SA(ecu.SourceAddress);
+                    multiController.Set_NAME(ecu.SourceAddress, ecu.NetworMemberString);
 
-                    multiController.SetTransmittMode_SPN(Client_1.SourceAddress, Client_1.SPN_Tx_Enable);
-                    multiController.SetTransmittMode_DM(Client_1.SourceAddress, Client_1.DM_Tx_Enable);
+                    multiController.SetTransmittMode_SPN(ecu.SourceAddress, ecu.SPN_Tx_Enable);
+                    multiController.SetTransmittMode_DM(ecu.SourceAddress, ecu.DM_Tx_Enable);
 
-                    multiController.TransmittedItemsFromString_XML_SPN(Client_1.SourceAddress, Client_1.SPN_Collection_Out_string);
-                    multiController.TransmittedItemsFromString_XML_DM(Client_1.SourceAddress, Client_1.DTC_Collection_Out_string);
+                    multiController.TransmittedItemsFromString_XML_SPN(ecu.SourceAddress, ecu.SPN_Collection_Out_string);
+                    multiController.TransmittedItemsFromString_XML_DM(ecu.SourceAddress, ecu.DTC_Collection_Out_string);
 
-                    Client_1.DisplayName = Client_1.Describe(checkBoxHexMode.Checked);
+                    ecu.DisplayName = ecu.Describe(checkBoxHexMode.Checked);
 
-                    ecuListBox.Items.Add (Client_1);
+                    ecuListBox.Items.Add (ecu);
                 }
             }
             // With no units the tab control keeps its current enabled state.
