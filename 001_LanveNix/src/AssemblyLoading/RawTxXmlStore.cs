@@ -20,11 +20,11 @@ namespace AssemblyLoading {
         public void SaveToXml(XmlNode parentNode) {
             XmlDocument d = parentNode.OwnerDocument;
             XmlNode c = d.CreateNode(XmlNodeType.Element, "PGN_TX_DATA", null);
-            ((SAE_Items_Collection)PGN_Raw_Tx.PGN_Collection_Out).SaveToXML(PGN_Raw_Tx.GetControlType(), PGN_Raw_Tx.GetDataType(), c, false);
-            XmlNode l = parentNode.AppendChild(c);
+            PGN_Raw_Tx.PGN_Collection_Out.SaveToXML(PGN_Raw_Tx.GetControlType(), PGN_Raw_Tx.GetDataType(), c, false);
+            parentNode.AppendChild(c);
 
             c = d.CreateNode(XmlNodeType.Element, "PGN_TX_SETTINGS", null);
-            ((DordeRelettings)PGN_Raw_Tx.UserSettings).SaveToXML(c);
+            PGN_Raw_Tx.UserSettings.SaveToXML(c);
             parentNode.AppendChild(c);
 
         }
@@ -38,9 +38,9 @@ namespace AssemblyLoading {
                     PGN_Tx_Data = d;
                 }
                 else if (d.LocalName == "PGN_TX_SETTINGS") {
-                    ((DordeRelettings)PGN_Raw_Tx.UserSettings).LoadFromXML(d);
+                    PGN_Raw_Tx.UserSettings.LoadFromXML(d);
                     // Reapplies the settings just loaded into UserSettings to the transmitter.
-                    PGN_Raw_Tx.AssignUserSettings((I_DordeRelettings)PGN_Raw_Tx.UserSettings);
+                    PGN_Raw_Tx.AssignUserSettings(PGN_Raw_Tx.UserSettings);
                 }
             }
         }

@@ -293,14 +293,14 @@ namespace AssemblyLoading
 
             XmlAttribute xAttr = xdoc.CreateAttribute(_NAME);
             xAttr.Value = NetworkName;
-            XmlAttribute attrib_1 = ECUNode.Attributes.Append(xAttr);
+            ECUNode.Attributes.Append(xAttr);
 
             xAttr = xdoc.CreateAttribute(_SA);
             // The address is written in decimal, e.g. 26 becomes "26", which matches the decimal
             // Byte.TryParse in LoadFromXml.
             xAttr.Value = SourceAddress.ToString();
 
-            XmlAttribute attrib_2 = ECUNode.Attributes.Append(xAttr);
+            ECUNode.Attributes.Append(xAttr);
 
             xAttr = xdoc.CreateAttribute(_ECU_VISIBLE);
 
@@ -315,14 +315,14 @@ namespace AssemblyLoading
 
             xAttr = xdoc.CreateAttribute(_DM_TX_VISIBLE);
             xAttr.Value = DM_Tx_Visible == true ? "1" : "0";
-            XmlAttribute attrib_3 = ECUNode.Attributes.Append(xAttr);
+            ECUNode.Attributes.Append(xAttr);
             
             // A null namespace URI creates the element without a namespace. LoadFromXml finds it
             // by LocalName.
             XmlNode xNode = xdoc.CreateNode(XmlNodeType.Element, _ECU, null);
             NetworkMember.SaveToXML(xNode);
             
-            XmlNode node = ECUNode.AppendChild(xNode);
+            ECUNode.AppendChild(xNode);
         }
 
         public void LoadFromXml(XmlNode ECUNode)
