@@ -194,7 +194,7 @@ namespace Tests
             WithForm(f =>
             {
                 Open(f, DefaultProject());
-                Assert.Equal(new object[] { "Engine" }, Field<ToolStripComboBox>(f, "comboRecentFiles").Items.Cast<object>());
+                Assert.Equal(new object[] { "Engine" }, Field<ToolStripComboBox>(f, "comboSpnSettingsEcu").Items.Cast<object>());
                 Assert.Single(Field<ListBox>(f, "ecuListBox").Items);
                 AnswerFile(saved);
                 Click(f, "OnSaveConfigurationClick");
@@ -279,7 +279,7 @@ namespace Tests
             {
                 Click(f, "ExecuteCommandClick");
                 Assert.Equal("Engine", Ecus(f).Single().Name);
-                Assert.Contains("<embedded-configuration-name>", Field<Label>(f, "labelSource").Text);
+                Assert.Contains("<embedded-configuration-name>", Field<Label>(f, "labelProject").Text);
             });
         }
 
@@ -316,8 +316,8 @@ namespace Tests
                 Assert.Same(ecu, Field<ListBox>(f, "ecuListBox").SelectedItem);
                 Assert.True(Field<TabControl>(f, "mainTabControl").Enabled);
                 Assert.NotNull(Field<Zaltarix_J1939_MultiController>(f, "multiController").Get_SPN_data(3));
-                Assert.Contains("Gearbox", Field<ToolStripComboBox>(f, "comboRecentFiles").Items.Cast<object>());
-                Assert.Contains("Gearbox", Field<ToolStripComboBox>(f, "comboAdapterSelect").Items.Cast<object>());
+                Assert.Contains("Gearbox", Field<ToolStripComboBox>(f, "comboSpnSettingsEcu").Items.Cast<object>());
+                Assert.Contains("Gearbox", Field<ToolStripComboBox>(f, "comboDmSettingsEcu").Items.Cast<object>());
                 Zaltarix_MacroEditor macros = Field<Zaltarix_MacroEditor>(Field<FormMacroBuilder>(f, "macroBuilder"), "zaltarix_MacroEditorTop1");
                 Assert.Contains("Gearbox", Field<ComboBox>(macros, "cb_ECU_name").Items.Cast<object>());
             });
@@ -400,7 +400,7 @@ namespace Tests
                 AddEcu(f, "Transmission", 3);
                 Answer<FormEditECU>(d => { d.NameECU = "Gearbox TCM"; d.DialogResult = DialogResult.OK; });
                 Click(f, "OnEditEcuClick");
-                ToolStripComboBox[] boxes = { Field<ToolStripComboBox>(f, "comboRecentFiles"), Field<ToolStripComboBox>(f, "comboAdapterSelect") };
+                ToolStripComboBox[] boxes = { Field<ToolStripComboBox>(f, "comboSpnSettingsEcu"), Field<ToolStripComboBox>(f, "comboDmSettingsEcu") };
                 Assert.All(boxes, b => Assert.Equal("Gearbox TCM", b.Items[b.Items.Count - 1]));
                 Answer<FormZaltarixMessage>(DialogResult.Yes);
                 Click(f, "OnRemoveEcuClick");
@@ -489,7 +489,7 @@ namespace Tests
             WithForm(f =>
             {
                 AddEcu(f, "A", 1);
-                ToolStripMenuItem spn = Field<ToolStripMenuItem>(f, "menuEdit"), dtc = Field<ToolStripMenuItem>(f, "menuView");
+                ToolStripMenuItem spn = Field<ToolStripMenuItem>(f, "menuItemToggleAllSpn"), dtc = Field<ToolStripMenuItem>(f, "menuItemToggleAllDtc");
                 Click(f, "OnToggleAllSpnClick");
                 Click(f, "OnToggleAllDtcClick");
                 Assert.True(spn.Checked && dtc.Checked);
@@ -537,7 +537,7 @@ namespace Tests
             {
                 EcuConfiguration ecu = AddEcu(f, "A", 26);
                 Assert.Equal(ecu.DisplayName, Field<ListBox>(f, "ecuListBox").GetItemText(ecu));
-                Field<CheckBox>(f, "checkBoxEnable").Checked = true;
+                Field<CheckBox>(f, "checkBoxHexMode").Checked = true;
                 Assert.Equal(ecu.Describe(true), ecu.DisplayName);
                 Assert.Equal(ecu.DisplayName, Field<ListBox>(f, "ecuListBox").GetItemText(ecu));
                 Assert.True(ecu.HexaMode_SPN && ecu.HexaMode_DM);
@@ -559,8 +559,8 @@ namespace Tests
                 a.SelectedIndex = 0;
                 Assert.Contains(chosen, b.Items.Cast<object>());
 
-                Field<ComboBox>(f, "comboSourceTypeAlt").SelectedIndex = 3;
-                ComboBox other = Field<ComboBox>(f, "comboSourceType");
+                Field<ComboBox>(f, "comboBaudRate1").SelectedIndex = 3;
+                ComboBox other = Field<ComboBox>(f, "comboBaudRate2");
                 Assert.Equal(3, other.SelectedIndex);
                 Assert.Equal(other.SelectedItem.ToString(), Workspace(f).Baud1);
                 Assert.Equal(Workspace(f).Baud1, Workspace(f).Baud2);

@@ -40,39 +40,39 @@ namespace LanveNix
             textBoxUserName = new System.Windows.Forms.TextBox();
             labelDefinition = new System.Windows.Forms.Label();
             pictureLogo = new System.Windows.Forms.PictureBox();
-            buttonAddEcu = new System.Windows.Forms.Button();
+            buttonLoadLicenseFile = new System.Windows.Forms.Button();
             buttonLicenseActivate = new System.Windows.Forms.Button();
             buttonRefresh = new System.Windows.Forms.Button();
             labelLicenseStatus = new System.Windows.Forms.Label();
             labelLicenseNote = new System.Windows.Forms.Label();
             mainLayout = new System.Windows.Forms.TableLayoutPanel();
-            labelSource = new System.Windows.Forms.Label();
-            labelCaptionOne = new System.Windows.Forms.Label();
-            labelCaptionTwo = new System.Windows.Forms.Label();
+            labelProject = new System.Windows.Forms.Label();
+            labelSimulationView = new System.Windows.Forms.Label();
+            labelNetworkView = new System.Windows.Forms.Label();
             macroPanel = new System.Windows.Forms.Panel();
-            buttonMacroUp = new System.Windows.Forms.Button();
-            buttonMacroDown = new System.Windows.Forms.Button();
+            buttonMoveTabRight = new System.Windows.Forms.Button();
+            buttonMoveTabLeft = new System.Windows.Forms.Button();
             splitMain = new System.Windows.Forms.SplitContainer();
             layoutSplitLeft = new System.Windows.Forms.TableLayoutPanel();
             panelLeft = new System.Windows.Forms.Panel();
             comboSourceAddressA = new System.Windows.Forms.ComboBox();
-            comboSourceTypeAlt = new System.Windows.Forms.ComboBox();
+            comboBaudRate1 = new System.Windows.Forms.ComboBox();
             labelSpn = new System.Windows.Forms.Label();
             labelScale = new System.Windows.Forms.Label();
             layoutSplitRight = new System.Windows.Forms.TableLayoutPanel();
             panelRight = new System.Windows.Forms.Panel();
             comboSourceAddressB = new System.Windows.Forms.ComboBox();
-            comboSourceType = new System.Windows.Forms.ComboBox();
+            comboBaudRate2 = new System.Windows.Forms.ComboBox();
             labelOffset = new System.Windows.Forms.Label();
             labelPgn = new System.Windows.Forms.Label();
             innerTabs = new System.Windows.Forms.TabControl();
             tabSpnTransmit = new System.Windows.Forms.TabPage();
             layoutSpnTransmit = new System.Windows.Forms.TableLayoutPanel();
             panelSpnTransmit = new System.Windows.Forms.Panel();
-            buttonDmUp = new System.Windows.Forms.Button();
-            buttonDmDown = new System.Windows.Forms.Button();
-            buttonSpnAdd = new System.Windows.Forms.Button();
-            buttonSpnRemove = new System.Windows.Forms.Button();
+            buttonMoveEcuUp = new System.Windows.Forms.Button();
+            buttonMoveEcuDown = new System.Windows.Forms.Button();
+            buttonAddEcu = new System.Windows.Forms.Button();
+            buttonRemoveEcu = new System.Windows.Forms.Button();
             ecuListBox = new System.Windows.Forms.ListBox();
             mainTabControl = new System.Windows.Forms.TabControl();
             tabSpnTransmitter = new System.Windows.Forms.TabPage();
@@ -81,9 +81,9 @@ namespace LanveNix
             tabDmTransmit = new System.Windows.Forms.TabPage();
             dmTransmitter = new Zaltarix.SAE_J1939_Controls.DordeRel.Zaltarix_DM_Transmitter();
             panelDmTransmit = new System.Windows.Forms.Panel();
-            buttonDmAdd = new System.Windows.Forms.Button();
-            buttonDmRemove = new System.Windows.Forms.Button();
-            buttonDmEdit = new System.Windows.Forms.Button();
+            buttonEditEcu = new System.Windows.Forms.Button();
+            buttonEditNetworkMember = new System.Windows.Forms.Button();
+            buttonSendAddressClaimed = new System.Windows.Forms.Button();
             infoLabel = new System.Windows.Forms.Label();
             tabRawData = new System.Windows.Forms.TabPage();
             rawDataTransmitter = new Zaltarix.SAE_J1939_Controls.DordeRel.Zaltarix_RawData_Transmitter();
@@ -94,13 +94,13 @@ namespace LanveNix
             pgnPlayer = new Zaltarix.SAE_J1939_Controls.DordeRel.Zaltarix_PGN_Player_Virtual();
             playerController = new Zaltarix.SAE_J1939_Controls.ZaltarixComponents.Zaltarix_J1939_Controller(components);
             layoutButtons = new System.Windows.Forms.TableLayoutPanel();
-            buttonStartTrace = new System.Windows.Forms.Button();
+            buttonLoadDefaultConfiguration = new System.Windows.Forms.Button();
             footerPanel = new System.Windows.Forms.Panel();
-            buttonEditEcu = new System.Windows.Forms.Button();
-            buttonRemoveEcu = new System.Windows.Forms.Button();
-            buttonApply = new System.Windows.Forms.Button();
-            buttonPrimary = new System.Windows.Forms.Button();
-            buttonSecondary = new System.Windows.Forms.Button();
+            buttonHelp = new System.Windows.Forms.Button();
+            buttonShowMacroBuilder = new System.Windows.Forms.Button();
+            buttonExit = new System.Windows.Forms.Button();
+            buttonOpen = new System.Windows.Forms.Button();
+            buttonSave = new System.Windows.Forms.Button();
             layoutTrace = new System.Windows.Forms.TableLayoutPanel();
             menuTracer = new System.Windows.Forms.MenuStrip();
             menuItemTracerStart = new System.Windows.Forms.ToolStripMenuItem();
@@ -115,23 +115,23 @@ namespace LanveNix
             menuItemPlayerSave = new System.Windows.Forms.ToolStripMenuItem();
             menuItemPlayerOptions = new System.Windows.Forms.ToolStripMenuItem();
             menuMain = new System.Windows.Forms.MenuStrip();
-            menuFile = new System.Windows.Forms.ToolStripMenuItem();
-            menuEdit = new System.Windows.Forms.ToolStripMenuItem();
-            menuView = new System.Windows.Forms.ToolStripMenuItem();
+            menuAllEcus = new System.Windows.Forms.ToolStripMenuItem();
+            menuItemToggleAllSpn = new System.Windows.Forms.ToolStripMenuItem();
+            menuItemToggleAllDtc = new System.Windows.Forms.ToolStripMenuItem();
             separatorOne = new System.Windows.Forms.ToolStripSeparator();
-            menuTools = new System.Windows.Forms.ToolStripMenuItem();
-            menuHelp = new System.Windows.Forms.ToolStripMenuItem();
+            menuItemEnableSpnTx = new System.Windows.Forms.ToolStripMenuItem();
+            menuItemEnableDmTx = new System.Windows.Forms.ToolStripMenuItem();
             separatorTwo = new System.Windows.Forms.ToolStripSeparator();
-            menuItemOpen = new System.Windows.Forms.ToolStripMenuItem();
-            menuItemSave = new System.Windows.Forms.ToolStripMenuItem();
+            menuItemDisableSpnTx = new System.Windows.Forms.ToolStripMenuItem();
+            menuItemDisableDmTx = new System.Windows.Forms.ToolStripMenuItem();
             separatorThree = new System.Windows.Forms.ToolStripSeparator();
-            menuItemRecent = new System.Windows.Forms.ToolStripMenuItem();
-            comboRecentFiles = new System.Windows.Forms.ToolStripComboBox();
+            menuItemLoadSpnSettings = new System.Windows.Forms.ToolStripMenuItem();
+            comboSpnSettingsEcu = new System.Windows.Forms.ToolStripComboBox();
             separatorFour = new System.Windows.Forms.ToolStripSeparator();
-            menuItemAdapter = new System.Windows.Forms.ToolStripMenuItem();
-            comboAdapterSelect = new System.Windows.Forms.ToolStripComboBox();
+            menuItemLoadDmSettings = new System.Windows.Forms.ToolStripMenuItem();
+            comboDmSettingsEcu = new System.Windows.Forms.ToolStripComboBox();
             separatorFive = new System.Windows.Forms.ToolStripSeparator();
-            checkBoxEnable = new System.Windows.Forms.CheckBox();
+            checkBoxHexMode = new System.Windows.Forms.CheckBox();
             menuProprietary = new System.Windows.Forms.MenuStrip();
             menuItemProprietaryA = new System.Windows.Forms.ToolStripMenuItem();
             menuItemProprietaryB = new System.Windows.Forms.ToolStripMenuItem();
@@ -460,7 +460,7 @@ namespace LanveNix
             layoutRefresh.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 50F));
             layoutRefresh.Controls.Add(buttonLicenseDeactivate, 2, 0);
             layoutRefresh.Controls.Add(panelHeader, 1, 1);
-            layoutRefresh.Controls.Add(buttonAddEcu, 1, 2);
+            layoutRefresh.Controls.Add(buttonLoadLicenseFile, 1, 2);
             layoutRefresh.Controls.Add(buttonLicenseActivate, 2, 2);
             layoutRefresh.Controls.Add(buttonRefresh, 0, 2);
             layoutRefresh.Controls.Add(labelLicenseStatus, 2, 1);
@@ -597,16 +597,16 @@ namespace LanveNix
             pictureLogo.TabIndex = 0;
             pictureLogo.TabStop = false;
             // btYes
-            buttonAddEcu.Dock = System.Windows.Forms.DockStyle.Fill;
-            buttonAddEcu.FlatAppearance.MouseOverBackColor = System.Drawing.Color.Yellow;
-            buttonAddEcu.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            buttonAddEcu.Location = new System.Drawing.Point(169, 463);
-            buttonAddEcu.Name = "btYes";
-            buttonAddEcu.Size = new System.Drawing.Size(444, 24);
-            buttonAddEcu.TabIndex = 11;
-            buttonAddEcu.Text = "Yes";
-            buttonAddEcu.UseVisualStyleBackColor = true;
-            buttonAddEcu.Click += OpenFileMenuClick;
+            buttonLoadLicenseFile.Dock = System.Windows.Forms.DockStyle.Fill;
+            buttonLoadLicenseFile.FlatAppearance.MouseOverBackColor = System.Drawing.Color.Yellow;
+            buttonLoadLicenseFile.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            buttonLoadLicenseFile.Location = new System.Drawing.Point(169, 463);
+            buttonLoadLicenseFile.Name = "btYes";
+            buttonLoadLicenseFile.Size = new System.Drawing.Size(444, 24);
+            buttonLoadLicenseFile.TabIndex = 11;
+            buttonLoadLicenseFile.Text = "Yes";
+            buttonLoadLicenseFile.UseVisualStyleBackColor = true;
+            buttonLoadLicenseFile.Click += OpenFileMenuClick;
             // btPass
             buttonLicenseActivate.Dock = System.Windows.Forms.DockStyle.Fill;
             buttonLicenseActivate.FlatAppearance.MouseOverBackColor = System.Drawing.Color.Yellow;
@@ -657,14 +657,14 @@ namespace LanveNix
             mainLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 58.21001F));
             mainLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 41.78999F));
             mainLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 274F));
-            mainLayout.Controls.Add(labelSource, 0, 2);
-            mainLayout.Controls.Add(labelCaptionOne, 1, 0);
-            mainLayout.Controls.Add(labelCaptionTwo, 0, 0);
+            mainLayout.Controls.Add(labelProject, 0, 2);
+            mainLayout.Controls.Add(labelSimulationView, 1, 0);
+            mainLayout.Controls.Add(labelNetworkView, 0, 0);
             mainLayout.Controls.Add(macroPanel, 2, 2);
             mainLayout.Controls.Add(splitMain, 0, 3);
             mainLayout.Controls.Add(layoutButtons, 0, 4);
             mainLayout.Controls.Add(layoutTrace, 1, 1);
-            mainLayout.Controls.Add(checkBoxEnable, 2, 0);
+            mainLayout.Controls.Add(checkBoxHexMode, 2, 0);
             mainLayout.Controls.Add(menuProprietary, 0, 1);
             mainLayout.Dock = System.Windows.Forms.DockStyle.Fill;
             mainLayout.Location = new System.Drawing.Point(0, 0);
@@ -679,35 +679,35 @@ namespace LanveNix
             mainLayout.Size = new System.Drawing.Size(1644, 675);
             mainLayout.TabIndex = 2;
             // label10
-            labelSource.Anchor = System.Windows.Forms.AnchorStyles.Left;
-            labelSource.AutoSize = true;
-            mainLayout.SetColumnSpan(labelSource, 2);
-            labelSource.Location = new System.Drawing.Point(3, 52);
-            labelSource.Name = "label10";
-            labelSource.Size = new System.Drawing.Size(158, 13);
-            labelSource.TabIndex = 11;
-            labelSource.Text = "Mouse over any element for help";
+            labelProject.Anchor = System.Windows.Forms.AnchorStyles.Left;
+            labelProject.AutoSize = true;
+            mainLayout.SetColumnSpan(labelProject, 2);
+            labelProject.Location = new System.Drawing.Point(3, 52);
+            labelProject.Name = "label10";
+            labelProject.Size = new System.Drawing.Size(158, 13);
+            labelProject.TabIndex = 11;
+            labelProject.Text = "Mouse over any element for help";
             // zaltarixLabelError
-            labelCaptionOne.Anchor = System.Windows.Forms.AnchorStyles.None;
-            labelCaptionOne.AutoSize = true;
-            labelCaptionOne.ForeColor = System.Drawing.Color.Red;
-            labelCaptionOne.Location = new System.Drawing.Point(1004, 5);
-            labelCaptionOne.Name = "zaltarixLabelError";
-            labelCaptionOne.Size = new System.Drawing.Size(158, 13);
-            labelCaptionOne.TabIndex = 4;
-            labelCaptionOne.Text = "J1939 not ready, click to activate";
+            labelSimulationView.Anchor = System.Windows.Forms.AnchorStyles.None;
+            labelSimulationView.AutoSize = true;
+            labelSimulationView.ForeColor = System.Drawing.Color.Red;
+            labelSimulationView.Location = new System.Drawing.Point(1004, 5);
+            labelSimulationView.Name = "zaltarixLabelError";
+            labelSimulationView.Size = new System.Drawing.Size(158, 13);
+            labelSimulationView.TabIndex = 4;
+            labelSimulationView.Text = "J1939 not ready, click to activate";
             // label12
-            labelCaptionTwo.Anchor = System.Windows.Forms.AnchorStyles.None;
-            labelCaptionTwo.AutoSize = true;
-            labelCaptionTwo.ForeColor = System.Drawing.Color.Red;
-            labelCaptionTwo.Location = new System.Drawing.Point(351, 5);
-            labelCaptionTwo.Name = "label12";
-            labelCaptionTwo.Size = new System.Drawing.Size(95, 13);
-            labelCaptionTwo.TabIndex = 3;
-            labelCaptionTwo.Text = "Press any SPN key!";
+            labelNetworkView.Anchor = System.Windows.Forms.AnchorStyles.None;
+            labelNetworkView.AutoSize = true;
+            labelNetworkView.ForeColor = System.Drawing.Color.Red;
+            labelNetworkView.Location = new System.Drawing.Point(351, 5);
+            labelNetworkView.Name = "label12";
+            labelNetworkView.Size = new System.Drawing.Size(95, 13);
+            labelNetworkView.TabIndex = 3;
+            labelNetworkView.Text = "Press any SPN key!";
             // panel3
-            macroPanel.Controls.Add(buttonMacroUp);
-            macroPanel.Controls.Add(buttonMacroDown);
+            macroPanel.Controls.Add(buttonMoveTabRight);
+            macroPanel.Controls.Add(buttonMoveTabLeft);
             macroPanel.Dock = System.Windows.Forms.DockStyle.Fill;
             macroPanel.Location = new System.Drawing.Point(1369, 45);
             macroPanel.Margin = new System.Windows.Forms.Padding(0);
@@ -715,25 +715,25 @@ namespace LanveNix
             macroPanel.Size = new System.Drawing.Size(275, 27);
             macroPanel.TabIndex = 14;
             // btMainPage
-            buttonMacroUp.FlatAppearance.MouseOverBackColor = System.Drawing.Color.Yellow;
-            buttonMacroUp.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            buttonMacroUp.Location = new System.Drawing.Point(111, 2);
-            buttonMacroUp.Name = "btMainPage";
-            buttonMacroUp.Size = new System.Drawing.Size(110, 23);
-            buttonMacroUp.TabIndex = 10;
-            buttonMacroUp.Text = "Simulation Page";
-            buttonMacroUp.UseVisualStyleBackColor = true;
-            buttonMacroUp.Click += MoveTabRightClick;
+            buttonMoveTabRight.FlatAppearance.MouseOverBackColor = System.Drawing.Color.Yellow;
+            buttonMoveTabRight.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            buttonMoveTabRight.Location = new System.Drawing.Point(111, 2);
+            buttonMoveTabRight.Name = "btMainPage";
+            buttonMoveTabRight.Size = new System.Drawing.Size(110, 23);
+            buttonMoveTabRight.TabIndex = 10;
+            buttonMoveTabRight.Text = "Simulation Page";
+            buttonMoveTabRight.UseVisualStyleBackColor = true;
+            buttonMoveTabRight.Click += MoveTabRightClick;
             // pb_J1939_Help_For_This_Page
-            buttonMacroDown.FlatAppearance.MouseOverBackColor = System.Drawing.Color.Yellow;
-            buttonMacroDown.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            buttonMacroDown.Location = new System.Drawing.Point(2, 2);
-            buttonMacroDown.Name = "pb_J1939_Help_For_This_Page";
-            buttonMacroDown.Size = new System.Drawing.Size(110, 23);
-            buttonMacroDown.TabIndex = 9;
-            buttonMacroDown.Text = "J1939 Help ";
-            buttonMacroDown.UseVisualStyleBackColor = true;
-            buttonMacroDown.Click += MoveTabLeftClick;
+            buttonMoveTabLeft.FlatAppearance.MouseOverBackColor = System.Drawing.Color.Yellow;
+            buttonMoveTabLeft.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            buttonMoveTabLeft.Location = new System.Drawing.Point(2, 2);
+            buttonMoveTabLeft.Name = "pb_J1939_Help_For_This_Page";
+            buttonMoveTabLeft.Size = new System.Drawing.Size(110, 23);
+            buttonMoveTabLeft.TabIndex = 9;
+            buttonMoveTabLeft.Text = "J1939 Help ";
+            buttonMoveTabLeft.UseVisualStyleBackColor = true;
+            buttonMoveTabLeft.Click += MoveTabLeftClick;
             // splitContainer1
             splitMain.BackColor = System.Drawing.Color.Bisque;
             mainLayout.SetColumnSpan(splitMain, 3);
@@ -767,7 +767,7 @@ namespace LanveNix
             // panel20
             panelLeft.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             panelLeft.Controls.Add(comboSourceAddressA);
-            panelLeft.Controls.Add(comboSourceTypeAlt);
+            panelLeft.Controls.Add(comboBaudRate1);
             panelLeft.Controls.Add(labelSpn);
             panelLeft.Controls.Add(labelScale);
             panelLeft.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -786,9 +786,9 @@ namespace LanveNix
             comboSourceAddressA.TabIndex = 11;
             comboSourceAddressA.SelectedIndexChanged += OnAdapter1Selected;
             // combo_Offset_Addr
-            comboSourceTypeAlt.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            comboSourceTypeAlt.FormattingEnabled = true;
-            comboSourceTypeAlt.Items.AddRange(new object[] {
+            comboBaudRate1.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            comboBaudRate1.FormattingEnabled = true;
+            comboBaudRate1.Items.AddRange(new object[] {
             "80",
             "81",
             "82",
@@ -797,11 +797,11 @@ namespace LanveNix
             "85",
             "86",
             "87"});
-            comboSourceTypeAlt.Location = new System.Drawing.Point(414, 3);
-            comboSourceTypeAlt.Name = "combo_Offset_Addr";
-            comboSourceTypeAlt.Size = new System.Drawing.Size(55, 21);
-            comboSourceTypeAlt.TabIndex = 13;
-            comboSourceTypeAlt.SelectedIndexChanged += OnBaudRate1Changed;
+            comboBaudRate1.Location = new System.Drawing.Point(414, 3);
+            comboBaudRate1.Name = "combo_Offset_Addr";
+            comboBaudRate1.Size = new System.Drawing.Size(55, 21);
+            comboBaudRate1.TabIndex = 13;
+            comboBaudRate1.SelectedIndexChanged += OnBaudRate1Changed;
             // label1
             labelSpn.AutoSize = true;
             labelSpn.Location = new System.Drawing.Point(5, 7);
@@ -832,7 +832,7 @@ namespace LanveNix
             // panel19
             panelRight.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             panelRight.Controls.Add(comboSourceAddressB);
-            panelRight.Controls.Add(comboSourceType);
+            panelRight.Controls.Add(comboBaudRate2);
             panelRight.Controls.Add(labelOffset);
             panelRight.Controls.Add(labelPgn);
             panelRight.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -852,10 +852,10 @@ namespace LanveNix
             comboSourceAddressB.TabIndex = 12;
             comboSourceAddressB.SelectedIndexChanged += OnAdapter2Selected;
             // cb_Offset_Addr
-            comboSourceType.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            comboSourceType.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            comboSourceType.FormattingEnabled = true;
-            comboSourceType.Items.AddRange(new object[] {
+            comboBaudRate2.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            comboBaudRate2.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            comboBaudRate2.FormattingEnabled = true;
+            comboBaudRate2.Items.AddRange(new object[] {
             "80",
             "81",
             "82",
@@ -864,11 +864,11 @@ namespace LanveNix
             "85",
             "86",
             "87"});
-            comboSourceType.Location = new System.Drawing.Point(719, 3);
-            comboSourceType.Name = "cb_Offset_Addr";
-            comboSourceType.Size = new System.Drawing.Size(55, 21);
-            comboSourceType.TabIndex = 14;
-            comboSourceType.SelectedIndexChanged += OnBaudRate2Changed;
+            comboBaudRate2.Location = new System.Drawing.Point(719, 3);
+            comboBaudRate2.Name = "cb_Offset_Addr";
+            comboBaudRate2.Size = new System.Drawing.Size(55, 21);
+            comboBaudRate2.TabIndex = 14;
+            comboBaudRate2.SelectedIndexChanged += OnBaudRate2Changed;
             // label3
             labelOffset.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             labelOffset.AutoSize = true;
@@ -925,10 +925,10 @@ namespace LanveNix
             layoutSpnTransmit.Size = new System.Drawing.Size(820, 507);
             layoutSpnTransmit.TabIndex = 1;
             // panel17
-            panelSpnTransmit.Controls.Add(buttonDmUp);
-            panelSpnTransmit.Controls.Add(buttonDmDown);
-            panelSpnTransmit.Controls.Add(buttonSpnAdd);
-            panelSpnTransmit.Controls.Add(buttonSpnRemove);
+            panelSpnTransmit.Controls.Add(buttonMoveEcuUp);
+            panelSpnTransmit.Controls.Add(buttonMoveEcuDown);
+            panelSpnTransmit.Controls.Add(buttonAddEcu);
+            panelSpnTransmit.Controls.Add(buttonRemoveEcu);
             panelSpnTransmit.Dock = System.Windows.Forms.DockStyle.Fill;
             panelSpnTransmit.Location = new System.Drawing.Point(0, 477);
             panelSpnTransmit.Margin = new System.Windows.Forms.Padding(0);
@@ -936,44 +936,44 @@ namespace LanveNix
             panelSpnTransmit.Size = new System.Drawing.Size(161, 30);
             panelSpnTransmit.TabIndex = 34;
             // btStop_2
-            buttonDmUp.BackColor = System.Drawing.Color.White;
-            buttonDmUp.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            buttonDmUp.Location = new System.Drawing.Point(78, 4);
-            buttonDmUp.Name = "btStop_2";
-            buttonDmUp.Size = new System.Drawing.Size(45, 23);
-            buttonDmUp.TabIndex = 8;
-            buttonDmUp.Text = "Stop";
-            buttonDmUp.UseVisualStyleBackColor = false;
-            buttonDmUp.Click += OnMoveUpClick;
+            buttonMoveEcuUp.BackColor = System.Drawing.Color.White;
+            buttonMoveEcuUp.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            buttonMoveEcuUp.Location = new System.Drawing.Point(78, 4);
+            buttonMoveEcuUp.Name = "btStop_2";
+            buttonMoveEcuUp.Size = new System.Drawing.Size(45, 23);
+            buttonMoveEcuUp.TabIndex = 8;
+            buttonMoveEcuUp.Text = "Stop";
+            buttonMoveEcuUp.UseVisualStyleBackColor = false;
+            buttonMoveEcuUp.Click += OnMoveUpClick;
             // btStart_2
-            buttonDmDown.BackColor = System.Drawing.Color.White;
-            buttonDmDown.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            buttonDmDown.Location = new System.Drawing.Point(39, 4);
-            buttonDmDown.Name = "btStart_2";
-            buttonDmDown.Size = new System.Drawing.Size(40, 23);
-            buttonDmDown.TabIndex = 7;
-            buttonDmDown.Text = "Start";
-            buttonDmDown.UseVisualStyleBackColor = false;
-            buttonDmDown.Click += OnMoveDownClick;
+            buttonMoveEcuDown.BackColor = System.Drawing.Color.White;
+            buttonMoveEcuDown.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            buttonMoveEcuDown.Location = new System.Drawing.Point(39, 4);
+            buttonMoveEcuDown.Name = "btStart_2";
+            buttonMoveEcuDown.Size = new System.Drawing.Size(40, 23);
+            buttonMoveEcuDown.TabIndex = 7;
+            buttonMoveEcuDown.Text = "Start";
+            buttonMoveEcuDown.UseVisualStyleBackColor = false;
+            buttonMoveEcuDown.Click += OnMoveDownClick;
             // btDown_2
-            buttonSpnAdd.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            buttonSpnAdd.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            buttonSpnAdd.Location = new System.Drawing.Point(122, 4);
-            buttonSpnAdd.Name = "btDown_2";
-            buttonSpnAdd.Size = new System.Drawing.Size(36, 23);
-            buttonSpnAdd.TabIndex = 1;
-            buttonSpnAdd.Text = "4";
-            buttonSpnAdd.UseVisualStyleBackColor = true;
-            buttonSpnAdd.Click += OnAddEcuClick;
+            buttonAddEcu.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            buttonAddEcu.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            buttonAddEcu.Location = new System.Drawing.Point(122, 4);
+            buttonAddEcu.Name = "btDown_2";
+            buttonAddEcu.Size = new System.Drawing.Size(36, 23);
+            buttonAddEcu.TabIndex = 1;
+            buttonAddEcu.Text = "4";
+            buttonAddEcu.UseVisualStyleBackColor = true;
+            buttonAddEcu.Click += OnAddEcuClick;
             // btUp_2
-            buttonSpnRemove.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            buttonSpnRemove.Location = new System.Drawing.Point(4, 4);
-            buttonSpnRemove.Name = "btUp_2";
-            buttonSpnRemove.Size = new System.Drawing.Size(36, 23);
-            buttonSpnRemove.TabIndex = 0;
-            buttonSpnRemove.Text = "8";
-            buttonSpnRemove.UseVisualStyleBackColor = true;
-            buttonSpnRemove.Click += OnRemoveEcuClick;
+            buttonRemoveEcu.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            buttonRemoveEcu.Location = new System.Drawing.Point(4, 4);
+            buttonRemoveEcu.Name = "btUp_2";
+            buttonRemoveEcu.Size = new System.Drawing.Size(36, 23);
+            buttonRemoveEcu.TabIndex = 0;
+            buttonRemoveEcu.Text = "8";
+            buttonRemoveEcu.UseVisualStyleBackColor = true;
+            buttonRemoveEcu.Click += OnRemoveEcuClick;
             // lb_RX
             ecuListBox.DisplayMember = "DisplayName";
             ecuListBox.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -1103,9 +1103,9 @@ namespace LanveNix
             // panel1
             panelDmTransmit.BackColor = System.Drawing.Color.MistyRose;
             panelDmTransmit.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-            panelDmTransmit.Controls.Add(buttonDmAdd);
-            panelDmTransmit.Controls.Add(buttonDmRemove);
-            panelDmTransmit.Controls.Add(buttonDmEdit);
+            panelDmTransmit.Controls.Add(buttonEditEcu);
+            panelDmTransmit.Controls.Add(buttonEditNetworkMember);
+            panelDmTransmit.Controls.Add(buttonSendAddressClaimed);
             panelDmTransmit.Controls.Add(infoLabel);
             panelDmTransmit.Dock = System.Windows.Forms.DockStyle.Fill;
             panelDmTransmit.Location = new System.Drawing.Point(161, 0);
@@ -1114,41 +1114,41 @@ namespace LanveNix
             panelDmTransmit.Size = new System.Drawing.Size(659, 28);
             panelDmTransmit.TabIndex = 36;
             // btClean_2
-            buttonDmAdd.Anchor = System.Windows.Forms.AnchorStyles.Right;
-            buttonDmAdd.FlatAppearance.MouseOverBackColor = System.Drawing.Color.Yellow;
-            buttonDmAdd.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            buttonDmAdd.Location = new System.Drawing.Point(315, 2);
-            buttonDmAdd.Name = "btClean_2";
-            buttonDmAdd.Size = new System.Drawing.Size(64, 23);
-            buttonDmAdd.TabIndex = 20;
-            buttonDmAdd.Tag = "4";
-            buttonDmAdd.Text = " Remove";
-            buttonDmAdd.UseVisualStyleBackColor = true;
-            buttonDmAdd.Click += OnEditEcuClick;
+            buttonEditEcu.Anchor = System.Windows.Forms.AnchorStyles.Right;
+            buttonEditEcu.FlatAppearance.MouseOverBackColor = System.Drawing.Color.Yellow;
+            buttonEditEcu.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            buttonEditEcu.Location = new System.Drawing.Point(315, 2);
+            buttonEditEcu.Name = "btClean_2";
+            buttonEditEcu.Size = new System.Drawing.Size(64, 23);
+            buttonEditEcu.TabIndex = 20;
+            buttonEditEcu.Tag = "4";
+            buttonEditEcu.Text = " Remove";
+            buttonEditEcu.UseVisualStyleBackColor = true;
+            buttonEditEcu.Click += OnEditEcuClick;
             // btClean
-            buttonDmRemove.Anchor = System.Windows.Forms.AnchorStyles.Right;
-            buttonDmRemove.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            buttonDmRemove.ForeColor = System.Drawing.Color.Black;
-            buttonDmRemove.Location = new System.Drawing.Point(518, 2);
-            buttonDmRemove.Name = "btClean";
-            buttonDmRemove.Size = new System.Drawing.Size(135, 21);
-            buttonDmRemove.TabIndex = 19;
-            buttonDmRemove.Tag = "0";
-            buttonDmRemove.Text = "Clean Transmitter List";
-            buttonDmRemove.UseVisualStyleBackColor = true;
-            buttonDmRemove.Click += OnEditNetworkMemberClick;
+            buttonEditNetworkMember.Anchor = System.Windows.Forms.AnchorStyles.Right;
+            buttonEditNetworkMember.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            buttonEditNetworkMember.ForeColor = System.Drawing.Color.Black;
+            buttonEditNetworkMember.Location = new System.Drawing.Point(518, 2);
+            buttonEditNetworkMember.Name = "btClean";
+            buttonEditNetworkMember.Size = new System.Drawing.Size(135, 21);
+            buttonEditNetworkMember.TabIndex = 19;
+            buttonEditNetworkMember.Tag = "0";
+            buttonEditNetworkMember.Text = "Clean Transmitter List";
+            buttonEditNetworkMember.UseVisualStyleBackColor = true;
+            buttonEditNetworkMember.Click += OnEditNetworkMemberClick;
             // btSave_Transmitter_2
-            buttonDmEdit.Anchor = System.Windows.Forms.AnchorStyles.Right;
-            buttonDmEdit.FlatAppearance.MouseOverBackColor = System.Drawing.Color.Yellow;
-            buttonDmEdit.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            buttonDmEdit.Location = new System.Drawing.Point(382, 2);
-            buttonDmEdit.Name = "btSave_Transmitter_2";
-            buttonDmEdit.Size = new System.Drawing.Size(133, 23);
-            buttonDmEdit.TabIndex = 10;
-            buttonDmEdit.Tag = "4";
-            buttonDmEdit.Text = "Save All";
-            buttonDmEdit.UseVisualStyleBackColor = true;
-            buttonDmEdit.Click += SendAddressClaimedClick;
+            buttonSendAddressClaimed.Anchor = System.Windows.Forms.AnchorStyles.Right;
+            buttonSendAddressClaimed.FlatAppearance.MouseOverBackColor = System.Drawing.Color.Yellow;
+            buttonSendAddressClaimed.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            buttonSendAddressClaimed.Location = new System.Drawing.Point(382, 2);
+            buttonSendAddressClaimed.Name = "btSave_Transmitter_2";
+            buttonSendAddressClaimed.Size = new System.Drawing.Size(133, 23);
+            buttonSendAddressClaimed.TabIndex = 10;
+            buttonSendAddressClaimed.Tag = "4";
+            buttonSendAddressClaimed.Text = "Save All";
+            buttonSendAddressClaimed.UseVisualStyleBackColor = true;
+            buttonSendAddressClaimed.Click += SendAddressClaimedClick;
             // label5
             infoLabel.Anchor = System.Windows.Forms.AnchorStyles.Left;
             infoLabel.AutoSize = true;
@@ -1296,7 +1296,7 @@ namespace LanveNix
             layoutButtons.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 50F));
             layoutButtons.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 611F));
             layoutButtons.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 50F));
-            layoutButtons.Controls.Add(buttonStartTrace, 0, 0);
+            layoutButtons.Controls.Add(buttonLoadDefaultConfiguration, 0, 0);
             layoutButtons.Controls.Add(footerPanel, 1, 0);
             layoutButtons.Dock = System.Windows.Forms.DockStyle.Fill;
             layoutButtons.Location = new System.Drawing.Point(3, 647);
@@ -1306,24 +1306,24 @@ namespace LanveNix
             layoutButtons.Size = new System.Drawing.Size(1638, 25);
             layoutButtons.TabIndex = 16;
             // button6
-            buttonStartTrace.BackColor = System.Drawing.Color.Gold;
-            buttonStartTrace.FlatAppearance.MouseOverBackColor = System.Drawing.Color.Yellow;
-            buttonStartTrace.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            buttonStartTrace.Location = new System.Drawing.Point(0, 0);
-            buttonStartTrace.Margin = new System.Windows.Forms.Padding(0);
-            buttonStartTrace.Name = "button6";
-            buttonStartTrace.Size = new System.Drawing.Size(117, 23);
-            buttonStartTrace.TabIndex = 21;
-            buttonStartTrace.Text = "Copy to clipboard";
-            buttonStartTrace.UseVisualStyleBackColor = false;
-            buttonStartTrace.Click += ExecuteCommandClick;
+            buttonLoadDefaultConfiguration.BackColor = System.Drawing.Color.Gold;
+            buttonLoadDefaultConfiguration.FlatAppearance.MouseOverBackColor = System.Drawing.Color.Yellow;
+            buttonLoadDefaultConfiguration.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            buttonLoadDefaultConfiguration.Location = new System.Drawing.Point(0, 0);
+            buttonLoadDefaultConfiguration.Margin = new System.Windows.Forms.Padding(0);
+            buttonLoadDefaultConfiguration.Name = "button6";
+            buttonLoadDefaultConfiguration.Size = new System.Drawing.Size(117, 23);
+            buttonLoadDefaultConfiguration.TabIndex = 21;
+            buttonLoadDefaultConfiguration.Text = "Copy to clipboard";
+            buttonLoadDefaultConfiguration.UseVisualStyleBackColor = false;
+            buttonLoadDefaultConfiguration.Click += ExecuteCommandClick;
             // panel8
             footerPanel.BackColor = System.Drawing.Color.White;
-            footerPanel.Controls.Add(buttonEditEcu);
-            footerPanel.Controls.Add(buttonRemoveEcu);
-            footerPanel.Controls.Add(buttonApply);
-            footerPanel.Controls.Add(buttonPrimary);
-            footerPanel.Controls.Add(buttonSecondary);
+            footerPanel.Controls.Add(buttonHelp);
+            footerPanel.Controls.Add(buttonShowMacroBuilder);
+            footerPanel.Controls.Add(buttonExit);
+            footerPanel.Controls.Add(buttonOpen);
+            footerPanel.Controls.Add(buttonSave);
             footerPanel.Dock = System.Windows.Forms.DockStyle.Fill;
             footerPanel.Location = new System.Drawing.Point(513, 0);
             footerPanel.Margin = new System.Windows.Forms.Padding(0);
@@ -1331,58 +1331,58 @@ namespace LanveNix
             footerPanel.Size = new System.Drawing.Size(611, 25);
             footerPanel.TabIndex = 5;
             // button13
-            buttonEditEcu.FlatAppearance.MouseOverBackColor = System.Drawing.Color.Yellow;
-            buttonEditEcu.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            buttonEditEcu.Location = new System.Drawing.Point(4, 0);
-            buttonEditEcu.Name = "button13";
-            buttonEditEcu.Size = new System.Drawing.Size(117, 23);
-            buttonEditEcu.TabIndex = 20;
-            buttonEditEcu.Text = "Confirmation";
-            buttonEditEcu.UseVisualStyleBackColor = true;
-            buttonEditEcu.Click += ShowHelpClick;
+            buttonHelp.FlatAppearance.MouseOverBackColor = System.Drawing.Color.Yellow;
+            buttonHelp.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            buttonHelp.Location = new System.Drawing.Point(4, 0);
+            buttonHelp.Name = "button13";
+            buttonHelp.Size = new System.Drawing.Size(117, 23);
+            buttonHelp.TabIndex = 20;
+            buttonHelp.Text = "Confirmation";
+            buttonHelp.UseVisualStyleBackColor = true;
+            buttonHelp.Click += ShowHelpClick;
             // button8
-            buttonRemoveEcu.BackColor = System.Drawing.Color.Violet;
-            buttonRemoveEcu.FlatAppearance.MouseOverBackColor = System.Drawing.Color.Yellow;
-            buttonRemoveEcu.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            buttonRemoveEcu.ForeColor = System.Drawing.Color.Black;
-            buttonRemoveEcu.Location = new System.Drawing.Point(490, 0);
-            buttonRemoveEcu.Name = "button8";
-            buttonRemoveEcu.Size = new System.Drawing.Size(117, 23);
-            buttonRemoveEcu.TabIndex = 19;
-            buttonRemoveEcu.Text = "Reset Transmitter";
-            buttonRemoveEcu.UseVisualStyleBackColor = false;
-            buttonRemoveEcu.Click += ShowMacroWindowMenuClick;
+            buttonShowMacroBuilder.BackColor = System.Drawing.Color.Violet;
+            buttonShowMacroBuilder.FlatAppearance.MouseOverBackColor = System.Drawing.Color.Yellow;
+            buttonShowMacroBuilder.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            buttonShowMacroBuilder.ForeColor = System.Drawing.Color.Black;
+            buttonShowMacroBuilder.Location = new System.Drawing.Point(490, 0);
+            buttonShowMacroBuilder.Name = "button8";
+            buttonShowMacroBuilder.Size = new System.Drawing.Size(117, 23);
+            buttonShowMacroBuilder.TabIndex = 19;
+            buttonShowMacroBuilder.Text = "Reset Transmitter";
+            buttonShowMacroBuilder.UseVisualStyleBackColor = false;
+            buttonShowMacroBuilder.Click += ShowMacroWindowMenuClick;
             // button10
-            buttonApply.BackColor = System.Drawing.Color.MistyRose;
-            buttonApply.FlatAppearance.MouseOverBackColor = System.Drawing.Color.Yellow;
-            buttonApply.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            buttonApply.Location = new System.Drawing.Point(126, 0);
-            buttonApply.Name = "button10";
-            buttonApply.Size = new System.Drawing.Size(117, 23);
-            buttonApply.TabIndex = 10;
-            buttonApply.Text = "Clean";
-            buttonApply.UseVisualStyleBackColor = false;
-            buttonApply.Click += ExitClick;
+            buttonExit.BackColor = System.Drawing.Color.MistyRose;
+            buttonExit.FlatAppearance.MouseOverBackColor = System.Drawing.Color.Yellow;
+            buttonExit.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            buttonExit.Location = new System.Drawing.Point(126, 0);
+            buttonExit.Name = "button10";
+            buttonExit.Size = new System.Drawing.Size(117, 23);
+            buttonExit.TabIndex = 10;
+            buttonExit.Text = "Clean";
+            buttonExit.UseVisualStyleBackColor = false;
+            buttonExit.Click += ExitClick;
             // button7
-            buttonPrimary.FlatAppearance.MouseOverBackColor = System.Drawing.Color.Yellow;
-            buttonPrimary.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            buttonPrimary.Location = new System.Drawing.Point(368, 0);
-            buttonPrimary.Name = "button7";
-            buttonPrimary.Size = new System.Drawing.Size(117, 23);
-            buttonPrimary.TabIndex = 8;
-            buttonPrimary.Text = "Clean attributes";
-            buttonPrimary.UseVisualStyleBackColor = true;
-            buttonPrimary.Click += OpenConfigurationClick;
+            buttonOpen.FlatAppearance.MouseOverBackColor = System.Drawing.Color.Yellow;
+            buttonOpen.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            buttonOpen.Location = new System.Drawing.Point(368, 0);
+            buttonOpen.Name = "button7";
+            buttonOpen.Size = new System.Drawing.Size(117, 23);
+            buttonOpen.TabIndex = 8;
+            buttonOpen.Text = "Clean attributes";
+            buttonOpen.UseVisualStyleBackColor = true;
+            buttonOpen.Click += OpenConfigurationClick;
             // button11
-            buttonSecondary.FlatAppearance.MouseOverBackColor = System.Drawing.Color.Yellow;
-            buttonSecondary.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            buttonSecondary.Location = new System.Drawing.Point(246, 0);
-            buttonSecondary.Name = "button11";
-            buttonSecondary.Size = new System.Drawing.Size(117, 23);
-            buttonSecondary.TabIndex = 7;
-            buttonSecondary.Text = "Clean all";
-            buttonSecondary.UseVisualStyleBackColor = true;
-            buttonSecondary.Click += OnSaveConfigurationClick;
+            buttonSave.FlatAppearance.MouseOverBackColor = System.Drawing.Color.Yellow;
+            buttonSave.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            buttonSave.Location = new System.Drawing.Point(246, 0);
+            buttonSave.Name = "button11";
+            buttonSave.Size = new System.Drawing.Size(117, 23);
+            buttonSave.TabIndex = 7;
+            buttonSave.Text = "Clean all";
+            buttonSave.UseVisualStyleBackColor = true;
+            buttonSave.Click += OnSaveConfigurationClick;
             // tableLayoutPanel1
             layoutTrace.BackColor = System.Drawing.Color.White;
             layoutTrace.ColumnCount = 4;
@@ -1484,7 +1484,7 @@ namespace LanveNix
             menuMain.BackColor = System.Drawing.Color.LightCyan;
             menuMain.Dock = System.Windows.Forms.DockStyle.Fill;
             menuMain.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            menuFile});
+            menuAllEcus});
             menuMain.Location = new System.Drawing.Point(623, 1);
             menuMain.Margin = new System.Windows.Forms.Padding(1);
             menuMain.Name = "menuStrip1";
@@ -1492,106 +1492,106 @@ namespace LanveNix
             menuMain.TabIndex = 13;
             menuMain.Text = "menuStrip3";
             // fake_DM_Answers
-            menuFile.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            menuEdit,
-            menuView,
+            menuAllEcus.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            menuItemToggleAllSpn,
+            menuItemToggleAllDtc,
             separatorOne,
-            menuTools,
-            menuHelp,
+            menuItemEnableSpnTx,
+            menuItemEnableDmTx,
             separatorTwo,
-            menuItemOpen,
-            menuItemSave,
+            menuItemDisableSpnTx,
+            menuItemDisableDmTx,
             separatorThree,
-            menuItemRecent,
-            comboRecentFiles,
+            menuItemLoadSpnSettings,
+            comboSpnSettingsEcu,
             separatorFour,
-            menuItemAdapter,
-            comboAdapterSelect,
+            menuItemLoadDmSettings,
+            comboDmSettingsEcu,
             separatorFive});
-            menuFile.Name = "fake_DM_Answers";
-            menuFile.Size = new System.Drawing.Size(157, 16);
-            menuFile.Text = "Allow DM answers from...";
+            menuAllEcus.Name = "fake_DM_Answers";
+            menuAllEcus.Size = new System.Drawing.Size(157, 16);
+            menuAllEcus.Text = "Allow DM answers from...";
             // cb_sendboth_DM24
-            menuEdit.Name = "cb_sendboth_DM24";
-            menuEdit.Size = new System.Drawing.Size(347, 22);
-            menuEdit.Text = "Send both  -  DM24 and DM20 (predefined transmitter)";
-            menuEdit.Click += OnToggleAllSpnClick;
+            menuItemToggleAllSpn.Name = "cb_sendboth_DM24";
+            menuItemToggleAllSpn.Size = new System.Drawing.Size(347, 22);
+            menuItemToggleAllSpn.Text = "Send both  -  DM24 and DM20 (predefined transmitter)";
+            menuItemToggleAllSpn.Click += OnToggleAllSpnClick;
             // cb_sendDM24_DM20
-            menuView.Name = "cb_sendDM24_DM20";
-            menuView.Size = new System.Drawing.Size(347, 22);
-            menuView.Text = "Send DM24 (auxiliary) ONLY";
-            menuView.Click += OnToggleAllDtcClick;
+            menuItemToggleAllDtc.Name = "cb_sendDM24_DM20";
+            menuItemToggleAllDtc.Size = new System.Drawing.Size(347, 22);
+            menuItemToggleAllDtc.Text = "Send DM24 (auxiliary) ONLY";
+            menuItemToggleAllDtc.Click += OnToggleAllDtcClick;
             // toolStripSeparator4
             separatorOne.Name = "toolStripSeparator4";
             separatorOne.Size = new System.Drawing.Size(344, 6);
             // cb_sendboth_Power
-            menuTools.Name = "cb_sendboth_Power";
-            menuTools.Size = new System.Drawing.Size(347, 22);
-            menuTools.Text = "Send both - Power flooding ON and predefined transmitter";
-            menuTools.Click += OnEnableSpnTxClick;
+            menuItemEnableSpnTx.Name = "cb_sendboth_Power";
+            menuItemEnableSpnTx.Size = new System.Drawing.Size(347, 22);
+            menuItemEnableSpnTx.Text = "Send both - Power flooding ON and predefined transmitter";
+            menuItemEnableSpnTx.Click += OnEnableSpnTxClick;
             // cb_SendPowerFlood_Only
-            menuHelp.Name = "cb_SendPowerFlood_Only";
-            menuHelp.Size = new System.Drawing.Size(347, 22);
-            menuHelp.Text = "Send Power Flooding ON ONLY";
-            menuHelp.Click += OnEnableDmTxClick;
+            menuItemEnableDmTx.Name = "cb_SendPowerFlood_Only";
+            menuItemEnableDmTx.Size = new System.Drawing.Size(347, 22);
+            menuItemEnableDmTx.Text = "Send Power Flooding ON ONLY";
+            menuItemEnableDmTx.Click += OnEnableDmTxClick;
             // toolStripSeparator5
             separatorTwo.Name = "toolStripSeparator5";
             separatorTwo.Size = new System.Drawing.Size(344, 6);
             // cb_sendboth_NoAnswers
-            menuItemOpen.Name = "cb_sendboth_NoAnswers";
-            menuItemOpen.Size = new System.Drawing.Size(347, 22);
-            menuItemOpen.Text = "Send both - No answers and predefined transmitter";
-            menuItemOpen.Click += OnDisableSpnTxClick;
+            menuItemDisableSpnTx.Name = "cb_sendboth_NoAnswers";
+            menuItemDisableSpnTx.Size = new System.Drawing.Size(347, 22);
+            menuItemDisableSpnTx.Text = "Send both - No answers and predefined transmitter";
+            menuItemDisableSpnTx.Click += OnDisableSpnTxClick;
             // cb_SendNoAnswers_Only
-            menuItemSave.Name = "cb_SendNoAnswers_Only";
-            menuItemSave.Size = new System.Drawing.Size(347, 22);
-            menuItemSave.Text = "Send No answers ONLY";
-            menuItemSave.Click += OnDisableDmTxClick;
+            menuItemDisableDmTx.Name = "cb_SendNoAnswers_Only";
+            menuItemDisableDmTx.Size = new System.Drawing.Size(347, 22);
+            menuItemDisableDmTx.Text = "Send No answers ONLY";
+            menuItemDisableDmTx.Click += OnDisableDmTxClick;
             // toolStripSeparator8
             separatorThree.Name = "toolStripSeparator8";
             separatorThree.Size = new System.Drawing.Size(344, 6);
             // cb_sendboth_Active
-            menuItemRecent.ForeColor = System.Drawing.Color.ForestGreen;
-            menuItemRecent.Name = "cb_sendboth_Active";
-            menuItemRecent.Size = new System.Drawing.Size(347, 22);
-            menuItemRecent.Text = "Send both - Forced DM variation and predefined transmitter";
-            menuItemRecent.Click += OnLoadSpnSettingsClick;
+            menuItemLoadSpnSettings.ForeColor = System.Drawing.Color.ForestGreen;
+            menuItemLoadSpnSettings.Name = "cb_sendboth_Active";
+            menuItemLoadSpnSettings.Size = new System.Drawing.Size(347, 22);
+            menuItemLoadSpnSettings.Text = "Send both - Forced DM variation and predefined transmitter";
+            menuItemLoadSpnSettings.Click += OnLoadSpnSettingsClick;
             // cb_variation_Active
-            comboRecentFiles.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            comboRecentFiles.FlatStyle = System.Windows.Forms.FlatStyle.Standard;
-            comboRecentFiles.Items.AddRange(new object[] {
+            comboSpnSettingsEcu.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            comboSpnSettingsEcu.FlatStyle = System.Windows.Forms.FlatStyle.Standard;
+            comboSpnSettingsEcu.Items.AddRange(new object[] {
             "Variation 1 - L1 only",
             "Variation 2 - L2 only"});
-            comboRecentFiles.Name = "cb_variation_Active";
-            comboRecentFiles.Size = new System.Drawing.Size(196, 23);
+            comboSpnSettingsEcu.Name = "cb_variation_Active";
+            comboSpnSettingsEcu.Size = new System.Drawing.Size(196, 23);
             // toolStripSeparator7
             separatorFour.Name = "toolStripSeparator7";
             separatorFour.Size = new System.Drawing.Size(344, 6);
             // cb_sendboth_Previous
-            menuItemAdapter.ForeColor = System.Drawing.Color.RoyalBlue;
-            menuItemAdapter.Name = "cb_sendboth_Previous";
-            menuItemAdapter.Size = new System.Drawing.Size(347, 22);
-            menuItemAdapter.Text = "Send both - Forced previous variation and predefined transmitter";
-            menuItemAdapter.Click += OnLoadDmSettingsClick;
+            menuItemLoadDmSettings.ForeColor = System.Drawing.Color.RoyalBlue;
+            menuItemLoadDmSettings.Name = "cb_sendboth_Previous";
+            menuItemLoadDmSettings.Size = new System.Drawing.Size(347, 22);
+            menuItemLoadDmSettings.Text = "Send both - Forced previous variation and predefined transmitter";
+            menuItemLoadDmSettings.Click += OnLoadDmSettingsClick;
             // cb_variation_Previous
-            comboAdapterSelect.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            comboAdapterSelect.FlatStyle = System.Windows.Forms.FlatStyle.Standard;
-            comboAdapterSelect.Name = "cb_variation_Previous";
-            comboAdapterSelect.Size = new System.Drawing.Size(196, 23);
+            comboDmSettingsEcu.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            comboDmSettingsEcu.FlatStyle = System.Windows.Forms.FlatStyle.Standard;
+            comboDmSettingsEcu.Name = "cb_variation_Previous";
+            comboDmSettingsEcu.Size = new System.Drawing.Size(196, 23);
             // toolStripSeparator6
             separatorFive.Name = "toolStripSeparator6";
             separatorFive.Size = new System.Drawing.Size(344, 6);
             // cbTraceMode
-            checkBoxEnable.Anchor = System.Windows.Forms.AnchorStyles.Right;
-            checkBoxEnable.AutoSize = true;
-            checkBoxEnable.CheckAlign = System.Drawing.ContentAlignment.MiddleRight;
-            checkBoxEnable.Location = new System.Drawing.Point(1461, 3);
-            checkBoxEnable.Name = "cbTraceMode";
-            checkBoxEnable.Size = new System.Drawing.Size(180, 17);
-            checkBoxEnable.TabIndex = 18;
-            checkBoxEnable.Text = "Trace ON (Needs restart)";
-            checkBoxEnable.UseVisualStyleBackColor = true;
-            checkBoxEnable.CheckedChanged += HexaModeCheckedChanged;
+            checkBoxHexMode.Anchor = System.Windows.Forms.AnchorStyles.Right;
+            checkBoxHexMode.AutoSize = true;
+            checkBoxHexMode.CheckAlign = System.Drawing.ContentAlignment.MiddleRight;
+            checkBoxHexMode.Location = new System.Drawing.Point(1461, 3);
+            checkBoxHexMode.Name = "cbTraceMode";
+            checkBoxHexMode.Size = new System.Drawing.Size(180, 17);
+            checkBoxHexMode.TabIndex = 18;
+            checkBoxHexMode.Text = "Trace ON (Needs restart)";
+            checkBoxHexMode.UseVisualStyleBackColor = true;
+            checkBoxHexMode.CheckedChanged += HexaModeCheckedChanged;
             // menuStrip4
             menuProprietary.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             menuItemProprietaryA});

@@ -70,19 +70,19 @@ namespace LanveNix
         private TableLayoutPanel mainLayout;
         private TabControl innerTabs;
         private TabPage tabDataDefinitions;
-        private Label labelCaptionOne;
-        private Label labelCaptionTwo;
+        private Label labelSimulationView;
+        private Label labelNetworkView;
         private Zaltarix_J1939_Controller controller;
         private Panel footerPanel;
-        private Button buttonPrimary;
-        private Button buttonSecondary;
+        private Button buttonOpen;
+        private Button buttonSave;
         private TableLayoutPanel buttonLayout;
-        private Button buttonApply;
-        private Label labelSource;
+        private Button buttonExit;
+        private Label labelProject;
         private ComboBox comboSourceAddressA;
         private ComboBox comboSourceAddressB;
-        private ComboBox comboSourceType;
-        private ComboBox comboSourceTypeAlt;
+        private ComboBox comboBaudRate2;
+        private ComboBox comboBaudRate1;
         private Label labelPgn;
         private Label labelSpn;
         private Label labelOffset;
@@ -92,11 +92,11 @@ namespace LanveNix
         private ZaltarixAdaptersComponent adaptersComponent;
         private TabPage tabAdapters;
         private MenuStrip menuMain;
-        private ToolStripMenuItem menuFile;
-        private ToolStripMenuItem menuEdit;
-        private ToolStripMenuItem menuView;
-        private ToolStripMenuItem menuTools;
-        private ToolStripMenuItem menuHelp;
+        private ToolStripMenuItem menuAllEcus;
+        private ToolStripMenuItem menuItemToggleAllSpn;
+        private ToolStripMenuItem menuItemToggleAllDtc;
+        private ToolStripMenuItem menuItemEnableSpnTx;
+        private ToolStripMenuItem menuItemEnableDmTx;
         private Zaltarix_Undocumented_Data undocumentedData;
         private TabPage tabUndocumented;
         private Label labelFilePath;
@@ -107,27 +107,27 @@ namespace LanveNix
         private Button buttonRefresh;
         private TableLayoutPanel layoutRefresh;
         private Panel panelHeader;
-        private ToolStripMenuItem menuItemOpen;
-        private ToolStripMenuItem menuItemSave;
+        private ToolStripMenuItem menuItemDisableSpnTx;
+        private ToolStripMenuItem menuItemDisableDmTx;
         private ToolStripSeparator separatorOne;
         private ToolStripSeparator separatorTwo;
         private ToolStripSeparator separatorThree;
-        private ToolStripMenuItem menuItemRecent;
-        private ToolStripComboBox comboRecentFiles;
+        private ToolStripMenuItem menuItemLoadSpnSettings;
+        private ToolStripComboBox comboSpnSettingsEcu;
         private ToolStripSeparator separatorFour;
-        private ToolStripMenuItem menuItemAdapter;
-        private ToolStripComboBox comboAdapterSelect;
+        private ToolStripMenuItem menuItemLoadDmSettings;
+        private ToolStripComboBox comboDmSettingsEcu;
         private ToolStripSeparator separatorFive;
-        private Button buttonAddEcu;
-        private Button buttonRemoveEcu;
-        private Button buttonEditEcu;
+        private Button buttonLoadLicenseFile;
+        private Button buttonShowMacroBuilder;
+        private Button buttonHelp;
         private TabPage tabGauges;
         private Zaltarix_GaugesEditor gaugesEditor;
         private TabPage tabMacros;
         private Zaltarix_MacroButtonsEditor macroButtonsEditor;
         private Panel macroPanel;
-        private Button buttonMacroUp;
-        private Button buttonMacroDown;
+        private Button buttonMoveTabRight;
+        private Button buttonMoveTabLeft;
         private SplitContainer splitMain;
         private TableLayoutPanel layoutSplitLeft;
         private Panel panelLeft;
@@ -148,7 +148,7 @@ namespace LanveNix
         private Zaltarix_PGN_Player_Virtual pgnPlayer;
         private Zaltarix_J1939_Controller tracerController;
         private Zaltarix_PGN_Tracer_Virtual pgnTracer;
-        private Button buttonStartTrace;
+        private Button buttonLoadDefaultConfiguration;
         private TableLayoutPanel layoutTrace;
         private MenuStrip menuPlayer;
         private ToolStripMenuItem menuItemPlayerStart;
@@ -162,7 +162,7 @@ namespace LanveNix
         private ToolStripMenuItem menuItemTracerLoad;
         private ToolStripMenuItem menuItemTracerSave;
         private ToolStripMenuItem menuItemTracerOptions;
-        private CheckBox checkBoxEnable;
+        private CheckBox checkBoxHexMode;
         private Label labelTraceCount;
         private TextBox textBoxLicenseInfo;
         private Button buttonLicenseRefresh;
@@ -177,8 +177,8 @@ namespace LanveNix
         private TabPage tabSpnTransmit;
         private TableLayoutPanel layoutSpnTransmit;
         private Panel panelSpnTransmit;
-        private Button buttonSpnAdd;
-        private Button buttonSpnRemove;
+        private Button buttonAddEcu;
+        private Button buttonRemoveEcu;
         private ListBox ecuListBox;
         private TabControl mainTabControl;
         private TabPage tabSpnTransmitter;
@@ -187,14 +187,14 @@ namespace LanveNix
         private Zaltarix_DM_Transmitter dmTransmitter;
         private Zaltarix_J1939_MultiController multiController;
         private Panel panelDmTransmit;
-        private Button buttonDmAdd;
-        private Button buttonDmRemove;
-        private Button buttonDmEdit;
+        private Button buttonEditEcu;
+        private Button buttonEditNetworkMember;
+        private Button buttonSendAddressClaimed;
         private Label infoLabel;
-        private Button buttonDmUp;
-        private Button buttonDmDown;
-        private ZaltarixAdapterCAN_Base nullSpecAdapterOne = new ZaltarixAdapterCAN_Base((ZaltarixAdapterSpecification)null);
-        private ZaltarixAdapterCAN_Base nullSpecAdapterTwo = new ZaltarixAdapterCAN_Base((ZaltarixAdapterSpecification)null);
+        private Button buttonMoveEcuUp;
+        private Button buttonMoveEcuDown;
+        private ZaltarixAdapterCAN_Base nullSpecAdapterOne = new ZaltarixAdapterCAN_Base(null);
+        private ZaltarixAdapterCAN_Base nullSpecAdapterTwo = new ZaltarixAdapterCAN_Base(null);
         private string productKey = "<license-validation-key>";
         private string lastFilePath = "";
         private string lastSavedText = "";
@@ -243,19 +243,19 @@ namespace LanveNix
                 "Internal trace record"));            
 
             // Fill combo-boxes with detected adapters ...//
-            int itemRx = comboSourceAddressA.Items.Add(defaultCanAdapter);
+            comboSourceAddressA.Items.Add(defaultCanAdapter);
             // Both selectors list the internal trace record adapter first, so index 0 is always
             // that adapter, with the detected adapters after it in the same order in both lists.
-            int itemTx = comboSourceAddressB.Items.Add(defaultCanAdapter);
+            comboSourceAddressB.Items.Add(defaultCanAdapter);
 
             foreach (var item in adaptersComponent.ListOfAdapters)
             {
-                itemRx = comboSourceAddressA.Items.Add(item);
-                itemTx = comboSourceAddressB.Items.Add(item);
+                comboSourceAddressA.Items.Add(item);
+                comboSourceAddressB.Items.Add(item);
             }
 
             // The combo box must already hold at least three items, or setting this index throws.
-            comboSourceTypeAlt.SelectedIndex = 2;            
+            comboBaudRate1.SelectedIndex = 2;            
             // The workspace takes its source address from the main controller as set up by the
             // designer.
             simulationController.SourceAddress = controller.ControlSourceAddress;

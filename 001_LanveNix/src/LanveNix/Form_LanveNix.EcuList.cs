@@ -45,10 +45,10 @@ namespace LanveNix
 			if (fee.ShowDialog() == DialogResult.OK)
 			{
 				// The copy-settings boxes list the ECUs by name, so the new name replaces the old.
-				int k = comboRecentFiles.Items.IndexOf(ecuID.Name);
-				if (k >= 0) comboRecentFiles.Items[k] = fee.NameECU;
-				k = comboAdapterSelect.Items.IndexOf(ecuID.Name);
-				if (k >= 0) comboAdapterSelect.Items[k] = fee.NameECU;
+				int k = comboSpnSettingsEcu.Items.IndexOf(ecuID.Name);
+				if (k >= 0) comboSpnSettingsEcu.Items[k] = fee.NameECU;
+				k = comboDmSettingsEcu.Items.IndexOf(ecuID.Name);
+				if (k >= 0) comboDmSettingsEcu.Items[k] = fee.NameECU;
 				ecuID.Name = fee.NameECU;
 				ecuID.SourceAddress = fee.SourceAddress;
 				ecuID.SPN_Tx_Visible = fee.SPN_TX_Visible;
@@ -66,7 +66,7 @@ namespace LanveNix
 					multiController.TransmittedItemsFromString_XML_DM(ecuID.SourceAddress, ecuID.DTC_Collection_Out_string);
 				}
 				multiController.Set_NAME(ecuID.SourceAddress, ecuID.NetworMemberString);
-				ecuID.DisplayName = ecuID.Describe(checkBoxEnable.Checked);
+				ecuID.DisplayName = ecuID.Describe(checkBoxHexMode.Checked);
 				// Clearing DisplayMember and setting it again makes the list box re-read
 				// DisplayName. Setting the same value alone does not refresh the shown text.
 				// Under Mono the list shows it only once repainted.
@@ -97,14 +97,14 @@ namespace LanveNix
 				ecuID.DM_Tx_Visible = fee.DM_TX_Visible;
 				ecuID.TopColor = fee.TopColor;
 				ecuID.NetworMemberString = fee.NetworkMemberString;
-				ecuID.DisplayName = ecuID.Describe(checkBoxEnable.Checked);
+				ecuID.DisplayName = ecuID.Describe(checkBoxHexMode.Checked);
 				multiController.Add_SA(ecuID.SourceAddress);
 				multiController.Set_NAME(ecuID.SourceAddress, ecuID.NetworMemberString);
-				comboRecentFiles.Items.Add(ecuID.Name);
-				comboAdapterSelect.Items.Add(ecuID.Name);
+				comboSpnSettingsEcu.Items.Add(ecuID.Name);
+				comboDmSettingsEcu.Items.Add(ecuID.Name);
 				macroBuilder.AddEcu(ecuID.Name, ecuID.SourceAddress);
 				ecuList.Add(ecuID);
-				int i = ecuListBox.Items.Add(ecuID);
+				ecuListBox.Items.Add(ecuID);
 				// Add appends, so selecting the last entry shows the new unit.
 				ecuListBox.SelectedIndex = ecuListBox.Items.Count - 1;
 				this.mainTabControl.Enabled = true;
@@ -139,10 +139,10 @@ namespace LanveNix
 				{
 					// The address stays simulated while another listed ECU uses it.
 					if (!ecuList.Exists(x => x != currentItem && x.SourceAddress == currentItem.SourceAddress)) multiController.Remove_SA(currentItem.SourceAddress);
-					comboRecentFiles.Items.Remove(currentItem.Name);
-					comboAdapterSelect.Items.Remove(currentItem.Name);
+					comboSpnSettingsEcu.Items.Remove(currentItem.Name);
+					comboDmSettingsEcu.Items.Remove(currentItem.Name);
 				}
-				bool yup = ecuList.Remove(currentItem);
+				ecuList.Remove(currentItem);
 				ecuListBox.Items.Remove(currentItem);
 				// The first unit is made current and selected only when units remain.
 				if (ecuListBox.Items.Count > 0)
@@ -160,7 +160,7 @@ namespace LanveNix
 			ecuListBox.Items.Clear();
 			for(int i=0;i< ecuList.Count;i++)
             {
-				int j = ecuListBox.Items.Add(ecuList[i]);
+				ecuListBox.Items.Add(ecuList[i]);
             }
 		}
 

@@ -95,17 +95,15 @@ namespace LanveNix
             LoadConfiguration(true);
 
             // load ECUs in comboBoxes
-            comboRecentFiles.Items.Clear();
-            comboAdapterSelect.Items.Clear();
+            comboSpnSettingsEcu.Items.Clear();
+            comboDmSettingsEcu.Items.Clear();
             for (int index = 0; index < ecuList.Count; index++)
             {
-                int returnInt;
-
                 // add to comboBoxes controls
-                returnInt = comboRecentFiles.Items.Add(ecuList[index].Name);
+                comboSpnSettingsEcu.Items.Add(ecuList[index].Name);
                 // Both boxes list ECU names in ecuList order, so index i in either box matches
                 // ecuList[i].
-                returnInt = comboAdapterSelect.Items.Add(ecuList[index].Name);
+                comboDmSettingsEcu.Items.Add(ecuList[index].Name);
 
                 // Configure ECUs
                 macroBuilder.AddEcu(ecuList[index].Name, ecuList[index].SourceAddress);
@@ -113,10 +111,10 @@ namespace LanveNix
             // Both boxes were cleared above, so with no ECUs index 0 does not exist and nothing
             // is selected.
             macroBuilder.SelectECU(0);
-            if (comboRecentFiles.Items.Count > 0)
-                comboRecentFiles.SelectedIndex = 0;
-            if (comboAdapterSelect.Items.Count > 0)
-                comboAdapterSelect.SelectedIndex = 0;
+            if (comboSpnSettingsEcu.Items.Count > 0)
+                comboSpnSettingsEcu.SelectedIndex = 0;
+            if (comboDmSettingsEcu.Items.Count > 0)
+                comboDmSettingsEcu.SelectedIndex = 0;
 
             // load buttons
             SetOfMacros setOfMacros = macroBuilder.LoadMacroSet(simulationController.XmlNode_Macros);
@@ -137,7 +135,7 @@ namespace LanveNix
             proprietaryData.LoadData(simulationController.Proprietary);
 
             // Set title of controls file loaded
-            labelSource.Text = Resources.GetString("Loaded") + (String.IsNullOrEmpty(simulationController.Name) ? Resources.GetString("No_name") : simulationController.Name) + Resources.GetString("Loaded_from_file") + filename + Resources.GetString("doubleQuoteAfter");
+            labelProject.Text = Resources.GetString("Loaded") + (String.IsNullOrEmpty(simulationController.Name) ? Resources.GetString("No_name") : simulationController.Name) + Resources.GetString("Loaded_from_file") + filename + Resources.GetString("doubleQuoteAfter");
 
             // start gauges with start option activated
             if (simulationController.StartGauges)
@@ -200,7 +198,7 @@ namespace LanveNix
                 {
                     canAdapter.IsSelected = false;
                     canAdapter.ReceivedMessage -= new ZaltarixReceivedMessageDelegate(HandleAdapterOneMessage);
-                    bool ret = canAdapter.CloseAdapter();
+                    canAdapter.CloseAdapter();
                     adaptersComponent.CloseAdapter_1();
                     canAdapter = null;
                 }
@@ -209,7 +207,7 @@ namespace LanveNix
                 {
                     canAdapterAlternate.IsSelected = false;
                     canAdapterAlternate.ReceivedMessage -= new ZaltarixReceivedMessageDelegate(HandleAdapterTwoMessage);
-                    bool ret = canAdapterAlternate.CloseAdapter();
+                    canAdapterAlternate.CloseAdapter();
                     adaptersComponent.CloseAdapter_2();
                     canAdapterAlternate = null;
                 }
@@ -256,7 +254,7 @@ namespace LanveNix
                 // Stop splash
                 if (splashForm != null)
                 {
-                    if (true != splashForm.Disposing && true != splashForm.IsDisposed)
+                    if (!splashForm.Disposing && !splashForm.IsDisposed)
                     {
                         // Closes on the splash thread, also when its window is not shown yet
                         splashForm.CloseCurrentSplash();
@@ -304,17 +302,17 @@ namespace LanveNix
             int Baud;
 
             // Set baud in first connection
-            int.TryParse(comboSourceTypeAlt.SelectedItem.ToString(), out Baud);
+            int.TryParse(comboBaudRate1.SelectedItem.ToString(), out Baud);
             // The two baud boxes are kept on the same index because one baud rate is shared by
             // both adapters.
-            comboSourceType.SelectedIndex = comboSourceTypeAlt.SelectedIndex;
+            comboBaudRate2.SelectedIndex = comboBaudRate1.SelectedIndex;
 
             adaptersComponent.Bauds = Baud;
 
             // Assign adapter parameters in storing configuration
-            simulationController.Baud1 = comboSourceTypeAlt.SelectedItem.ToString();
+            simulationController.Baud1 = comboBaudRate1.SelectedItem.ToString();
             // Both stored bauds always get the same text, whichever box was changed.
-            simulationController.Baud2 = comboSourceTypeAlt.SelectedItem.ToString();
+            simulationController.Baud2 = comboBaudRate1.SelectedItem.ToString();
 
             // finish
             isInitialized = false;
@@ -334,16 +332,16 @@ namespace LanveNix
             int Baud;
 
             // Set baud in second connection
-            int.TryParse(comboSourceType.SelectedItem.ToString(), out Baud);
+            int.TryParse(comboBaudRate2.SelectedItem.ToString(), out Baud);
             // This mirrors the first box, as in OnBaudRate1Changed. The flag set above stops the
             // mirror from bouncing back.
-            comboSourceTypeAlt.SelectedIndex = comboSourceType.SelectedIndex;
+            comboBaudRate1.SelectedIndex = comboBaudRate2.SelectedIndex;
 
             adaptersComponent.Bauds = Baud;
 
             // Assign adapter parameters in storing configuration
-            simulationController.Baud1 = comboSourceType.SelectedItem.ToString();
-            simulationController.Baud2 = comboSourceType.SelectedItem.ToString();
+            simulationController.Baud1 = comboBaudRate2.SelectedItem.ToString();
+            simulationController.Baud2 = comboBaudRate2.SelectedItem.ToString();
 
             // finish
             isInitialized = false;
@@ -361,10 +359,10 @@ namespace LanveNix
                 // The handler is removed before closing so no message reaches this form from a
                 // released adapter. Removing a handler that was never added does nothing.
                 canAdapter.ReceivedMessage -= new ZaltarixReceivedMessageDelegate(HandleAdapterOneMessage);
-                bool ret = canAdapter.CloseAdapter();
+                canAdapter.CloseAdapter();
                 // The adapter being released goes back into the second list so it can be picked
                 // there again.
-                int mret = comboSourceAddressB.Items.Add(canAdapter);
+                comboSourceAddressB.Items.Add(canAdapter);
                 adaptersComponent.CloseAdapter_1();
                 canAdapter = null;
             }// endif canAdapter != null
@@ -400,10 +398,10 @@ namespace LanveNix
             {
                 canAdapterAlternate.IsSelected = false;
                 canAdapterAlternate.ReceivedMessage -= new ZaltarixReceivedMessageDelegate(HandleAdapterTwoMessage);
-                bool ret = canAdapterAlternate.CloseAdapter();
+                canAdapterAlternate.CloseAdapter();
                 // The released adapter returns to the first list, the mirror of the step in
                 // OnAdapter1Selected.
-                int mret = comboSourceAddressA.Items.Add(canAdapterAlternate);
+                comboSourceAddressA.Items.Add(canAdapterAlternate);
 
                 adaptersComponent.CloseAdapter_2();
 
@@ -506,7 +504,7 @@ namespace LanveNix
         {
             // The mode is the inverse of the menu check, which is flipped at the end. For example,
             // unchecked selects all DTCs and becomes checked, and the next click deselects them.
-            bool selectionMode = !menuView.Checked;
+            bool selectionMode = !menuItemToggleAllDtc.Checked;
 
             // common control
             dmTransmitter.All_DTC_Selection(selectionMode);
@@ -519,7 +517,7 @@ namespace LanveNix
             }// endfor number of ECUs
 
             // Finish - Invert button check state
-            menuView.Checked = !menuView.Checked;
+            menuItemToggleAllDtc.Checked = !menuItemToggleAllDtc.Checked;
 
             return;
         }
@@ -533,7 +531,7 @@ namespace LanveNix
         {
             // This works like the DTC toggle: the mode is the inverse of the check, and the check
             // is flipped afterwards.
-            bool selectionMode = !menuEdit.Checked;
+            bool selectionMode = !menuItemToggleAllSpn.Checked;
 
             // common control
             spnTransmitter.All_SPN_Selection(selectionMode);
@@ -546,7 +544,7 @@ namespace LanveNix
             }// endfor number of ECUs
 
             // Finish - Invert button check state
-            menuEdit.Checked = !menuEdit.Checked;
+            menuItemToggleAllSpn.Checked = !menuItemToggleAllSpn.Checked;
 
             return;
         }
@@ -673,12 +671,12 @@ namespace LanveNix
             {
                 // SelectedItem must not be null. The match is by name, so with duplicate names the
                 // first ECU wins.
-                if (ecuList[i].Name == comboRecentFiles.SelectedItem.ToString())
+                if (ecuList[i].Name == comboSpnSettingsEcu.SelectedItem.ToString())
                 {
                     stringEncodedXmlData = ecuList[i].Settings_SPN;
                     selectedECU = i;
                     break;
-                }// endif comboRecentFiles
+                }// endif comboSpnSettingsEcu
             }// endfor ecuList
 
             // Is selected
@@ -716,12 +714,12 @@ namespace LanveNix
             for (int i = 0; i < ecuList.Count; i++)
             {
                 // The match is by name in the second ECU box, and the first match wins.
-                if (ecuList[i].Name == comboAdapterSelect.SelectedItem.ToString())
+                if (ecuList[i].Name == comboDmSettingsEcu.SelectedItem.ToString())
                 {
                     stringEncodedXmlData = ecuList[i].Settings_DM;
                     selectedECU = i;
                     break;
-                }// endif comboAdapterSelect
+                }// endif comboDmSettingsEcu
             }// endfor ecuList
 
             // selected ECU valid

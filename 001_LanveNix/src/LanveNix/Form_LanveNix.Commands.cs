@@ -7,6 +7,7 @@ using System.Text;
 using System.Xml;
 
 using Zaltarix.SAE_J1939;
+using Zaltarix.SAE_J1939.SAE_Interface;
 using Zaltarix.SAE_J1939_Controls;
 using SAE_Declaration = Zaltarix.SAE_J1939.SAE_Declaration;
 
@@ -194,7 +195,7 @@ namespace LanveNix
                     return DialogResult.Abort;
             }
 
-            bool b = false;
+            bool modified = false;
 
             // The selected ECU's transmitter edits are taken into its entry first.
             CaptureCurrentSettings();
@@ -203,21 +204,21 @@ namespace LanveNix
             {
                 if (ecuList[i].Modified_SPN)
                 {
-                    b = true; break;
+                    modified = true; break;
                 }
                     
 
                 if (ecuList[i].Modified_DM)
                 {
-                    b = true; break;
+                    modified = true; break;
                 }
             }
 
-            b = b || dmListener.Modified;
-            b = b || spnListener.Modified;
+            modified = modified || dmListener.Modified;
+            modified = modified || spnListener.Modified;
 
 
-            if (b)
+            if (modified)
             {
                 r = FormZaltarixMessage.Show("Shadowed report data was changed. Save before continue?", "Warning", MessageEnum.YesCancelNo);
                 if (r == DialogResult.Yes)
@@ -395,8 +396,8 @@ namespace LanveNix
 
         private void UpdateTabButtonsEnabled(object sender, System.EventArgs e)
         {
-            buttonMacroDown.Enabled = innerTabs.SelectedTab.Tag != null;
-            buttonMacroUp.Enabled = innerTabs.SelectedTab.Tag != null;
+            buttonMoveTabLeft.Enabled = innerTabs.SelectedTab.Tag != null;
+            buttonMoveTabRight.Enabled = innerTabs.SelectedTab.Tag != null;
         }
 
 
@@ -650,13 +651,13 @@ namespace LanveNix
             // Each ECU's display name is rebuilt so the list shows addresses in the chosen format.
             for (int i = 0; i < ecuList.Count; i++)
             {
-                ecuList[i].HexaMode_SPN = checkBoxEnable.Checked;
-                ecuList[i].HexaMode_DM = checkBoxEnable.Checked;
-                ecuList[i].DisplayName = ecuList[i].Describe(checkBoxEnable.Checked);
+                ecuList[i].HexaMode_SPN = checkBoxHexMode.Checked;
+                ecuList[i].HexaMode_DM = checkBoxHexMode.Checked;
+                ecuList[i].DisplayName = ecuList[i].Describe(checkBoxHexMode.Checked);
             }
 
-            spnTransmitter.HexaMode = checkBoxEnable.Checked;
-            dmTransmitter.HexaMode = checkBoxEnable.Checked;
+            spnTransmitter.HexaMode = checkBoxHexMode.Checked;
+            dmTransmitter.HexaMode = checkBoxHexMode.Checked;
 
             // Clearing DisplayMember and setting it again makes the list box re-read DisplayName,
             // which was regenerated above for the new mode.
@@ -665,13 +666,13 @@ namespace LanveNix
             ecuListBox.DisplayMember = "DisplayName";
             ecuListBox.Invalidate();
 
-            spnListener.HexaMode = checkBoxEnable.Checked;
-            dmListener.HexaMode = checkBoxEnable.Checked;
+            spnListener.HexaMode = checkBoxHexMode.Checked;
+            dmListener.HexaMode = checkBoxHexMode.Checked;
 
-            pgnPlayer.HexaMode = checkBoxEnable.Checked;
+            pgnPlayer.HexaMode = checkBoxHexMode.Checked;
 
-            pgnTracer.HexaMode = checkBoxEnable.Checked;
-            rawDataTransmitter.HexaMode = checkBoxEnable.Checked;
+            pgnTracer.HexaMode = checkBoxHexMode.Checked;
+            rawDataTransmitter.HexaMode = checkBoxHexMode.Checked;
         }
 
         private void HandleNoAction(object sender, EventArgs e)
@@ -762,7 +763,7 @@ namespace LanveNix
         private void SendAddressClaimedClick(object sender, EventArgs e)
         {
             if (currentItem == null) return;
-            multiController.SendAddressClaimed(currentItem.SourceAddress, 255);
+            multiController.SendAddressClaimed(currentItem.SourceAddress, SAE_J1939_Defines.GLOBAL_ADDRESS);
 
         }
     }
