@@ -1,328 +1,589 @@
 using App.Grid;
-using Zaltarix.SAE_J1939;
-using Zaltarix.SAE_J1939.SAE_Interface;
-using Zaltarix.SAE_J1939.SAE_Items;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.IO;
-using System.Text;
+using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Forms;
+using System.Xml;
+using Zaltarix.SAE_J1939.SAE_Declaration;
+using Zaltarix.SAE_J1939.SAE_Interface;
+using Zaltarix.SAE_J1939.SAE_Items;
+using Zaltarix.SAE_J1939_Controls.ZaltarixComponents;
 
 namespace Zaltarix.SAE_J1939_Controls.DordeRel;
 
-public partial class Zaltarix_PGN_Tracer_Virtual : UserControl, I_CommonZaltarixControl, ISupportInitialize, I_PGN_Tracer
+/// <summary>
+/// The trace of a controller in tracer mode: every frame it receives while active, shown in a
+/// virtual grid (flat or grouped by the current rule), merged with traces loaded from files,
+/// saved, and exported as text. Long steps run on a worker and report through the progress bar.
+/// </summary>
+public partial class Zaltarix_PGN_Tracer_Virtual
 {
-	private void ClearGridRows()
-	{
-		traceGrid.Rows.Clear();
-	}
+    private const string XML_TRACE = "TRACE_RECORDS";
 
-	private void SyncRowCount()
-	{
-		traceGrid.RowCount = rowCounter.RowCount;
-	}
+    private IContainer components;
+    internal DataGridHost traceGrid;
+    internal GridRowCollection rowCounter;
+    internal ProgressBar progressBar;
+    internal Label statusLabel;
+    private FlowLayoutPanel topPanel;
+    private Panel statusPanel;
+    private ComboBox groupsCombo;
+    private CheckBox activeBox;
+    private ListBox spnList;
+    private ContextMenuStrip gridMenu;
 
-	private void SetProgressMaximum()
-	{
-		progressBar.Maximum = rowCounter.RowCount;
-	}
+    internal SAE_TraceRecordItem_Collection mergedRecords = new SAE_TraceRecordItem_Collection();
+    internal SAE_TraceRecordItem_Collection internalRecords = new SAE_TraceRecordItem_Collection();
+    private readonly SAE_TraceRecordItem_Collection ownRecords = new SAE_TraceRecordItem_Collection();
+    internal TraceRecordFilter rowSource = new TraceRecordFilter(4);
 
-	private void ReloadTrace()
-	{
-		InitializeGroups();
-	}
+    /// <summary>
+    /// The PGN database of the bound controller's core, for the records' definitions.
+    /// </summary>
+    internal object m_CommonItems;
 
-	private void MergeRecords()
-	{
-		// Invoke runs on the UI thread and blocks, so the status text is shown before merging
-		// starts.
-		object obj = statusLabel.Invoke(new Action(ShowMergingStatus));
-		// Cleared first so repeated merges do not duplicate records; input records go before
-		// internal ones, then the whole list is sorted.
-		mergedRecords.ClearItems();
-		mergedRecords.AddRange(TraceRecordItem_Collection_In);
-		mergedRecords.AddRange(internalRecords);
+    private GroupRulesCollections groupRules = new GroupRulesCollections();
+    private Zaltarix_J1939_Controller controller;
+    private I_PGN_Tracer tracer;
+    private bool active;
+    private bool hexaMode;
+    private bool showing;
 
-		object obj4 = statusLabel.Invoke(new Action(ShowSortingStatus));
-		mergedRecords.OrderCollection();
-	}
+    public Zaltarix_PGN_Tracer_Virtual()
+    {
+        this.groupRules.SetDefaultCollection_SPN();
+        this.UserSettings = new DordeRelettings_Trace(this);
+        this.InitializeComponent();
+        this.rowCounter = this.rowSource.Rows;
+        this.FillGroupsCombo();
+    }
 
-	private void ShowMergingStatus()
-	{
-		statusLabel.Text = StringTable.GetString(39297);
-	}
+    [Category("Zaltarix")]
+    [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+    public DordeRelettings_Trace UserSettings { get; set; }
 
-	private void ShowSortingStatus()
-	{
-		statusLabel.Text = StringTable.GetString(39336);
-	}
+    /// <summary>
+    /// Asks the program to open a graph of the trace.
+    /// </summary>
+    public event EventHandler ShowGraph;
 
-	private void InitializeHeaderProgress()
-	{
-		object obj = statusLabel.Invoke(new Action(ShowHeaderStatus));
-		object obj2 = progressBar.Invoke(new Action(SetInputCountMaximum));
-		// Runs after Maximum is set to the input count.
-		PrepareProgressBar(progressBar);
-	}
+    /// <summary>
+    /// Raised for each record after its row was added.
+    /// </summary>
+    public event SAE_Item_EventHandler TraceItem_Receive;
 
-	private void ShowHeaderStatus()
-	{
-		statusLabel.Text = StringTable.GetString(39375);
-	}
+    #region I_PGN_Tracer
+    /// <summary>
+    /// The tracer records only while active. Read on the adapter's thread, so it touches no
+    /// control.
+    /// </summary>
+    [Category("Zaltarix")]
+    public bool Active
+    {
+        get => this.tracer?.Active ?? this.active;
+        set
+        {
+            this.active = value;
+            if (this.tracer != null)
+            {
+                this.tracer.Active = value;
+            }
+            if (this.activeBox != null && this.activeBox.Checked != value)
+            {
+                this.showing = true;
+                this.activeBox.Checked = value;
+                this.showing = false;
+            }
+        }
+    }
 
-	private void SetInputCountMaximum()
-	{
-		progressBar.Maximum = TraceRecordItem_Collection_In.Count;
-	}
+    [Browsable(false)]
+    public SAE_TraceRecordItem_Collection TraceRecordItem_Collection_In => this.tracer?.TraceRecordItem_Collection_In ?? this.ownRecords;
 
-	private sealed class PgnHeaderUpdater
-	{
-		public Zaltarix_PGN_Tracer_Virtual Owner;
-		public TraceRecordFilter HeaderSource;
-		public Action StatusAction;
-		public Action ResetAction;
+    /// <summary>
+    /// Empties the recorded, loaded and shown records.
+    /// </summary>
+    public void Clear_TraceRecords()
+    {
+        this.tracer?.Clear_TraceRecords();
+        this.ownRecords.ClearItems();
+        this.internalRecords.ClearItems();
+        this.mergedRecords.ClearItems();
+        this.InitializeGroups();
+    }
+    #endregion
 
-		internal void UpdateHeaderTexts()
-		{
-			object obj = Owner.statusLabel.Invoke(StatusAction ?? (StatusAction = new Action(ShowHeaderUpdateStatus)));
-			object obj2 = Owner.progressBar.Invoke(ResetAction ?? (ResetAction = new Action(ResetHeaderProgress)));
+    #region I_CommonZaltarixControl
+    [Category("Zaltarix")]
+    public Zaltarix_J1939_Controller J1939_Controller
+    {
+        get => this.controller;
+        set
+        {
+            if (this.tracer != null)
+            {
+                this.tracer.TraceItem_Receive -= this.OnTraceItemReceived;
+            }
+            this.controller = value;
+            this.tracer = value?.Get_PGN_Tracer();
+            this.m_CommonItems = value?._j1939_Controller?.PgnDatabase;
+            if (this.tracer != null)
+            {
+                this.tracer.TraceItem_Receive += this.OnTraceItemReceived;
+                this.tracer.Active = this.active;
+            }
+        }
+    }
 
-			// Any exception ends the pass; headers not yet reached keep their previous text.
-			try
-			{
-				HeaderIndexState state = new HeaderIndexState();
-				state.Updater = this;
-				state.Index = 0;
+    [Browsable(false)]
+    [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+    public GroupRulesCollections GroupRules
+    {
+        get => this.groupRules;
+        set
+        {
+            if (value != null)
+            {
+                this.groupRules = value;
+                this.GroupsChanged();
+            }
+        }
+    }
 
-				while (state.Index < HeaderSource.GridHeaderNodes.Count)
-				{
-					object obj3 = Owner.progressBar.Invoke(new Action(state.ReportHeaderIndex));
+    [Category("Zaltarix")]
+    public string GroupRulesString
+    {
+        get => this.groupRules.SerializeToString();
+        set
+        {
+            if (ZaltarixGridControl.ParseGroupRules(this.groupRules, value, rules => rules.SetDefaultCollection_SPN()))
+            {
+                this.GroupsChanged();
+            }
+        }
+    }
 
-					SAE_TraceRecordItem sAE_TraceRecordItem = (SAE_TraceRecordItem)HeaderSource.GridHeaderNodes[state.Index].DataReference1;
-					if (sAE_TraceRecordItem != null)
-					{
-						// The lookup uses both PGN number and source address; if m_CommonItems is
-						// not a PgnFilter, the cast gives null and the catch below ends the
-						// pass.
-						sAE_TraceRecordItem.InternalPGN = (Owner.m_CommonItems as PgnFilter).GetPGN_DescriptionItem_Instance(sAE_TraceRecordItem.PGN_Number, sAE_TraceRecordItem.SourceAddress);
-					}
+    [Category("Zaltarix")]
+    public string SelectedGroupRule
+    {
+        get => this.groupRules.CurrentItem;
+        set
+        {
+            if (ZaltarixGridControl.SelectRule(this.groupRules, value))
+            {
+                this.GroupsChanged();
+            }
+        }
+    }
 
-					// If InternalPGN is null, the whole fallback applies: the table text followed
-					// by the decimal PGN number, since + binds tighter than ??.
-					string str = sAE_TraceRecordItem.InternalPGN?.Description.PGN_Acronym ?? StringTable.GetString(26463) + sAE_TraceRecordItem.PGN_Number.ToString();
+    public I_DordeRelettings GetUserSettings()
+    {
+        return this.UserSettings;
+    }
 
-					string number = Owner.HexaMode
-						? CommonItems.FormatHexaString(sAE_TraceRecordItem.PGN_Number.ToString(StringTable.GetString(5603)))
-						: sAE_TraceRecordItem.PGN_Number.ToString();
+    public void AssignUserSettings(I_DordeRelettings userSettings)
+    {
+        DordeRelettings_Trace settings = userSettings as DordeRelettings_Trace;
+        if (settings == null)
+        {
+            return;
+        }
+        this.UserSettings = settings;
+        ZaltarixGridControl.ApplyFrame(this, settings, this.topPanel, this.groupsCombo, this.statusPanel, this.traceGrid, this.gridMenu);
+        this.spnList.Visible = settings.SPN_DataPanelVisible;
+        if (this.hexaMode != settings.DisplayHexa)
+        {
+            this.HexaMode = settings.DisplayHexa;
+        }
+        this.traceGrid.Invalidate();
+    }
 
-					GridTreeNode node = HeaderSource.GridHeaderNodes[state.Index];
-					// Header reads acronym, separator, number and closing text.
-					node.HeaderText = str + StringTable.GetString(26479) + number + StringTable.GetString(26484);
+    public void ExpandAll()
+    {
+        this.SetAllExpanded(true);
+    }
 
-					Owner.progressBar.Invoke(new Action(state.ReportHeaderIndexDone));
-					state.Index++;
-				}
-			}
-			catch (Exception)
-			{
-			}
-		}
+    public void CollapseAll()
+    {
+        this.SetAllExpanded(false);
+    }
 
-		internal void ShowHeaderUpdateStatus()
-		{
-			Owner.statusLabel.Text = StringTable.GetString(48094);
-		}
+    [Browsable(false)]
+    public bool Modified { get; set; }
 
-		internal void ResetHeaderProgress()
-		{
-			Owner.progressBar.Value = 0;
-			Owner.progressBar.Maximum = HeaderSource.GridHeaderNodes.Count;
-		}
-	}
+    public string GetControlType() => nameof(Zaltarix_PGN_Tracer_Virtual);
 
-	/// <summary>
-	/// Holds the loop index where the UI-thread callbacks can read it; Invoke waits for them, so
-	/// they always see the current Index before it is incremented.
-	/// </summary>
-	private sealed class HeaderIndexState
-	{
-		public int Index;
-		public PgnHeaderUpdater Updater;
+    public string GetDataType() => SAE_TraceRecordItem.TraceRecordItemTypeName;
 
-		internal void ReportHeaderIndex()
-		{
-			Updater.Owner.progressBar.Value = Index;
-		}
+    public void BeginInit()
+    {
+        this.UserSettings.Init = true;
+    }
 
-		internal void ReportHeaderIndexDone()
-		{
-			Updater.Owner.progressBar.Value = Index;
-		}
-	}
+    public void EndInit()
+    {
+        this.UserSettings.Init = false;
+        this.AssignUserSettings(this.UserSettings);
+    }
+    #endregion
 
-	private sealed class TraceFileExporter
-	{
-		public Zaltarix_PGN_Tracer_Virtual Owner;
-		public TraceRecordFilter TraceSource;
-		public string FilePath;
-		public Action StatusAction;
-		public Action ResetAction;
+    /// <summary>
+    /// Shows addresses, identifiers and PGN numbers in hexadecimal.
+    /// </summary>
+    [Category("Zaltarix")]
+    public bool HexaMode
+    {
+        get => this.hexaMode;
+        set
+        {
+            this.hexaMode = value;
+            this.UserSettings.DisplayHexa = value;
+            this.rowSource.UseHexFormat = value;
+            foreach (GridTreeNode node in this.rowSource.GridHeaderNodes.Concat(this.AllGroupNodes(this.rowSource.GroupRoots)))
+            {
+                this.rowSource.UpdateHeaderText(node);
+            }
+            this.traceGrid.Invalidate();
+        }
+    }
 
-		internal void ExportTraceToFile()
-		{
-			object obj = Owner.statusLabel.Invoke(StatusAction ?? (StatusAction = new Action(ShowExportStatus)));
-			Owner.progressBar.Invoke(ResetAction ?? (ResetAction = new Action(ResetExportProgress)));
+    #region trace work
+    /// <summary>
+    /// Makes the nodes of the shown records again and groups them by the current rule (flat when
+    /// it has no levels), then refreshes the grid.
+    /// </summary>
+    internal void InitializeGroups()
+    {
+        this.rowSource = new TraceRecordFilter(4) { UseHexFormat = this.HexaMode };
+        this.rowCounter = this.rowSource.Rows;
+        foreach (SAE_TraceRecordItem record in this.mergedRecords.SAE_ItemList.OfType<SAE_TraceRecordItem>().ToList())
+        {
+            this.rowSource.CreateItem(record, record.TimeStamp, record.IsMarked);
+        }
+        List<GroupEnum_SPN> groups = ZaltarixGridControl.GroupsOf(this.groupRules, GroupEnum_SPN.NONE);
+        if (groups.Any(group => group != GroupEnum_SPN.NONE))
+        {
+            new GroupedViewSetup { Owner = this, Groups = groups }.ApplyGroupedView();
+        }
+        else
+        {
+            this.rowSource.RefreshView();
+            this.RefreshGrid();
+        }
+    }
 
-			// Overwrites any existing file and writes UTF-16; the writer is disposed even if a
-			// write throws.
-			using (StreamWriter _StreamWriter = new StreamWriter(FilePath, false, Encoding.Unicode))
-			{
-				// Column heading line comes before any record.
-				_StreamWriter.WriteLine(StringTable.GetString(10457));
+    private void PrepareProgressBar(ProgressBar bar)
+    {
+        bar.Invoke(new Action(() =>
+        {
+            bar.Value = 0;
+            bar.Visible = true;
+        }));
+    }
 
-				TraceExportIndex state = new TraceExportIndex();
-				state.Exporter = this;
-				state.Index = 0;
+    /// <summary>
+    /// Shows the rows rowSource lists; called from workers too.
+    /// </summary>
+    internal void RefreshGrid()
+    {
+        if (this.traceGrid.InvokeRequired)
+        {
+            this.traceGrid.Invoke(new Action(this.RefreshGrid));
+            return;
+        }
+        this.SyncRowCount();
+        this.traceGrid.Invalidate();
+    }
 
-				while (state.Index < TraceSource.GridHeaderNodes.Count)
-				{
-					object obj3 = Owner.progressBar.Invoke(new Action(state.ReportExportIndex));
+    private void RowSource_ProgressChanged(ProgressEventArgs e)
+    {
+        this.progressBar.Invoke(new Action(new ProgressValueSync { Owner = this, ValueSource = e }.SyncProgressValue));
+    }
 
-					SAE_TraceRecordItem record = (SAE_TraceRecordItem)TraceSource.GridHeaderNodes[state.Index].DataReference1;
-					// Null records write no line, but the index still advances.
-					if (record != null)
-					{
-						string separator = StringTable.GetString(7502);
-						string format = StringTable.GetString(5603);
+    /// <summary>
+    /// Writes the shown records as the text the exporter writes.
+    /// </summary>
+    internal void ExportTrace(string path)
+    {
+        new TraceFileExporter { Owner = this, TraceSource = this.rowSource, FilePath = path }.ExportTraceToFile();
+    }
 
-						// Every row has three leading fields and exactly eight byte fields. With
-						// Data.Length 3, the bytes fill three fields and five stay empty; with
-						// more than 8 bytes, only the first 8 are written, while the length field
-						// shows the full count.
-						string Row = record.TimeStamp.ToString() + separator + record.CAN_ID.ToString() + separator + record.Data.Length.ToString();
-						for (int byteIndex = 0; byteIndex < 8; byteIndex++)
-						{
-							Row += separator + (record.Data.Length > byteIndex ? record.Data[byteIndex].ToString(format) : "");
-						}
+    internal void SaveTrace(string path)
+    {
+        XmlDocument doc = new XmlDocument();
+        XmlNode root = doc.AppendChild(doc.CreateNode(XmlNodeType.Element, XML_TRACE, null));
+        this.mergedRecords.SaveToXML(this.GetControlType(), this.GetDataType(), root, false);
+        doc.Save(path);
+        this.statusLabel.Text = DordeRelettings.FileSavedMessage;
+    }
 
-						_StreamWriter.WriteLine(Row);
-					}
+    private SAE_TraceRecordItem_Collection ReadTrace(string path)
+    {
+        XmlDocument doc = new XmlDocument();
+        doc.Load(path);
+        SAE_TraceRecordItem_Collection records = new SAE_TraceRecordItem_Collection();
+        if (records.FromXML(this.GetControlType(), this.GetDataType(), doc.DocumentElement, false) != LoadResultEnum.OK)
+        {
+            this.Invoke(new Action(() => this.statusLabel.Text = DordeRelettings.WrongControlDataMessage));
+            return null;
+        }
+        return records;
+    }
 
-					state.Index++;
-				}
-			}
-		}
+    /// <summary>
+    /// Shows the recorded records with those of the file, with the PGN headers of the database.
+    /// </summary>
+    internal void LoadTrace(string path)
+    {
+        SAE_TraceRecordItem_Collection records = this.ReadTrace(path);
+        if (records == null)
+        {
+            return;
+        }
+        this.InitializeHeaderProgress();
+        this.internalRecords = records;
+        this.MergeRecords();
+        this.ReloadTrace();
+        this.UpdateHeaders();
+    }
 
-		internal void ShowExportStatus()
-		{
-			Owner.statusLabel.Text = StringTable.GetString(48129);
-		}
+    /// <summary>
+    /// Adds the recorded records and those of the file to the loaded ones (the recorded list is
+    /// emptied, so they are not shown twice) and shows them all.
+    /// </summary>
+    internal void MergeTrace(string path)
+    {
+        SAE_TraceRecordItem_Collection records = this.ReadTrace(path);
+        if (records == null)
+        {
+            return;
+        }
+        new TraceRecordMerger { Owner = this, TargetCollection = this.internalRecords, SourceCollection = records }.MergeRecordsIntoCollection();
+        this.tracer?.Clear_TraceRecords();
+        this.ownRecords.ClearItems();
+        this.MergeRecords();
+        this.ReloadTrace();
+        this.UpdateHeaders();
+    }
 
-		internal void ResetExportProgress()
-		{
-			Owner.progressBar.Value = 0;
-			Owner.progressBar.Maximum = TraceSource.GridHeaderNodes.Count;
-		}
-	}
+    private void UpdateHeaders()
+    {
+        new PgnHeaderUpdater { Owner = this, HeaderSource = this.rowSource }.UpdateHeaderTexts();
+        this.RefreshGrid();
+    }
 
-	private sealed class TraceExportIndex
-	{
-		public int Index;
-		public TraceFileExporter Exporter;
+    private void OnTraceItemReceived(SAE_Item_EventArgs e)
+    {
+        if (this.InvokeRequired)
+        {
+            if (this.IsHandleCreated)
+            {
+                this.BeginInvoke(new Action(() => this.OnTraceItemReceived(e)));
+            }
+            return;
+        }
+        if (e.Item is SAE_TraceRecordItem record)
+        {
+            if (this.tracer == null)
+            {
+                this.ownRecords.AddItem(record);
+            }
+            this.mergedRecords.AddItem(record);
+            GridTreeNode node = this.rowSource.CreateItem(record, record.TimeStamp, record.IsMarked);
+            if (this.rowSource.GroupedMode)
+            {
+                this.rowSource.AddToGroups(node);
+                this.rowSource.RefreshView();
+            }
+            else
+            {
+                this.rowCounter.AddRow(new GridRow2 { HeaderCellTag = node });
+            }
+            this.RefreshGrid();
+        }
+        this.TraceItem_Receive?.Invoke(e);
+    }
 
-		internal void ReportExportIndex()
-		{
-			Exporter.Owner.progressBar.Value = Index;
-		}
-	}
+    private void RunWorker(Action work)
+    {
+        Task.Run(() =>
+        {
+            try
+            {
+                work();
+            }
+            catch (Exception ex)
+            {
+                this.BeginInvoke(new Action(() => this.statusLabel.Text = ex.Message));
+            }
+        });
+    }
 
-	private sealed class GroupedViewSetup
-	{
-		public Zaltarix_PGN_Tracer_Virtual Owner;
-		public List<GroupEnum_SPN> Groups;
-		public Action StatusAction;
-		public Action ResetAction;
-		public Action ZeroAction;
+    private string AskPath(FileDialog dialog)
+    {
+        using (dialog)
+        {
+            return dialog.ShowDialog(this) == DialogResult.OK ? dialog.FileName : null;
+        }
+    }
+    #endregion
 
-		internal void ApplyGroupedView()
-		{
-			object obj = Owner.statusLabel.Invoke(StatusAction ?? (StatusAction = new Action(ShowGroupingStatus)));
-			Owner.progressBar.Invoke(ResetAction ?? (ResetAction = new Action(ResetGroupingProgress)));
+    #region view
+    /// <summary>
+    /// Shows the rules, and the trace grouped by the current one once the control has a window.
+    /// </summary>
+    private void GroupsChanged()
+    {
+        this.FillGroupsCombo();
+        if (this.IsHandleCreated)
+        {
+            this.InitializeGroups();
+        }
+    }
 
-			// Groups must be set before BuildGroups, and GroupedMode only after the groups exist.
-			Owner.rowSource.Groups = Groups;
-			Owner.rowSource.ProgressChanged += new SessionEventHandler(Owner.RowSource_ProgressChanged);
-			Owner.rowSource.BuildGroups();
-			Owner.rowSource.GroupedMode = true;
-			Owner.rowSource.RefreshView();
-			Owner.RefreshGrid();
+    private void FillGroupsCombo()
+    {
+        if (this.groupsCombo != null)
+        {
+            ZaltarixGridControl.FillGroups(this.groupsCombo, this.groupRules);
+        }
+    }
 
-			Owner.progressBar.Invoke(ZeroAction ?? (ZeroAction = new Action(ZeroGroupingProgress)));
-		}
+    private void OnGroupSelected()
+    {
+        if (ZaltarixGridControl.GroupSelected(this, this.groupsCombo))
+        {
+            this.RunWorker(this.InitializeGroups);
+        }
+    }
 
-		internal void ShowGroupingStatus()
-		{
-			Owner.statusLabel.Text = StringTable.GetString(47936);
-		}
+    private void SetAllExpanded(bool expanded)
+    {
+        foreach (GridTreeNode node in this.AllGroupNodes(this.rowSource.GroupRoots))
+        {
+            node.IsExpanded = expanded;
+        }
+        this.rowSource.RefreshView();
+        this.RefreshGrid();
+    }
 
-		internal void ResetGroupingProgress()
-		{
-			Owner.progressBar.Value = 0;
-			// Taken from the header count before BuildGroups runs.
-			Owner.progressBar.Maximum = Owner.rowSource.GridHeaderNodes.Count;
-		}
+    private IEnumerable<GridTreeNode> AllGroupNodes(List<GridTreeNode> nodes)
+    {
+        foreach (GridTreeNode node in nodes.Where(n => n.HasChildren))
+        {
+            yield return node;
+            foreach (GridTreeNode child in this.AllGroupNodes(node.ChildNodes))
+            {
+                yield return child;
+            }
+        }
+    }
 
-		internal void ZeroGroupingProgress()
-		{
-			Owner.progressBar.Value = 0;
-		}
-	}
+    private void OnCellDoubleClick(object sender, DataGridViewCellEventArgs e)
+    {
+        GridTreeNode node = TraceGridView.NodeAt(this.rowCounter, e.RowIndex);
+        if (node != null && node.HasChildren)
+        {
+            node.IsExpanded = !node.IsExpanded;
+            this.rowSource.RefreshView();
+            this.RefreshGrid();
+        }
+    }
 
-	/// <summary>
-	/// ProgressBar throws ArgumentOutOfRangeException if Value lies outside Minimum..Maximum.
-	/// </summary>
-	private sealed class ProgressValueSync
-	{
-		public Zaltarix_PGN_Tracer_Virtual Owner;
-		public ProgressEventArgs ValueSource;
+    private void ShowSpns()
+    {
+        SAE_TraceRecordItem record = TraceGridView.NodeAt(this.rowCounter, this.traceGrid.CurrentCellAddress.Y)?.DataReference1 as SAE_TraceRecordItem;
+        this.spnList.Items.Clear();
+        if (record != null)
+        {
+            this.spnList.Items.AddRange(TraceGridView.DecodeSpns(record, this.m_CommonItems).ToArray<object>());
+        }
+    }
 
-		internal void SyncProgressValue()
-		{
-			Owner.progressBar.Value = ValueSource.Value;
-		}
-	}
+    private Button AddButton(string text, EventHandler click)
+    {
+        return ZaltarixGridControl.AddButton(this.topPanel, text, click);
+    }
 
-	private sealed class TraceRecordMerger
-	{
-		public Zaltarix_PGN_Tracer_Virtual Owner;
-		public SAE_TraceRecordItem_Collection TargetCollection;
-		public SAE_TraceRecordItem_Collection SourceCollection;
-		public Action StatusAction;
+    private void InitializeComponent()
+    {
+        this.components = new Container();
+        this.traceGrid = new DataGridHost();
+        this.progressBar = new ProgressBar { Dock = DockStyle.Right, Width = 200 };
+        this.statusLabel = new Label { Dock = DockStyle.Fill, TextAlign = System.Drawing.ContentAlignment.MiddleLeft };
+        this.statusPanel = new Panel { Dock = DockStyle.Bottom, Height = 22 };
+        this.topPanel = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true, BackColor = System.Drawing.Color.PaleTurquoise };
+        this.groupsCombo = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 140 };
+        this.activeBox = new CheckBox { Text = "Trace", AutoSize = true, Appearance = Appearance.Button, FlatStyle = FlatStyle.Flat };
+        this.spnList = new ListBox { Dock = DockStyle.Right, Width = 260 };
+        this.gridMenu = new ContextMenuStrip(this.components);
 
-		internal void MergeRecordsIntoCollection()
-		{
-			object obj = Owner.statusLabel.Invoke(StatusAction ?? (StatusAction = new Action(ShowMergeStatus)));
-			// TargetCollection is not cleared, so its existing items are kept and reordered with
-			// the new ones.
-			TargetCollection.AddRange(Owner.TraceRecordItem_Collection_In);
-			TargetCollection.AddRange(SourceCollection);
-			TargetCollection.OrderCollection();
-		}
+        this.traceGrid.Dock = DockStyle.Fill;
+        foreach (string column in TraceGridView.Columns)
+        {
+            this.traceGrid.Columns.Add(column, column);
+        }
+        TraceGridView.Setup(this.traceGrid);
+        this.traceGrid.CellValueNeeded += (s, e) => e.Value = TraceGridView.CellValue(this.rowCounter, e.ColumnIndex, e.RowIndex);
+        this.traceGrid.CellDoubleClick += this.OnCellDoubleClick;
+        this.traceGrid.SelectionChanged += (s, e) => this.ShowSpns();
+        this.gridMenu.Items.Add("Clear", null, (s, e) => this.Clear_TraceRecords());
+        this.gridMenu.Items.Add("Expand all", null, (s, e) => this.ExpandAll());
+        this.gridMenu.Items.Add("Collapse all", null, (s, e) => this.CollapseAll());
+        this.traceGrid.ContextMenuStrip = this.gridMenu;
 
-		internal void ShowMergeStatus()
-		{
-			Owner.statusLabel.Text = StringTable.GetString(48057);
-		}
-	}
+        this.groupsCombo.SelectedIndexChanged += (s, e) => this.OnGroupSelected();
+        this.activeBox.CheckedChanged += (s, e) =>
+        {
+            if (!this.showing)
+            {
+                this.Active = this.activeBox.Checked;
+            }
+        };
+        this.topPanel.Controls.Add(this.groupsCombo);
+        this.topPanel.Controls.Add(this.activeBox);
+        this.AddButton("Clear", (s, e) => this.Clear_TraceRecords());
+        this.AddButton("Save", (s, e) =>
+        {
+            string path = this.AskPath(new SaveFileDialog());
+            if (path != null) this.SaveTrace(path);
+        });
+        this.AddButton("Load", (s, e) =>
+        {
+            string path = this.AskPath(new OpenFileDialog());
+            if (path != null) this.RunWorker(() => this.LoadTrace(path));
+        });
+        this.AddButton("Merge", (s, e) =>
+        {
+            string path = this.AskPath(new OpenFileDialog());
+            if (path != null) this.RunWorker(() => this.MergeTrace(path));
+        });
+        this.AddButton("Export", (s, e) =>
+        {
+            string path = this.AskPath(new SaveFileDialog { DefaultExt = "txt" });
+            if (path != null) this.RunWorker(() => this.ExportTrace(path));
+        });
+        this.AddButton("Graph", (s, e) => this.ShowGraph?.Invoke(this, EventArgs.Empty));
 
-	private sealed partial class MergeCaptureContext
-	{
-		public Zaltarix_PGN_Tracer_Virtual Owner;
-		public SAE_TraceRecordItem_Collection TargetCollection;
-		public Action StatusAction;
-		public Action ResetAction;
-		public Action ZeroAction;
-		public Action RefreshAction;
-	}
+        this.statusPanel.Controls.Add(this.statusLabel);
+        this.statusPanel.Controls.Add(this.progressBar);
+        this.Controls.Add(this.traceGrid);
+        this.Controls.Add(this.spnList);
+        this.Controls.Add(this.statusPanel);
+        this.Controls.Add(this.topPanel);
+        this.Name = nameof(Zaltarix_PGN_Tracer_Virtual);
+        this.Size = new System.Drawing.Size(600, 400);
+    }
+
+    protected override void Dispose(bool disposing)
+    {
+        if (disposing && this.components != null)
+        {
+            this.components.Dispose();
+        }
+        base.Dispose(disposing);
+    }
+    #endregion
 }

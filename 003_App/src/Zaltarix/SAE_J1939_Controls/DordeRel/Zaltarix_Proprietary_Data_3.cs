@@ -1,314 +1,323 @@
 using System;
-using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
 using System.Windows.Forms;
+using System.Xml;
 using App.Grid;
+using Zaltarix.SAE_J1939_Controls.ZaltarixComponents;
 
 namespace Zaltarix.SAE_J1939_Controls.DordeRel
 {
-    public partial class Zaltarix_Proprietary_Data_3 : UserControl
+    /// <summary>
+    /// The proprietary PGN and SPN definitions per source address: entries (one per address),
+    /// their PGNs and the SPNs of the current PGN, with the current SPN's layout. Set changes
+    /// hands them to the controller; the DBC import adds PGNs and SPNs through AddPGN and AddSPN.
+    /// </summary>
+    public partial class Zaltarix_Proprietary_Data_3
     {
-        #region private methods
+        private PgnDefinition importTarget;
+        private ProprietaryDataEntry importEntry;
+
+        public Zaltarix_Proprietary_Data_3()
+        {
+            this.InitializeComponent();
+        }
 
         /// <summary>
-        /// Exactly one entry mode is editable at a time. The six controls are enabled only when
-        /// length entry is off, and the length spinner only when it is on.
+        /// Raised by the Apply button after the definitions went to the controller.
         /// </summary>
-        private void ManageControlEnableDisable(bool UseSPNLength)
+        public event EventHandler DataChanged;
+
+        [Category("Zaltarix")]
+        public Zaltarix_J1939_Controller J1939_Controller { get; set; }
+
+        /// <summary>
+        /// Edits made in this control since the definitions were loaded or applied.
+        /// </summary>
+        [Browsable(false)]
+        public bool Modified_Internal { get; set; }
+
+        /// <summary>
+        /// Definitions added from outside (the DBC import) since they were loaded or applied.
+        /// </summary>
+        [Browsable(false)]
+        public bool Modified_External { get; set; }
+
+        internal ProprietaryDataList ProprietaryData { get; private set; } = new ProprietaryDataList();
+
+        /// <summary>
+        /// Takes the workspace section (StringTable id 4897): its list element (id 7458), or the
+        /// node itself when it is the list; null gives no definitions. Clears both flags.
+        /// </summary>
+        public void LoadData(XmlNode node)
         {
-            this.c09b8379d5c75a31635adc20fc167f159.Enabled = !UseSPNLength;
-            this.cde6f95eb1a747f6030dfd07e168dfdec.Enabled = !UseSPNLength;
-            this.cd5f0d16df6ff0fe2033e8bae4b954611.Enabled = !UseSPNLength;
-            this.cc324c1052f73368167d19c167e14afa3.Enabled = !UseSPNLength;
-            this.c9b116b448eb06293fc206e6b4b6d707c.Enabled = !UseSPNLength;
-            this.cbeee0fbf5e8fcf2eedbeec6085a42eac.Enabled = !UseSPNLength;
-            this.c2afb7a26bef21d1b75691f08ee377123.Enabled = UseSPNLength;
-        }
-
-        private void checkBoxUseSPN_Length_CheckedChanged(object sender, EventArgs e)
-        {
-            ManageControlEnableDisable(this.cdb095c725eb565969f10e48da544b27e.Checked);
-
-            // Records a pending change so the next PGN selection change applies it through
-            // ApplyPendingChanges.
-            this.ce56e89f596e6220bf676a72cee506d71 = true;
-        }
-
-        private void numericUpDownSPN_Length_ValueChanged(object sender, EventArgs e)
-        {
-            // The length is stored in bits, so it is always a multiple of 8. For example, 3 bytes
-            // gives 24.
-            this.c724dff34b5bb0b53964657ee310d6697.PropertiesSPN.Length = ((int)this.c2afb7a26bef21d1b75691f08ee377123.Value * 8); // Bytes times 8 = bits
-        }
-
-        private void FillListOfPGN()
-        {
-            // This flag stays raised while the grids are rebuilt, so the source-address selection
-            // handler ignores selection changes made by code here.
-            this.cf0d6e5f09d4f0cb69aecf7310c61da35 = true;
-
+            XmlNode list = node?.ChildNodes.Cast<XmlNode>().FirstOrDefault(child => child.LocalName == StringTable.GetString(7458)) ?? node;
+            this.ProprietaryData = ProprietaryDataList.FromXmlNode(list) ?? new ProprietaryDataList();
+            this.Modified_Internal = false;
+            this.Modified_External = false;
+            this.importTarget = null;
+            this.cf0fcb1272a3f3ececc3a361083a8f9bf.Rows.Clear();
             this.cd918a1c4c27760848c9b6f091cb73d8e.Rows.Clear();
             this.cebc8c151f7b6d6dc89987ae0b4b1fd53.Rows.Clear();
-            
-            for (int i = 0; i < this.cf6e707454c8942a3323cb6b6cee5f4eb.InternalData.ListOf_Standard_PGN.Count; i++)
+            this.cf6e707454c8942a3323cb6b6cee5f4eb = null;
+            this.cc8f6c417743a083c9ba11e345dc96578 = null;
+            this.c724dff34b5bb0b53964657ee310d6697 = null;
+            foreach (ProprietaryDataEntry entry in this.ProprietaryData.ProprietaryDataCollection)
             {
-                int row = this.cd918a1c4c27760848c9b6f091cb73d8e.Rows.Add(new object[] { ConvertDEC_To_HEX(cf6e707454c8942a3323cb6b6cee5f4eb.InternalData.ListOf_Standard_PGN[i].PGN_Number) });
-                this.cd918a1c4c27760848c9b6f091cb73d8e.Rows[row].Tag = this.cf6e707454c8942a3323cb6b6cee5f4eb.InternalData.ListOf_Standard_PGN[i];
+                this.AddBrightNewSPAndSelect(entry);
             }
-
-            // The first PGN in list order becomes the current one. With no PGNs the current PGN is
-            // null and the signal list is not refilled.
-            if (this.cf6e707454c8942a3323cb6b6cee5f4eb.InternalData.ListOf_Standard_PGN.Count > 0)
+            if (this.ProprietaryData.ProprietaryDataCollection.Count > 0)
             {
-                this.cc8f6c417743a083c9ba11e345dc96578 = this.cf6e707454c8942a3323cb6b6cee5f4eb.InternalData.ListOf_Standard_PGN[0];
-                this.cd918a1c4c27760848c9b6f091cb73d8e.Rows[0].Selected = true;
-
-                FillListOfSPN();
+                this.cf6e707454c8942a3323cb6b6cee5f4eb = this.ProprietaryData.ProprietaryDataCollection[0];
+                this.FillListOfPGN();
             }
-            else
-            {
-                this.cc8f6c417743a083c9ba11e345dc96578 = null;
-            }
-
-            // The proposed signal number is the highest existing one plus one, floored at the
-            // spinner's Minimum. For example, with Minimum 100 and signals 105 and 110 it proposes
-            // 111. With no signals it proposes 101.
-            uint MaxSPNNumbber = (uint)this.c778b1a81402cf0cef77635dacf89e855.Minimum;
-
-            for (int i = 0; i < this.cf6e707454c8942a3323cb6b6cee5f4eb.InternalData.ListOf_Standard_SPN.Count; i++)
-            {
-                if (MaxSPNNumbber < this.cf6e707454c8942a3323cb6b6cee5f4eb.InternalData.ListOf_Standard_SPN[i].SPN_Number)
-                {
-                    MaxSPNNumbber = this.cf6e707454c8942a3323cb6b6cee5f4eb.InternalData.ListOf_Standard_SPN[i].SPN_Number;
-                }
-            }
-
-            // The Value is only set while the proposal stays below Maximum, because NumericUpDown
-            // throws outside its range. Otherwise the previous value stays.
-            if (MaxSPNNumbber + 1 < this.c778b1a81402cf0cef77635dacf89e855.Maximum)
-            {
-                this.c778b1a81402cf0cef77635dacf89e855.Value = MaxSPNNumbber + 1;                
-            }
-
-            this.cf0d6e5f09d4f0cb69aecf7310c61da35 = false;
-            if (this.cc8f6c417743a083c9ba11e345dc96578 != null)
-            {
-                FillListOfSPN();
-            }
-
-            // Sorting is by the hex text and runs after the current PGN was picked by list index.
-            this.cd918a1c4c27760848c9b6f091cb73d8e.Sort(this.cd918a1c4c27760848c9b6f091cb73d8e.Columns[0], System.ComponentModel.ListSortDirection.Ascending);
         }
 
         /// <summary>
-        /// The Tag holds the entry so row events can map a row back to it. The guard flag keeps the
-        /// selection handler from firing, so callers set the current entry themselves.
+        /// The workspace section (an element named by StringTable id 4897) holding the list, the
+        /// shape LoadData and the controller read.
         /// </summary>
-        private void AddBrightNewSPAndSelect(ProprietaryDataEntry BrightNewSA)
+        public XmlNode GetProprietaryNode()
         {
-            this.cf0d6e5f09d4f0cb69aecf7310c61da35 = true;
-
-            int row = this.cf0fcb1272a3f3ececc3a361083a8f9bf.Rows.Add(new object[] { ConvertSA_To_HEX((uint)BrightNewSA.SourceAddress.Value) });
-            if (this.cf0fcb1272a3f3ececc3a361083a8f9bf.SelectedCells.Count > 0)
-            {
-                this.cf0fcb1272a3f3ececc3a361083a8f9bf.SelectedCells[0].Selected = false;
-            }
-            this.cf0fcb1272a3f3ececc3a361083a8f9bf.Rows[row].Tag = BrightNewSA;
-            this.cf0fcb1272a3f3ececc3a361083a8f9bf.Rows[row].Cells[0].Selected = true;
-
-            this.cf0d6e5f09d4f0cb69aecf7310c61da35 = false;
+            XmlDocument doc = new XmlDocument();
+            XmlNode section = doc.CreateNode(XmlNodeType.Element, StringTable.GetString(4897), null);
+            section.AppendChild(doc.ImportNode(this.ProprietaryData.ToXmlNode(), true));
+            return section;
         }
 
-        private void btnAddNewProprietaryData_Click(object sender, EventArgs e)
+        /// <summary>
+        /// Hands the definitions to the controller and clears both flags.
+        /// </summary>
+        public void SetChanges()
         {
-            // Each source address may appear once. A duplicate is rejected with a message and
-            // nothing is added.
-            for (int i = 0; i < this.ProprietaryData.ProprietaryDataCollection.Count; i++)
+            if (this.ce56e89f596e6220bf676a72cee506d71)
             {
-                if (this.ProprietaryData.ProprietaryDataCollection[i].SourceAddress == (byte)this.c5e9ed8af68b392c85e4f28472b654a3b.Value)
-                {
-                    ShowMsg(StringTable.GetString(24584));
-                    return;
-                }
+                this.ApplyPendingChanges();
             }
-
-            ProprietaryDataEntry BrightNewSA = new ProprietaryDataEntry();
-            BrightNewSA.SourceAddress = (byte)this.c5e9ed8af68b392c85e4f28472b654a3b.Value;
-
-            this.ProprietaryData.ProprietaryDataCollection.Add(BrightNewSA);
-            AddBrightNewSPAndSelect(BrightNewSA);
-            this.cf6e707454c8942a3323cb6b6cee5f4eb = BrightNewSA;
-            this.FillListOfPGN();
-
-            // Steps the spinner to suggest another address. That value may already be taken, and
-            // the check above catches it on the next click.
-            if (this.c5e9ed8af68b392c85e4f28472b654a3b.Value < this.c5e9ed8af68b392c85e4f28472b654a3b.Maximum)
+            if (this.J1939_Controller != null)
             {
-                this.c5e9ed8af68b392c85e4f28472b654a3b.Value++;
+                this.J1939_Controller.ProprietaryXmlData = this.GetProprietaryNode();
+            }
+            this.Modified_Internal = false;
+            this.Modified_External = false;
+        }
+
+        /// <summary>
+        /// Adds (or replaces) a PGN in the entry of the source address, made when missing; the
+        /// SPNs of following AddSPN calls go into it.
+        /// </summary>
+        public void AddPGN(uint pgn, byte sa, byte priority, int size, int cycleMs, string name)
+        {
+            ProprietaryDataEntry entry = this.ProprietaryData.ProprietaryDataCollection.FirstOrDefault(e => e.SourceAddress == sa);
+            if (entry == null)
+            {
+                entry = new ProprietaryDataEntry { SourceAddress = sa };
+                this.ProprietaryData.ProprietaryDataCollection.Add(entry);
+                this.AddBrightNewSPAndSelect(entry);
+                this.cf6e707454c8942a3323cb6b6cee5f4eb = entry;
+            }
+            this.importTarget = SpnDefinitions.AddPgn(entry.InternalData, pgn, name, priority, size, cycleMs);
+            this.importEntry = entry;
+            this.Modified_External = true;
+            if (entry == this.cf6e707454c8942a3323cb6b6cee5f4eb)
+            {
+                this.FillListOfPGN();
             }
         }
 
-        private void dataGridViewPROP_SA_CellValueChanged(object sender, DataGridViewCellEventArgs e)
+        /// <summary>
+        /// Adds an SPN to the PGN of the last AddPGN, at the start bit counted over the whole
+        /// payload, scaled by factor and offset within min..max. Nothing happens before an AddPGN.
+        /// </summary>
+        public void AddSPN(string name, uint spn, int startBit, int size, double factor, double offset, double min, double max)
         {
-            // A non-empty result is shown as a message, and the cell is put back to the stored
-            // address.
-            string CurrentHex = this.ConvertDataBase_To_DataBase(e.ColumnIndex, e.RowIndex);
-
-            if (!String.IsNullOrEmpty(CurrentHex))
+            if (this.importTarget == null)
             {
-                ProprietaryDataEntry CurrentSA = this.cf0fcb1272a3f3ececc3a361083a8f9bf.Rows[e.RowIndex].Tag as ProprietaryDataEntry;
-
-                if (CurrentSA != null)
-                {
-                    this.cf0fcb1272a3f3ececc3a361083a8f9bf[e.ColumnIndex, e.RowIndex].Value = CurrentSA.SourceAddress;
-                }
-
-                ShowMsg(CurrentHex);
                 return;
             }
-            else
+            SpnDefinitions.AddSpn(this.importEntry.InternalData, this.importTarget, spn, name, "", startBit / 8, startBit % 8, size, factor, offset, min, max);
+            this.Modified_External = true;
+            if (this.importTarget == this.cc8f6c417743a083c9ba11e345dc96578)
             {
-                ProprietaryDataEntry CurrentSA = this.cf0fcb1272a3f3ececc3a361083a8f9bf.Rows[e.RowIndex].Tag as ProprietaryDataEntry;
-
-                if (CurrentSA != null)
-                {
-                    byte CurrentDec = 0;
-                    // Only text that parses as 0 to 255 updates the entry. Any other input leaves
-                    // the stored address unchanged.
-                    if (Byte.TryParse(this.cf0fcb1272a3f3ececc3a361083a8f9bf[e.ColumnIndex, e.RowIndex].Value.ToString(), out CurrentDec))
-                    {
-                        CurrentSA.SourceAddress = CurrentDec;
-                    }
-                }
-
+                this.FillListOfSPN();
             }
         }
 
-        private void dataGridViewPROP_SA_SelectionChanged(object sender, DataGridViewCellEventArgs e)
+        /// <summary>
+        /// Shows the text in a message box while the control is on screen.
+        /// </summary>
+        internal void ShowMsg(string text)
         {
-            if (this.cf0d6e5f09d4f0cb69aecf7310c61da35) return;
-            
-            this.cf6e707454c8942a3323cb6b6cee5f4eb = this.cf0fcb1272a3f3ececc3a361083a8f9bf.Rows[e.RowIndex].Tag as ProprietaryDataEntry;
-            FillListOfPGN();
+            if (this.Visible)
+            {
+                MessageBox.Show(this, text);
+            }
         }
 
-        private void CopyCurrentProprietaryData()
+        /// <summary>
+        /// Lists the SPNs of the current PGN; the first becomes the current SPN.
+        /// </summary>
+        private void FillListOfSPN()
         {
-            // first, find an address that's not already in use
-            if (this.cf6e707454c8942a3323cb6b6cee5f4eb != null)
+            bool guard = this.cf0d6e5f09d4f0cb69aecf7310c61da35;
+            this.cf0d6e5f09d4f0cb69aecf7310c61da35 = true;
+            this.cebc8c151f7b6d6dc89987ae0b4b1fd53.Rows.Clear();
+            this.c724dff34b5bb0b53964657ee310d6697 = null;
+            if (this.cc8f6c417743a083c9ba11e345dc96578 != null)
             {
-                ProprietaryDataEntry BrightNewSA = ProprietaryDataEntry.Copy(this.cf6e707454c8942a3323cb6b6cee5f4eb);
-
-                // Searches downward from 250 for the first unused address. If 250 and 249 are
-                // taken, the copy gets 248.
-                byte Add = 250; // Try to copy to max address first
-
-                bool BrightFound = false;
-
-                while (!BrightFound)
+                foreach (Spn spn in this.cc8f6c417743a083c9ba11e345dc96578.SPNs)
                 {
-                    BrightFound = true;
-                    for (int i = 0; i < this.ProprietaryData.ProprietaryDataCollection.Count; i++)
-                    {
-                        if (this.ProprietaryData.ProprietaryDataCollection[i].SourceAddress == Add)
-                        {
-                            BrightFound = false;
-                            break;
-                        }
-                    }
-
-                    if (!BrightFound)
-                    {
-                        // A byte cannot go below 0, so stopping here avoids wrapping to 255. When
-                        // 0 to 250 are all in use the copy is refused with a message.
-                        if (Add == 0) break;
-                        Add--;
-                    }
+                    int row = this.cebc8c151f7b6d6dc89987ae0b4b1fd53.Rows.Add(spn.SPN_Number, spn.Description?.SPN_Name);
+                    this.cebc8c151f7b6d6dc89987ae0b4b1fd53.Rows[row].Tag = spn;
                 }
+                this.ShowSpn(this.cc8f6c417743a083c9ba11e345dc96578.SPNs.FirstOrDefault());
+            }
+            this.cf0d6e5f09d4f0cb69aecf7310c61da35 = guard;
+        }
 
-                if (BrightFound)
+        /// <summary>
+        /// Makes the SPN current and shows its layout in the entries.
+        /// </summary>
+        private void ShowSpn(Spn spn)
+        {
+            bool guard = this.cf0d6e5f09d4f0cb69aecf7310c61da35;
+            this.cf0d6e5f09d4f0cb69aecf7310c61da35 = true;
+            this.c724dff34b5bb0b53964657ee310d6697 = spn;
+            if (spn != null)
+            {
+                this.cde6f95eb1a747f6030dfd07e168dfdec.Value = Math.Min(spn.PropertiesSPN.StartPosByte, (int)this.cde6f95eb1a747f6030dfd07e168dfdec.Maximum);
+                this.cc324c1052f73368167d19c167e14afa3.Value = Math.Min(spn.PropertiesSPN.StartPosBit, 7);
+                this.cbeee0fbf5e8fcf2eedbeec6085a42eac.Value = Math.Max(1, Math.Min(spn.PropertiesSPN.Length, 64));
+            }
+            this.cf0d6e5f09d4f0cb69aecf7310c61da35 = guard;
+        }
+
+        /// <summary>
+        /// Applies the entries to the current SPN: whole bytes from byte 0 of its start byte in
+        /// length mode, else start byte, start bit and length. Clears the pending flag.
+        /// </summary>
+        private void ApplyPendingChanges()
+        {
+            Spn spn = this.c724dff34b5bb0b53964657ee310d6697;
+            if (spn != null)
+            {
+                spn.PropertiesSPN.StartPosByte = (int)this.cde6f95eb1a747f6030dfd07e168dfdec.Value;
+                if (this.cdb095c725eb565969f10e48da544b27e.Checked)
                 {
-                    this.ProprietaryData.ProprietaryDataCollection.Add(BrightNewSA);
-                    BrightNewSA.SourceAddress = Add;
-                    AddBrightNewSPAndSelect(BrightNewSA);
-                    this.cf6e707454c8942a3323cb6b6cee5f4eb = BrightNewSA;
-
-                    this.FillListOfPGN();
+                    spn.PropertiesSPN.StartPosBit = 0;
+                    spn.PropertiesSPN.Length = (int)this.c2afb7a26bef21d1b75691f08ee377123.Value * 8;
                 }
                 else
                 {
-                    ShowMsg(StringTable.GetString(39615));
-                    return;
+                    spn.PropertiesSPN.StartPosBit = (int)this.cc324c1052f73368167d19c167e14afa3.Value;
+                    spn.PropertiesSPN.Length = (int)this.cbeee0fbf5e8fcf2eedbeec6085a42eac.Value;
                 }
-            }
-        }
-
-        private void btnCopyCurrent_Click(object sender, EventArgs e)
-        {
-            CopyCurrentProprietaryData();
-        }
-
-        private void FormsSetSA(byte Is_Already_Used_SA)
-        {
-            ProprietaryDataEntry CurrentSA = null;
-
-            foreach (ProprietaryDataEntry Brighter in this.ProprietaryData.ProprietaryDataCollection)
-            {
-                if (Brighter.SourceAddress == Is_Already_Used_SA)
+                if (spn.Slot != null)
                 {
-                    CurrentSA = Brighter;
-                    break;
+                    spn.Slot.Bit_Length = spn.PropertiesSPN.Length;
                 }
             }
-
-            if (CurrentSA == null || this.cc8f6c417743a083c9ba11e345dc96578 == null) return;
-
-            this.FormsSetSubAddress(CurrentSA, this.cc8f6c417743a083c9ba11e345dc96578.PGN_Number, Is_Already_Used_SA, this.cc8f6c417743a083c9ba11e345dc96578);
+            this.ce56e89f596e6220bf676a72cee506d71 = false;
+            this.Modified_Internal = true;
         }
 
-        private void btnSetAvailableSA_Click(object sender, EventArgs e)
+        private string ConvertDEC_To_HEX(uint pgn)
         {
-            global::DordeRel.DordeRelLibrary.FormsSetSA Bittselp = new global::DordeRel.DordeRelLibrary.FormsSetSA();
-            List<byte> Bytler = new List<byte>();
-
-            for (int i = 0; i < this.ProprietaryData.ProprietaryDataCollection.Count; i++)
-            {
-                Bytler.Add(this.ProprietaryData.ProprietaryDataCollection[i].SourceAddress.GetValueOrDefault());
-            }
-
-            // Sorted so that the dialog's SelectedAddress index maps back into this list. Entries
-            // without an address count as 0.
-            Bytler.Sort();
-            Bittselp.SA_List = Bytler;
-
-            if (Bittselp.ShowDialog() == System.Windows.Forms.DialogResult.OK)
-            {
-                // -1 means the dialog closed with no address picked.
-                if (Bittselp.SelectedAddress > -1)
-                {
-                    this.FormsSetSA(Bytler[Bittselp.SelectedAddress]);
-                }
-            }
-            Bittselp.Dispose();
+            return CommonItems.FormatHexaString(pgn.ToString("X"));
         }
 
-        private void dataGridViewPGN_SelectionChanged(object sender, DataGridViewCellEventArgs e)
+        private string ConvertSA_To_HEX(uint sa)
         {
-            if (this.ce56e89f596e6220bf676a72cee506d71 && this.ce56e89f596e6220bf676a72cee506d71)
+            return CommonItems.FormatHexaByte((byte)sa);
+        }
+
+        /// <summary>
+        /// Empty when the cell holds an address (0-255 in decimal) or the text the grid writes for
+        /// the row's address, else the error text.
+        /// </summary>
+        private string ConvertDataBase_To_DataBase(int column, int row)
+        {
+            object value = this.cf0fcb1272a3f3ececc3a361083a8f9bf[column, row].Value;
+            bool own = Equals(value, CommonItems.FormatHexaByte((this.cf0fcb1272a3f3ececc3a361083a8f9bf.Rows[row].Tag as ProprietaryDataEntry)?.SourceAddress));
+            return own || byte.TryParse(value?.ToString(), out byte _) ? "" : "THE SOURCE ADDRESS MUST BE A NUMBER FROM 0 TO 255.";
+        }
+
+        /// <summary>
+        /// Copies the PGN definition with its SPNs into the target entry unless the entry already
+        /// defines that PGN.
+        /// </summary>
+        private void FormsSetSubAddress(ProprietaryDataEntry target, uint pgn, byte sa, PgnDefinition definition)
+        {
+            if (target.FindPgn(pgn) != null)
             {
-                ApplyPendingChanges();
+                return;
+            }
+            PgnDefinition copy = SpnDefinitions.AddPgn(target.InternalData, pgn, definition.Description.PGN_Label, definition.Priority, definition.DataLength, definition.Description.TransmissionRate);
+            copy.Description.PGN_Acronym = definition.Description.PGN_Acronym;
+            foreach (Spn spn in definition.SPNs)
+            {
+                SpnDefinitions.AddSpn(target.InternalData, copy, spn.SPN_Number, spn.Description?.SPN_Name, spn.Description?.SPN_Unit, spn.PropertiesSPN.StartPosByte, spn.PropertiesSPN.StartPosBit,
+                    spn.PropertiesSPN.Length, spn.Slot?.Scaling ?? 1, spn.Slot?.Offset ?? 0, spn.Slot?.RangeFrom ?? 0, spn.Slot?.RangeTo ?? 0);
+            }
+            this.Modified_Internal = true;
+        }
+
+        /// <summary>
+        /// Adds an SPN with the proposed number (one byte at byte 0) to the current PGN.
+        /// </summary>
+        private void AddSpnToCurrentPgn()
+        {
+            if (this.cf6e707454c8942a3323cb6b6cee5f4eb == null || this.cc8f6c417743a083c9ba11e345dc96578 == null)
+            {
+                return;
+            }
+            uint number = (uint)this.c778b1a81402cf0cef77635dacf89e855.Value;
+            SpnDefinitions.AddSpn(this.cf6e707454c8942a3323cb6b6cee5f4eb.InternalData, this.cc8f6c417743a083c9ba11e345dc96578, number, "SPN " + number.ToString(), "", 0, 0, 8, 1, 0, 0, 255);
+            this.Modified_Internal = true;
+            this.FillListOfSPN();
+        }
+
+        private void OnPgnRowEnter(object sender, DataGridViewCellEventArgs e)
+        {
+            if (this.cf0d6e5f09d4f0cb69aecf7310c61da35 || !(this.cd918a1c4c27760848c9b6f091cb73d8e.Rows[e.RowIndex].Tag is PgnDefinition pgn))
+            {
+                return;
+            }
+            this.cc8f6c417743a083c9ba11e345dc96578 = pgn;
+            this.FillListOfSPN();
+        }
+
+        private void OnSpnRowEnter(object sender, DataGridViewCellEventArgs e)
+        {
+            if (this.cf0d6e5f09d4f0cb69aecf7310c61da35)
+            {
+                return;
+            }
+            if (this.ce56e89f596e6220bf676a72cee506d71)
+            {
+                this.ApplyPendingChanges();
+            }
+            this.ShowSpn(this.cebc8c151f7b6d6dc89987ae0b4b1fd53.Rows[e.RowIndex].Tag as Spn);
+        }
+
+        /// <summary>
+        /// Edits of an address cell; values the code puts in while the guard is raised are not
+        /// edits (Mono reports the cells of added rows as changed).
+        /// </summary>
+        private void OnSaCellValueChanged(object sender, DataGridViewCellEventArgs e)
+        {
+            if (!this.cf0d6e5f09d4f0cb69aecf7310c61da35 && e.RowIndex >= 0)
+            {
+                this.dataGridViewPROP_SA_CellValueChanged(sender, e);
             }
         }
-        #endregion
 
-        protected override void Dispose(bool disposing)
+        private void OnLayoutChanged(object sender, EventArgs e)
         {
-            // The component container is released only on an explicit Dispose, not during
-            // finalization.
-            if (disposing && (this.cb227a44f0f9d5a908cfdf317333010d4 != null))
+            if (!this.cf0d6e5f09d4f0cb69aecf7310c61da35)
             {
-                this.cb227a44f0f9d5a908cfdf317333010d4.Dispose();
+                this.ce56e89f596e6220bf676a72cee506d71 = true;
             }
-            base.Dispose(disposing);
         }
     }
 }
