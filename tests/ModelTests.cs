@@ -198,12 +198,12 @@ namespace Tests
             Assert.Equal(-40.0, ItemValueFormatter.ExtractValue(new SlotInfo { Scaling = 1, Offset = -40, Bit_Length = 8 }, 0, new byte[] { 0 }, 0));
 
             Spn spn = new Spn { Slot = slot, PropertiesSPN = new SpnProperties { Length = 16 } };
-            byte[] encoded = ItemValueFormatter.c2ea2dfab1743d669bba8793453d807db(1000.0, spn);
+            byte[] encoded = ItemValueFormatter.EncodeValue(1000.0, spn);
             Assert.Equal(new byte[] { 0x40, 0x1F }, encoded);
-            Assert.Equal(1000.0, ItemValueFormatter.c3328f6e6e48c28e23b0271b84b312a50(spn, encoded, 0));
+            Assert.Equal(1000.0, ItemValueFormatter.DecodeValue(spn, encoded, 0));
 
             Spn text = new Spn { Slot = new SlotInfo { ProprietaryIsASCII = true }, PropertiesSPN = new SpnProperties { Length = 16 } };
-            Assert.Equal("AB", ItemValueFormatter.c3328f6e6e48c28e23b0271b84b312a50(text, new byte[] { 0x41, 0x42 }, 0));
+            Assert.Equal("AB", ItemValueFormatter.DecodeValue(text, new byte[] { 0x41, 0x42 }, 0));
         }
 
         [Fact]

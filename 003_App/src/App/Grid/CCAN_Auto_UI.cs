@@ -70,7 +70,7 @@ namespace App.Grid
 
                 if (LastProcessedPosition + tSpace <= length)
                 {
-                    Items[outVal].Value = ItemValueFormatter.c3328f6e6e48c28e23b0271b84b312a50(Items[outVal].SPN, data, Items[outVal].Position);
+                    Items[outVal].Value = ItemValueFormatter.DecodeValue(Items[outVal].SPN, data, Items[outVal].Position);
                     Items[outVal].IsProcesses = true;
 
                     LastProcessedPosition = Items[outVal].Position + tSpace;
@@ -142,7 +142,7 @@ namespace App.Grid
                 if (list[index].Value is double)
                 {
                     double bValue = (double)list[index].Value;
-                    byte[] result = ItemValueFormatter.c2ea2dfab1743d669bba8793453d807db(bValue, list[index].SPN);
+                    byte[] result = ItemValueFormatter.EncodeValue(bValue, list[index].SPN);
                     for (int i = 0; i < result.Length; i++)
                     {
                         // Bytes past the buffer end are dropped.

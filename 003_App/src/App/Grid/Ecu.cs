@@ -267,7 +267,7 @@ namespace App.Grid
             {
                 return;
             }
-            byte[] bytes = ItemValueFormatter.c2ea2dfab1743d669bba8793453d807db(spn.Value.Value, new Spn() { Slot = spn.Slot, PropertiesSPN = properties });
+            byte[] bytes = ItemValueFormatter.EncodeValue(spn.Value.Value, new Spn() { Slot = spn.Slot, PropertiesSPN = properties });
             if (properties.Length < 8)
             {
                 data[position] = SetBits(data[position], (byte)(bytes[0] >> properties.StartPosBit), properties.StartPosBit, properties.Length);

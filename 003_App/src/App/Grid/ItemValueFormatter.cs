@@ -41,7 +41,7 @@ namespace App.Grid
         /// double raw * Scaling + Offset; without a slot the scaling is 1 and the offset 0. Gives
         /// null when the value runs past the end of data, or for a null SPN or data.
         /// </summary>
-        public static object c3328f6e6e48c28e23b0271b84b312a50(Spn spn, byte[] data, int position)
+        public static object DecodeValue(Spn spn, byte[] data, int position)
         {
             if (spn == null || data == null || position < 0)
             {
@@ -83,7 +83,7 @@ namespace App.Grid
         /// value shifted up by StartPosBit. For example 1000 at 16 bits with scaling 0.125 gives
         /// 40 1F. Without a slot the scaling is 1 and the offset 0; a scaling of 0 encodes 0.
         /// </summary>
-        public static byte[] c2ea2dfab1743d669bba8793453d807db(double value, Spn spn)
+        public static byte[] EncodeValue(double value, Spn spn)
         {
             int length = spn?.PropertiesSPN?.Length ?? 0;
             double scaling = spn?.Slot?.Scaling ?? 1.0;

@@ -547,7 +547,7 @@ namespace Zaltarix.SAE_J1939_Controls.ZaltarixComponents
             {
                 ParameterValue value = spn.ValuesFrom_SA_DA.GetOrAdd(pgn, spn.SPN_Number, sa, da, true);
                 value.IsActive = true;
-                object decoded = ItemValueFormatter.c3328f6e6e48c28e23b0271b84b312a50(spn, data, spn.PropertiesSPN.StartPosByte);
+                object decoded = ItemValueFormatter.DecodeValue(spn, data, spn.PropertiesSPN.StartPosByte);
                 if (decoded is string)
                 {
                     value.Value_String = (string)decoded;
