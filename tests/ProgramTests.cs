@@ -655,8 +655,8 @@ namespace Tests
                 Assert.Equal(2, Field<ListBox>(f, "ecuListBox").Items.Count);
                 Zaltarix_Proprietary_Data_3 proprietary = Field<Zaltarix_Proprietary_Data_3>(f, "proprietaryData");
                 Assert.Contains("65298", proprietary.GetProprietaryNode().OuterXml);
-                Assert.Equal("0xFF12", Field<DataGridView>(proprietary, "cd918a1c4c27760848c9b6f091cb73d8e")[0, 0].Value);
-                Assert.Equal("Level", Field<DataGridView>(proprietary, "cebc8c151f7b6d6dc89987ae0b4b1fd53")[1, 0].Value);
+                Assert.Equal("0xFF12", Field<DataGridView>(proprietary, "dataGridViewPGN")[0, 0].Value);
+                Assert.Equal("Level", Field<DataGridView>(proprietary, "dataGridViewSPN")[1, 0].Value);
             });
         }
 

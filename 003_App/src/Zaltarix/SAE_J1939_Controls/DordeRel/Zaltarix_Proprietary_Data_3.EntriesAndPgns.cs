@@ -15,107 +15,107 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         /// </summary>
         private void ManageControlEnableDisable(bool UseSPNLength)
         {
-            this.c09b8379d5c75a31635adc20fc167f159.Enabled = !UseSPNLength;
-            this.cde6f95eb1a747f6030dfd07e168dfdec.Enabled = !UseSPNLength;
-            this.cd5f0d16df6ff0fe2033e8bae4b954611.Enabled = !UseSPNLength;
-            this.cc324c1052f73368167d19c167e14afa3.Enabled = !UseSPNLength;
-            this.c9b116b448eb06293fc206e6b4b6d707c.Enabled = !UseSPNLength;
-            this.cbeee0fbf5e8fcf2eedbeec6085a42eac.Enabled = !UseSPNLength;
-            this.c2afb7a26bef21d1b75691f08ee377123.Enabled = UseSPNLength;
+            this.labelStartByte.Enabled = !UseSPNLength;
+            this.numericUpDownStartByte.Enabled = !UseSPNLength;
+            this.labelStartBit.Enabled = !UseSPNLength;
+            this.numericUpDownStartBit.Enabled = !UseSPNLength;
+            this.labelLength.Enabled = !UseSPNLength;
+            this.numericUpDownLength.Enabled = !UseSPNLength;
+            this.numericUpDownSPN_Length.Enabled = UseSPNLength;
         }
 
         private void checkBoxUseSPN_Length_CheckedChanged(object sender, EventArgs e)
         {
-            ManageControlEnableDisable(this.cdb095c725eb565969f10e48da544b27e.Checked);
+            ManageControlEnableDisable(this.checkBoxUseSPN_Length.Checked);
 
             // Records a pending change so the next PGN selection change applies it through
             // ApplyPendingChanges.
-            this.ce56e89f596e6220bf676a72cee506d71 = true;
+            this.changesPending = true;
         }
 
         private void numericUpDownSPN_Length_ValueChanged(object sender, EventArgs e)
         {
             // The length is stored in bits, so it is always a multiple of 8. For example, 3 bytes
             // gives 24.
-            this.c724dff34b5bb0b53964657ee310d6697.PropertiesSPN.Length = ((int)this.c2afb7a26bef21d1b75691f08ee377123.Value * 8); // Bytes times 8 = bits
+            this.currentSpn.PropertiesSPN.Length = ((int)this.numericUpDownSPN_Length.Value * 8); // Bytes times 8 = bits
         }
 
         private void FillListOfPGN()
         {
             // This flag stays raised while the grids are rebuilt, so the source-address selection
             // handler ignores selection changes made by code here.
-            this.cf0d6e5f09d4f0cb69aecf7310c61da35 = true;
+            this.fillingGrids = true;
 
-            this.cd918a1c4c27760848c9b6f091cb73d8e.Rows.Clear();
-            this.cebc8c151f7b6d6dc89987ae0b4b1fd53.Rows.Clear();
+            this.dataGridViewPGN.Rows.Clear();
+            this.dataGridViewSPN.Rows.Clear();
             
-            for (int i = 0; i < this.cf6e707454c8942a3323cb6b6cee5f4eb.InternalData.ListOf_Standard_PGN.Count; i++)
+            for (int i = 0; i < this.currentEntry.InternalData.ListOf_Standard_PGN.Count; i++)
             {
-                int row = this.cd918a1c4c27760848c9b6f091cb73d8e.Rows.Add(new object[] { ConvertDEC_To_HEX(cf6e707454c8942a3323cb6b6cee5f4eb.InternalData.ListOf_Standard_PGN[i].PGN_Number) });
-                this.cd918a1c4c27760848c9b6f091cb73d8e.Rows[row].Tag = this.cf6e707454c8942a3323cb6b6cee5f4eb.InternalData.ListOf_Standard_PGN[i];
+                int row = this.dataGridViewPGN.Rows.Add(new object[] { ConvertDEC_To_HEX(currentEntry.InternalData.ListOf_Standard_PGN[i].PGN_Number) });
+                this.dataGridViewPGN.Rows[row].Tag = this.currentEntry.InternalData.ListOf_Standard_PGN[i];
             }
 
             // The first PGN in list order becomes the current one. With no PGNs the current PGN is
             // null and the signal list is not refilled.
-            if (this.cf6e707454c8942a3323cb6b6cee5f4eb.InternalData.ListOf_Standard_PGN.Count > 0)
+            if (this.currentEntry.InternalData.ListOf_Standard_PGN.Count > 0)
             {
-                this.cc8f6c417743a083c9ba11e345dc96578 = this.cf6e707454c8942a3323cb6b6cee5f4eb.InternalData.ListOf_Standard_PGN[0];
-                this.cd918a1c4c27760848c9b6f091cb73d8e.Rows[0].Selected = true;
+                this.currentPgn = this.currentEntry.InternalData.ListOf_Standard_PGN[0];
+                this.dataGridViewPGN.Rows[0].Selected = true;
 
                 FillListOfSPN();
             }
             else
             {
-                this.cc8f6c417743a083c9ba11e345dc96578 = null;
+                this.currentPgn = null;
             }
 
             // The proposed signal number is the highest existing one plus one, floored at the
             // spinner's Minimum. For example, with Minimum 100 and signals 105 and 110 it proposes
             // 111. With no signals it proposes 101.
-            uint MaxSPNNumbber = (uint)this.c778b1a81402cf0cef77635dacf89e855.Minimum;
+            uint maxSpnNumber = (uint)this.numericUpDownNewSPN.Minimum;
 
-            for (int i = 0; i < this.cf6e707454c8942a3323cb6b6cee5f4eb.InternalData.ListOf_Standard_SPN.Count; i++)
+            for (int i = 0; i < this.currentEntry.InternalData.ListOf_Standard_SPN.Count; i++)
             {
-                if (MaxSPNNumbber < this.cf6e707454c8942a3323cb6b6cee5f4eb.InternalData.ListOf_Standard_SPN[i].SPN_Number)
+                if (maxSpnNumber < this.currentEntry.InternalData.ListOf_Standard_SPN[i].SPN_Number)
                 {
-                    MaxSPNNumbber = this.cf6e707454c8942a3323cb6b6cee5f4eb.InternalData.ListOf_Standard_SPN[i].SPN_Number;
+                    maxSpnNumber = this.currentEntry.InternalData.ListOf_Standard_SPN[i].SPN_Number;
                 }
             }
 
             // The Value is only set while the proposal stays below Maximum, because NumericUpDown
             // throws outside its range. Otherwise the previous value stays.
-            if (MaxSPNNumbber + 1 < this.c778b1a81402cf0cef77635dacf89e855.Maximum)
+            if (maxSpnNumber + 1 < this.numericUpDownNewSPN.Maximum)
             {
-                this.c778b1a81402cf0cef77635dacf89e855.Value = MaxSPNNumbber + 1;                
+                this.numericUpDownNewSPN.Value = maxSpnNumber + 1;                
             }
 
-            this.cf0d6e5f09d4f0cb69aecf7310c61da35 = false;
-            if (this.cc8f6c417743a083c9ba11e345dc96578 != null)
+            this.fillingGrids = false;
+            if (this.currentPgn != null)
             {
                 FillListOfSPN();
             }
 
             // Sorting is by the hex text and runs after the current PGN was picked by list index.
-            this.cd918a1c4c27760848c9b6f091cb73d8e.Sort(this.cd918a1c4c27760848c9b6f091cb73d8e.Columns[0], System.ComponentModel.ListSortDirection.Ascending);
+            this.dataGridViewPGN.Sort(this.dataGridViewPGN.Columns[0], System.ComponentModel.ListSortDirection.Ascending);
         }
 
         /// <summary>
         /// The Tag holds the entry so row events can map a row back to it. The guard flag keeps the
         /// selection handler from firing, so callers set the current entry themselves.
         /// </summary>
-        private void AddBrightNewSPAndSelect(ProprietaryDataEntry BrightNewSA)
+        private void AddEntryAndSelect(ProprietaryDataEntry newEntry)
         {
-            this.cf0d6e5f09d4f0cb69aecf7310c61da35 = true;
+            this.fillingGrids = true;
 
-            int row = this.cf0fcb1272a3f3ececc3a361083a8f9bf.Rows.Add(new object[] { ConvertSA_To_HEX((uint)BrightNewSA.SourceAddress.Value) });
-            if (this.cf0fcb1272a3f3ececc3a361083a8f9bf.SelectedCells.Count > 0)
+            int row = this.dataGridViewPROP_SA.Rows.Add(new object[] { ConvertSA_To_HEX((uint)newEntry.SourceAddress.Value) });
+            if (this.dataGridViewPROP_SA.SelectedCells.Count > 0)
             {
-                this.cf0fcb1272a3f3ececc3a361083a8f9bf.SelectedCells[0].Selected = false;
+                this.dataGridViewPROP_SA.SelectedCells[0].Selected = false;
             }
-            this.cf0fcb1272a3f3ececc3a361083a8f9bf.Rows[row].Tag = BrightNewSA;
-            this.cf0fcb1272a3f3ececc3a361083a8f9bf.Rows[row].Cells[0].Selected = true;
+            this.dataGridViewPROP_SA.Rows[row].Tag = newEntry;
+            this.dataGridViewPROP_SA.Rows[row].Cells[0].Selected = true;
 
-            this.cf0d6e5f09d4f0cb69aecf7310c61da35 = false;
+            this.fillingGrids = false;
         }
 
         private void btnAddNewProprietaryData_Click(object sender, EventArgs e)
@@ -124,26 +124,26 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             // nothing is added.
             for (int i = 0; i < this.ProprietaryData.ProprietaryDataCollection.Count; i++)
             {
-                if (this.ProprietaryData.ProprietaryDataCollection[i].SourceAddress == (byte)this.c5e9ed8af68b392c85e4f28472b654a3b.Value)
+                if (this.ProprietaryData.ProprietaryDataCollection[i].SourceAddress == (byte)this.numericUpDownNewSA.Value)
                 {
                     ShowMsg(StringTable.GetString(24584));
                     return;
                 }
             }
 
-            ProprietaryDataEntry BrightNewSA = new ProprietaryDataEntry();
-            BrightNewSA.SourceAddress = (byte)this.c5e9ed8af68b392c85e4f28472b654a3b.Value;
+            ProprietaryDataEntry newEntry = new ProprietaryDataEntry();
+            newEntry.SourceAddress = (byte)this.numericUpDownNewSA.Value;
 
-            this.ProprietaryData.ProprietaryDataCollection.Add(BrightNewSA);
-            AddBrightNewSPAndSelect(BrightNewSA);
-            this.cf6e707454c8942a3323cb6b6cee5f4eb = BrightNewSA;
+            this.ProprietaryData.ProprietaryDataCollection.Add(newEntry);
+            AddEntryAndSelect(newEntry);
+            this.currentEntry = newEntry;
             this.FillListOfPGN();
 
             // Steps the spinner to suggest another address. That value may already be taken, and
             // the check above catches it on the next click.
-            if (this.c5e9ed8af68b392c85e4f28472b654a3b.Value < this.c5e9ed8af68b392c85e4f28472b654a3b.Maximum)
+            if (this.numericUpDownNewSA.Value < this.numericUpDownNewSA.Maximum)
             {
-                this.c5e9ed8af68b392c85e4f28472b654a3b.Value++;
+                this.numericUpDownNewSA.Value++;
             }
         }
 
@@ -151,32 +151,32 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         {
             // A non-empty result is shown as a message, and the cell is put back to the stored
             // address.
-            string CurrentHex = this.ConvertDataBase_To_DataBase(e.ColumnIndex, e.RowIndex);
+            string errorText = this.CheckSourceAddressCell(e.ColumnIndex, e.RowIndex);
 
-            if (!String.IsNullOrEmpty(CurrentHex))
+            if (!String.IsNullOrEmpty(errorText))
             {
-                ProprietaryDataEntry CurrentSA = this.cf0fcb1272a3f3ececc3a361083a8f9bf.Rows[e.RowIndex].Tag as ProprietaryDataEntry;
+                ProprietaryDataEntry entry = this.dataGridViewPROP_SA.Rows[e.RowIndex].Tag as ProprietaryDataEntry;
 
-                if (CurrentSA != null)
+                if (entry != null)
                 {
-                    this.cf0fcb1272a3f3ececc3a361083a8f9bf[e.ColumnIndex, e.RowIndex].Value = CurrentSA.SourceAddress;
+                    this.dataGridViewPROP_SA[e.ColumnIndex, e.RowIndex].Value = entry.SourceAddress;
                 }
 
-                ShowMsg(CurrentHex);
+                ShowMsg(errorText);
                 return;
             }
             else
             {
-                ProprietaryDataEntry CurrentSA = this.cf0fcb1272a3f3ececc3a361083a8f9bf.Rows[e.RowIndex].Tag as ProprietaryDataEntry;
+                ProprietaryDataEntry entry = this.dataGridViewPROP_SA.Rows[e.RowIndex].Tag as ProprietaryDataEntry;
 
-                if (CurrentSA != null)
+                if (entry != null)
                 {
-                    byte CurrentDec = 0;
+                    byte address = 0;
                     // Only text that parses as 0 to 255 updates the entry. Any other input leaves
                     // the stored address unchanged.
-                    if (Byte.TryParse(this.cf0fcb1272a3f3ececc3a361083a8f9bf[e.ColumnIndex, e.RowIndex].Value.ToString(), out CurrentDec))
+                    if (Byte.TryParse(this.dataGridViewPROP_SA[e.ColumnIndex, e.RowIndex].Value.ToString(), out address))
                     {
-                        CurrentSA.SourceAddress = CurrentDec;
+                        entry.SourceAddress = address;
                     }
                 }
 
@@ -185,52 +185,52 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
 
         private void dataGridViewPROP_SA_SelectionChanged(object sender, DataGridViewCellEventArgs e)
         {
-            if (this.cf0d6e5f09d4f0cb69aecf7310c61da35) return;
+            if (this.fillingGrids) return;
             
-            this.cf6e707454c8942a3323cb6b6cee5f4eb = this.cf0fcb1272a3f3ececc3a361083a8f9bf.Rows[e.RowIndex].Tag as ProprietaryDataEntry;
+            this.currentEntry = this.dataGridViewPROP_SA.Rows[e.RowIndex].Tag as ProprietaryDataEntry;
             FillListOfPGN();
         }
 
         private void CopyCurrentProprietaryData()
         {
             // first, find an address that's not already in use
-            if (this.cf6e707454c8942a3323cb6b6cee5f4eb != null)
+            if (this.currentEntry != null)
             {
-                ProprietaryDataEntry BrightNewSA = ProprietaryDataEntry.Copy(this.cf6e707454c8942a3323cb6b6cee5f4eb);
+                ProprietaryDataEntry newEntry = ProprietaryDataEntry.Copy(this.currentEntry);
 
                 // Searches downward from 250 for the first unused address. If 250 and 249 are
                 // taken, the copy gets 248.
-                byte Add = 250; // Try to copy to max address first
+                byte address = 250; // Try to copy to max address first
 
-                bool BrightFound = false;
+                bool addressFree = false;
 
-                while (!BrightFound)
+                while (!addressFree)
                 {
-                    BrightFound = true;
+                    addressFree = true;
                     for (int i = 0; i < this.ProprietaryData.ProprietaryDataCollection.Count; i++)
                     {
-                        if (this.ProprietaryData.ProprietaryDataCollection[i].SourceAddress == Add)
+                        if (this.ProprietaryData.ProprietaryDataCollection[i].SourceAddress == address)
                         {
-                            BrightFound = false;
+                            addressFree = false;
                             break;
                         }
                     }
 
-                    if (!BrightFound)
+                    if (!addressFree)
                     {
                         // A byte cannot go below 0, so stopping here avoids wrapping to 255. When
                         // 0 to 250 are all in use the copy is refused with a message.
-                        if (Add == 0) break;
-                        Add--;
+                        if (address == 0) break;
+                        address--;
                     }
                 }
 
-                if (BrightFound)
+                if (addressFree)
                 {
-                    this.ProprietaryData.ProprietaryDataCollection.Add(BrightNewSA);
-                    BrightNewSA.SourceAddress = Add;
-                    AddBrightNewSPAndSelect(BrightNewSA);
-                    this.cf6e707454c8942a3323cb6b6cee5f4eb = BrightNewSA;
+                    this.ProprietaryData.ProprietaryDataCollection.Add(newEntry);
+                    newEntry.SourceAddress = address;
+                    AddEntryAndSelect(newEntry);
+                    this.currentEntry = newEntry;
 
                     this.FillListOfPGN();
                 }
@@ -247,53 +247,53 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             CopyCurrentProprietaryData();
         }
 
-        private void FormsSetSA(byte Is_Already_Used_SA)
+        private void CopyCurrentPgnTo(byte sourceAddress)
         {
-            ProprietaryDataEntry CurrentSA = null;
+            ProprietaryDataEntry target = null;
 
-            foreach (ProprietaryDataEntry Brighter in this.ProprietaryData.ProprietaryDataCollection)
+            foreach (ProprietaryDataEntry entry in this.ProprietaryData.ProprietaryDataCollection)
             {
-                if (Brighter.SourceAddress == Is_Already_Used_SA)
+                if (entry.SourceAddress == sourceAddress)
                 {
-                    CurrentSA = Brighter;
+                    target = entry;
                     break;
                 }
             }
 
-            if (CurrentSA == null || this.cc8f6c417743a083c9ba11e345dc96578 == null) return;
+            if (target == null || this.currentPgn == null) return;
 
-            this.FormsSetSubAddress(CurrentSA, this.cc8f6c417743a083c9ba11e345dc96578.PGN_Number, Is_Already_Used_SA, this.cc8f6c417743a083c9ba11e345dc96578);
+            this.CopyPgnToEntry(target, this.currentPgn.PGN_Number, sourceAddress, this.currentPgn);
         }
 
         private void btnSetAvailableSA_Click(object sender, EventArgs e)
         {
-            global::DordeRel.DordeRelLibrary.FormsSetSA Bittselp = new global::DordeRel.DordeRelLibrary.FormsSetSA();
-            List<byte> Bytler = new List<byte>();
+            global::DordeRel.DordeRelLibrary.FormsSetSA dialog = new global::DordeRel.DordeRelLibrary.FormsSetSA();
+            List<byte> addresses = new List<byte>();
 
             for (int i = 0; i < this.ProprietaryData.ProprietaryDataCollection.Count; i++)
             {
-                Bytler.Add(this.ProprietaryData.ProprietaryDataCollection[i].SourceAddress.GetValueOrDefault());
+                addresses.Add(this.ProprietaryData.ProprietaryDataCollection[i].SourceAddress.GetValueOrDefault());
             }
 
             // Sorted so that the dialog's SelectedAddress index maps back into this list. Entries
             // without an address count as 0.
-            Bytler.Sort();
-            Bittselp.SA_List = Bytler;
+            addresses.Sort();
+            dialog.SA_List = addresses;
 
-            if (Bittselp.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 // -1 means the dialog closed with no address picked.
-                if (Bittselp.SelectedAddress > -1)
+                if (dialog.SelectedAddress > -1)
                 {
-                    this.FormsSetSA(Bytler[Bittselp.SelectedAddress]);
+                    this.CopyCurrentPgnTo(addresses[dialog.SelectedAddress]);
                 }
             }
-            Bittselp.Dispose();
+            dialog.Dispose();
         }
 
         private void dataGridViewPGN_SelectionChanged(object sender, DataGridViewCellEventArgs e)
         {
-            if (this.ce56e89f596e6220bf676a72cee506d71 && this.ce56e89f596e6220bf676a72cee506d71)
+            if (this.changesPending)
             {
                 ApplyPendingChanges();
             }
@@ -304,9 +304,9 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         {
             // The component container is released only on an explicit Dispose, not during
             // finalization.
-            if (disposing && (this.cb227a44f0f9d5a908cfdf317333010d4 != null))
+            if (disposing && (this.components != null))
             {
-                this.cb227a44f0f9d5a908cfdf317333010d4.Dispose();
+                this.components.Dispose();
             }
             base.Dispose(disposing);
         }

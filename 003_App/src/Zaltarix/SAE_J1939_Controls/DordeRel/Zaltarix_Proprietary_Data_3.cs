@@ -56,19 +56,19 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             this.Modified_Internal = false;
             this.Modified_External = false;
             this.importTarget = null;
-            this.cf0fcb1272a3f3ececc3a361083a8f9bf.Rows.Clear();
-            this.cd918a1c4c27760848c9b6f091cb73d8e.Rows.Clear();
-            this.cebc8c151f7b6d6dc89987ae0b4b1fd53.Rows.Clear();
-            this.cf6e707454c8942a3323cb6b6cee5f4eb = null;
-            this.cc8f6c417743a083c9ba11e345dc96578 = null;
-            this.c724dff34b5bb0b53964657ee310d6697 = null;
+            this.dataGridViewPROP_SA.Rows.Clear();
+            this.dataGridViewPGN.Rows.Clear();
+            this.dataGridViewSPN.Rows.Clear();
+            this.currentEntry = null;
+            this.currentPgn = null;
+            this.currentSpn = null;
             foreach (ProprietaryDataEntry entry in this.ProprietaryData.ProprietaryDataCollection)
             {
-                this.AddBrightNewSPAndSelect(entry);
+                this.AddEntryAndSelect(entry);
             }
             if (this.ProprietaryData.ProprietaryDataCollection.Count > 0)
             {
-                this.cf6e707454c8942a3323cb6b6cee5f4eb = this.ProprietaryData.ProprietaryDataCollection[0];
+                this.currentEntry = this.ProprietaryData.ProprietaryDataCollection[0];
                 this.FillListOfPGN();
             }
         }
@@ -90,7 +90,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         /// </summary>
         public void SetChanges()
         {
-            if (this.ce56e89f596e6220bf676a72cee506d71)
+            if (this.changesPending)
             {
                 this.ApplyPendingChanges();
             }
@@ -113,13 +113,13 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             {
                 entry = new ProprietaryDataEntry { SourceAddress = sa };
                 this.ProprietaryData.ProprietaryDataCollection.Add(entry);
-                this.AddBrightNewSPAndSelect(entry);
-                this.cf6e707454c8942a3323cb6b6cee5f4eb = entry;
+                this.AddEntryAndSelect(entry);
+                this.currentEntry = entry;
             }
             this.importTarget = SpnDefinitions.AddPgn(entry.InternalData, pgn, name, priority, size, cycleMs);
             this.importEntry = entry;
             this.Modified_External = true;
-            if (entry == this.cf6e707454c8942a3323cb6b6cee5f4eb)
+            if (entry == this.currentEntry)
             {
                 this.FillListOfPGN();
             }
@@ -137,7 +137,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             }
             SpnDefinitions.AddSpn(this.importEntry.InternalData, this.importTarget, spn, name, "", startBit / 8, startBit % 8, size, factor, offset, min, max);
             this.Modified_External = true;
-            if (this.importTarget == this.cc8f6c417743a083c9ba11e345dc96578)
+            if (this.importTarget == this.currentPgn)
             {
                 this.FillListOfSPN();
             }
@@ -159,20 +159,20 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         /// </summary>
         private void FillListOfSPN()
         {
-            bool guard = this.cf0d6e5f09d4f0cb69aecf7310c61da35;
-            this.cf0d6e5f09d4f0cb69aecf7310c61da35 = true;
-            this.cebc8c151f7b6d6dc89987ae0b4b1fd53.Rows.Clear();
-            this.c724dff34b5bb0b53964657ee310d6697 = null;
-            if (this.cc8f6c417743a083c9ba11e345dc96578 != null)
+            bool guard = this.fillingGrids;
+            this.fillingGrids = true;
+            this.dataGridViewSPN.Rows.Clear();
+            this.currentSpn = null;
+            if (this.currentPgn != null)
             {
-                foreach (Spn spn in this.cc8f6c417743a083c9ba11e345dc96578.SPNs)
+                foreach (Spn spn in this.currentPgn.SPNs)
                 {
-                    int row = this.cebc8c151f7b6d6dc89987ae0b4b1fd53.Rows.Add(spn.SPN_Number, spn.Description?.SPN_Name);
-                    this.cebc8c151f7b6d6dc89987ae0b4b1fd53.Rows[row].Tag = spn;
+                    int row = this.dataGridViewSPN.Rows.Add(spn.SPN_Number, spn.Description?.SPN_Name);
+                    this.dataGridViewSPN.Rows[row].Tag = spn;
                 }
-                this.ShowSpn(this.cc8f6c417743a083c9ba11e345dc96578.SPNs.FirstOrDefault());
+                this.ShowSpn(this.currentPgn.SPNs.FirstOrDefault());
             }
-            this.cf0d6e5f09d4f0cb69aecf7310c61da35 = guard;
+            this.fillingGrids = guard;
         }
 
         /// <summary>
@@ -180,16 +180,16 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         /// </summary>
         private void ShowSpn(Spn spn)
         {
-            bool guard = this.cf0d6e5f09d4f0cb69aecf7310c61da35;
-            this.cf0d6e5f09d4f0cb69aecf7310c61da35 = true;
-            this.c724dff34b5bb0b53964657ee310d6697 = spn;
+            bool guard = this.fillingGrids;
+            this.fillingGrids = true;
+            this.currentSpn = spn;
             if (spn != null)
             {
-                this.cde6f95eb1a747f6030dfd07e168dfdec.Value = Math.Min(spn.PropertiesSPN.StartPosByte, (int)this.cde6f95eb1a747f6030dfd07e168dfdec.Maximum);
-                this.cc324c1052f73368167d19c167e14afa3.Value = Math.Min(spn.PropertiesSPN.StartPosBit, 7);
-                this.cbeee0fbf5e8fcf2eedbeec6085a42eac.Value = Math.Max(1, Math.Min(spn.PropertiesSPN.Length, 64));
+                this.numericUpDownStartByte.Value = Math.Min(spn.PropertiesSPN.StartPosByte, (int)this.numericUpDownStartByte.Maximum);
+                this.numericUpDownStartBit.Value = Math.Min(spn.PropertiesSPN.StartPosBit, 7);
+                this.numericUpDownLength.Value = Math.Max(1, Math.Min(spn.PropertiesSPN.Length, 64));
             }
-            this.cf0d6e5f09d4f0cb69aecf7310c61da35 = guard;
+            this.fillingGrids = guard;
         }
 
         /// <summary>
@@ -198,26 +198,26 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         /// </summary>
         private void ApplyPendingChanges()
         {
-            Spn spn = this.c724dff34b5bb0b53964657ee310d6697;
+            Spn spn = this.currentSpn;
             if (spn != null)
             {
-                spn.PropertiesSPN.StartPosByte = (int)this.cde6f95eb1a747f6030dfd07e168dfdec.Value;
-                if (this.cdb095c725eb565969f10e48da544b27e.Checked)
+                spn.PropertiesSPN.StartPosByte = (int)this.numericUpDownStartByte.Value;
+                if (this.checkBoxUseSPN_Length.Checked)
                 {
                     spn.PropertiesSPN.StartPosBit = 0;
-                    spn.PropertiesSPN.Length = (int)this.c2afb7a26bef21d1b75691f08ee377123.Value * 8;
+                    spn.PropertiesSPN.Length = (int)this.numericUpDownSPN_Length.Value * 8;
                 }
                 else
                 {
-                    spn.PropertiesSPN.StartPosBit = (int)this.cc324c1052f73368167d19c167e14afa3.Value;
-                    spn.PropertiesSPN.Length = (int)this.cbeee0fbf5e8fcf2eedbeec6085a42eac.Value;
+                    spn.PropertiesSPN.StartPosBit = (int)this.numericUpDownStartBit.Value;
+                    spn.PropertiesSPN.Length = (int)this.numericUpDownLength.Value;
                 }
                 if (spn.Slot != null)
                 {
                     spn.Slot.Bit_Length = spn.PropertiesSPN.Length;
                 }
             }
-            this.ce56e89f596e6220bf676a72cee506d71 = false;
+            this.changesPending = false;
             this.Modified_Internal = true;
         }
 
@@ -235,10 +235,10 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         /// Empty when the cell holds an address (0-255 in decimal) or the text the grid writes for
         /// the row's address, else the error text.
         /// </summary>
-        private string ConvertDataBase_To_DataBase(int column, int row)
+        private string CheckSourceAddressCell(int column, int row)
         {
-            object value = this.cf0fcb1272a3f3ececc3a361083a8f9bf[column, row].Value;
-            bool own = Equals(value, CommonItems.FormatHexaByte((this.cf0fcb1272a3f3ececc3a361083a8f9bf.Rows[row].Tag as ProprietaryDataEntry)?.SourceAddress));
+            object value = this.dataGridViewPROP_SA[column, row].Value;
+            bool own = Equals(value, CommonItems.FormatHexaByte((this.dataGridViewPROP_SA.Rows[row].Tag as ProprietaryDataEntry)?.SourceAddress));
             return own || byte.TryParse(value?.ToString(), out byte _) ? "" : "THE SOURCE ADDRESS MUST BE A NUMBER FROM 0 TO 255.";
         }
 
@@ -246,7 +246,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         /// Copies the PGN definition with its SPNs into the target entry unless the entry already
         /// defines that PGN.
         /// </summary>
-        private void FormsSetSubAddress(ProprietaryDataEntry target, uint pgn, byte sa, PgnDefinition definition)
+        private void CopyPgnToEntry(ProprietaryDataEntry target, uint pgn, byte sa, PgnDefinition definition)
         {
             if (target.FindPgn(pgn) != null)
             {
@@ -267,37 +267,37 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         /// </summary>
         private void AddSpnToCurrentPgn()
         {
-            if (this.cf6e707454c8942a3323cb6b6cee5f4eb == null || this.cc8f6c417743a083c9ba11e345dc96578 == null)
+            if (this.currentEntry == null || this.currentPgn == null)
             {
                 return;
             }
-            uint number = (uint)this.c778b1a81402cf0cef77635dacf89e855.Value;
-            SpnDefinitions.AddSpn(this.cf6e707454c8942a3323cb6b6cee5f4eb.InternalData, this.cc8f6c417743a083c9ba11e345dc96578, number, "SPN " + number.ToString(), "", 0, 0, 8, 1, 0, 0, 255);
+            uint number = (uint)this.numericUpDownNewSPN.Value;
+            SpnDefinitions.AddSpn(this.currentEntry.InternalData, this.currentPgn, number, "SPN " + number.ToString(), "", 0, 0, 8, 1, 0, 0, 255);
             this.Modified_Internal = true;
             this.FillListOfSPN();
         }
 
         private void OnPgnRowEnter(object sender, DataGridViewCellEventArgs e)
         {
-            if (this.cf0d6e5f09d4f0cb69aecf7310c61da35 || !(this.cd918a1c4c27760848c9b6f091cb73d8e.Rows[e.RowIndex].Tag is PgnDefinition pgn))
+            if (this.fillingGrids || !(this.dataGridViewPGN.Rows[e.RowIndex].Tag is PgnDefinition pgn))
             {
                 return;
             }
-            this.cc8f6c417743a083c9ba11e345dc96578 = pgn;
+            this.currentPgn = pgn;
             this.FillListOfSPN();
         }
 
         private void OnSpnRowEnter(object sender, DataGridViewCellEventArgs e)
         {
-            if (this.cf0d6e5f09d4f0cb69aecf7310c61da35)
+            if (this.fillingGrids)
             {
                 return;
             }
-            if (this.ce56e89f596e6220bf676a72cee506d71)
+            if (this.changesPending)
             {
                 this.ApplyPendingChanges();
             }
-            this.ShowSpn(this.cebc8c151f7b6d6dc89987ae0b4b1fd53.Rows[e.RowIndex].Tag as Spn);
+            this.ShowSpn(this.dataGridViewSPN.Rows[e.RowIndex].Tag as Spn);
         }
 
         /// <summary>
@@ -306,7 +306,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
         /// </summary>
         private void OnSaCellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
-            if (!this.cf0d6e5f09d4f0cb69aecf7310c61da35 && e.RowIndex >= 0)
+            if (!this.fillingGrids && e.RowIndex >= 0)
             {
                 this.dataGridViewPROP_SA_CellValueChanged(sender, e);
             }
@@ -314,9 +314,9 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
 
         private void OnLayoutChanged(object sender, EventArgs e)
         {
-            if (!this.cf0d6e5f09d4f0cb69aecf7310c61da35)
+            if (!this.fillingGrids)
             {
-                this.ce56e89f596e6220bf676a72cee506d71 = true;
+                this.changesPending = true;
             }
         }
     }
