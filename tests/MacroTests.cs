@@ -365,22 +365,22 @@ namespace Tests
                     Assert.Equal(190u, asked);
                     ((SpnCondition)gauge.States[0].Conditions[0]).SPN_Name = "Engine speed";
                     form.Show();
-                    Field<Button>(form, "macroSaveButton").PerformClick();
-                    Assert.Equal(gauge.ToXmlString(), form.MacroName);
+                    Field<Button>(form, "okButton").PerformClick();
+                    Assert.Equal(gauge.ToXmlString(), form.GaugeXml);
 
                     // The font size cell edits its state; an SPN condition added by its button
                     // holds numbers.
-                    DataGridView states = Field<DataGridView>(form, "macroGrid");
+                    DataGridView states = Field<DataGridView>(form, "stateGrid");
                     states.CurrentCell = states[3, 0];
                     states.BeginEdit(true);
                     states.EditingControl.Text = "16";
                     states.EndEdit();
-                    Field<NumericUpDown>(form, "pgnNumberBox").Value = 190;
-                    Field<TextBox>(form, "nameBox").Text = "1";
-                    Field<TextBox>(form, "conditionTextBox").Text = "5";
-                    Field<Button>(form, "conditionAddButton").PerformClick();
-                    Field<Button>(form, "macroSaveButton").PerformClick();
-                    StateCondition edited = DisplayItem.FromXmlString(form.MacroName, macros).States[0];
+                    Field<NumericUpDown>(form, "spnNumberBox").Value = 190;
+                    Field<TextBox>(form, "fromBox").Text = "1";
+                    Field<TextBox>(form, "toBox").Text = "5";
+                    Field<Button>(form, "addSpnConditionButton").PerformClick();
+                    Field<Button>(form, "okButton").PerformClick();
+                    StateCondition edited = DisplayItem.FromXmlString(form.GaugeXml, macros).States[0];
                     Assert.Equal(16f, edited.FontSize);
                     Assert.Equal(5, edited.Conditions.Count);
                     SpnCondition added = (SpnCondition)edited.Conditions[4];
@@ -409,7 +409,7 @@ namespace Tests
             using (Timer answer = new Timer { Interval = 30 })
             {
                 form.Show();
-                DataGridView states = Field<DataGridView>(form, "macroGrid");
+                DataGridView states = Field<DataGridView>(form, "stateGrid");
                 DataGridView conditions = Field<DataGridView>(form, "conditionGrid");
                 states.CurrentCell = states[0, 0];
                 Handle(form, "OnConditionRowHeaderClick", conditions, 0, 1);
@@ -424,19 +424,19 @@ namespace Tests
                 answer.Start();
                 Handle(form, "OnStateCellClick", states, 1, -1);
 
-                Field<Button>(form, "stateApplyButton").PerformClick();
+                Field<Button>(form, "clearConditionsButton").PerformClick();
                 Field<Button>(form, "moveUpButton").PerformClick();
                 Assert.Equal(0, conditions.Rows.Count);
 
                 // With the states cleared, or the only one removed, a new condition goes nowhere.
-                Field<Button>(form, "editStateButton").PerformClick();
-                Field<Button>(form, "conditionAddButton").PerformClick();
+                Field<Button>(form, "clearStatesButton").PerformClick();
+                Field<Button>(form, "addSpnConditionButton").PerformClick();
                 Assert.Equal(0, conditions.Rows.Count);
-                Field<Button>(form, "saveButton").PerformClick();
-                Field<Button>(form, "conditionAddButton").PerformClick();
+                Field<Button>(form, "addStateButton").PerformClick();
+                Field<Button>(form, "addSpnConditionButton").PerformClick();
                 Assert.Equal(1, conditions.Rows.Count);
                 Field<Button>(form, "removeStateButton").PerformClick();
-                Field<Button>(form, "conditionAddButton").PerformClick();
+                Field<Button>(form, "addSpnConditionButton").PerformClick();
                 Assert.Equal(0, conditions.Rows.Count);
             }
         }

@@ -9,7 +9,7 @@ namespace App.Grid
         /// </summary>
         private bool MatchesMacroName(Macro macro)
         {
-            return macro.Name == currentMacro.MacroName;
+            return macro.Name == currentState.MacroName;
         }
     }
 }

@@ -16,21 +16,21 @@ namespace App.Grid
         {
             var comboBox = sender as DataGridViewComboBoxEditingControl;
 
-            currentMacro.MacroName = comboBox.SelectedItem.ToString();
+            currentState.MacroName = comboBox.SelectedItem.ToString();
             // Stays null when no macro list is loaded or no name matches.
-            currentMacro.StateMacro = Macros?.MacroList.FirstOrDefault(MatchesMacroName);
+            currentState.StateMacro = Macros?.MacroList.FirstOrDefault(MatchesMacroName);
         }
 
         /// <summary>
         /// Событие - грид переведен в состояние редактирования
         /// </summary>
-        private void OnCurrentCellDirtyChanged2(object sender, EventArgs e)
+        private void OnStateCellDirtyChanged(object sender, EventArgs e)
         {
-            if (macroGrid.IsCurrentCellDirty)
+            if (stateGrid.IsCurrentCellDirty)
             {
                 // Committing on every dirty change makes a combo box pick take effect at once
                 // instead of when the cell loses focus.
-                macroGrid.CommitEdit(DataGridViewDataErrorContexts.Commit);
+                stateGrid.CommitEdit(DataGridViewDataErrorContexts.Commit);
             }
         }
 
@@ -42,12 +42,12 @@ namespace App.Grid
             // The click acts on the selected condition, not on the clicked row, and a selection
             // out of range is ignored.
             if (selectedConditionIndex < 0) return;
-            if (selectedConditionIndex >= currentMacro.Conditions.Count) return;
+            if (selectedConditionIndex >= currentState.Conditions.Count) return;
             // Row header clicks arrive with column index -1.
             if (e.ColumnIndex < 0 || !(((DataGridView)sender).Columns[e.ColumnIndex] is DataGridViewButtonColumn)) return;
             // Header clicks arrive with row index -1.
             if (e.RowIndex < 0) return;
-            var condition = currentMacro.Conditions[selectedConditionIndex] as ValueCondition;
+            var condition = currentState.Conditions[selectedConditionIndex] as ValueCondition;
             if (condition is SpnCondition)
             {
                 var rangeForm = new Zaltarix.SAE_J1939_Controls.FormEditCondition_Range();
@@ -88,9 +88,9 @@ namespace App.Grid
             ClearConditions();
 
             ClearStates();
-            defaultRadioButton.Checked = true;
-            minValueUpDown.Value = 0;
-            maxValueUpDown.Value = 255;
+            valueModeRadio.Checked = true;
+            spnNumberUpDown.Value = 0;
+            spnSaUpDown.Value = 255;
         }
 
         /// <summary>

@@ -61,7 +61,7 @@ namespace App.Grid
         /// </summary>
         private void ShowStateConditions(int rowIndex)
         {
-            StateCondition state = macroGrid.Rows[rowIndex].Tag as StateCondition;
+            StateCondition state = stateGrid.Rows[rowIndex].Tag as StateCondition;
             if (state != null)
             {
                 conditionGrid.Rows.Clear();
@@ -79,14 +79,14 @@ namespace App.Grid
             {
                 AddConditionRow(state.Conditions[i]);
             }
-            // The radio buttons show how the conditions are chained: stateRadio for AND,
-            // conditionRadio otherwise.
+            // The radio buttons show how the conditions are chained: andRadio for AND,
+            // orRadio otherwise.
             if (state.ChainedByAnd)
             {
-                stateRadio.Checked = true;
+                andRadio.Checked = true;
                 return;
             }
-            conditionRadio.Checked = true;
+            orRadio.Checked = true;
         }
 
         private void AddState()
@@ -94,7 +94,7 @@ namespace App.Grid
             StateCondition state = new StateCondition();
             // The state is added to the model first and then given its grid row, and the row is
             // tagged with it.
-            currentMacro2.States.Add(state);
+            displayItem.States.Add(state);
             AddStateRow(state);
         }
 
@@ -106,9 +106,9 @@ namespace App.Grid
         private void AddCondition(GaugeCondition condition)
         {
             // With no state selected, new conditions are dropped and the click has no effect.
-            if (currentMacro != null)
+            if (currentState != null)
             {
-                currentMacro.Conditions.Add(condition);
+                currentState.Conditions.Add(condition);
                 AddConditionRow(condition);
             }
         }
@@ -117,12 +117,12 @@ namespace App.Grid
         {
             SpnCondition condition = new SpnCondition
             {
-                Condition_SA = (byte)priorityBox.Value,
+                Condition_SA = (byte)spnSaBox.Value,
                 Enable = true,
                 Condition = ConditionType.Equals_SPN_Value,
-                ConditionValueFrom = ValueCondition.ParseConditionValue(ConditionType.Equals_SPN_Value, nameBox.Text),
-                ConditionValueTo = ValueCondition.ParseConditionValue(ConditionType.Equals_SPN_Value, conditionTextBox.Text),
-                SPN_Number = (uint)pgnNumberBox.Value
+                ConditionValueFrom = ValueCondition.ParseConditionValue(ConditionType.Equals_SPN_Value, fromBox.Text),
+                ConditionValueTo = ValueCondition.ParseConditionValue(ConditionType.Equals_SPN_Value, toBox.Text),
+                SPN_Number = (uint)spnNumberBox.Value
             };
             SPN_DescriptionEventArgs description = RaiseSpnDescription(condition.SPN_Number);
             // When the lookup returns null, a text from the string table is used as the name
@@ -136,30 +136,30 @@ namespace App.Grid
         {
             PgnCondition condition = new PgnCondition
             {
-                Condition_SA = (byte)fontSizeBox.Value,
+                Condition_SA = (byte)availableSaBox.Value,
                 Enable = true,
                 Condition = ConditionType.PGN_Is_Available,
                 ConditionValueFrom = true,
                 ConditionValueTo = true,
-                PGN_Number = (uint)stateNumberBox.Value
+                PGN_Number = (uint)pgnNumberBox.Value
             };
             PGN_DescriptionEventArgs description = RaisePgnDescription(condition.PGN_Number);
             condition.PGN_Label = description?.PGN_Label ?? StringTable.Get(14678);
             AddCondition(condition);
         }
 
-        private void OnStateNameChanged(object sender, EventArgs e)
+        private void OnGaugeNameChanged(object sender, EventArgs e)
         {
-            currentMacro2.Name = macroNameBox.Text;
+            displayItem.Name = gaugeNameBox.Text;
         }
 
         private void ClearConditions()
         {
             // Clearing only happens when a state is selected. The condition list and the grid are
             // emptied together so they stay in step.
-            if (currentMacro != null)
+            if (currentState != null)
             {
-                currentMacro.Conditions.Clear();
+                currentState.Conditions.Clear();
                 conditionGrid.Rows.Clear();
             }
         }
@@ -174,26 +174,26 @@ namespace App.Grid
             // ShowValueOnly is the inverse of full mode. The min and max value boxes are enabled
             // only in value mode, and the grids and buttons only in full mode. Silver marks the
             // buttons that are inactive.
-            currentMacro2.ShowValueOnly = !fullMode;
-            minValueUpDown.Enabled = !fullMode;
-            maxValueUpDown.Enabled = !fullMode;
-            macroGrid.Enabled = fullMode;
+            displayItem.ShowValueOnly = !fullMode;
+            spnNumberUpDown.Enabled = !fullMode;
+            spnSaUpDown.Enabled = !fullMode;
+            stateGrid.Enabled = fullMode;
             conditionGrid.Enabled = fullMode;
             buttonLayout.Enabled = fullMode;
-            settingsLayout.Enabled = fullMode;
-            saveButton.Enabled = fullMode;
-            cancelButton.Enabled = fullMode;
-            deleteButton.BackColor = fullMode ? Color.LightCoral : Color.Silver;
-            editStateButton.BackColor = fullMode ? Color.YellowGreen : Color.Silver;
-            stateApplyButton.BackColor = fullMode ? Color.PaleTurquoise : Color.Silver;
+            newConditionLayout.Enabled = fullMode;
+            addStateButton.Enabled = fullMode;
+            resetButton.Enabled = fullMode;
+            removeConditionButton.BackColor = fullMode ? Color.LightCoral : Color.Silver;
+            clearStatesButton.BackColor = fullMode ? Color.YellowGreen : Color.Silver;
+            clearConditionsButton.BackColor = fullMode ? Color.PaleTurquoise : Color.Silver;
             removeStateButton.BackColor = fullMode ? Color.PaleTurquoise : Color.Silver;
-            backPanel.Enabled = fullMode;
-            fontSizeLabel.ForeColor = fullMode ? Color.Firebrick : Color.Silver;
+            chainingPanel.Enabled = fullMode;
+            availableSaLabel.ForeColor = fullMode ? Color.Firebrick : Color.Silver;
         }
 
         private void OnCreateOutputClick(object sender, EventArgs e)
         {
-            macroName = currentMacro2.ToXmlString();
+            gaugeXml = displayItem.ToXmlString();
         }
 
         private void OnHeaderForeColorClick(object sender, EventArgs e)
@@ -202,7 +202,7 @@ namespace App.Grid
             // background shows the chosen colour.
             if (colorDialog.ShowDialog() == DialogResult.OK)
             {
-                currentMacro2.HeaderForeColor = colorDialog.Color;
+                displayItem.HeaderForeColor = colorDialog.Color;
                 headerForeColorButton.BackColor = colorDialog.Color;
             }
         }
@@ -211,7 +211,7 @@ namespace App.Grid
         {
             if (colorDialog.ShowDialog() == DialogResult.OK)
             {
-                currentMacro2.HeaderBackColor = colorDialog.Color;
+                displayItem.HeaderBackColor = colorDialog.Color;
                 headerBackColorButton.BackColor = colorDialog.Color;
             }
         }
@@ -220,7 +220,7 @@ namespace App.Grid
         {
             if (colorDialog.ShowDialog() == DialogResult.OK)
             {
-                currentMacro2.DefaultForeColor = colorDialog.Color;
+                displayItem.DefaultForeColor = colorDialog.Color;
                 defaultForeColorButton.BackColor = colorDialog.Color;
             }
         }
@@ -229,28 +229,28 @@ namespace App.Grid
         {
             if (colorDialog.ShowDialog() == DialogResult.OK)
             {
-                currentMacro2.DefaultBackColor = colorDialog.Color;
+                displayItem.DefaultBackColor = colorDialog.Color;
                 defaultBackColorButton.BackColor = colorDialog.Color;
             }
         }
 
         private void OnStateGridCellChanged(object sender, DataGridViewCellEventArgs e)
         {
-            if (currentMacro == null)
+            if (currentState == null)
             {
                 return;
             }
             switch (e.ColumnIndex)
             {
                 case 0:
-                    currentMacro.StateText = macroGrid[e.ColumnIndex, e.RowIndex].Value.ToString();
+                    currentState.StateText = stateGrid[e.ColumnIndex, e.RowIndex].Value.ToString();
                     return;
                 case 3:
                     float fontSize = 0f;
                     // Text that does not parse as a number leaves the state's font size unchanged.
-                    if (float.TryParse(macroGrid[e.ColumnIndex, e.RowIndex].Value.ToString(), out fontSize))
+                    if (float.TryParse(stateGrid[e.ColumnIndex, e.RowIndex].Value.ToString(), out fontSize))
                     {
-                        currentMacro.FontSize = fontSize;
+                        currentState.FontSize = fontSize;
                     }
                     return;
                 default:
@@ -260,29 +260,29 @@ namespace App.Grid
 
         private void OnStateRowSelected(object sender, DataGridViewCellEventArgs e)
         {
-            StateCondition state = macroGrid.Rows[e.RowIndex].Tag as StateCondition;
+            StateCondition state = stateGrid.Rows[e.RowIndex].Tag as StateCondition;
             if (state != null)
             {
                 // The current state is set before its conditions are shown, so later edits and
                 // added conditions go to this state.
-                currentMacro = state;
+                currentState = state;
                 ShowStateConditions(state);
             }
         }
 
         private void OnHideChanged(object sender, EventArgs e)
         {
-            currentMacro2.Hide = hideCheckBox.Checked;
+            displayItem.Hide = hideCheckBox.Checked;
         }
 
         private void OnSpnNumberChanged(object sender, EventArgs e)
         {
-            currentMacro2.SPN_Number = (uint)minValueUpDown.Value;
+            displayItem.SPN_Number = (uint)spnNumberUpDown.Value;
         }
 
         private void OnSpnSaChanged(object sender, EventArgs e)
         {
-            currentMacro2.SPN_SA = (byte)maxValueUpDown.Value;
+            displayItem.SPN_SA = (byte)spnSaUpDown.Value;
         }
 
         private void SetRowStyle(int rowIndex, DataGridViewCellStyle style)
@@ -320,10 +320,10 @@ namespace App.Grid
             // the row tags. This keeps row i tied to Conditions[i]. A selection at index 0, no
             // selection (-1), or one left past the last row after a clear or a state change is
             // rejected above.
-            GaugeCondition moved = currentMacro.Conditions[selectedConditionIndex];
-            GaugeCondition previous = currentMacro.Conditions[selectedConditionIndex - 1];
-            currentMacro.Conditions.RemoveAt(selectedConditionIndex);
-            currentMacro.Conditions.Insert(selectedConditionIndex - 1, moved);
+            GaugeCondition moved = currentState.Conditions[selectedConditionIndex];
+            GaugeCondition previous = currentState.Conditions[selectedConditionIndex - 1];
+            currentState.Conditions.RemoveAt(selectedConditionIndex);
+            currentState.Conditions.Insert(selectedConditionIndex - 1, moved);
             conditionGrid.Rows[selectedConditionIndex - 1].Tag = moved;
             conditionGrid.Rows[selectedConditionIndex].Tag = previous;
             // Both rows are redrawn while selectedConditionIndex still holds the old position.
@@ -348,33 +348,33 @@ namespace App.Grid
         {
             // The same index is removed from the list and from the grid. This relies on row order
             // matching the order of Conditions.
-            if (currentMacro != null && selectedConditionIndex > -1 && selectedConditionIndex < conditionGrid.RowCount)
+            if (currentState != null && selectedConditionIndex > -1 && selectedConditionIndex < conditionGrid.RowCount)
             {
-                currentMacro.Conditions.RemoveAt(selectedConditionIndex);
+                currentState.Conditions.RemoveAt(selectedConditionIndex);
                 conditionGrid.Rows.RemoveAt(selectedConditionIndex);
             }
         }
 
         private void OnDefaultTextChanged(object sender, EventArgs e)
         {
-            currentMacro2.DefaultText = defaultTextBox.Text;
+            displayItem.DefaultText = defaultTextBox.Text;
         }
 
         private void OnDefaultFontSizeChanged(object sender, EventArgs e)
         {
-            currentMacro2.DefaultFontSize = (int)defaultFontSizeBox.Value;
+            displayItem.DefaultFontSize = (int)defaultFontSizeBox.Value;
         }
 
         private void OnAddSpnOnlyConditionClick(object sender, EventArgs e)
         {
             SpnAvailableCondition condition = new SpnAvailableCondition
             {
-                Condition_SA = (byte)fontSizeBox.Value,
+                Condition_SA = (byte)availableSaBox.Value,
                 Enable = true,
                 Condition = ConditionType.SPN_Is_Available,
                 ConditionValueFrom = true,
                 ConditionValueTo = true,
-                SPN_Number = (uint)pgnNumberBox.Value
+                SPN_Number = (uint)spnNumberBox.Value
             };
             condition.SPN_Name = RaiseSpnDescription(condition.SPN_Number)?.SPN_Name ?? StringTable.Get(14678);
             AddCondition(condition);
@@ -447,26 +447,26 @@ namespace App.Grid
 
         private void OnToggleEditModeClick(object sender, EventArgs e)
         {
-            // Full mode is on whenever the default radio button is not checked.
-            SetEditMode(!defaultRadioButton.Checked);
-            fullModeRadio.Checked = !defaultRadioButton.Checked;
+            // Full mode is on whenever the value mode radio button is not checked.
+            SetEditMode(!valueModeRadio.Checked);
+            fullModeRadio.Checked = !valueModeRadio.Checked;
         }
 
         private void OnEditModeCheckedChanged(object sender, EventArgs e)
         {
             if (fullModeRadio.Checked)
             {
-                defaultRadioButton.Checked = false;
+                valueModeRadio.Checked = false;
                 // Full mode needs at least one state, so an empty state list gets a new blank
                 // state when full mode is switched on.
-                if (currentMacro2.States.Count == 0)
+                if (displayItem.States.Count == 0)
                 {
                     AddState();
                 }
             }
             else
             {
-                defaultRadioButton.Checked = true;
+                valueModeRadio.Checked = true;
             }
         }
 
@@ -474,9 +474,9 @@ namespace App.Grid
         {
             // The grid rows and the state list are cleared together so they cannot fall out of
             // step, and no state stays current with its conditions shown.
-            macroGrid.Rows.Clear();
-            currentMacro2.States.Clear();
-            currentMacro = null;
+            stateGrid.Rows.Clear();
+            displayItem.States.Clear();
+            currentState = null;
             conditionGrid.Rows.Clear();
         }
 
@@ -487,22 +487,22 @@ namespace App.Grid
 
         private void OnRemoveStateClick(object sender, EventArgs e)
         {
-            if (macroGrid.SelectedCells.Count == 0)
+            if (stateGrid.SelectedCells.Count == 0)
             {
                 return;
             }
             // Only the row of the first selected cell is removed. An untagged row is left in
             // place. When no other row becomes current, the removed state stops being current and
             // its conditions leave the grid.
-            int rowIndex = macroGrid.SelectedCells[0].RowIndex;
-            StateCondition state = macroGrid.Rows[rowIndex].Tag as StateCondition;
+            int rowIndex = stateGrid.SelectedCells[0].RowIndex;
+            StateCondition state = stateGrid.Rows[rowIndex].Tag as StateCondition;
             if (state != null)
             {
-                currentMacro2.States.Remove(state);
-                macroGrid.Rows.RemoveAt(rowIndex);
-                if (currentMacro == state)
+                displayItem.States.Remove(state);
+                stateGrid.Rows.RemoveAt(rowIndex);
+                if (currentState == state)
                 {
-                    currentMacro = null;
+                    currentState = null;
                     conditionGrid.Rows.Clear();
                 }
             }
@@ -515,7 +515,7 @@ namespace App.Grid
 
         private void OnEditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
         {
-            if (macroGrid.CurrentCell.ColumnIndex == 4 && e.Control is ComboBox)
+            if (stateGrid.CurrentCell.ColumnIndex == 4 && e.Control is ComboBox)
             {
                 ComboBox comboBox = e.Control as ComboBox;
                 // The grid reuses its editing control across edits, so the handler is detached

@@ -12,40 +12,40 @@ namespace App.Grid
     {
         private const string NoMacroText = "No macro";
         private SetOfMacros macros;
-        private StateCondition currentMacro;
+        private StateCondition currentState;
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.TableLayoutPanel stateLayout;
         private System.Windows.Forms.TableLayoutPanel conditionLayout;
-        private System.Windows.Forms.Button saveButton;
-        private System.Windows.Forms.Button cancelButton;
+        private System.Windows.Forms.Button addStateButton;
+        private System.Windows.Forms.Button resetButton;
         private System.Windows.Forms.Button applyButton;
-        private System.Windows.Forms.Button editButton;
-        private System.Windows.Forms.DataGridView macroGrid;
+        private System.Windows.Forms.Button addPgnConditionButton;
+        private System.Windows.Forms.DataGridView stateGrid;
         private System.Windows.Forms.Label stateLabel;
         private System.Windows.Forms.TableLayoutPanel buttonLayout;
-        private System.Windows.Forms.Button deleteButton;
+        private System.Windows.Forms.Button removeConditionButton;
         private System.Windows.Forms.Button moveUpButton;
         private System.Windows.Forms.Button moveDownButton;
         private System.Windows.Forms.DataGridView conditionGrid;
         private System.Windows.Forms.Panel previewPanel;
-        private System.Windows.Forms.TableLayoutPanel settingsLayout;
+        private System.Windows.Forms.TableLayoutPanel newConditionLayout;
         private System.Windows.Forms.Label nameLabel;
-        private System.Windows.Forms.NumericUpDown fontSizeBox;
-        private System.Windows.Forms.Button editStateButton;
-        private System.Windows.Forms.NumericUpDown stateNumberBox;
+        private System.Windows.Forms.NumericUpDown availableSaBox;
+        private System.Windows.Forms.Button clearStatesButton;
         private System.Windows.Forms.NumericUpDown pgnNumberBox;
-        private System.Windows.Forms.TextBox nameBox;
+        private System.Windows.Forms.NumericUpDown spnNumberBox;
+        private System.Windows.Forms.TextBox fromBox;
         private System.Windows.Forms.Button removeStateButton;
-        private System.Windows.Forms.NumericUpDown priorityBox;
+        private System.Windows.Forms.NumericUpDown spnSaBox;
         private System.Windows.Forms.Label defaultTextLabel;
-        private System.Windows.Forms.TableLayoutPanel colorLayout;
-        private System.Windows.Forms.NumericUpDown minValueUpDown;
-        private System.Windows.Forms.NumericUpDown maxValueUpDown;
+        private System.Windows.Forms.TableLayoutPanel gaugeLayout;
+        private System.Windows.Forms.NumericUpDown spnNumberUpDown;
+        private System.Windows.Forms.NumericUpDown spnSaUpDown;
         private System.Windows.Forms.Label spnSourceLabel;
-        private System.Windows.Forms.Label fontSizeLabel;
+        private System.Windows.Forms.Label availableSaLabel;
         private System.Windows.Forms.ColorDialog colorDialog;
-        private System.Windows.Forms.Label colorLabel;
-        private System.Windows.Forms.TextBox macroNameBox;
+        private System.Windows.Forms.Label fromLabel;
+        private System.Windows.Forms.TextBox gaugeNameBox;
         private System.Windows.Forms.DataGridViewTextBoxColumn stateNameColumn;
         private System.Windows.Forms.DataGridViewTextBoxColumn stateTextColumn;
         private System.Windows.Forms.DataGridViewTextBoxColumn stateForeColorColumn;
@@ -55,40 +55,40 @@ namespace App.Grid
         private System.Windows.Forms.DataGridViewTextBoxColumn stateLabelColumn;
         private System.Windows.Forms.Button defaultForeColorButton;
         private System.Windows.Forms.CheckBox hideCheckBox;
-        private System.Windows.Forms.Button conditionAddButton;
-        private System.Windows.Forms.Button conditionEditButton;
+        private System.Windows.Forms.Button addSpnConditionButton;
+        private System.Windows.Forms.Button addSpnAvailableButton;
         private System.Windows.Forms.Button headerBackColorButton;
         private System.Windows.Forms.Label headerLabel;
         private System.Windows.Forms.TableLayoutPanel conditionButtonLayout;
         private System.Windows.Forms.Button headerForeColorButton;
         private System.Windows.Forms.TableLayoutPanel mainLayout;
         private System.Windows.Forms.Button defaultBackColorButton;
-        private System.Windows.Forms.Label valueLabel;
+        private System.Windows.Forms.Label pgnNumberLabel;
         private System.Windows.Forms.Label hideLabel;
         private System.Windows.Forms.NumericUpDown defaultFontSizeBox;
         private System.Windows.Forms.DataGridViewTextBoxColumn conditionNumberColumn;
         private System.Windows.Forms.DataGridViewTextBoxColumn conditionSourceColumn;
         private System.Windows.Forms.TableLayoutPanel bottomLayout;
-        private System.Windows.Forms.Label macroLabel;
+        private System.Windows.Forms.Label toLabel;
         private System.Windows.Forms.TextBox defaultTextBox;
         private System.Windows.Forms.Label defaultForeColorLabel;
         private System.Windows.Forms.Label defaultFontLabel;
-        private System.Windows.Forms.Button stateApplyButton;
+        private System.Windows.Forms.Button clearConditionsButton;
         private System.Windows.Forms.Label conditionLabel;
-        private System.Windows.Forms.TextBox conditionTextBox;
+        private System.Windows.Forms.TextBox toBox;
         private System.Windows.Forms.Label spnLabel;
         private System.Windows.Forms.DataGridViewTextBoxColumn conditionNameColumn;
         private System.Windows.Forms.RadioButton fullModeRadio;
-        private System.Windows.Forms.RadioButton defaultRadioButton;
+        private System.Windows.Forms.RadioButton valueModeRadio;
         private System.Windows.Forms.Label modeLabel;
         private System.Windows.Forms.TableLayoutPanel stateEditLayout;
         private System.Windows.Forms.Panel headerPanel;
-        private System.Windows.Forms.Panel valuePanel;
+        private System.Windows.Forms.Panel modePanel;
         private System.Windows.Forms.TableLayoutPanel previewLayout;
-        private System.Windows.Forms.Panel backPanel;
-        private System.Windows.Forms.Label previewLabel;
-        private System.Windows.Forms.RadioButton conditionRadio;
-        private System.Windows.Forms.RadioButton stateRadio;
+        private System.Windows.Forms.Panel chainingPanel;
+        private System.Windows.Forms.Label spnSaLabel;
+        private System.Windows.Forms.RadioButton orRadio;
+        private System.Windows.Forms.RadioButton andRadio;
         private System.Windows.Forms.DataGridViewTextBoxColumn conditionSaColumn;
         private System.Windows.Forms.DataGridViewTextBoxColumn conditionPgnColumn;
         private System.Windows.Forms.DataGridViewTextBoxColumn conditionTextColumn;
@@ -101,10 +101,10 @@ namespace App.Grid
         private System.Windows.Forms.DataGridViewButtonColumn stateEditColumn;
         private System.Windows.Forms.DataGridViewTextBoxColumn conditionCodeColumn;
         private System.Windows.Forms.DataGridViewComboBoxColumn macroColumn;
-        private System.Windows.Forms.Label pgnLabel;
-        private System.Windows.Forms.Button macroSaveButton;
-        private DisplayItem currentMacro2 = new DisplayItem();
-        private string macroName = "";
+        private System.Windows.Forms.Label spnNumberLabel;
+        private System.Windows.Forms.Button okButton;
+        private DisplayItem displayItem = new DisplayItem();
+        private string gaugeXml = "";
         private int selectedConditionIndex = -1;
         private DataGridViewCellStyle highlightStyle = new DataGridViewCellStyle();
         private DataGridViewCellStyle plainStyle = new DataGridViewCellStyle();
@@ -137,12 +137,12 @@ namespace App.Grid
 
         public event SAE_Declaration.PGN_DescriptionEventHandler PgnDescriptionRequested;
 
-        public string MacroName
+        public string GaugeXml
         {
-            get => macroName;
+            get => gaugeXml;
             // The value given here is parsed as XML by LoadMacro, and the form fields and state
             // rows are filled from it.
-            set { macroName = value; LoadMacro(value); }
+            set { gaugeXml = value; LoadMacro(value); }
         }
 
         /// <summary>
@@ -205,22 +205,22 @@ namespace App.Grid
             // Only column 0 is set here; the other cells are set by index below. Columns 1 and 2
             // are the colour cells that OnStateCellClick handles, 3 is the font size and 4 is the
             // macro combo.
-            int rowIndex = macroGrid.Rows.Add(new Object[] {state.StateText });
-            macroGrid[1, rowIndex].Value = StringTable.Get(16635);
-            macroGrid[1, rowIndex].Style.BackColor = state.ForeColor;
+            int rowIndex = stateGrid.Rows.Add(new Object[] {state.StateText });
+            stateGrid[1, rowIndex].Value = StringTable.Get(16635);
+            stateGrid[1, rowIndex].Style.BackColor = state.ForeColor;
             // The text colour is taken from the cell's back colour so the sample text stays
             // readable on any state colour.
-            macroGrid[1, rowIndex].Style.ForeColor = Zaltarix_Graph.GetReadableForeColor(macroGrid[1, rowIndex].Style.BackColor);
-            macroGrid[2, rowIndex].Value = StringTable.Get(16635);
-            macroGrid[2, rowIndex].Style.BackColor = state.BackColor;
-            macroGrid[2, rowIndex].Style.ForeColor = Zaltarix_Graph.GetReadableForeColor(macroGrid[2, rowIndex].Style.BackColor);
+            stateGrid[1, rowIndex].Style.ForeColor = Zaltarix_Graph.GetReadableForeColor(stateGrid[1, rowIndex].Style.BackColor);
+            stateGrid[2, rowIndex].Value = StringTable.Get(16635);
+            stateGrid[2, rowIndex].Style.BackColor = state.BackColor;
+            stateGrid[2, rowIndex].Style.ForeColor = Zaltarix_Graph.GetReadableForeColor(stateGrid[2, rowIndex].Style.BackColor);
             // The row keeps its StateCondition in Tag, and colour clicks write back to it.
-            macroGrid.Rows[rowIndex].Tag = state;
-            macroGrid[3, rowIndex].Value = state.FontSize;
-            macroGrid.Rows[rowIndex].Selected = true;
-            editStateButton.Enabled = true;
+            stateGrid.Rows[rowIndex].Tag = state;
+            stateGrid[3, rowIndex].Value = state.FontSize;
+            stateGrid.Rows[rowIndex].Selected = true;
+            clearStatesButton.Enabled = true;
             removeStateButton.Enabled = true;
-            stateApplyButton.Enabled = true;
+            clearConditionsButton.Enabled = true;
             bool found = false;
             // This is an exact, case-sensitive match against the combo items, so the list must be
             // filled through Macros before states are added, or every state takes the fallback
@@ -234,7 +234,7 @@ namespace App.Grid
                 }
             }
             if (found)
-                macroGrid[4, rowIndex].Value = state.MacroName;
+                stateGrid[4, rowIndex].Value = state.MacroName;
             else
             {
                 // A state whose macro name is not among the combo items is rewritten to the same
@@ -243,48 +243,48 @@ namespace App.Grid
                 // its column lists; a DataGridViewComboBoxColumn raises DataError for values
                 // outside Items.
                 state.MacroName = StringTable.Get(16618 );
-                macroGrid[4, rowIndex].Value = state.MacroName;
+                stateGrid[4, rowIndex].Value = state.MacroName;
             }
             // Each added row is selected and becomes current, so after LoadMacro the last state is
             // current and its conditions are shown.
-            currentMacro = state;
+            currentState = state;
             ShowStateConditions(state);
         }
 
         private void LoadMacro(string xml)
         {
             // Macros is passed to the parser and also fills the combo list used by AddStateRow, so
-            // assign Macros before MacroName.
-            currentMacro2 = DisplayItem.FromXmlString(xml, Macros);
-            macroNameBox.Text = currentMacro2.Name;
-            defaultTextBox.Text = currentMacro2.DefaultText;
-            defaultBackColorButton.BackColor = currentMacro2.DefaultBackColor;
-            defaultForeColorButton.BackColor = currentMacro2.DefaultForeColor;
+            // assign Macros before GaugeXml.
+            displayItem = DisplayItem.FromXmlString(xml, Macros);
+            gaugeNameBox.Text = displayItem.Name;
+            defaultTextBox.Text = displayItem.DefaultText;
+            defaultBackColorButton.BackColor = displayItem.DefaultBackColor;
+            defaultForeColorButton.BackColor = displayItem.DefaultForeColor;
             // The cast drops any fraction of the font size. NumericUpDown.Value throws
             // ArgumentOutOfRangeException for values outside Minimum..Maximum, and this applies to
             // the next two lines too.
-            defaultFontSizeBox.Value = (int)currentMacro2.DefaultFontSize;
-            minValueUpDown.Value = (decimal)currentMacro2.SPN_Number;
-            maxValueUpDown.Value = (decimal)currentMacro2.SPN_SA;
-            headerForeColorButton.BackColor = currentMacro2.HeaderForeColor;
-            headerBackColorButton.BackColor = currentMacro2.HeaderBackColor;
-            for (int i = 0; i < currentMacro2.States.Count; i++)
+            defaultFontSizeBox.Value = (int)displayItem.DefaultFontSize;
+            spnNumberUpDown.Value = (decimal)displayItem.SPN_Number;
+            spnSaUpDown.Value = (decimal)displayItem.SPN_SA;
+            headerForeColorButton.BackColor = displayItem.HeaderForeColor;
+            headerBackColorButton.BackColor = displayItem.HeaderBackColor;
+            for (int i = 0; i < displayItem.States.Count; i++)
             {
-                AddStateRow(currentMacro2.States[i]);
+                AddStateRow(displayItem.States[i]);
             }
             // AddStateRow always enables these buttons, so they are set again here from the final
             // count. With zero states the loop does not run and only these lines set them.
-            editStateButton.Enabled = currentMacro2.States.Count > 0;
-            removeStateButton.Enabled = currentMacro2.States.Count > 0;
+            clearStatesButton.Enabled = displayItem.States.Count > 0;
+            removeStateButton.Enabled = displayItem.States.Count > 0;
 
             // ShowValueOnly chooses the radio button, and its negation is passed to SetEditMode.
-            if (currentMacro2.ShowValueOnly == true )
-                defaultRadioButton.Checked = true;
+            if (displayItem.ShowValueOnly == true )
+                valueModeRadio.Checked = true;
             else
                 fullModeRadio.Checked = true;
 
-            hideCheckBox.Checked = currentMacro2.Hide;
-            SetEditMode(!(currentMacro2.ShowValueOnly));
+            hideCheckBox.Checked = displayItem.Hide;
+            SetEditMode(!(displayItem.ShowValueOnly));
         }
 
         private void OnStateCellClick(object sender, DataGridViewCellEventArgs e)
@@ -299,28 +299,28 @@ namespace App.Grid
                     if (colorDialog.ShowDialog() == DialogResult.OK)
                     {
                         // This row may not be it selected. No data, return
-                        if (macroGrid.Rows[e.RowIndex].Tag is StateCondition state)
+                        if (stateGrid.Rows[e.RowIndex].Tag is StateCondition state)
                         {
                             state.ForeColor = colorDialog.Color;
-                            macroGrid[1, e.RowIndex].Style.BackColor = colorDialog.Color;
-                            macroGrid[1, e.RowIndex].Style.ForeColor = Zaltarix_Graph.GetReadableForeColor(macroGrid[1, e.RowIndex].Style.BackColor);
-                            macroGrid.InvalidateCell(1, e.RowIndex);
+                            stateGrid[1, e.RowIndex].Style.BackColor = colorDialog.Color;
+                            stateGrid[1, e.RowIndex].Style.ForeColor = Zaltarix_Graph.GetReadableForeColor(stateGrid[1, e.RowIndex].Style.BackColor);
+                            stateGrid.InvalidateCell(1, e.RowIndex);
                             // Moving the selection to column 0 lets the colour cell show its new
                             // back colour instead of the selection colour.
-                            macroGrid.Rows[e.RowIndex].Cells[0].Selected = true;
+                            stateGrid.Rows[e.RowIndex].Cells[0].Selected = true;
                         }
                     }
                     break;
                 case 2:
                     if (colorDialog.ShowDialog() == DialogResult.OK)
                     {
-                        if (macroGrid.Rows[e.RowIndex].Tag is StateCondition state)
+                        if (stateGrid.Rows[e.RowIndex].Tag is StateCondition state)
                         {
                             state.BackColor = colorDialog.Color;
-                            macroGrid[2, e.RowIndex].Style.BackColor = colorDialog.Color;
-                            macroGrid[2, e.RowIndex].Style.ForeColor = Zaltarix_Graph.GetReadableForeColor(macroGrid[2, e.RowIndex].Style.BackColor);
-                            macroGrid.InvalidateCell(2, e.RowIndex);
-                            macroGrid.Rows[e.RowIndex].Cells[0].Selected = true;
+                            stateGrid[2, e.RowIndex].Style.BackColor = colorDialog.Color;
+                            stateGrid[2, e.RowIndex].Style.ForeColor = Zaltarix_Graph.GetReadableForeColor(stateGrid[2, e.RowIndex].Style.BackColor);
+                            stateGrid.InvalidateCell(2, e.RowIndex);
+                            stateGrid.Rows[e.RowIndex].Cells[0].Selected = true;
                         }
                     }
                     break;

@@ -181,7 +181,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             form.SpnDescriptionRequested += (e) => RequestFor_SPN_Description?.Invoke(e);
             form.PgnDescriptionRequested += (e) => RequestFor_PGN_Description?.Invoke(e);
             form.Macros = Macros;
-            form.MacroName = gaugeXml;
+            form.GaugeXml = gaugeXml;
             return form;
         }
 
@@ -219,7 +219,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
             using (MacroEditorForm form = CreateEditorForm(xml))
             {
                 if (form.ShowDialog(this) == DialogResult.OK)
-                    ReplaceGauge(index, form.MacroName);
+                    ReplaceGauge(index, form.GaugeXml);
             }
         }
 
