@@ -37,14 +37,14 @@ public partial class Zaltarix_PGN_Tracer_Virtual : UserControl, I_CommonZaltarix
 	{
 		// Invoke runs on the UI thread and blocks, so the status text is shown before merging
 		// starts.
-		object obj = statusLabel.Invoke(new Action(ShowMergingStatus));
+		statusLabel.Invoke(new Action(ShowMergingStatus));
 		// Cleared first so repeated merges do not duplicate records; input records go before
 		// internal ones, then the whole list is sorted.
 		mergedRecords.ClearItems();
 		mergedRecords.AddRange(TraceRecordItem_Collection_In);
 		mergedRecords.AddRange(internalRecords);
 
-		object obj4 = statusLabel.Invoke(new Action(ShowSortingStatus));
+		statusLabel.Invoke(new Action(ShowSortingStatus));
 		mergedRecords.OrderCollection();
 	}
 
@@ -60,8 +60,8 @@ public partial class Zaltarix_PGN_Tracer_Virtual : UserControl, I_CommonZaltarix
 
 	private void InitializeHeaderProgress()
 	{
-		object obj = statusLabel.Invoke(new Action(ShowHeaderStatus));
-		object obj2 = progressBar.Invoke(new Action(SetInputCountMaximum));
+		statusLabel.Invoke(new Action(ShowHeaderStatus));
+		progressBar.Invoke(new Action(SetInputCountMaximum));
 		// Runs after Maximum is set to the input count.
 		PrepareProgressBar(progressBar);
 	}
@@ -85,8 +85,8 @@ public partial class Zaltarix_PGN_Tracer_Virtual : UserControl, I_CommonZaltarix
 
 		internal void UpdateHeaderTexts()
 		{
-			object obj = Owner.statusLabel.Invoke(StatusAction ?? (StatusAction = new Action(ShowHeaderUpdateStatus)));
-			object obj2 = Owner.progressBar.Invoke(ResetAction ?? (ResetAction = new Action(ResetHeaderProgress)));
+			Owner.statusLabel.Invoke(StatusAction ?? (StatusAction = new Action(ShowHeaderUpdateStatus)));
+			Owner.progressBar.Invoke(ResetAction ?? (ResetAction = new Action(ResetHeaderProgress)));
 
 			// Any exception ends the pass; headers not yet reached keep their previous text.
 			try
@@ -97,28 +97,28 @@ public partial class Zaltarix_PGN_Tracer_Virtual : UserControl, I_CommonZaltarix
 
 				while (state.Index < HeaderSource.GridHeaderNodes.Count)
 				{
-					object obj3 = Owner.progressBar.Invoke(new Action(state.ReportHeaderIndex));
+					Owner.progressBar.Invoke(new Action(state.ReportHeaderIndex));
 
-					SAE_TraceRecordItem sAE_TraceRecordItem = (SAE_TraceRecordItem)HeaderSource.GridHeaderNodes[state.Index].DataReference1;
-					if (sAE_TraceRecordItem != null)
+					SAE_TraceRecordItem record = (SAE_TraceRecordItem)HeaderSource.GridHeaderNodes[state.Index].DataReference1;
+					if (record != null)
 					{
 						// The lookup uses both PGN number and source address; if m_CommonItems is
 						// not a PgnFilter, the cast gives null and the catch below ends the
 						// pass.
-						sAE_TraceRecordItem.InternalPGN = (Owner.m_CommonItems as PgnFilter).GetPGN_DescriptionItem_Instance(sAE_TraceRecordItem.PGN_Number, sAE_TraceRecordItem.SourceAddress);
+						record.InternalPGN = (Owner.m_CommonItems as PgnFilter).GetPGN_DescriptionItem_Instance(record.PGN_Number, record.SourceAddress);
 					}
 
 					// If InternalPGN is null, the whole fallback applies: the table text followed
 					// by the decimal PGN number, since + binds tighter than ??.
-					string str = sAE_TraceRecordItem.InternalPGN?.Description.PGN_Acronym ?? StringTable.GetString(26463) + sAE_TraceRecordItem.PGN_Number.ToString();
+					string acronym = record.InternalPGN?.Description.PGN_Acronym ?? StringTable.GetString(26463) + record.PGN_Number.ToString();
 
 					string number = Owner.HexaMode
-						? CommonItems.FormatHexaString(sAE_TraceRecordItem.PGN_Number.ToString(StringTable.GetString(5603)))
-						: sAE_TraceRecordItem.PGN_Number.ToString();
+						? CommonItems.FormatHexaString(record.PGN_Number.ToString(StringTable.GetString(5603)))
+						: record.PGN_Number.ToString();
 
 					GridTreeNode node = HeaderSource.GridHeaderNodes[state.Index];
 					// Header reads acronym, separator, number and closing text.
-					node.HeaderText = str + StringTable.GetString(26479) + number + StringTable.GetString(26484);
+					node.HeaderText = acronym + StringTable.GetString(26479) + number + StringTable.GetString(26484);
 
 					Owner.progressBar.Invoke(new Action(state.ReportHeaderIndexDone));
 					state.Index++;
@@ -171,15 +171,15 @@ public partial class Zaltarix_PGN_Tracer_Virtual : UserControl, I_CommonZaltarix
 
 		internal void ExportTraceToFile()
 		{
-			object obj = Owner.statusLabel.Invoke(StatusAction ?? (StatusAction = new Action(ShowExportStatus)));
+			Owner.statusLabel.Invoke(StatusAction ?? (StatusAction = new Action(ShowExportStatus)));
 			Owner.progressBar.Invoke(ResetAction ?? (ResetAction = new Action(ResetExportProgress)));
 
 			// Overwrites any existing file and writes UTF-16; the writer is disposed even if a
 			// write throws.
-			using (StreamWriter _StreamWriter = new StreamWriter(FilePath, false, Encoding.Unicode))
+			using (StreamWriter writer = new StreamWriter(FilePath, false, Encoding.Unicode))
 			{
 				// Column heading line comes before any record.
-				_StreamWriter.WriteLine(StringTable.GetString(10457));
+				writer.WriteLine(StringTable.GetString(10457));
 
 				TraceExportIndex state = new TraceExportIndex();
 				state.Exporter = this;
@@ -187,7 +187,7 @@ public partial class Zaltarix_PGN_Tracer_Virtual : UserControl, I_CommonZaltarix
 
 				while (state.Index < TraceSource.GridHeaderNodes.Count)
 				{
-					object obj3 = Owner.progressBar.Invoke(new Action(state.ReportExportIndex));
+					Owner.progressBar.Invoke(new Action(state.ReportExportIndex));
 
 					SAE_TraceRecordItem record = (SAE_TraceRecordItem)TraceSource.GridHeaderNodes[state.Index].DataReference1;
 					// Null records write no line, but the index still advances.
@@ -200,13 +200,13 @@ public partial class Zaltarix_PGN_Tracer_Virtual : UserControl, I_CommonZaltarix
 						// Data.Length 3, the bytes fill three fields and five stay empty; with
 						// more than 8 bytes, only the first 8 are written, while the length field
 						// shows the full count.
-						string Row = record.TimeStamp.ToString() + separator + record.CAN_ID.ToString() + separator + record.Data.Length.ToString();
+						string row = record.TimeStamp.ToString() + separator + record.CAN_ID.ToString() + separator + record.Data.Length.ToString();
 						for (int byteIndex = 0; byteIndex < 8; byteIndex++)
 						{
-							Row += separator + (record.Data.Length > byteIndex ? record.Data[byteIndex].ToString(format) : "");
+							row += separator + (record.Data.Length > byteIndex ? record.Data[byteIndex].ToString(format) : "");
 						}
 
-						_StreamWriter.WriteLine(Row);
+						writer.WriteLine(row);
 					}
 
 					state.Index++;
@@ -247,7 +247,7 @@ public partial class Zaltarix_PGN_Tracer_Virtual : UserControl, I_CommonZaltarix
 
 		internal void ApplyGroupedView()
 		{
-			object obj = Owner.statusLabel.Invoke(StatusAction ?? (StatusAction = new Action(ShowGroupingStatus)));
+			Owner.statusLabel.Invoke(StatusAction ?? (StatusAction = new Action(ShowGroupingStatus)));
 			Owner.progressBar.Invoke(ResetAction ?? (ResetAction = new Action(ResetGroupingProgress)));
 
 			// Groups must be set before BuildGroups, and GroupedMode only after the groups exist.
@@ -302,7 +302,7 @@ public partial class Zaltarix_PGN_Tracer_Virtual : UserControl, I_CommonZaltarix
 
 		internal void MergeRecordsIntoCollection()
 		{
-			object obj = Owner.statusLabel.Invoke(StatusAction ?? (StatusAction = new Action(ShowMergeStatus)));
+			Owner.statusLabel.Invoke(StatusAction ?? (StatusAction = new Action(ShowMergeStatus)));
 			// TargetCollection is not cleared, so its existing items are kept and reordered with
 			// the new ones.
 			TargetCollection.AddRange(Owner.TraceRecordItem_Collection_In);
