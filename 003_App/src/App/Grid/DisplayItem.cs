@@ -587,62 +587,62 @@ namespace App.Grid
         // checks conditions and returns the conditionset of the state met (if several, first condition-set will be returned)
         public StateCondition GetCurrentState()
         {
-			int cxxint;
-			int cxxint_2;
+			int i;
+			int j;
 			
-			string cstr_text_with_value;
+			string valueText;
             
             if (this.ShowValueOnly)
             {
 
 				// Value mode ignores States entirely and never runs a state macro.
-				StateCondition __geted_state;
-                __geted_state = this.CreateDefaultState();
+				StateCondition state;
+                state = this.CreateDefaultState();
                 // Example: a value of 1250 with unit "rpm" gives "1250 rpm". With no value the
                 // text is "-" followed by a space and the unit. With nothing bound it is "- " with
                 // a trailing space.
-                cstr_text_with_value = SPN_Full_ForValue?.Value?.ToString() ?? "-";
-                cstr_text_with_value = cstr_text_with_value + " " + SPN_Full_ForValue?.Description?.SPN_Unit;
+                valueText = SPN_Full_ForValue?.Value?.ToString() ?? "-";
+                valueText = valueText + " " + SPN_Full_ForValue?.Description?.SPN_Unit;
                 // This writes into the shared default instance, so DefaultState also shows the
                 // value text until it is refilled.
-                __geted_state.StateText = cstr_text_with_value;
-                return __geted_state;
+                state.StateText = valueText;
+                return state;
             }
 
             // First pass: every state that is not met has its macro re-armed. Evaluate therefore
             // runs up to twice per state on each call.
-            for (cxxint = 0; cxxint < States.Count; cxxint++)
+            for (i = 0; i < States.Count; i++)
             {
-                if (States[cxxint].Evaluate() == false)
+                if (States[i].Evaluate() == false)
                 {
-                    if (States[cxxint].StateMacro != null)
+                    if (States[i].StateMacro != null)
                     {
-                        States[cxxint].MacroExecuted = false;
+                        States[i].MacroExecuted = false;
                     }
                 }
             }
 
             // Second pass: the macro of the first met state runs once when that state changes from
             // not met to met.
-            for (cxxint_2 = 0; cxxint_2 < States.Count; cxxint_2++)
+            for (j = 0; j < States.Count; j++)
             {
-                if (States[cxxint_2].Evaluate() == true)
+                if (States[j].Evaluate() == true)
                 {
-                    if (States[cxxint_2].StateMacro != null)
+                    if (States[j].StateMacro != null)
                     {
-                        if (States[cxxint_2].MacroExecuted != true)
+                        if (States[j].MacroExecuted != true)
                         {
-                            States[cxxint_2].StateMacro.Start();
+                            States[j].StateMacro.Start();
                         }
                         // The flag stays true for as long as the state remains met, so repeated
                         // calls do not run the macro again.
-                        States[cxxint_2].MacroExecuted = true;
+                        States[j].MacroExecuted = true;
                     }
 
                     // The first met state wins. Later met states are not visited, so their macros
                     // do not run and their flags stay unchanged until they become the first met
                     // state.
-                    return States[cxxint_2];
+                    return States[j];
                 }
             }
             // Reached when States is empty or no state is met.

@@ -224,21 +224,21 @@ namespace App.Grid
         {
             get
             {
-                string str = this.HeaderText + StringTable.GetString(14077) + this.DescriptionText + StringTable.GetString(14077);
+                string text = this.HeaderText + StringTable.GetString(14077) + this.DescriptionText + StringTable.GetString(14077);
                 if (this.Values != null)
                 {
                     int index = 0;
                     while (index < this.Values.Length)
                     {
-                        str = str + this.Values[index];
+                        text = text + this.Values[index];
                         if (index < (this.Values.Length - 1))
                         {
-                            str = str + StringTable.GetString(14077);
+                            text = text + StringTable.GetString(14077);
                         }
                         index++;
                     }
                 }
-                return str;
+                return text;
             }
         }
 
@@ -278,14 +278,14 @@ namespace App.Grid
         /// </summary>
         public int CountDescendants()
         {
-            int num2 = this.ChildNodes.Count;
+            int count = this.ChildNodes.Count;
             int index = 0;
             while (index < this.ChildNodes.Count)
             {
-                num2 += this.ChildNodes[index].CountDescendants();
+                count += this.ChildNodes[index].CountDescendants();
                 index++;
             }
-            return num2;
+            return count;
         }
 
         /// <summary>
@@ -306,14 +306,14 @@ namespace App.Grid
                 }
                 index++;
             }
-            int num = 0;
-            while (num < this.ChildNodesCollapsed.Count)
+            int collapsedIndex = 0;
+            while (collapsedIndex < this.ChildNodesCollapsed.Count)
             {
-                if (this.ChildNodesCollapsed[num].MatchFilter)
+                if (this.ChildNodesCollapsed[collapsedIndex].MatchFilter)
                 {
                     return true;
                 }
-                num++;
+                collapsedIndex++;
             }
             return false;
         }
@@ -332,7 +332,7 @@ namespace App.Grid
         /// </summary>
         public static bool ContainsMatchingDescendant(GridTreeNode node)
         {
-            bool flag = false;
+            bool found = false;
             for (int i = 0; i < node.ChildNodes.Count; i++)
             {
                 if (!node.ChildNodes[i].HasChildren)
@@ -343,8 +343,8 @@ namespace App.Grid
                     }
                     return true;
                 }
-                flag = ContainsMatchingDescendant(node.ChildNodes[i]);
-                if (flag)
+                found = ContainsMatchingDescendant(node.ChildNodes[i]);
+                if (found)
                 {
                     return true;
                 }
@@ -361,14 +361,14 @@ namespace App.Grid
                     }
                     return true;
                 }
-                flag = ContainsMatchingDescendant(node.ChildNodesCollapsed[index]);
-                if (flag)
+                found = ContainsMatchingDescendant(node.ChildNodesCollapsed[index]);
+                if (found)
                 {
                     return true;
                 }
                 index++;
             }
-            return flag;
+            return found;
         }
 
         /// <summary>

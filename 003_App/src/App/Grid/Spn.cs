@@ -146,42 +146,42 @@ namespace App.Grid
 
             tmpAttr = tmpDoc.CreateAttribute(m_refSPNitem_name);
             tmpAttr.Value = srcSPN.Description?.SPN_Name;
-            var tmpAttr_1st = tmpSPN.Attributes.Append(tmpAttr);
+            tmpSPN.Attributes.Append(tmpAttr);
 
             tmpAttr = tmpDoc.CreateAttribute(m_refSPNitem_desc);
             tmpAttr.Value = srcSPN.Description?.SPN_Desc;
-            var tmpAttr_2nd = tmpSPN.Attributes.Append(tmpAttr);
+            tmpSPN.Attributes.Append(tmpAttr);
 			
 			tmpAttr = tmpDoc.CreateAttribute(m_refSPNitem_unit);
             tmpAttr.Value = srcSPN.Description?.SPN_Unit;
-            var tmpAttr_3rd = tmpSPN.Attributes.Append(tmpAttr);
+            tmpSPN.Attributes.Append(tmpAttr);
 
             tmpAttr = tmpDoc.CreateAttribute(m_refSPNitem_number);
             tmpAttr.Value = "" + srcSPN.SPN_Number;
-            var tmpAttr_4th = tmpSPN.Attributes.Append(tmpAttr);
+            tmpSPN.Attributes.Append(tmpAttr);
 
             tmpAttr = tmpDoc.CreateAttribute(m_refSPNitem_slot);
             // Without a slot an empty value is written, so the attribute is always present.
             tmpAttr.Value = (srcSPN.Slot?.ID_str ?? "");
-            var tmpAttr_name = tmpSPN.Attributes.Append(tmpAttr);
+            tmpSPN.Attributes.Append(tmpAttr);
 
             var tmpPropNode = tmpDoc.CreateNode(XmlNodeType.Element, m_Properties, null);
-            var tmpPropNode2 = tmpSPN.AppendChild(tmpPropNode);
+            tmpSPN.AppendChild(tmpPropNode);
             SpnProperties.TagXML_Create(tmpPropNode, srcSPN.PropertiesSPN);
 
             var tmpPGNlistNode = tmpDoc.CreateNode(XmlNodeType.Element, refPGNlist, null);
-            var tmpPGNlistNode2 = tmpSPN.AppendChild(tmpPGNlistNode);
+            tmpSPN.AppendChild(tmpPGNlistNode);
 
             for (int i = 0; i < srcSPN.ParentPGNs.Count; i++)
             {
                 // Elements are named PgnDefinition_0, PgnDefinition_1 and so on; ReadFromXml only
                 // checks that a name contains the prefix.
                 var tmpPGNnode = tmpDoc.CreateNode(XmlNodeType.Element, ref_PGN_item + "_" + i, null);
-                var tmpPGNnode2 = tmpPGNlistNode.AppendChild(tmpPGNnode);
+                tmpPGNlistNode.AppendChild(tmpPGNnode);
 
                 tmpAttr = tmpDoc.CreateAttribute(m_refPGN);
                 tmpAttr.Value = "" + srcSPN.ParentPGNs[i].PGN_Number;
-                var tmpAttr_PGN = tmpPGNnode.Attributes.Append(tmpAttr);
+                tmpPGNnode.Attributes.Append(tmpAttr);
             }
 
             refNode.AppendChild(tmpSPN);

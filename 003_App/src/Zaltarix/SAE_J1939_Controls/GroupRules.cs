@@ -119,22 +119,22 @@ namespace Zaltarix.SAE_J1939_Controls
                 return;
 
             GroupItemList.Clear();
-            string[] s1 = data.Split('/');
+            string[] parts = data.Split('/');
 
-            if (s1.Length > 0)
+            if (parts.Length > 0)
             {
-                CurrentItem = s1[0];
+                CurrentItem = parts[0];
             }
 
             // Element 0 is the current name, so rules start at index 1. An empty element (an empty
             // list is written as the name and a '/') holds no rule.
-            for (int i = 1; i < s1.Length; i++)
+            for (int i = 1; i < parts.Length; i++)
             {
-                GroupRule? rule = GroupRule.DeserializeFromString(s1[i]);
-                if (rule != null && s1[i].Length > 0)
+                GroupRule? rule = GroupRule.DeserializeFromString(parts[i]);
+                if (rule != null && parts[i].Length > 0)
                     GroupItemList.Add(rule);
             }
-            CurrentItem = s1[0];
+            CurrentItem = parts[0];
         }
 
         /// <summary>
@@ -144,20 +144,20 @@ namespace Zaltarix.SAE_J1939_Controls
         public void SetDefaultCollection_SPN()
         {
             GroupItemList.Clear();
-            GroupRule item1 = new() { Name = "همه", Level_1 = 3, Level_2 = 3, Level_3 = 3 };
-            GroupItemList.Add(item1);
+            GroupRule rule = new() { Name = "همه", Level_1 = 3, Level_2 = 3, Level_3 = 3 };
+            GroupItemList.Add(rule);
 
-            item1 = new() { Name = "منبع", Level_1 = 0, Level_2 = 3, Level_3 = 3 };
-            GroupItemList.Add(item1);
+            rule = new() { Name = "منبع", Level_1 = 0, Level_2 = 3, Level_3 = 3 };
+            GroupItemList.Add(rule);
 
-            item1 = new() { Name = "مقصد", Level_1 = 0, Level_2 = 1, Level_3 = 3 };
-            GroupItemList.Add(item1);
+            rule = new() { Name = "مقصد", Level_1 = 0, Level_2 = 1, Level_3 = 3 };
+            GroupItemList.Add(rule);
 
-            item1 = new() { Name = "منبع-مقصد", Level_1 = 1, Level_2 = 0, Level_3 = 3 };
-            GroupItemList.Add(item1);
+            rule = new() { Name = "منبع-مقصد", Level_1 = 1, Level_2 = 0, Level_3 = 3 };
+            GroupItemList.Add(rule);
 
-            item1 = new() { Name = "خطا", Level_1 = 0, Level_2 = 1, Level_3 = 2 };
-            GroupItemList.Add(item1);
+            rule = new() { Name = "خطا", Level_1 = 0, Level_2 = 1, Level_3 = 2 };
+            GroupItemList.Add(rule);
 
             CurrentItem = GroupItemList[0].Name;
         }
@@ -165,28 +165,28 @@ namespace Zaltarix.SAE_J1939_Controls
         public void SetDefaultCollection_PGN()
         {
             GroupItemList.Clear();
-            GroupRule item1 = new() { Name = "همه", Level_1 = 2, Level_2 = 2, Level_3 = 2 };
-            GroupItemList.Add(item1);
+            GroupRule rule = new() { Name = "همه", Level_1 = 2, Level_2 = 2, Level_3 = 2 };
+            GroupItemList.Add(rule);
 
-            item1 = new() { Name = "منبع", Level_1 = 0, Level_2 = 2, Level_3 = 2 };
-            GroupItemList.Add(item1);
+            rule = new() { Name = "منبع", Level_1 = 0, Level_2 = 2, Level_3 = 2 };
+            GroupItemList.Add(rule);
 
-            item1 = new() { Name = "مقصد", Level_1 = 0, Level_2 = 1, Level_3 = 2 };
-            GroupItemList.Add(item1);
+            rule = new() { Name = "مقصد", Level_1 = 0, Level_2 = 1, Level_3 = 2 };
+            GroupItemList.Add(rule);
 
             CurrentItem = GroupItemList[0].Name;
         }
         public void SetDefaultCollection_DM()
         {
             GroupItemList.Clear();
-            GroupRule item1 = new() { Name = "همه", Level_1 = 2, Level_2 = 2, Level_3 = 2 };
-            GroupItemList.Add(item1);
+            GroupRule rule = new() { Name = "همه", Level_1 = 2, Level_2 = 2, Level_3 = 2 };
+            GroupItemList.Add(rule);
 
-            item1 = new() { Name = "منبع", Level_1 = 0, Level_2 = 2, Level_3 = 2 };
-            GroupItemList.Add(item1);
+            rule = new() { Name = "منبع", Level_1 = 0, Level_2 = 2, Level_3 = 2 };
+            GroupItemList.Add(rule);
 
-            item1 = new() { Name = "نوع", Level_1 = 0, Level_2 = 1, Level_3 = 2 };
-            GroupItemList.Add(item1);
+            rule = new() { Name = "نوع", Level_1 = 0, Level_2 = 1, Level_3 = 2 };
+            GroupItemList.Add(rule);
 
             CurrentItem = GroupItemList[0].Name;
         }

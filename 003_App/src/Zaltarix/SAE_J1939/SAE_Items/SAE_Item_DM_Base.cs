@@ -103,9 +103,9 @@ namespace Zaltarix.SAE_J1939.SAE_Items
         {
             // ON wins over every other value. For example, previous ON with this OFF gives ON, and
             // previous OFF with this ON gives ON.
-            J1939_DM_LampStatusEnum v1;
-            v1 = thisLampStatus.LampStatus;
-            if (v1 == J1939_DM_LampStatusEnum.OFF)
+            J1939_DM_LampStatusEnum lampStatus;
+            lampStatus = thisLampStatus.LampStatus;
+            if (lampStatus == J1939_DM_LampStatusEnum.OFF)
             {
                 if (previousLampStatus.LampStatus == J1939_DM_LampStatusEnum.ON)
                 {
@@ -117,7 +117,7 @@ namespace Zaltarix.SAE_J1939.SAE_Items
                     return thisLampStatus.LampStatus;
                 }
             }
-            else if (v1 == J1939_DM_LampStatusEnum.ON)
+            else if (lampStatus == J1939_DM_LampStatusEnum.ON)
             {
                 return J1939_DM_LampStatusEnum.ON;
             }
@@ -255,15 +255,15 @@ namespace Zaltarix.SAE_J1939.SAE_Items
             // The base writes its own attributes first, and this method adds the DM type and the
             // status child to that node.
             XmlNode result = base.ToXmlNode(doc, isFullXml);
-            XmlAttribute val1 = doc.CreateAttribute(XML_DM_TYPE);
+            XmlAttribute attribute = doc.CreateAttribute(XML_DM_TYPE);
 
             // The enum is stored by name, so renaming its members breaks loading of existing
             // files.
-            val1.Value = this.DM_Type.ToString();
-            XmlAttribute xmlAttribute = result.Attributes.Append(val1);
+            attribute.Value = this.DM_Type.ToString();
+            result.Attributes.Append(attribute);
 
             XmlNode xmlNode = J1939_DM_WholeMessageStatus_Full.ToXML(doc, this.Status_Full);
-            XmlNode val7 = result.AppendChild(xmlNode);
+            result.AppendChild(xmlNode);
             return result;
         }
 
@@ -280,12 +280,12 @@ namespace Zaltarix.SAE_J1939.SAE_Items
             // If the attribute is missing, the current DM_Type is kept.
             if (message.Attributes[XML_DM_TYPE] != null)
             {
-                J1939_DM_MessageTypeEnum val1;
-                val1 = J1939_DM_MessageTypeEnum.NOT_SET;
-                // On a failed parse TryParse resets val1 to the enum's zero value, and DM_Type is
+                J1939_DM_MessageTypeEnum parsedType;
+                parsedType = J1939_DM_MessageTypeEnum.NOT_SET;
+                // On a failed parse TryParse resets parsedType to the enum's zero value, and DM_Type is
                 // still overwritten with it.
-                bool val2 = Enum.TryParse<J1939_DM_MessageTypeEnum>(message.Attributes[XML_DM_TYPE].Value, out val1);
-                DM_Type = val1;
+                Enum.TryParse<J1939_DM_MessageTypeEnum>(message.Attributes[XML_DM_TYPE].Value, out parsedType);
+                DM_Type = parsedType;
             }
             IEnumerator enumerator = message.ChildNodes.GetEnumerator();
             try

@@ -158,13 +158,13 @@ namespace Zaltarix.SAE_J1939.SAE_Items
             {
                 if (newValue is SAE_Item_DTC)
                 {
-                    SAE_Item_DTC val1 = newValue as SAE_Item_DTC;
+                    SAE_Item_DTC dtc = newValue as SAE_Item_DTC;
 
-                    if (this.DM_Type == val1.DM_Type)
+                    if (this.DM_Type == dtc.DM_Type)
                     {
-                        if (this.SPN_Number == val1.SPN_Number)
+                        if (this.SPN_Number == dtc.SPN_Number)
                         {
-                            if (this.FMI == val1.FMI)
+                            if (this.FMI == dtc.FMI)
                             {
                                 return true;
                             }
@@ -191,24 +191,24 @@ namespace Zaltarix.SAE_J1939.SAE_Items
         {
             // The base node already carries the DM type and the lamp status.
             XmlNode xmlNode = base.ToXmlNode(doc, isFullXml);
-            XmlAttribute val6 = doc.CreateAttribute(XML_SPN_NUMBER);
+            XmlAttribute attribute = doc.CreateAttribute(XML_SPN_NUMBER);
 
-            val6.Value = SPN_Number.ToString();
-            XmlAttribute xmlAttribute4 = xmlNode.Attributes.Append(val6);
+            attribute.Value = SPN_Number.ToString();
+            xmlNode.Attributes.Append(attribute);
 
-            val6 = doc.CreateAttribute(XML_FMI);
-            val6.Value = FMI.ToString();
-            XmlAttribute xmlAttribute5 = xmlNode.Attributes.Append(val6);
+            attribute = doc.CreateAttribute(XML_FMI);
+            attribute.Value = FMI.ToString();
+            xmlNode.Attributes.Append(attribute);
 
-            val6 = doc.CreateAttribute(XML_OCC);
-            val6.Value = Occurence.ToString();
-            XmlAttribute xmlAttribute6 = xmlNode.Attributes.Append(val6);
+            attribute = doc.CreateAttribute(XML_OCC);
+            attribute.Value = Occurence.ToString();
+            xmlNode.Attributes.Append(attribute);
             // The SPN description is written only in full XML, and LoadFromXmlNode reads it back
             // only when isFullXml is also true. Both sides must use the same flag.
             if (isFullXml == true)
             {
-                XmlNode val9 = SpnDescription.TagXML_Create(doc, this.SPN_description);
-                XmlNode val10 = xmlNode.AppendChild(val9);
+                XmlNode descriptionNode = SpnDescription.TagXML_Create(doc, this.SPN_description);
+                xmlNode.AppendChild(descriptionNode);
             }
 
             return xmlNode;
@@ -229,50 +229,50 @@ namespace Zaltarix.SAE_J1939.SAE_Items
             // a negative SPN or OCC.
             if (message.Attributes[XML_FMI] != null)
             {
-                byte val0;
-                if (byte.TryParse(message.Attributes[XML_FMI].Value, out val0) == true)
+                byte parsedFmi;
+                if (byte.TryParse(message.Attributes[XML_FMI].Value, out parsedFmi) == true)
                 {
-                    this.FMI = val0;
+                    this.FMI = parsedFmi;
                 }
             }
             if (message.Attributes[XML_SPN_NUMBER] != null)
             {
-                uint val1;
-                if (uint.TryParse(message.Attributes[XML_SPN_NUMBER].Value, out val1) == true)
+                uint parsedSpn;
+                if (uint.TryParse(message.Attributes[XML_SPN_NUMBER].Value, out parsedSpn) == true)
                 {
-                    this.SPN_Number = val1;
+                    this.SPN_Number = parsedSpn;
                 }
             }
             if (message.Attributes[XML_OCC] != null)
             {
-                uint val2;
-                if (uint.TryParse(message.Attributes[XML_OCC].Value, out val2) == true)
+                uint parsedOccurrence;
+                if (uint.TryParse(message.Attributes[XML_OCC].Value, out parsedOccurrence) == true)
                 {
-                    this.Occurence = val2;
+                    this.Occurence = parsedOccurrence;
                 }
             }
             // Only SpnDescription children are read. If there are several, the last one wins; if
             // there are none, the current description is kept.
             if (isFullXml == true)
             {
-                IEnumerator val4 = message.ChildNodes.GetEnumerator();
+                IEnumerator enumerator = message.ChildNodes.GetEnumerator();
                 try
                 {
-                    while (val4.MoveNext())
+                    while (enumerator.MoveNext())
                     {
-                        XmlNode xmlNode1 = (XmlNode)val4.Current;
-                        if (xmlNode1.LocalName == SpnDescription.TAG_NAME)
+                        XmlNode child = (XmlNode)enumerator.Current;
+                        if (child.LocalName == SpnDescription.TAG_NAME)
                         {
-                            this.SPN_description = SpnDescription.TagXML_Read(xmlNode1);
+                            this.SPN_description = SpnDescription.TagXML_Read(child);
                         }
                     }
                 }
                 finally
                 {
-                    IDisposable xmlNode = val4 as IDisposable;
-                    if (xmlNode != null)
+                    IDisposable disposable = enumerator as IDisposable;
+                    if (disposable != null)
                     {
-                        xmlNode.Dispose();
+                        disposable.Dispose();
                     }
                 }
             }
