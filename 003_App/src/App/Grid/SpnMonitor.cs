@@ -234,7 +234,7 @@ namespace App.Grid
 
             // 59904 is the J1939 Request group. The filter must hold its definition, because its
             // fields build the identifier.
-            PgnDefinition pgn = Filter.GetPgn(59904u);
+            PgnDefinition pgn = Filter.GetPgn(SAE_J1939_Defines.STANDARD_REQUEST);
 
             UInt32 pgn_request_id = PgnDefinition.BuildCanId(pgn.Priority, pgn.ExtendedDataPage, pgn.DataPage, pgn.PDU_Format, destinationAddress, sourceAddress);
             CanMessage?.Invoke(new CAN_MessageEventArgs { ID = pgn_request_id, Data = data });

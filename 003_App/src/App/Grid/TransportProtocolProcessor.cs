@@ -295,9 +295,9 @@ namespace App.Grid
             return;
         // Under J1939, PGN 60160 is the data-transfer frame and 60416 is the connection-management
         // frame. Every other PGN is ignored here.
-        if (pgn != 60160U)
+        if (pgn != SAE_J1939_Defines.STANDARD_TRANSPORT_DT)
         {
-            if (pgn != 60416U)
+            if (pgn != SAE_J1939_Defines.STANDARD_TRANSPORT_CM)
                 return;
             // Control frames are read up to data[7], so data must hold eight bytes. The first byte
             // selects RTS (16), CTS (17), BAM (32) or end-of-message acknowledgement (19).

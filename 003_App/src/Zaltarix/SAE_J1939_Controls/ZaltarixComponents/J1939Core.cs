@@ -442,7 +442,7 @@ namespace Zaltarix.SAE_J1939_Controls.ZaltarixComponents
             {
                 this.tracer.Record(id, pgn, sa, da, data, timeStamp, false);
             }
-            if (pgn == SAE_J1939_Defines.STANDARD_TRANSPORT_DT || pgn == 60416)
+            if (pgn == SAE_J1939_Defines.STANDARD_TRANSPORT_DT || pgn == SAE_J1939_Defines.STANDARD_TRANSPORT_CM)
             {
                 this.tpProcessor.ProcessMessage(pgn, sa, da, data);
                 return;
