@@ -50,28 +50,28 @@ namespace App.Grid
         {
             add
             {
-                CAN_MessageEventHandler cANMessageEventHandler = this.canMessageSent;
+                CAN_MessageEventHandler current = this.canMessageSent;
                 // Lock-free add: retries until no other thread has swapped the delegate between
                 // the read and the exchange, so no subscription is lost.
                 while (true)
                 {
-                    CAN_MessageEventHandler cANMessageEventHandler2 = cANMessageEventHandler;
-                    CAN_MessageEventHandler value2 = (CAN_MessageEventHandler)System.Delegate.Combine(cANMessageEventHandler2, value);
-                    cANMessageEventHandler = System.Threading.Interlocked.CompareExchange(ref this.canMessageSent, value2, cANMessageEventHandler2);
-                    if ((object)cANMessageEventHandler == cANMessageEventHandler2)
+                    CAN_MessageEventHandler expected = current;
+                    CAN_MessageEventHandler updated = (CAN_MessageEventHandler)System.Delegate.Combine(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange(ref this.canMessageSent, updated, expected);
+                    if ((object)current == expected)
                         break;
                 }
             }
             remove
             {
-                CAN_MessageEventHandler cANMessageEventHandler = this.canMessageSent;
+                CAN_MessageEventHandler current = this.canMessageSent;
                 // Same retry loop as add, so a concurrent add or remove is not overwritten.
                 while (true)
                 {
-                    CAN_MessageEventHandler cANMessageEventHandler2 = cANMessageEventHandler;
-                    CAN_MessageEventHandler value2 = (CAN_MessageEventHandler)System.Delegate.Remove(cANMessageEventHandler2, value);
-                    cANMessageEventHandler = System.Threading.Interlocked.CompareExchange(ref this.canMessageSent, value2, cANMessageEventHandler2);
-                    if ((object)cANMessageEventHandler == cANMessageEventHandler2)
+                    CAN_MessageEventHandler expected = current;
+                    CAN_MessageEventHandler updated = (CAN_MessageEventHandler)System.Delegate.Remove(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange(ref this.canMessageSent, updated, expected);
+                    if ((object)current == expected)
                         break;
                 }
             }

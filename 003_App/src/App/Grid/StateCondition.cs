@@ -130,19 +130,19 @@ internal class StateCondition
 
         internal static StateCondition FromXml(System.Xml.XmlNode node, SetOfMacros macros)
         {
-            StateCondition obj = new StateCondition();
+            StateCondition state = new StateCondition();
 
             // A missing attribute leaves the default set by the constructor.
             if (node.Attributes["StateText"] != null)
-                obj.StateText = node.Attributes["StateText"].Value;
+                state.StateText = node.Attributes["StateText"].Value;
             if (node.Attributes[Statics.CHAINED_BY_AND] != null)
-                obj.ChainedByAnd = node.Attributes[Statics.CHAINED_BY_AND].Value == "1";
+                state.ChainedByAnd = node.Attributes[Statics.CHAINED_BY_AND].Value == "1";
             if (node.Attributes[Statics.FORE_COLOR] != null)
             {
                 int foreColorArgb = 0;
                 if (int.TryParse(node.Attributes[Statics.FORE_COLOR].Value, out foreColorArgb))
                 {
-                    obj.ForeColor = System.Drawing.Color.FromArgb(foreColorArgb);
+                    state.ForeColor = System.Drawing.Color.FromArgb(foreColorArgb);
                 }
             }
             if (node.Attributes[Statics.BACK_COLOR] != null)
@@ -150,7 +150,7 @@ internal class StateCondition
                 int backColorArgb = 0;
                 if (int.TryParse(node.Attributes[Statics.BACK_COLOR].Value, out backColorArgb))
                 {
-                    obj.BackColor = System.Drawing.Color.FromArgb(backColorArgb);
+                    state.BackColor = System.Drawing.Color.FromArgb(backColorArgb);
                 }
             }
             if (node.Attributes[Statics.FONT_SIZE] != null)
@@ -158,21 +158,21 @@ internal class StateCondition
                 float fontSize = 0;
                 if (float.TryParse(node.Attributes[Statics.FONT_SIZE].Value, out fontSize))
                 {
-                    obj.FontSize = (float)fontSize;
+                    state.FontSize = fontSize;
                 }
             }
             if (node.Attributes[Statics.MACRO] != null)
             {
-                obj.MacroName = node.Attributes[Statics.MACRO].Value;
+                state.MacroName = node.Attributes[Statics.MACRO].Value;
                 // The macro is matched by name and the first match wins; with no macro set or no
                 // match, StateMacro stays null while MacroName keeps the stored name.
-                obj.StateMacro = macros == null ? null : macros.MacroList.FirstOrDefault(id => id.Name == obj.MacroName);
+                state.StateMacro = macros == null ? null : macros.MacroList.FirstOrDefault(id => id.Name == state.MacroName);
             }
 
             // Create the conditions
             foreach (System.Xml.XmlNode n in node.ChildNodes)
             {
-                GaugeCondition o = null;
+                GaugeCondition condition = null;
 
                 // Child elements with any other name are skipped, so they are dropped the next
                 // time this state is saved.
@@ -180,35 +180,35 @@ internal class StateCondition
                 {
                     case Statics.ARRAY_TABLE:
                         {
-                            o = new ValueCondition();
+                            condition = new ValueCondition();
                             break;
                         }
                     case Statics.CHUNK_OF_BITS:
                         {
-                            o = new SpnCondition();
+                            condition = new SpnCondition();
                             break;
                         }
                     case Statics.SIGNAL_VALUE:
                         {
-                            o = new SpnAvailableCondition();
+                            condition = new SpnAvailableCondition();
                             break;
                         }
                     case Statics.GROUP_OF_COND:
                         {
-                            o = new PgnCondition();
+                            condition = new PgnCondition();
                             break;
                         }
                 }
 
-                if (o!=null)
+                if (condition!=null)
                 {
-                    o.LoadFromXml(n);
+                    condition.LoadFromXml(n);
                     // Conditions keep the document order, which is the order Evaluate checks them.
-                    obj.Conditions.Add(o);
+                    state.Conditions.Add(condition);
                 }
             }
 
-            return obj;
+            return state;
         }
 
         internal System.Xml.XmlNode ToXml(System.Xml.XmlDocument doc)
@@ -221,37 +221,37 @@ internal class StateCondition
 
                 attr = doc.CreateAttribute("StateText");
                 attr.Value = this.StateText;
-                System.Xml.XmlAttribute aStateText = node.Attributes.Append(attr);
+                node.Attributes.Append(attr);
 
                 attr = doc.CreateAttribute(Statics.CHAINED_BY_AND);
                 attr.Value = this.ChainedByAnd ? "1" : "0";
-                System.Xml.XmlAttribute aChainedByAnd = node.Attributes.Append(attr);
+                node.Attributes.Append(attr);
 
                 attr = doc.CreateAttribute(Statics.FORE_COLOR);
                 // Colours are written as signed ARGB integers so FromXml can rebuild them with
                 // Color.FromArgb.
                 attr.Value = this.ForeColor.ToArgb().ToString();
-                System.Xml.XmlAttribute aForeColor = node.Attributes.Append(attr);
+                node.Attributes.Append(attr);
 
                 attr = doc.CreateAttribute(Statics.BACK_COLOR);
                 attr.Value = this.BackColor.ToArgb().ToString();
-                System.Xml.XmlAttribute aBackColor = node.Attributes.Append(attr);
+                node.Attributes.Append(attr);
 
                 attr = doc.CreateAttribute(Statics.FONT_SIZE);
                 attr.Value = this.FontSize.ToString();
-                System.Xml.XmlAttribute aFontSize = node.Attributes.Append(attr);
+                node.Attributes.Append(attr);
 
                 attr = doc.CreateAttribute(Statics.MACRO);
                 attr.Value = this.MacroName;
-                System.Xml.XmlAttribute aMacroName = node.Attributes.Append(attr);
+                node.Attributes.Append(attr);
             }
 
             for (int i = 0; i < this.Conditions.Count; i++)
             {
                 // Each condition writes its own element, and FromXml relies on that element's name
                 // to choose which condition type to create.
-                System.Xml.XmlNode node1 = this.Conditions[i].SaveToXml(doc);
-                System.Xml.XmlNode added = node.AppendChild(node1);
+                System.Xml.XmlNode conditionNode = this.Conditions[i].SaveToXml(doc);
+                node.AppendChild(conditionNode);
             }
             return node;
         }

@@ -209,24 +209,22 @@ namespace App.Grid
       byte? da)
     {
       // A null destination is sent to 255, the J1939 global address.
-      byte num = byte.MaxValue;
-      byte? nullable = da;
-      if (nullable.HasValue)
-        num = nullable.Value;
+      byte destination = byte.MaxValue;
+      if (da.HasValue)
+        destination = da.Value;
       // PDU format 232 is the J1939 Acknowledgement PGN, sent at priority 6.
-      uint canId = PgnDefinition.BuildCanId(6, 0, 0, 232, num, sa);
-      byte[] numArray = new byte[8];
-      numArray[0] = (byte) acknowledgement;
-      numArray[1] = groupFunction;
-      numArray[2] = byte.MaxValue;
-      numArray[3] = byte.MaxValue;
-      numArray[4] = num;
+      uint canId = PgnDefinition.BuildCanId(6, 0, 0, 232, destination, sa);
+      byte[] data = new byte[8];
+      data[0] = (byte) acknowledgement;
+      data[1] = groupFunction;
+      data[2] = byte.MaxValue;
+      data[3] = byte.MaxValue;
+      data[4] = destination;
       // The PGN goes out little-endian. For example, 60416 = 0x00EC00 gives bytes 0x00, 0xEC,
       // 0x00.
-      numArray[5] = (byte) (pgnNumber & (uint) byte.MaxValue);
-      numArray[6] = (byte) (pgnNumber >> 8 & (uint) byte.MaxValue);
-      numArray[7] = (byte) (pgnNumber >> 16 & (uint) byte.MaxValue);
-      byte[] data = numArray;
+      data[5] = (byte) (pgnNumber & (uint) byte.MaxValue);
+      data[6] = (byte) (pgnNumber >> 8 & (uint) byte.MaxValue);
+      data[7] = (byte) (pgnNumber >> 16 & (uint) byte.MaxValue);
       this.SendCanMessage(canId, data);
     }
 
@@ -483,22 +481,22 @@ namespace App.Grid
         // Each tick handles a single outgoing item, picked round-robin by sendIndex, while every
         // incoming session gets the new time.
         SAE_Item_Data_Base saeItemDataBase = (SAE_Item_Data_Base) this.TP_PGN_Collection_Out[this.sendIndex];
-        int num = 0;
+        int messageLength = 0;
         switch (saeItemDataBase.J1939_TP_Queue)
         {
           case J1939_TP_QueueEnum.RequestToStartSend:
             saeItemDataBase.J1939_TP_Queue = J1939_TP_QueueEnum.BeingProcessed;
             // A MessageLength of -1 means none was set, so the data buffer's length is used
             // instead.
-            num = saeItemDataBase.MessageLength > -1 ? saeItemDataBase.MessageLength : saeItemDataBase.DataLength;
+            messageLength = saeItemDataBase.MessageLength > -1 ? saeItemDataBase.MessageLength : saeItemDataBase.DataLength;
             saeItemDataBase.TP.CurrentTime = this.CurrentTime;
-            saeItemDataBase.TP.StartSendRts(0, num);
+            saeItemDataBase.TP.StartSendRts(0, messageLength);
             break;
           case J1939_TP_QueueEnum.RequestToStartSend_BAM:
             saeItemDataBase.J1939_TP_Queue = J1939_TP_QueueEnum.BeingProcessed;
-            num = saeItemDataBase.MessageLength > -1 ? saeItemDataBase.MessageLength : saeItemDataBase.DataLength;
+            messageLength = saeItemDataBase.MessageLength > -1 ? saeItemDataBase.MessageLength : saeItemDataBase.DataLength;
             saeItemDataBase.TP.CurrentTime = this.CurrentTime;
-            saeItemDataBase.TP.StartSendBam(0, num);
+            saeItemDataBase.TP.StartSendBam(0, messageLength);
             break;
           case J1939_TP_QueueEnum.BeingProcessed:
             if (saeItemDataBase != null && saeItemDataBase.TP != null)
