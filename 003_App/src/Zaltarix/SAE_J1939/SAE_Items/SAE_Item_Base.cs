@@ -113,14 +113,14 @@ namespace Zaltarix.SAE_J1939.SAE_Items
         /// </summary>
         internal virtual void LoadFromXml(XmlNode node, bool addChild)
         {
-            byte tmp;
-            if (node.Attributes[NAME_SA] != null && byte.TryParse(node.Attributes[NAME_SA].Value, out tmp))
+            byte address;
+            if (node.Attributes[NAME_SA] != null && byte.TryParse(node.Attributes[NAME_SA].Value, out address))
             {
-                SourceAddress = tmp;
+                SourceAddress = address;
             }
-            if (node.Attributes[NAME_DA] != null && byte.TryParse(node.Attributes[NAME_DA].Value, out tmp))
+            if (node.Attributes[NAME_DA] != null && byte.TryParse(node.Attributes[NAME_DA].Value, out address))
             {
-                DestinationAddress = tmp;
+                DestinationAddress = address;
             }
             if (node.Attributes[NAME_ACTIVE] != null)
             {

@@ -154,34 +154,34 @@ namespace Zaltarix.SAE_J1939.SAE_Items
 
             if (node.Attributes[NAME_PGN_NUMBER] != null)
             {
-                UInt32 tmp;
-                if (UInt32.TryParse(node.Attributes[NAME_PGN_NUMBER].Value, out tmp))
+                UInt32 pgnNumber;
+                if (UInt32.TryParse(node.Attributes[NAME_PGN_NUMBER].Value, out pgnNumber))
                 {
-                    this.PGN_Number = tmp;
+                    this.PGN_Number = pgnNumber;
                 }
             }
             // Only sets the size here. If DATA_BYTES is also present, it replaces this array, so
             // the final length follows the byte list.
             if (node.Attributes[NAME_DATA_LENGTH] != null)
             {
-                int tmp;
-                if (int.TryParse(node.Attributes[NAME_DATA_LENGTH].Value, out tmp))
+                int dataLength;
+                if (int.TryParse(node.Attributes[NAME_DATA_LENGTH].Value, out dataLength))
                 {
-                    this.Data = new byte[tmp];
+                    this.Data = new byte[dataLength];
                 }
             }
 
             if (node.Attributes[NAME_DATA_BYTES] != null)
             {
-                string[] tmpData = node.Attributes[NAME_DATA_BYTES].Value == "" ? new string[0] : node.Attributes[NAME_DATA_BYTES].Value.Split(';');
-                this.Data = new byte[tmpData.Length];
-                for (int i = 0; i < tmpData.Length; i++)
+                string[] byteTexts = node.Attributes[NAME_DATA_BYTES].Value == "" ? new string[0] : node.Attributes[NAME_DATA_BYTES].Value.Split(';');
+                this.Data = new byte[byteTexts.Length];
+                for (int i = 0; i < byteTexts.Length; i++)
                 {
                     // An entry that does not parse as 0–255 leaves that byte at 0.
-                    byte tmpVal = 0;
-                    if (byte.TryParse(tmpData[i], out tmpVal))
+                    byte byteValue = 0;
+                    if (byte.TryParse(byteTexts[i], out byteValue))
                     {
-                        this.Data[i] = tmpVal;
+                        this.Data[i] = byteValue;
                     }
                 }
             }

@@ -241,14 +241,14 @@ namespace Zaltarix.SAE_J1939.SAE_Items
         /// </summary>
         internal override bool MatchesItem(SAE_Item_Base other)
         {
-            SAE_Item_PGN_Full obj = other as SAE_Item_PGN_Full;
-            if (obj != null)
+            SAE_Item_PGN_Full pgn = other as SAE_Item_PGN_Full;
+            if (pgn != null)
             {
-                if (obj?.PGN_Number == PGN_Number)
+                if (pgn?.PGN_Number == PGN_Number)
                 {
-                    if (obj.SourceAddress == SourceAddress)
+                    if (pgn.SourceAddress == SourceAddress)
                     {
-                        if (obj.DestinationAddress == DestinationAddress)
+                        if (pgn.DestinationAddress == DestinationAddress)
                         {
                             return true;
                         }

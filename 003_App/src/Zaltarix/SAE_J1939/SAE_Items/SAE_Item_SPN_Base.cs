@@ -112,10 +112,10 @@ namespace Zaltarix.SAE_J1939.SAE_Items
             // A missing or unparsable attribute leaves the current SPN number unchanged.
             if (node.Attributes[NAME_SPN_NUMBER] != null)
             {
-                UInt32 tmp;
-                if (UInt32.TryParse(node.Attributes[NAME_SPN_NUMBER].Value, out tmp))
+                UInt32 spnNumber;
+                if (UInt32.TryParse(node.Attributes[NAME_SPN_NUMBER].Value, out spnNumber))
                 {
-                    this.SPN_Number = tmp;
+                    this.SPN_Number = spnNumber;
                 }
             }
         }

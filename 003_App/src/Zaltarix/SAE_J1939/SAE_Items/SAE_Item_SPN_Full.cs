@@ -98,16 +98,16 @@ namespace Zaltarix.SAE_J1939.SAE_Items
         /// </summary>
         static internal string JoinDataBytes(byte[] data)
         {
-            string str = "";
+            string text = "";
             for (int i = 0; i < data.Length; i++)
             {
-                str += data[i].ToString();
+                text += data[i].ToString();
                 if (i < data.Length - 1)
                 {
-                    str += ";";
+                    text += ";";
                 }
             }
-            return str;
+            return text;
         }
         #region XML_Methods
 
@@ -167,15 +167,15 @@ namespace Zaltarix.SAE_J1939.SAE_Items
                 // afterwards as child elements.
                 SlotInfo.TagXML_Create(newNode, Slot);
 
-                XmlNode tmpXML;
-                XmlNode tmpChild;
+                XmlNode descriptionNode;
+                XmlNode propertiesNode;
 
-                tmpXML = SpnDescription.TagXML_Create(sourceXML, Description);
-                tmpChild = newNode.AppendChild(tmpXML);
+                descriptionNode = SpnDescription.TagXML_Create(sourceXML, Description);
+                newNode.AppendChild(descriptionNode);
 
-                tmpChild = sourceXML.CreateNode(XmlNodeType.Element, SpnProperties.TAG_NAME, null);
-                newNode.AppendChild(tmpChild);
-                SpnProperties.TagXML_Create(tmpChild, PropertiesSPN);
+                propertiesNode = sourceXML.CreateNode(XmlNodeType.Element, SpnProperties.TAG_NAME, null);
+                newNode.AppendChild(propertiesNode);
+                SpnProperties.TagXML_Create(propertiesNode, PropertiesSPN);
 
             }
             return newNode;
@@ -189,10 +189,10 @@ namespace Zaltarix.SAE_J1939.SAE_Items
 
             if (node.Attributes[NAME_PGN_NUMBER] != null)
             {
-                int tmp;
-                if (int.TryParse(node.Attributes[NAME_PGN_NUMBER].Value, out tmp))
+                int pgnNumber;
+                if (int.TryParse(node.Attributes[NAME_PGN_NUMBER].Value, out pgnNumber))
                 {
-                    PGN_Number_From_XML = tmp;
+                    PGN_Number_From_XML = pgnNumber;
                 }
             }
 
@@ -201,19 +201,19 @@ namespace Zaltarix.SAE_J1939.SAE_Items
             // Each optional attribute keeps its current value when it is missing or unparsable.
             if (node.Attributes[NAME_REP_TIME] != null)
             {
-                int tmp;
-                if (int.TryParse(node.Attributes[NAME_REP_TIME].Value, out tmp))
+                int repRate;
+                if (int.TryParse(node.Attributes[NAME_REP_TIME].Value, out repRate))
                 {
-                    CustomRepRate = tmp;
+                    CustomRepRate = repRate;
                 }
             }
             {
-                byte tmp;
+                byte priority;
                 if (node.Attributes[NAME_PRIORITY] != null)
                 {
-                    if (byte.TryParse(node.Attributes[NAME_PRIORITY].Value, out tmp))
+                    if (byte.TryParse(node.Attributes[NAME_PRIORITY].Value, out priority))
                     {
-                        CustomPriority = tmp;
+                        CustomPriority = priority;
                     }
                 }
             }
@@ -227,21 +227,21 @@ namespace Zaltarix.SAE_J1939.SAE_Items
 
             if (addChild)
             {
-                foreach (XmlNode node1 in node.ChildNodes)
+                foreach (XmlNode child in node.ChildNodes)
                 {
                     // Slot elements are matched by a part of the name, while the description and
                     // properties need an exact name.
-                    if (node1.LocalName.IndexOf(SlotInfo.TAG_NAME) > -1)
+                    if (child.LocalName.IndexOf(SlotInfo.TAG_NAME) > -1)
                     {
-                        Slot = SlotInfo.FromXML(node1);
+                        Slot = SlotInfo.FromXML(child);
                     }
-                    if (node1.LocalName == SpnDescription.TAG_NAME)
+                    if (child.LocalName == SpnDescription.TAG_NAME)
                     {
-                        Description = SpnDescription.TagXML_Read(node1);
+                        Description = SpnDescription.TagXML_Read(child);
                     }
-                    if (node1.LocalName == SpnProperties.TAG_NAME)
+                    if (child.LocalName == SpnProperties.TAG_NAME)
                     {
-                        PropertiesSPN = SpnProperties.FromXML(node1);
+                        PropertiesSPN = SpnProperties.FromXML(child);
                     }
                 }
 

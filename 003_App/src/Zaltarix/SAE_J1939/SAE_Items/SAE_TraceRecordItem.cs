@@ -86,12 +86,12 @@ namespace Zaltarix.SAE_J1939.SAE_Items
         /// </summary>
         internal override bool MatchesItem(SAE_Item_Base other)
         {
-            SAE_TraceRecordItem obj = other as SAE_TraceRecordItem;
-            if (obj != null)
+            SAE_TraceRecordItem record = other as SAE_TraceRecordItem;
+            if (record != null)
             {
-                if (obj.TimeStamp == TimeStamp &&
-                    obj.SourceAddress == SourceAddress &&
-                    obj.DestinationAddress == DestinationAddress)
+                if (record.TimeStamp == TimeStamp &&
+                    record.SourceAddress == SourceAddress &&
+                    record.DestinationAddress == DestinationAddress)
                 {
                     return true;
                 } 
