@@ -25,7 +25,7 @@ namespace App.Grid
             get
             {
                 if (IsSameItem == null) return null;
-                return (CheckedItem)(internalList.FirstOrDefault(p => IsSameItem(SAE_Item, p.SAE_Item)));
+                return internalList.FirstOrDefault(p => IsSameItem(SAE_Item, p.SAE_Item));
             }
         }
 

@@ -54,7 +54,7 @@ namespace App.Grid
                 {
                     // Each SPN is recomputed from the merged data so that the signal values
                     // match the new data.
-                    PGN_Full.SPNsInside[i].Value=ItemValueFormatter.ExtractValue(PGN_Full.SPNsInside[i].Slot,(int)PGN_Full.SPNsInside[i].PropertiesSPN.StartPosBit, PGN_Full.Data, (int)PGN_Full.SPNsInside[i].PropertiesSPN.StartPosByte) ;
+                    PGN_Full.SPNsInside[i].Value=ItemValueFormatter.ExtractValue(PGN_Full.SPNsInside[i].Slot,PGN_Full.SPNsInside[i].PropertiesSPN.StartPosBit, PGN_Full.Data, PGN_Full.SPNsInside[i].PropertiesSPN.StartPosByte) ;
                 }
             }
         }

@@ -126,7 +126,7 @@ namespace App.Grid
             // activity events are raised for it.
             try
             {
-                var spn_item = (SAE_Item_SPN_Full)SPN_Collection_In[sourceAddress, destinationAddress, pgn_item.PGN_Number, information.SPN_Number];
+                var spn_item = SPN_Collection_In[sourceAddress, destinationAddress, pgn_item.PGN_Number, information.SPN_Number];
                 if (spn_item == null)
                 {
                     spn_item = new SAE_Item_SPN_Full()
@@ -143,7 +143,7 @@ namespace App.Grid
                     SPN_Collection_In.AddItem(spn_item);
                 }
                 else
-                    wasActive = !(bool)spn_item.IsActive;
+                    wasActive = !spn_item.IsActive;
                 if (pgn_item.SPNsInside.IndexOf(spn_item) < 0)
                 {
                     pgn_item.SPNsInside.Add(spn_item);
@@ -154,7 +154,7 @@ namespace App.Grid
                 // keeps its old state.
                 if (staticData != null)
                 {
-                    spn_item.IsActive = (bool)staticData.IsActive;
+                    spn_item.IsActive = staticData.IsActive;
                     // Text slots carry a text value, and all others a numeric one.
                     if (SlotChecker.IsTextSlot(information.Slot))
                         spn_item.Value_String = staticData.Value_String;
@@ -175,7 +175,7 @@ namespace App.Grid
                     }
                 }
                 Raise_SPN_Receive_Event(new SAE_Item_EventArgs { Item = spn_item, TimeStamp = timestamp });
-                if (wasActive && (bool)spn_item.IsActive)
+                if (wasActive && spn_item.IsActive)
                     Raise_SPN_ActivityChange_Event(new SAE_Item_EventArgs { Item = spn_item });
             }
             catch
@@ -193,7 +193,7 @@ namespace App.Grid
                 // Last_RX at 5000, it goes inactive once TimerClock reaches 7001.
                 if ((TimerClock - item.Last_RX) > 2000)
                 {
-                    if ((bool)item.IsActive)
+                    if (item.IsActive)
                     {
                         item.IsActive = false;
                         Raise_SPN_ActivityChange_Event(new SAE_Item_EventArgs { Item = item });

@@ -26,7 +26,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
 
         [Category("Zaltarix")]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-        public DordeRelettings UserSettings { get => (DordeRelettings)this.settings; set => this.settings = value; }
+        public DordeRelettings UserSettings { get => this.settings; set => this.settings = value; }
 
         public override string GetControlType() => nameof(Zaltarix_NetworkManager);
 
