@@ -202,67 +202,67 @@ namespace App.Grid
         // imports an xml node to create an instance of the display item
         internal static DisplayItem FromXmlNode(XmlNode node, Zaltarix.SAE_J1939_Controls.SetOfMacros macros)
         {
-            bool cbool;
-            System.Xml.XmlNodeList cxmlNilistcxmlNi;
-            bool bbool;
-            uint uint32_t = 0;
-            byte byt = 0;
-            int int32_t;
-            int int32_color_val;
+            bool parsedShowValueOnly;
+            System.Xml.XmlNodeList children;
+            bool parsedHide;
+            uint parsedSpnNumber = 0;
+            byte parsedSpnSa = 0;
+            int parsedBound;
+            int parsedArgb;
             
-            DisplayItem cinst_one_gauge = new DisplayItem();
+            DisplayItem gauge = new DisplayItem();
             
             if (node.Attributes["NAME"] != null)
             {
-                cinst_one_gauge.Name = node.Attributes["NAME"].Value;
+                gauge.Name = node.Attributes["NAME"].Value;
             }
 
             // The default is set before parsing, so a missing or unparsable HIDE leaves false.
             // bool.TryParse accepts any casing, so the "True"/"False" produced by bool.ToString on
             // write reads back correctly.
-            cinst_one_gauge.Hide = false;
+            gauge.Hide = false;
             if (node.Attributes["HIDE"] != null)
             {
-                if (bool.TryParse(node.Attributes["HIDE"].Value, out bbool) == true)
+                if (bool.TryParse(node.Attributes["HIDE"].Value, out parsedHide) == true)
                 {
-                    cinst_one_gauge.Hide = bbool;
+                    gauge.Hide = parsedHide;
                 }
             }
 
             // Value mode is the default when SHOW_VALUE_ONLY is absent or unparsable.
-            cinst_one_gauge.ShowValueOnly = true;
+            gauge.ShowValueOnly = true;
             if (node.Attributes["SHOW_VALUE_ONLY"] != null)
             {
-                if (bool.TryParse(node.Attributes["SHOW_VALUE_ONLY"].Value, out cbool) == true)
+                if (bool.TryParse(node.Attributes["SHOW_VALUE_ONLY"].Value, out parsedShowValueOnly) == true)
                 {
-                    cinst_one_gauge.ShowValueOnly = cbool;
+                    gauge.ShowValueOnly = parsedShowValueOnly;
                 }
             }
 
             // A negative value, or one outside the uint range, fails to parse and leaves 0.
-            cinst_one_gauge.SPN_Number = 0;
+            gauge.SPN_Number = 0;
             if (node.Attributes["SPN_NUMBER"] != null)
             {
-                if (uint.TryParse(node.Attributes["SPN_NUMBER"].Value, out uint32_t) == true)
+                if (uint.TryParse(node.Attributes["SPN_NUMBER"].Value, out parsedSpnNumber) == true)
                 {
-                    cinst_one_gauge.SPN_Number = uint32_t;
+                    gauge.SPN_Number = parsedSpnNumber;
                 }
             }
 
             // Only 0 to 255 parse; a value such as 256 leaves the address at 0.
-            cinst_one_gauge.SPN_SA = 0;
+            gauge.SPN_SA = 0;
             if (node.Attributes["SPN_SA"] != null)
             {
-                if (byte.TryParse(node.Attributes["SPN_SA"].Value, out byt) == true)
+                if (byte.TryParse(node.Attributes["SPN_SA"].Value, out parsedSpnSa) == true)
                 {
-                    cinst_one_gauge.SPN_SA = byt;
+                    gauge.SPN_SA = parsedSpnSa;
                 }
             }
 
 
             if (node.Attributes["DEFAULT_STATE_TEXT"] != null)
             {
-                cinst_one_gauge.DefaultText = node.Attributes["DEFAULT_STATE_TEXT"].Value;
+                gauge.DefaultText = node.Attributes["DEFAULT_STATE_TEXT"].Value;
             }
 
             if (node.Attributes["HEADER_FORE_COLOR"] != null)
@@ -271,37 +271,37 @@ namespace App.Grid
                 // "-1" and Color.Black is "-16777216", so negative values are normal. FromArgb
                 // returns an unnamed color, which compares unequal to the named Color.White even
                 // though the ARGB value matches.
-                int32_color_val = 0;
-                if (int.TryParse(node.Attributes["HEADER_FORE_COLOR"].Value, out int32_color_val))
+                parsedArgb = 0;
+                if (int.TryParse(node.Attributes["HEADER_FORE_COLOR"].Value, out parsedArgb))
                 {
-                    cinst_one_gauge.HeaderForeColor = Color.FromArgb(int32_color_val);
+                    gauge.HeaderForeColor = Color.FromArgb(parsedArgb);
                 }
             }
             
             if (node.Attributes["HEADER_BACK_COLOR"] != null)
             {
-                int32_color_val = 0;
-                if (int.TryParse(node.Attributes["HEADER_BACK_COLOR"].Value, out int32_color_val))
+                parsedArgb = 0;
+                if (int.TryParse(node.Attributes["HEADER_BACK_COLOR"].Value, out parsedArgb))
                 {
-                    cinst_one_gauge.HeaderBackColor = Color.FromArgb(int32_color_val);
+                    gauge.HeaderBackColor = Color.FromArgb(parsedArgb);
                 }
             }
             
             if (node.Attributes["DEFAULT_FORE_COLOR"] != null)
             {
-                int32_color_val = 0;
-                if (int.TryParse(node.Attributes["DEFAULT_FORE_COLOR"].Value, out int32_color_val))
+                parsedArgb = 0;
+                if (int.TryParse(node.Attributes["DEFAULT_FORE_COLOR"].Value, out parsedArgb))
                 {
-                    cinst_one_gauge.DefaultForeColor = Color.FromArgb(int32_color_val);
+                    gauge.DefaultForeColor = Color.FromArgb(parsedArgb);
                 }
             }
             
             if (node.Attributes["DEFAULT_BACK_COLOR"] != null)
             {
-                int32_color_val = 0;
-                if (int.TryParse(node.Attributes["DEFAULT_BACK_COLOR"].Value, out int32_color_val))
+                parsedArgb = 0;
+                if (int.TryParse(node.Attributes["DEFAULT_BACK_COLOR"].Value, out parsedArgb))
                 {
-                    cinst_one_gauge.DefaultBackColor = Color.FromArgb(int32_color_val);
+                    gauge.DefaultBackColor = Color.FromArgb(parsedArgb);
                 }
             }
 
@@ -309,10 +309,10 @@ namespace App.Grid
             {
                 // Read as a float, as ToXmlNode writes it, so a size such as "11.5" is kept. A
                 // value that does not parse leaves the current size (11 by default).
-                int32_t = 0;
+                parsedBound = 0;
                 if (float.TryParse(node.Attributes["DEFAULT_FONT_SIZE"].Value, out float fontSize))
                 {
-                    cinst_one_gauge.DefaultFontSize = fontSize;
+                    gauge.DefaultFontSize = fontSize;
                 }
             }
 
@@ -320,44 +320,44 @@ namespace App.Grid
             {
                 // This is an exact, case-sensitive match: "True" or "true" reads as false. It
                 // pairs with the uppercase value written in ToXmlNode.
-                cinst_one_gauge.FormVisible = node.Attributes["FORM_VISIBLE"].Value == "TRUE";
+                gauge.FormVisible = node.Attributes["FORM_VISIBLE"].Value == "TRUE";
             }
 
 
             // When a bound is absent or unparsable, the field keeps its initial value of -1.
             if (node.Attributes["FORM_W"] != null)
             {
-                int32_t = 0;
-                if (int.TryParse(node.Attributes["FORM_W"].Value, out int32_t))
+                parsedBound = 0;
+                if (int.TryParse(node.Attributes["FORM_W"].Value, out parsedBound))
                 {
-                    cinst_one_gauge.Form_W = int32_t;
+                    gauge.Form_W = parsedBound;
                 }
             }
 
             if (node.Attributes["FORM_H"] != null)
             {
-                int32_t = 0;
-                if (int.TryParse(node.Attributes["FORM_H"].Value, out int32_t))
+                parsedBound = 0;
+                if (int.TryParse(node.Attributes["FORM_H"].Value, out parsedBound))
                 {
-                    cinst_one_gauge.Form_H = int32_t;
+                    gauge.Form_H = parsedBound;
                 }
             }
 
             if (node.Attributes["FORM_T"] != null)
             {
-                int32_t = 0;
-                if (int.TryParse(node.Attributes["FORM_T"].Value, out int32_t))
+                parsedBound = 0;
+                if (int.TryParse(node.Attributes["FORM_T"].Value, out parsedBound))
                 {
-                    cinst_one_gauge.Form_T = int32_t;
+                    gauge.Form_T = parsedBound;
                 }
             }
 
             if (node.Attributes["FORM_L"] != null)
             {
-                int32_t = 0;
-                if (int.TryParse(node.Attributes["FORM_L"].Value, out int32_t))
+                parsedBound = 0;
+                if (int.TryParse(node.Attributes["FORM_L"].Value, out parsedBound))
                 {
-                    cinst_one_gauge.Form_L = int32_t;
+                    gauge.Form_L = parsedBound;
                 }
             }
 
@@ -365,38 +365,38 @@ namespace App.Grid
             // Only ONE_GAUGE_STATE elements are read, in document order; text, comments and other
             // elements are ignored. The order matters because GetCurrentState returns the first
             // state that is met.
-            cxmlNilistcxmlNi = node.ChildNodes;
-            foreach (XmlNode cxmlno in cxmlNilistcxmlNi)
+            children = node.ChildNodes;
+            foreach (XmlNode child in children)
             {
-                if (cxmlno.LocalName == "ONE_GAUGE_STATE")
+                if (child.LocalName == "ONE_GAUGE_STATE")
                 {
-                    StateCondition cinst_OneGaugeState = StateCondition.FromXml(cxmlno, macros);
-                    cinst_one_gauge.States.Add(cinst_OneGaugeState);
+                    StateCondition state = StateCondition.FromXml(child, macros);
+                    gauge.States.Add(state);
                 }
             }
-            return cinst_one_gauge;
+            return gauge;
         }
 
         // returns a display item instance imported from the given xml-string
         public static DisplayItem FromXmlString(string xml, Zaltarix.SAE_J1939_Controls.SetOfMacros macros)
         {
-            System.Xml.XmlNodeList cbxmlNilist;
-            System.Xml.XmlDocument c_xmld = new System.Xml.XmlDocument();
+            System.Xml.XmlNodeList topNodes;
+            System.Xml.XmlDocument document = new System.Xml.XmlDocument();
 
             // A null or empty string returns null without parsing. Malformed XML makes LoadXml
             // throw an XmlException.
             if (string.IsNullOrEmpty(xml) == false)
             {
-                c_xmld.LoadXml(xml);
-                cbxmlNilist = c_xmld.ChildNodes;
+                document.LoadXml(xml);
+                topNodes = document.ChildNodes;
                 // Only top-level nodes are checked, so the XML declaration and comments are
                 // skipped. A ONE_GAUGE element nested under some other root is not found, and the
                 // result is null.
-                foreach (XmlNode xmlno in cbxmlNilist)
+                foreach (XmlNode topNode in topNodes)
                 {
-                    if (xmlno.LocalName == "ONE_GAUGE")
+                    if (topNode.LocalName == "ONE_GAUGE")
                     {
-                        return FromXmlNode(xmlno, macros);
+                        return FromXmlNode(topNode, macros);
                     }
                 }
             }
@@ -406,80 +406,79 @@ namespace App.Grid
         // creates one display item node conatining its current state
         internal XmlNode ToXmlNode(XmlDocument document)
         {
-            XmlNode cxmlNode_one_gauge;
-            XmlNode cinst_xnPont;
-            XmlAttribute cxmla;
+            XmlNode gaugeNode;
+            XmlAttribute attribute;
             
 
             // The element is created with no namespace, which matches the LocalName checks used
             // when reading.
-            cxmlNode_one_gauge = document.CreateNode(XmlNodeType.Element, "ONE_GAUGE", null);
+            gaugeNode = document.CreateNode(XmlNodeType.Element, "ONE_GAUGE", null);
 
-            cxmla = document.CreateAttribute("NAME");
-            cxmla.Value = this.Name;
-            cinst_xnPont = cxmlNode_one_gauge.Attributes.Append(cxmla);
+            attribute = document.CreateAttribute("NAME");
+            attribute.Value = this.Name;
+            gaugeNode.Attributes.Append(attribute);
 
-            cxmla = document.CreateAttribute("HIDE");
-            cxmla.Value = this.Hide.ToString();
-            cinst_xnPont = cxmlNode_one_gauge.Attributes.Append(cxmla);
+            attribute = document.CreateAttribute("HIDE");
+            attribute.Value = this.Hide.ToString();
+            gaugeNode.Attributes.Append(attribute);
 
-            cxmla = document.CreateAttribute("SHOW_VALUE_ONLY");
-            cxmla.Value = this.ShowValueOnly.ToString();
-            cinst_xnPont = cxmlNode_one_gauge.Attributes.Append(cxmla);
+            attribute = document.CreateAttribute("SHOW_VALUE_ONLY");
+            attribute.Value = this.ShowValueOnly.ToString();
+            gaugeNode.Attributes.Append(attribute);
 
-            cxmla = document.CreateAttribute("SPN_NUMBER");
-            cxmla.Value = this.SPN_Number.ToString();
-            cinst_xnPont = cxmlNode_one_gauge.Attributes.Append(cxmla);
+            attribute = document.CreateAttribute("SPN_NUMBER");
+            attribute.Value = this.SPN_Number.ToString();
+            gaugeNode.Attributes.Append(attribute);
 
-            cxmla = document.CreateAttribute("SPN_SA");
-            cxmla.Value = this.SPN_SA.ToString();
-            cinst_xnPont = cxmlNode_one_gauge.Attributes.Append(cxmla);
+            attribute = document.CreateAttribute("SPN_SA");
+            attribute.Value = this.SPN_SA.ToString();
+            gaugeNode.Attributes.Append(attribute);
 
-            cxmla = document.CreateAttribute("HEADER_FORE_COLOR");
-            cxmla.Value = this.HeaderForeColor.ToArgb().ToString();
-            cinst_xnPont = cxmlNode_one_gauge.Attributes.Append(cxmla);
+            attribute = document.CreateAttribute("HEADER_FORE_COLOR");
+            attribute.Value = this.HeaderForeColor.ToArgb().ToString();
+            gaugeNode.Attributes.Append(attribute);
 
-            cxmla = document.CreateAttribute("HEADER_BACK_COLOR");
-            cxmla.Value = this.HeaderBackColor.ToArgb().ToString();
-            cinst_xnPont = cxmlNode_one_gauge.Attributes.Append(cxmla);
+            attribute = document.CreateAttribute("HEADER_BACK_COLOR");
+            attribute.Value = this.HeaderBackColor.ToArgb().ToString();
+            gaugeNode.Attributes.Append(attribute);
 
-            cxmla = document.CreateAttribute("DEFAULT_FORE_COLOR");
-            cxmla.Value = this.DefaultForeColor.ToArgb().ToString();
-            cinst_xnPont = cxmlNode_one_gauge.Attributes.Append(cxmla);
+            attribute = document.CreateAttribute("DEFAULT_FORE_COLOR");
+            attribute.Value = this.DefaultForeColor.ToArgb().ToString();
+            gaugeNode.Attributes.Append(attribute);
 
-            cxmla = document.CreateAttribute("DEFAULT_BACK_COLOR");
-            cxmla.Value = this.DefaultBackColor.ToArgb().ToString();
-            cinst_xnPont = cxmlNode_one_gauge.Attributes.Append(cxmla);
+            attribute = document.CreateAttribute("DEFAULT_BACK_COLOR");
+            attribute.Value = this.DefaultBackColor.ToArgb().ToString();
+            gaugeNode.Attributes.Append(attribute);
 
-            cxmla = document.CreateAttribute("DEFAULT_FONT_SIZE");
-            cxmla.Value = this.DefaultFontSize.ToString();
-            cinst_xnPont = cxmlNode_one_gauge.Attributes.Append(cxmla);
+            attribute = document.CreateAttribute("DEFAULT_FONT_SIZE");
+            attribute.Value = this.DefaultFontSize.ToString();
+            gaugeNode.Attributes.Append(attribute);
 
-            cxmla = document.CreateAttribute("DEFAULT_STATE_TEXT");
-            cxmla.Value = this.DefaultText;
-            cinst_xnPont = cxmlNode_one_gauge.Attributes.Append(cxmla);
+            attribute = document.CreateAttribute("DEFAULT_STATE_TEXT");
+            attribute.Value = this.DefaultText;
+            gaugeNode.Attributes.Append(attribute);
 
-            cxmla = document.CreateAttribute("FORM_VISIBLE");
+            attribute = document.CreateAttribute("FORM_VISIBLE");
             // Written as uppercase TRUE/FALSE instead of bool.ToString, because FromXmlNode
             // compares against "TRUE" exactly.
-            cxmla.Value = this.FormVisible == true ? "TRUE" : "FALSE";
-            cinst_xnPont = cxmlNode_one_gauge.Attributes.Append(cxmla);
+            attribute.Value = this.FormVisible == true ? "TRUE" : "FALSE";
+            gaugeNode.Attributes.Append(attribute);
 
-            cxmla = document.CreateAttribute("FORM_W");
-            cxmla.Value = this.Form_W.ToString();
-            cinst_xnPont = cxmlNode_one_gauge.Attributes.Append(cxmla);
+            attribute = document.CreateAttribute("FORM_W");
+            attribute.Value = this.Form_W.ToString();
+            gaugeNode.Attributes.Append(attribute);
 
-            cxmla = document.CreateAttribute("FORM_H");
-            cxmla.Value = this.Form_H.ToString();
-            cinst_xnPont = cxmlNode_one_gauge.Attributes.Append(cxmla);
+            attribute = document.CreateAttribute("FORM_H");
+            attribute.Value = this.Form_H.ToString();
+            gaugeNode.Attributes.Append(attribute);
 
-            cxmla = document.CreateAttribute("FORM_L");
-            cxmla.Value = this.Form_L.ToString();
-            cinst_xnPont = cxmlNode_one_gauge.Attributes.Append(cxmla);
+            attribute = document.CreateAttribute("FORM_L");
+            attribute.Value = this.Form_L.ToString();
+            gaugeNode.Attributes.Append(attribute);
 
-            cxmla = document.CreateAttribute("FORM_T");
-            cxmla.Value = this.Form_T.ToString();
-            cinst_xnPont = cxmlNode_one_gauge.Attributes.Append(cxmla);
+            attribute = document.CreateAttribute("FORM_T");
+            attribute.Value = this.Form_T.ToString();
+            gaugeNode.Attributes.Append(attribute);
             
 
             // States are written in list order, and FromXmlNode keeps that order, so state
@@ -487,34 +486,34 @@ namespace App.Grid
             for (int x = 0; x < this.States.Count; x++)
             {
                 XmlNode node = this.States[x].ToXml(document);
-                XmlNode newNode = cxmlNode_one_gauge.AppendChild(node);
+                gaugeNode.AppendChild(node);
             }
 
-            return cxmlNode_one_gauge;
+            return gaugeNode;
         }
 
         // creates one display item node conatining its current state used for later export
         public System.Xml.XmlDocument ToXmlDocument()
         {
-            XmlNode xnNode;
-            XmlDocument cx_newdoc;
+            XmlNode gaugeNode;
+            XmlDocument document;
 
-            cx_newdoc = new XmlDocument();
-            // The node is created by cx_newdoc itself. XmlDocument throws if asked to append a
+            document = new XmlDocument();
+            // The node is created by document itself. XmlDocument throws if asked to append a
             // node that belongs to a different document.
-            xnNode = this.ToXmlNode(cx_newdoc);
-            XmlNode newNode = cx_newdoc.AppendChild(xnNode);
+            gaugeNode = this.ToXmlNode(document);
+            document.AppendChild(gaugeNode);
 
-            return cx_newdoc;
+            return document;
         }
 
         // returns the exported xml string
         public string ToXmlString()
         {
-            XmlDocument cx_newdoc;
-            cx_newdoc = this.ToXmlDocument();
+            XmlDocument document;
+            document = this.ToXmlDocument();
             // No XML declaration is added, so the string begins with the ONE_GAUGE element.
-            return cx_newdoc.OuterXml;
+            return document.OuterXml;
         }
 
         // "initializes" the ECU SPNs for value display mode
