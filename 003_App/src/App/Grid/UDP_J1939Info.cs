@@ -181,13 +181,13 @@ namespace App.Grid
       XmlAttribute oAttribute;
       oAttribute = oXmlDoc.CreateAttribute(xmlPGN);
       oAttribute.Value = PGN_Number.ToString();
-      XmlAttribute oNodeAttr = oNode.Attributes.Append(oAttribute);
+      oNode.Attributes.Append(oAttribute);
       oAttribute = oXmlDoc.CreateAttribute(xmlSPN);
       oAttribute.Value = SPN_Number.ToString();
       oNode.Attributes.Append(oAttribute);
       oAttribute = oXmlDoc.CreateAttribute(xmlSA);
       oAttribute.Value = SourceAddress.ToString();
-      oNodeAttr = oNode.Attributes.Append(oAttribute);
+      oNode.Attributes.Append(oAttribute);
       oAttribute = oXmlDoc.CreateAttribute(xmlDA);
       // A missing DA is written as the text "null", which FromXml and Parse both read back as no
       // DA.
@@ -199,12 +199,12 @@ namespace App.Grid
       {
         oAttribute.Value = this.DestinationAddress.ToString();
       }
-      oNodeAttr = oNode.Attributes.Append(oAttribute);
+      oNode.Attributes.Append(oAttribute);
       oAttribute = oXmlDoc.CreateAttribute(xmlValue);
       // Value is written with the current culture's ToString. IsActive, Value_String and both
       // times are never written.
       oAttribute.Value = this.Value.ToString();
-      oNodeAttr = oNode.Attributes.Append(oAttribute);
+      oNode.Attributes.Append(oAttribute);
       return oNode;
     }
 

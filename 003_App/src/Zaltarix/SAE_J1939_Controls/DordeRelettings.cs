@@ -208,7 +208,7 @@ namespace Zaltarix.SAE_J1939_Controls {
             // it by the same name.
             XmlNode subNode = doc.CreateNode(XmlNodeType.Element, XML_GRID_SETTINGS, null);
             _gridSettings.SaveToXML(subNode);
-            XmlNode curr_node_based_project = node.AppendChild(subNode);
+            node.AppendChild(subNode);
         }
 
         /// <summary>
@@ -328,9 +328,9 @@ namespace Zaltarix.SAE_J1939_Controls {
                 _innerDoc = new XmlDocument();
             }
             _innerDoc.RemoveAll();
-            XmlNode szk = _innerDoc.CreateNode(XmlNodeType.Element, "SETTINGS_BASED", null);
-            XmlNode szk_b = _innerDoc.AppendChild(szk);
-            SaveToXML(szk);
+            XmlNode settingsNode = _innerDoc.CreateNode(XmlNodeType.Element, "SETTINGS_BASED", null);
+            _innerDoc.AppendChild(settingsNode);
+            SaveToXML(settingsNode);
             return _innerDoc.OuterXml;
         }
         /// <summary>

@@ -76,27 +76,27 @@ namespace Zaltarix.SAE_J1939_Controls
             XmlAttribute xA;
 
             xA = doc.CreateAttribute(XML_NAME); xA.Value = Name;
-            var uslA = node.Attributes.Append(xA);
+            node.Attributes.Append(xA);
 
             xA = doc.CreateAttribute(XML_FORE_COLOR_ACTIVE); xA.Value= ForeColorActive.ToArgb().ToString();
-            var uslB = node.Attributes.Append(xA);
+            node.Attributes.Append(xA);
 
             xA = doc.CreateAttribute(XML_FORE_COLOR_NOT_ACTIVE); xA.Value = ForeColorNotActive.ToArgb().ToString();
-            var uslC = node.Attributes.Append(xA);
+            node.Attributes.Append(xA);
 
             xA = doc.CreateAttribute(XML_BACK_COLOR_ACTIVE); xA.Value = BackColorActive.ToArgb().ToString();
-            var uslD = node.Attributes.Append(xA);
+            node.Attributes.Append(xA);
 
             xA = doc.CreateAttribute(XML_BACK_COLOR_NOT_ACTIVE); xA.Value = BackColorNotActive.ToArgb().ToString();
-            var uslE = node.Attributes.Append(xA);
+            node.Attributes.Append(xA);
 
             xA = doc.CreateAttribute(XML_FONT_ACTIVE);
             xA.Value = CommonItems.FontToString(GridFontActive);
-            var uslF = node.Attributes.Append(xA);            
+            node.Attributes.Append(xA);            
 
             xA = doc.CreateAttribute(XML_FONT_NOT_ACTIVE);
             xA.Value = CommonItems.FontToString(GridFontNotActive);
-            var uslG = node.Attributes.Append(xA);
+            node.Attributes.Append(xA);
         }
 
 

@@ -190,13 +190,13 @@ namespace Zaltarix.SAE_J1939.SAE_Items
             {
                 XmlAttribute aXmlAttribute = aXmlDocument.CreateAttribute(XML_TAG_CUSTOM_REP_RATE);
                 aXmlAttribute.Value = CustomRepRate.ToString();
-                XmlAttribute xa = aXmlNode.Attributes.Append(aXmlAttribute);
+                aXmlNode.Attributes.Append(aXmlAttribute);
             }
 
             {
                 XmlAttribute aXmlAttribute = aXmlDocument.CreateAttribute(XML_TAG_CUSTOM_PRIORITY);
                 aXmlAttribute.Value = CustomPriority.ToString();
-                XmlAttribute xa = aXmlNode.Attributes.Append(aXmlAttribute);
+                aXmlNode.Attributes.Append(aXmlAttribute);
             }
 
 
@@ -206,7 +206,7 @@ namespace Zaltarix.SAE_J1939.SAE_Items
             {
                 XmlNode aSummaryNode = H.PgnDescription.ToXmlNode(aXmlDocument, Description);
 
-                XmlNode c2 = aXmlNode.AppendChild(aSummaryNode);
+                aXmlNode.AppendChild(aSummaryNode);
 
                 XmlNode propsXmlNode = H.ItemProperties.ToXmlNode(aXmlDocument, Properties);
                 aXmlNode.AppendChild(propsXmlNode);

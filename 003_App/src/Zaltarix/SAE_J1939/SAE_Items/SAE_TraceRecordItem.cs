@@ -132,7 +132,7 @@ namespace Zaltarix.SAE_J1939.SAE_Items
             {
                 XmlAttribute aXmlAttribute = aXmlDocument.CreateAttribute(XML_TAG_CAN_ID);
                 aXmlAttribute.Value = CAN_ID.ToString();
-                XmlAttribute xa = aXmlNode.Attributes.Append(aXmlAttribute);
+                aXmlNode.Attributes.Append(aXmlAttribute);
             }
 
             {
