@@ -482,12 +482,12 @@ namespace App.Grid
         {
             // The buttons go through ProcessDialogKey so that clicking and pressing a key take the
             // same commit or cancel path.
-            bool mt = ProcessDialogKey(Keys.Return);
+            ProcessDialogKey(Keys.Return);
         }
 
         void btnCancel_Click(object sender, EventArgs e)
         {
-            bool mt = ProcessDialogKey(Keys.Escape);
+            ProcessDialogKey(Keys.Escape);
         }
 
         #endregion // EVENTS

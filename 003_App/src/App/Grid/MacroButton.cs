@@ -136,11 +136,11 @@ namespace App.Grid
 
             XmlAttribute attribute = doc.CreateAttribute(StringTable.GetString(5470));
             attribute.Value = Text;
-            XmlAttribute newAttribute = node.Attributes.Append(attribute);
+            node.Attributes.Append(attribute);
 
             attribute = doc.CreateAttribute(StringTable.GetString(15754));
             attribute.Value = Row.ToString();
-            newAttribute = node.Attributes.Append(attribute);
+            node.Attributes.Append(attribute);
 
             attribute = doc.CreateAttribute(StringTable.GetString(15761));
             attribute.Value = Col.ToString();
@@ -152,7 +152,7 @@ namespace App.Grid
 
             attribute = doc.CreateAttribute(StringTable.GetString(14907));
             attribute.Value = ForeColor.ToArgb().ToString();
-            newAttribute = node.Attributes.Append(attribute);
+            node.Attributes.Append(attribute);
 
             attribute = doc.CreateAttribute(StringTable.GetString(14928));
             attribute.Value = BackColor.ToArgb().ToString();
@@ -162,23 +162,23 @@ namespace App.Grid
             // Visibility is written as one of two string table entries. LoadAttributes treats only
             // an exact match with the first one as true.
             attribute.Value = FormVisible ? StringTable.GetString(7156) : StringTable.GetString(5595);
-            newAttribute = node.Attributes.Append(attribute);
+            node.Attributes.Append(attribute);
 
             attribute = doc.CreateAttribute(StringTable.GetString(15313));
             attribute.Value = Form_W.ToString();
-            newAttribute = node.Attributes.Append(attribute);
+            node.Attributes.Append(attribute);
 
             attribute = doc.CreateAttribute(StringTable.GetString(15326));
             attribute.Value = Form_H.ToString();
-            newAttribute = node.Attributes.Append(attribute);
+            node.Attributes.Append(attribute);
 
             attribute = doc.CreateAttribute(StringTable.GetString(15352));
             attribute.Value = Form_L.ToString();
-            newAttribute = node.Attributes.Append(attribute);
+            node.Attributes.Append(attribute);
 
             attribute = doc.CreateAttribute(StringTable.GetString(15339));
             attribute.Value = Form_T.ToString();
-            newAttribute = node.Attributes.Append(attribute);
+            node.Attributes.Append(attribute);
 
             return node;
         }

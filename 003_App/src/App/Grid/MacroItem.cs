@@ -98,7 +98,7 @@ namespace App.Grid
         /// </summary>
         public virtual MacroItem Clone()
         {
-            MacroItem tmp = new MacroItem()
+            MacroItem copy = new MacroItem()
             {
                 Enable = this.Enable,
                 ECU_SA = this.ECU_SA,
@@ -108,7 +108,7 @@ namespace App.Grid
                 TimerClock = this.TimerClock,
                 ECU = this.ECU
             };
-            return tmp;
+            return copy;
         }
 
         /// <summary>
@@ -187,19 +187,19 @@ namespace App.Grid
 
             XmlAttribute att = xmlDocument.CreateAttribute(StringTable.GetString(14447));
             att.Value = this.Enable.ToString();
-            XmlAttribute att0 = node.Attributes.Append(att);
+            node.Attributes.Append(att);
 
             att = xmlDocument.CreateAttribute(StringTable.GetString(15507));
             att.Value = this.ECU_SA.ToString();
-            XmlAttribute att1 = node.Attributes.Append(att);
+            node.Attributes.Append(att);
 
             att = xmlDocument.CreateAttribute(StringTable.GetString(15520));
             att.Value = ECU_Name;
-            XmlAttribute att2 = node.Attributes.Append(att);
+            node.Attributes.Append(att);
 
             att = xmlDocument.CreateAttribute(StringTable.GetString(15537));
             att.Value = MacroEvent.ToString();
-            XmlAttribute att3 = node.Attributes.Append(att);
+            node.Attributes.Append(att);
 
             // A null value is written as a marker string, which ReadXml maps back to null.
             att = xmlDocument.CreateAttribute(StringTable.GetString(15548));            
@@ -207,7 +207,7 @@ namespace App.Grid
                 att.Value = EventValueText;
             else
                 att.Value = StringTable.GetString(6083);
-            XmlAttribute att4 = node.Attributes.Append(att);
+            node.Attributes.Append(att);
 
             return node;
         }

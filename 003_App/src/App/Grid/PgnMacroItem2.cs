@@ -36,7 +36,7 @@ namespace App.Grid
         }
         public override MacroItem Clone()
         {
-            PgnMacroItem2 tmp = new PgnMacroItem2(){
+            PgnMacroItem2 copy = new PgnMacroItem2(){
                 Enable = this.Enable,
                 ECU_SA = this.ECU_SA,
                 ECU_Name = this.ECU_Name,
@@ -47,7 +47,7 @@ namespace App.Grid
                 PGN_Full = this.PGN_Full,
                 ECU = this.ECU
             };
-            return tmp;
+            return copy;
 
         }
         /// <summary>
@@ -77,7 +77,7 @@ namespace App.Grid
 
             XmlAttribute att = xmlDocument.CreateAttribute(StringTable.GetString(6052));
             att.Value = this.PGN_Number.ToString();
-            XmlAttribute att5 = node.Attributes.Append(att);
+            node.Attributes.Append(att);
 
             return node;
         }

@@ -65,28 +65,28 @@ namespace App.Grid
             XmlNode node = xdoc.CreateNode(XmlNodeType.Element, SeriesStyle.LinePropsKey, null);
             XmlAttribute xlinewidth = xdoc.CreateAttribute(SeriesStyle.LineWidthKey);
             xlinewidth.Value = LineWidth.ToString();
-            XmlAttribute xatLineWidth = node.Attributes.Append(xlinewidth);
+            node.Attributes.Append(xlinewidth);
 
             XmlAttribute xmarkerwidth = xdoc.CreateAttribute(SeriesStyle.MarkerWidthKey);
             xmarkerwidth.Value = MarkerWidth.ToString();
-            XmlAttribute xatMarkerWidth = node.Attributes.Append(xmarkerwidth);
+            node.Attributes.Append(xmarkerwidth);
 
 
             XmlAttribute xlinecolor = xdoc.CreateAttribute(SeriesStyle.LineColorKey);
             xlinecolor.Value = LineColor.ToArgb().ToString();
-            XmlAttribute xatLineColor = node.Attributes.Append(xlinecolor);
+            node.Attributes.Append(xlinecolor);
 
             XmlAttribute xmarkercolor = xdoc.CreateAttribute(SeriesStyle.MarkerColorKey);
             xmarkercolor.Value = MarkerColor.ToArgb().ToString();
-            XmlAttribute xatMarkerColor = node.Attributes.Append(xmarkercolor);
+            node.Attributes.Append(xmarkercolor);
 
             XmlAttribute xaxisdesc = xdoc.CreateAttribute(SeriesStyle.AxisDescKey);
             xaxisdesc.Value = AxisDesc;
-            XmlAttribute xatAxisDesc = node.Attributes.Append(xaxisdesc);
+            node.Attributes.Append(xaxisdesc);
 
             XmlAttribute xaxiscolor = xdoc.CreateAttribute(SeriesStyle.AxisColorKey);
             xaxiscolor.Value = AxisColor.ToArgb().ToString();
-            XmlAttribute xatAxisColor = node.Attributes.Append(xaxiscolor);
+            node.Attributes.Append(xaxiscolor);
 
 
             XmlAttribute xmarkershape = xdoc.CreateAttribute(SeriesStyle.MarkerShapeKey);

@@ -41,7 +41,7 @@ namespace App.Grid
         /// </summary>
         public override MacroItem Clone()
         {
-            SpnMacroItem tmp = new SpnMacroItem()
+            SpnMacroItem copy = new SpnMacroItem()
             {
                 Enable = this.Enable,
                 ECU_SA = this.ECU_SA,
@@ -53,7 +53,7 @@ namespace App.Grid
                 SPN_Full = this.SPN_Full,
                 ECU = this.ECU
             };
-            return tmp;
+            return copy;
         }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace App.Grid
 
             XmlAttribute att = xmlDocument.CreateAttribute(StringTable.GetString(6031));
             att.Value = this.SPN_Number.ToString();
-            XmlAttribute att5 = node.Attributes.Append(att);
+            node.Attributes.Append(att);
 
             return node;
         }
