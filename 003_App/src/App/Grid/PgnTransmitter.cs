@@ -175,11 +175,11 @@ namespace App.Grid
         {
             // Items are keyed by source, destination and PGN number, so the same PGN can exist
             // once per address pair.
-            SAE_Item_PGN_Full sAE_Item_PGN_Full = (SAE_Item_PGN_Full)this.PGN_Collection_Out[sourceAddress, pgnDefinition.Description.IsNotDestinationSpecific ? null : destinationAddress, pgnDefinition.PGN_Number];
-            if (sAE_Item_PGN_Full == null)
+            SAE_Item_PGN_Full item = (SAE_Item_PGN_Full)this.PGN_Collection_Out[sourceAddress, pgnDefinition.Description.IsNotDestinationSpecific ? null : destinationAddress, pgnDefinition.PGN_Number];
+            if (item == null)
             {
                 // Destination is dropped for PGNs that are not destination specific.
-                SAE_Item_PGN_Full sAE_Item_PGN_Full3 = new SAE_Item_PGN_Full()
+                item = new SAE_Item_PGN_Full()
                 {
                     SourceAddress = sourceAddress,
                     DestinationAddress = (pgnDefinition.Description.IsNotDestinationSpecific ? null : destinationAddress),
@@ -198,16 +198,15 @@ namespace App.Grid
                         Priority = pgnDefinition.Priority
                     }
                 };
-                sAE_Item_PGN_Full = sAE_Item_PGN_Full3;
                 // New payloads start with every byte at 255 so fields that are never set go out as
                 // all ones.
                 for (int i = 0; i < pgnDefinition.DataLength; i++)
                 {
-                    sAE_Item_PGN_Full.Data[i] = 255;
+                    item.Data[i] = 255;
                 }
-                int num = this.PGN_Collection_Out.AddItem(sAE_Item_PGN_Full);
+                this.PGN_Collection_Out.AddItem(item);
             }
-            return sAE_Item_PGN_Full;
+            return item;
         }
 
         public SAE_Item_PGN_Full Add_PGN_Out(uint pgn_number, byte? da, uint customRepRate, byte priority)
@@ -227,13 +226,13 @@ namespace App.Grid
             {
                 pgnDefinition.Priority = 7;
             }
-            SAE_Item_PGN_Full sAE_Item_PGN_Full = this.GetOrCreateOutItem(pgnDefinition, this.sourceAddress, da);
+            SAE_Item_PGN_Full item = this.GetOrCreateOutItem(pgnDefinition, this.sourceAddress, da);
             // An item already in the collection may lack description or properties; fill them from
             // the definition found above.
-            if (sAE_Item_PGN_Full.Description == null || sAE_Item_PGN_Full.Properties == null)
+            if (item.Description == null || item.Properties == null)
             {
-                sAE_Item_PGN_Full.Description = pgnDefinition.Description;
-                sAE_Item_PGN_Full.Properties = new ItemProperties()
+                item.Description = pgnDefinition.Description;
+                item.Properties = new ItemProperties()
                 {
                     DataPage = pgnDefinition.DataPage,
                     ExtendedDataPage = pgnDefinition.ExtendedDataPage,
@@ -244,12 +243,12 @@ namespace App.Grid
                     Priority = pgnDefinition.Priority
                 };
             }
-            return sAE_Item_PGN_Full;
+            return item;
         }
 
         public SAE_Item_PGN_Full Add_PGN_Out(uint pgn_number, byte sa, byte? da, uint customRepRate, byte priority)
         {
-            SAE_Item_PGN_Full sAE_Item_PGN_Full = null;
+            SAE_Item_PGN_Full item = null;
             PgnDefinition pgnDefinition = this.pgnFilter.GetPgn(pgn_number);
             // Proprietary lookup uses the given source address, not the transmitter's own.
             if (pgnDefinition == null && this.proprietaryDataList != null)
@@ -264,11 +263,11 @@ namespace App.Grid
             {
                 pgnDefinition.Priority = 7;
             }
-            sAE_Item_PGN_Full = this.GetOrCreateOutItem(pgnDefinition, sa, da);
-            if (sAE_Item_PGN_Full.Description == null || sAE_Item_PGN_Full.Properties == null)
+            item = this.GetOrCreateOutItem(pgnDefinition, sa, da);
+            if (item.Description == null || item.Properties == null)
             {
-                sAE_Item_PGN_Full.Description = pgnDefinition.Description;
-                sAE_Item_PGN_Full.Properties = new ItemProperties()
+                item.Description = pgnDefinition.Description;
+                item.Properties = new ItemProperties()
                 {
                     DataPage = pgnDefinition.DataPage,
                     ExtendedDataPage = pgnDefinition.ExtendedDataPage,
@@ -279,7 +278,7 @@ namespace App.Grid
                     Priority = pgnDefinition.Priority
                 };
             }
-            return sAE_Item_PGN_Full;
+            return item;
         }
 
         public int Add_PGN_Out(SAE_Item_PGN_Full w_pgn_out)
@@ -370,12 +369,12 @@ namespace App.Grid
                 // addresses.
                 for (int i = 0; i < this.PGN_Collection_Out.Count; i++)
                 {
-                    SAE_Item_PGN_Full sAE_Item_PGN_Full = (SAE_Item_PGN_Full)this.PGN_Collection_Out[i];
-                    if (sAE_Item_PGN_Full.PGN_Number != pgn_number)
+                    SAE_Item_PGN_Full item = (SAE_Item_PGN_Full)this.PGN_Collection_Out[i];
+                    if (item.PGN_Number != pgn_number)
                     {
                         continue;
                     }
-                    this.SendPgnItem(sAE_Item_PGN_Full);
+                    this.SendPgnItem(item);
                     break;
                 }
             }
@@ -435,18 +434,18 @@ namespace App.Grid
             // Entries that are not SAE_Item_PGN_Full are skipped.
             for (int i = 0; i < this.PGN_Collection_Out.Count; i++)
             {
-                SAE_Item_PGN_Full sAE_Item_PGN_Full = this.PGN_Collection_Out[i] as SAE_Item_PGN_Full;
-                if (sAE_Item_PGN_Full != null)
+                SAE_Item_PGN_Full item = this.PGN_Collection_Out[i] as SAE_Item_PGN_Full;
+                if (item != null)
                 {
                     // A custom rate of 0 or more overrides the definition. A resulting rate of 0
                     // or less never sends periodically.
-                    int transmissionRate = ((sAE_Item_PGN_Full.CustomRepRate > -1) ? sAE_Item_PGN_Full.CustomRepRate : sAE_Item_PGN_Full.Description.TransmissionRate);
+                    int transmissionRate = ((item.CustomRepRate > -1) ? item.CustomRepRate : item.Description.TransmissionRate);
                     // Strictly greater: with rate 100 and Last_TX 1000, the item goes out at time
                     // 1101, not 1100. If time moves backwards the unsigned difference wraps and
                     // the item counts as due.
-                    if (this.CurrentTime - sAE_Item_PGN_Full.Last_TX > (ulong)transmissionRate && transmissionRate > 0 && sAE_Item_PGN_Full.IsActive)
+                    if (this.CurrentTime - item.Last_TX > (ulong)transmissionRate && transmissionRate > 0 && item.IsActive)
                     {
-                        this.SendPgnItem(sAE_Item_PGN_Full);
+                        this.SendPgnItem(item);
                     }
                 }
             }

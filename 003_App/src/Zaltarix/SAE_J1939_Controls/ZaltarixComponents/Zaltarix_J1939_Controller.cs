@@ -114,7 +114,7 @@ namespace Zaltarix.SAE_J1939_Controls.ZaltarixComponents
         }
 
 
-        private J1939_NetworkMember __nAME = new J1939_NetworkMember();
+        private J1939_NetworkMember networkName = new J1939_NetworkMember();
         [DisplayName("J1939 NAME")]
         [Category("Zaltarix network")]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
@@ -122,11 +122,11 @@ namespace Zaltarix.SAE_J1939_Controls.ZaltarixComponents
         {
             get
             {
-                return __nAME;
+                return networkName;
             }
             set
             {
-                __nAME = value;
+                networkName = value;
             }
         }
 
