@@ -125,8 +125,8 @@ namespace App.Grid
 
             for (int i = 0; i < Gauges.Count; ++i)
             {
-                XmlNode node2 = Gauges[i].ToXmlNode(xmlDocument);
-                XmlNode gaugenode = node.AppendChild(node2);
+                XmlNode gaugeNode = Gauges[i].ToXmlNode(xmlDocument);
+                node.AppendChild(gaugeNode);
             }
             return node;
         }

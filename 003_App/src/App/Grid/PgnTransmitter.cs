@@ -162,10 +162,10 @@ namespace App.Grid
         /// </summary>
         protected static byte SetBits(byte target, byte value, int startBit, int bitCount)
         {
-            int numBits = (int)System.Math.Pow(2.0, bitCount) - 1;
-            numBits <<= startBit;
-            byte dataByte3 = (byte)(target & numBits);
-            target -= dataByte3;
+            int mask = (int)System.Math.Pow(2.0, bitCount) - 1;
+            mask <<= startBit;
+            byte oldBits = (byte)(target & mask);
+            target -= oldBits;
             value <<= startBit;
             target += value;
             return target;

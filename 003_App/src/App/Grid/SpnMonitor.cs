@@ -208,7 +208,7 @@ namespace App.Grid
             // Removing the last parameter of a group also removes the group from the collection.
             if (item.ParentPGN.SPNsInside.IndexOf(item) > -1)
             {
-                bool res = item.ParentPGN.SPNsInside.Remove(item);
+                item.ParentPGN.SPNsInside.Remove(item);
                 if (item.ParentPGN.SPNsInside.Count == 0)
                 {
                     if (PGN_Collection_In.IndexOf(item.ParentPGN) > -1)

@@ -16,12 +16,12 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
 
             ChartSeries selected_series = this.zaltarix_FlexGraph1.GraphSeries[this.listBox_Series.SelectedIndex];
 
-            double num;
+            double max;
             // Partial input such as "-" or empty text fails to parse, so the axis keeps its last
             // limit while typing.
-            if (double.TryParse(this.textBox_ScaleMax.Text, out num))
+            if (double.TryParse(this.textBox_ScaleMax.Text, out max))
             {
-                selected_series.ValueAxis.Max = num;
+                selected_series.ValueAxis.Max = max;
             }
 
         }
@@ -32,10 +32,10 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
 
             ChartSeries selected_series = this.zaltarix_FlexGraph1.GraphSeries[this.listBox_Series.SelectedIndex];
 
-            double num;
-            if (double.TryParse(this.textBox_ScaleMin.Text, out num))
+            double min;
+            if (double.TryParse(this.textBox_ScaleMin.Text, out min))
             {
-                selected_series.ValueAxis.Min = num;
+                selected_series.ValueAxis.Min = min;
             }
 
         }
