@@ -150,18 +150,18 @@ namespace App.Grid
       SAE_Item_Data_Base transportDataItem = e.TransportDataItem;
       // Only one send can be active per source and destination pair. A second request returns
       // false until the first one finishes or aborts.
-      SAE_Item_TP saeItemTp = (SAE_Item_TP) this.sendTpItems[transportDataItem.SourceAddress, transportDataItem.DestinationAddress, true];
-      if (saeItemTp != null && saeItemTp.IsActive)
+      SAE_Item_TP tpItem = (SAE_Item_TP) this.sendTpItems[transportDataItem.SourceAddress, transportDataItem.DestinationAddress, true];
+      if (tpItem != null && tpItem.IsActive)
         return false;
-      if (saeItemTp == null)
+      if (tpItem == null)
       {
-        saeItemTp = new SAE_Item_TP()
+        tpItem = new SAE_Item_TP()
         {
           SourceAddress = transportDataItem.SourceAddress,
           DestinationAddress = transportDataItem.DestinationAddress,
           IsActive = true
         };
-        this.sendTpItems.AddOrReplaceItem(saeItemTp);
+        this.sendTpItems.AddOrReplaceItem(tpItem);
       }
       transportDataItem.IsActive = true;
       this.TP_PGN_Collection_Out.AddOrReplaceItem(transportDataItem);
@@ -174,7 +174,7 @@ namespace App.Grid
         session.LastTxTime = this.CurrentTime;
         session.LastRxTime = this.CurrentTime;
         transportDataItem.TP = session;
-        saeItemTp.TP = session;
+        tpItem.TP = session;
         session.StatusChanged += new J1939_TP_StatusExEventHandler(this.OnTransportStatus);
         session.DataTransfer += new J1939_TP_DataTransferEventHandler(this.OnTransportDataTransfer);
         session.CanMessage += new CAN_MessageEventHandler(this.OnTransportCanMessage);
@@ -182,7 +182,7 @@ namespace App.Grid
       else
       {
         transportDataItem.TP.TP_Source = transportDataItem;
-        saeItemTp.TP = transportDataItem.TP;
+        tpItem.TP = transportDataItem.TP;
         transportDataItem.TP.Reset();
         transportDataItem.TP.CurrentTime = this.CurrentTime;
         transportDataItem.TP.LastTxTime = this.CurrentTime;
@@ -238,22 +238,22 @@ namespace App.Grid
           // This lets the next RTS, BAM or send request for that pair be accepted.
           if (e.TypeOfTransport == J1939_TP_TypeOfTransportEnum.BAM_RECEIVE || e.TypeOfTransport == J1939_TP_TypeOfTransportEnum.RTS_RECEIVE)
           {
-            SAE_Item_TP saeItemTp1 = (SAE_Item_TP) this.receiveTpItems[e.SourceAddress, new byte?(e.DestinationAddress)];
-            if (saeItemTp1 != null)
-              saeItemTp1.IsActive = false;
-            SAE_Item_Data_Base saeItemDataBase1 = (SAE_Item_Data_Base) this.TP_PGN_Collection_In[e.SourceAddress, new byte?(e.DestinationAddress), true];
-            if (saeItemDataBase1 != null)
-              saeItemDataBase1.IsActive = false;
+            SAE_Item_TP receivedTpItem = (SAE_Item_TP) this.receiveTpItems[e.SourceAddress, new byte?(e.DestinationAddress)];
+            if (receivedTpItem != null)
+              receivedTpItem.IsActive = false;
+            SAE_Item_Data_Base receivedDataItem = (SAE_Item_Data_Base) this.TP_PGN_Collection_In[e.SourceAddress, new byte?(e.DestinationAddress), true];
+            if (receivedDataItem != null)
+              receivedDataItem.IsActive = false;
           }
           if (e.TypeOfTransport == J1939_TP_TypeOfTransportEnum.BAM_SEND || e.TypeOfTransport == J1939_TP_TypeOfTransportEnum.RTS_SEND)
           {
-            SAE_Item_TP saeItemTp2 = (SAE_Item_TP) this.sendTpItems[e.SourceAddress, new byte?(e.DestinationAddress)];
-            if (saeItemTp2 != null)
-              saeItemTp2.IsActive = false;
+            SAE_Item_TP sentTpItem = (SAE_Item_TP) this.sendTpItems[e.SourceAddress, new byte?(e.DestinationAddress)];
+            if (sentTpItem != null)
+              sentTpItem.IsActive = false;
             // A send item without a destination is reported with 255.
-            SAE_Item_Data_Base saeItemDataBase2 = (SAE_Item_Data_Base) (this.TP_PGN_Collection_Out[e.SourceAddress, new byte?(e.DestinationAddress), true] ?? (e.DestinationAddress == byte.MaxValue ? this.TP_PGN_Collection_Out[e.SourceAddress, null, true] : null));
-            if (saeItemDataBase2 != null)
-              saeItemDataBase2.IsActive = false;
+            SAE_Item_Data_Base sentDataItem = (SAE_Item_Data_Base) (this.TP_PGN_Collection_Out[e.SourceAddress, new byte?(e.DestinationAddress), true] ?? (e.DestinationAddress == byte.MaxValue ? this.TP_PGN_Collection_Out[e.SourceAddress, null, true] : null));
+            if (sentDataItem != null)
+              sentDataItem.IsActive = false;
             break;
           }
           break;
@@ -326,13 +326,13 @@ namespace App.Grid
                     this.TP_Process_Request_To_Send?.Invoke(e1);
                     if (!e1.Proceed)
                         break;
-                    SAE_Item_TP saeItemTp1 = (SAE_Item_TP)this.receiveTpItems[sa, da];
-                    if (saeItemTp1 != null)
+                    SAE_Item_TP rtsTpItem = (SAE_Item_TP)this.receiveTpItems[sa, da];
+                    if (rtsTpItem != null)
                     {
                         // In TX_RX mode, a second RTS from a pair whose receive is still active is
                         // refused with CannotRespond. In Monitor mode the active session is
                         // replaced instead.
-                        if (saeItemTp1.IsActive)
+                        if (rtsTpItem.IsActive)
                         {
                             if (this.TP_ControlMode == J1939_TP_CM_ControlModeEnum.TransportProtocol_TX_RX)
                             {
@@ -343,26 +343,26 @@ namespace App.Grid
                     }
                     else
                     {
-                        saeItemTp1 = new SAE_Item_TP();
-                        saeItemTp1.SourceAddress = sa;
-                        saeItemTp1.DestinationAddress = da;
-                        this.receiveTpItems.AddItem(saeItemTp1);
+                        rtsTpItem = new SAE_Item_TP();
+                        rtsTpItem.SourceAddress = sa;
+                        rtsTpItem.DestinationAddress = da;
+                        this.receiveTpItems.AddItem(rtsTpItem);
                     }
-                    SAE_Item_Data_Base saeItemDataBase3 = new SAE_Item_Data_Base();
-                    saeItemDataBase3.SourceAddress = sa;
-                    saeItemDataBase3.DestinationAddress = da;
-                    saeItemDataBase3.PGN_Number = rtsPgn;
-                    this.TP_PGN_Collection_In.AddOrReplaceItem(saeItemDataBase3);
+                    SAE_Item_Data_Base rtsDataItem = new SAE_Item_Data_Base();
+                    rtsDataItem.SourceAddress = sa;
+                    rtsDataItem.DestinationAddress = da;
+                    rtsDataItem.PGN_Number = rtsPgn;
+                    this.TP_PGN_Collection_In.AddOrReplaceItem(rtsDataItem);
                     TransportSession rtsSession = new TransportSession();
-                    rtsSession.TP_Source = saeItemDataBase3;
+                    rtsSession.TP_Source = rtsDataItem;
                     rtsSession.CurrentTime = this.CurrentTime;
                     rtsSession.LastRxTime = this.CurrentTime;
                     rtsSession.LastTxTime = this.CurrentTime;
                     rtsSession.StatusChanged += new J1939_TP_StatusExEventHandler(this.OnTransportStatus);
                     rtsSession.DataTransfer += new J1939_TP_DataTransferEventHandler(this.OnTransportDataTransfer);
                     rtsSession.CanMessage += new CAN_MessageEventHandler(this.OnTransportCanMessage);
-                    saeItemDataBase3.TP = rtsSession;
-                    saeItemTp1.TP = rtsSession;
+                    rtsDataItem.TP = rtsSession;
+                    rtsTpItem.TP = rtsSession;
                     if (this.TP_ControlMode == J1939_TP_CM_ControlModeEnum.TransportProtocol_TX_RX)
                     {
                         // The session only starts the handshake when the RTS is addressed to this
@@ -370,20 +370,20 @@ namespace App.Grid
                         // inactive.
                         if (da == this.sourceAddress)
                         {
-                            saeItemDataBase3.IsActive = true;
+                            rtsDataItem.IsActive = true;
                             rtsSession.ProcessRequestToSend(data);
                         }
                     }
                     this.TP_New_In?.Invoke(new J1939_TP_New_TP_InEventArgs()
                     {
-                        NewItem = saeItemTp1
+                        NewItem = rtsTpItem
                     });
                     break;
                 case 17:
-                    SAE_Item_Data_Base saeItemDataBase2 = (SAE_Item_Data_Base)this.TP_PGN_Collection_Out[(byte)da, sa];
-                    if (this.TP_ControlMode != J1939_TP_CM_ControlModeEnum.TransportProtocol_TX_RX || saeItemDataBase2 == null)
+                    SAE_Item_Data_Base ctsDataItem = (SAE_Item_Data_Base)this.TP_PGN_Collection_Out[(byte)da, sa];
+                    if (this.TP_ControlMode != J1939_TP_CM_ControlModeEnum.TransportProtocol_TX_RX || ctsDataItem == null)
                         break;
-                    saeItemDataBase2.TP.ProcessClearToSend(data);
+                    ctsDataItem.TP.ProcessClearToSend(data);
                     break;
                 case 32:
                     uint bamPgn = ((uint)data[7] << 16) + ((uint)data[6] << 8) + (uint)data[5];
@@ -401,69 +401,69 @@ namespace App.Grid
                     this.TP_Process_Request_To_Send?.Invoke(e3);
                     if (!e3.Proceed)
                         break;
-                    SAE_Item_TP saeItemTp4 = (SAE_Item_TP)this.receiveTpItems[sa, da];
-                    if (saeItemTp4 != null)
+                    SAE_Item_TP bamTpItem = (SAE_Item_TP)this.receiveTpItems[sa, da];
+                    if (bamTpItem != null)
                     {
                         // A BAM from a pair that is still receiving is dropped without any reply.
-                        if (saeItemTp4.IsActive)
+                        if (bamTpItem.IsActive)
                             break;
                     }
                     else
                     {
-                        saeItemTp4 = new SAE_Item_TP();
-                        saeItemTp4.SourceAddress = sa;
-                        saeItemTp4.DestinationAddress = da;
-                        this.receiveTpItems.AddItem(saeItemTp4);
+                        bamTpItem = new SAE_Item_TP();
+                        bamTpItem.SourceAddress = sa;
+                        bamTpItem.DestinationAddress = da;
+                        this.receiveTpItems.AddItem(bamTpItem);
                     }
-                    SAE_Item_Data_Base saeItemDataBase4 = (SAE_Item_Data_Base)this.TP_PGN_Collection_In[sa, da, bamPgn];
-                    if (saeItemDataBase4 == null)
+                    SAE_Item_Data_Base bamDataItem = (SAE_Item_Data_Base)this.TP_PGN_Collection_In[sa, da, bamPgn];
+                    if (bamDataItem == null)
                     {
-                        saeItemDataBase4 = new SAE_Item_Data_Base();
-                        saeItemDataBase4.SourceAddress = sa;
-                        saeItemDataBase4.DestinationAddress = da;
-                        saeItemDataBase4.PGN_Number = bamPgn;
-                        saeItemDataBase4.Last_RX = this.CurrentTime;
-                        saeItemDataBase4.SetData(new byte[(int)bamLength]);
-                        this.TP_PGN_Collection_In.AddItem(saeItemDataBase4);
+                        bamDataItem = new SAE_Item_Data_Base();
+                        bamDataItem.SourceAddress = sa;
+                        bamDataItem.DestinationAddress = da;
+                        bamDataItem.PGN_Number = bamPgn;
+                        bamDataItem.Last_RX = this.CurrentTime;
+                        bamDataItem.SetData(new byte[(int)bamLength]);
+                        this.TP_PGN_Collection_In.AddItem(bamDataItem);
                     }
-                    else if (saeItemDataBase4.DataLength < bamLength)
+                    else if (bamDataItem.DataLength < bamLength)
                     {
-                        saeItemDataBase4.SetData(new byte[(int)bamLength]);
+                        bamDataItem.SetData(new byte[(int)bamLength]);
                     }
                     TransportSession bamSession = new TransportSession();
-                    bamSession.TP_Source = saeItemDataBase4;
+                    bamSession.TP_Source = bamDataItem;
                     bamSession.CurrentTime = this.CurrentTime;
                     bamSession.LastTxTime = this.CurrentTime;
                     bamSession.LastRxTime = this.CurrentTime;
                     bamSession.StatusChanged += new J1939_TP_StatusExEventHandler(this.OnTransportStatus);
                     bamSession.DataTransfer += new J1939_TP_DataTransferEventHandler(this.OnTransportDataTransfer);
-                    saeItemDataBase4.TP = bamSession;
-                    saeItemTp4.TP = bamSession;
-                    saeItemDataBase4.IsActive = true;
+                    bamDataItem.TP = bamSession;
+                    bamTpItem.TP = bamSession;
+                    bamDataItem.IsActive = true;
                     bamSession.ProcessBroadcastAnnounce(data);
                     this.TP_New_In?.Invoke(new J1939_TP_New_TP_InEventArgs()
                     {
-                        NewItem = saeItemTp4
+                        NewItem = bamTpItem
                     });
                     break;
                 case 19:
-                    SAE_Item_Data_Base saeItemDataBase1 = (SAE_Item_Data_Base)this.TP_PGN_Collection_Out[(byte)da, sa, true];
-                    if (saeItemDataBase1 == null)
+                    SAE_Item_Data_Base eomDataItem = (SAE_Item_Data_Base)this.TP_PGN_Collection_Out[(byte)da, sa, true];
+                    if (eomDataItem == null)
                         break;
-                    saeItemDataBase1.TP.EndOfMessageAcknowledged();
-                    saeItemDataBase1.IsActive = false;
+                    eomDataItem.TP.EndOfMessageAcknowledged();
+                    eomDataItem.IsActive = false;
                     break;
             }
         }
         else
         {
-            SAE_Item_Data_Base saeItemDataBase5 = (SAE_Item_Data_Base)this.TP_PGN_Collection_In[sa, da, true];
+            SAE_Item_Data_Base dtDataItem = (SAE_Item_Data_Base)this.TP_PGN_Collection_In[sa, da, true];
             // Data packets are only passed on while the session is in its receiving state. Last_RX
             // is refreshed so the time since the last packet can be measured.
-            if (saeItemDataBase5 != null && saeItemDataBase5.TP != null && saeItemDataBase5.TP.IsReceiving())
+            if (dtDataItem != null && dtDataItem.TP != null && dtDataItem.TP.IsReceiving())
             {
-                saeItemDataBase5.Last_RX = this.CurrentTime;
-                saeItemDataBase5.TP.ProcessDataPacket(data);
+                dtDataItem.Last_RX = this.CurrentTime;
+                dtDataItem.TP.ProcessDataPacket(data);
             }
         }
     }
@@ -472,41 +472,41 @@ namespace App.Grid
     {
       for (int index = 0; index < this.TP_PGN_Collection_In.Count; ++index)
       {
-        SAE_Item_Data_Base saeItemDataBase = (SAE_Item_Data_Base) this.TP_PGN_Collection_In[index];
-        if (saeItemDataBase != null && saeItemDataBase.TP != null)
-          saeItemDataBase.TP.CurrentTime = this.CurrentTime;
+        SAE_Item_Data_Base dataItem = (SAE_Item_Data_Base) this.TP_PGN_Collection_In[index];
+        if (dataItem != null && dataItem.TP != null)
+          dataItem.TP.CurrentTime = this.CurrentTime;
       }
       if (this.TP_PGN_Collection_Out.Count > 0)
       {
         // Each tick handles a single outgoing item, picked round-robin by sendIndex, while every
         // incoming session gets the new time.
-        SAE_Item_Data_Base saeItemDataBase = (SAE_Item_Data_Base) this.TP_PGN_Collection_Out[this.sendIndex];
+        SAE_Item_Data_Base dataItem = (SAE_Item_Data_Base) this.TP_PGN_Collection_Out[this.sendIndex];
         int messageLength = 0;
-        switch (saeItemDataBase.J1939_TP_Queue)
+        switch (dataItem.J1939_TP_Queue)
         {
           case J1939_TP_QueueEnum.RequestToStartSend:
-            saeItemDataBase.J1939_TP_Queue = J1939_TP_QueueEnum.BeingProcessed;
+            dataItem.J1939_TP_Queue = J1939_TP_QueueEnum.BeingProcessed;
             // A MessageLength of -1 means none was set, so the data buffer's length is used
             // instead.
-            messageLength = saeItemDataBase.MessageLength > -1 ? saeItemDataBase.MessageLength : saeItemDataBase.DataLength;
-            saeItemDataBase.TP.CurrentTime = this.CurrentTime;
-            saeItemDataBase.TP.StartSendRts(0, messageLength);
+            messageLength = dataItem.MessageLength > -1 ? dataItem.MessageLength : dataItem.DataLength;
+            dataItem.TP.CurrentTime = this.CurrentTime;
+            dataItem.TP.StartSendRts(0, messageLength);
             break;
           case J1939_TP_QueueEnum.RequestToStartSend_BAM:
-            saeItemDataBase.J1939_TP_Queue = J1939_TP_QueueEnum.BeingProcessed;
-            messageLength = saeItemDataBase.MessageLength > -1 ? saeItemDataBase.MessageLength : saeItemDataBase.DataLength;
-            saeItemDataBase.TP.CurrentTime = this.CurrentTime;
-            saeItemDataBase.TP.StartSendBam(0, messageLength);
+            dataItem.J1939_TP_Queue = J1939_TP_QueueEnum.BeingProcessed;
+            messageLength = dataItem.MessageLength > -1 ? dataItem.MessageLength : dataItem.DataLength;
+            dataItem.TP.CurrentTime = this.CurrentTime;
+            dataItem.TP.StartSendBam(0, messageLength);
             break;
           case J1939_TP_QueueEnum.BeingProcessed:
-            if (saeItemDataBase != null && saeItemDataBase.TP != null)
-              saeItemDataBase.TP.CurrentTime = this.CurrentTime;
+            if (dataItem != null && dataItem.TP != null)
+              dataItem.TP.CurrentTime = this.CurrentTime;
             break;
         }
         // The send cursor advances only when the current session is idle and more than 200 time
         // units have passed since the last switch. This keeps one transfer on the bus at a time
         // and gives every queued item a turn.
-        if (!saeItemDataBase.TP.IsBusy && this.CurrentTime - this.lastSendSwitchTime > 200UL)
+        if (!dataItem.TP.IsBusy && this.CurrentTime - this.lastSendSwitchTime > 200UL)
         {
           ++this.sendIndex;
           this.lastSendSwitchTime = this.CurrentTime;
