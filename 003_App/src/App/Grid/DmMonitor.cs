@@ -42,12 +42,12 @@ namespace App.Grid
             this.DM_Collection_In.DeleteItem(item);
         }
 
-        public void DM2_Request(byte destinationAddress = 255)
+        public void DM2_Request(byte destinationAddress = SAE_J1939_Defines.GLOBAL_ADDRESS)
         {
             this.requests.PGN_Request(SAE_J1939_Defines.STANDARD_DM2, destinationAddress);
         }
 
-        public void DM3_Request(byte destinationAddress = 255)
+        public void DM3_Request(byte destinationAddress = SAE_J1939_Defines.GLOBAL_ADDRESS)
         {
             this.requests.PGN_Request(SAE_J1939_Defines.STANDARD_DM3, destinationAddress);
         }

@@ -26,8 +26,8 @@ namespace Zaltarix.SAE_J1939.SAE_Interface
         /// Default 255 is the J1939 global address, so the request goes to every node; DM3_Request
         /// and PGN_Request use the same default.
         /// </summary>
-        void DM2_Request(byte destinationAddress = 255);
-        void DM3_Request(byte destinationAddress = 255);
+        void DM2_Request(byte destinationAddress = SAE_J1939_Defines.GLOBAL_ADDRESS);
+        void DM3_Request(byte destinationAddress = SAE_J1939_Defines.GLOBAL_ADDRESS);
     }
 
     /// <summary>
@@ -207,7 +207,7 @@ namespace Zaltarix.SAE_J1939.SAE_Interface
         SAE_Items_PGN_Collection PGN_Collection_In { get; }
         SAE_Items_SPN_Collection SPN_Collection_In { get; }
         void Delete_SPN_In(SAE_Item_SPN_Full item);
-        void PGN_Request(uint pgn_number, byte destinationAddress = 255);
+        void PGN_Request(uint pgn_number, byte destinationAddress = SAE_J1939_Defines.GLOBAL_ADDRESS);
     }
 
     public interface I_SPN_Transmitter

@@ -204,7 +204,7 @@ namespace Zaltarix.SAE_J1939_Controls.DordeRel
                 this.ShowMessage(DordeRelettings.ControllerNotConnectedMessage);
                 return null;
             }
-            SAE_Item_PGN_Full pgn = this.transmitter.Add_PGN_Out(pgnNumber, destinationAddress == 255 ? (byte?)null : destinationAddress, rate, priority);
+            SAE_Item_PGN_Full pgn = this.transmitter.Add_PGN_Out(pgnNumber, destinationAddress == SAE_J1939_Defines.GLOBAL_ADDRESS ? (byte?)null : destinationAddress, rate, priority);
             pgn.CustomRepRate = (int)rate;
             pgn.CustomPriority = pgn.Properties.Priority = priority;
             pgn.IsActive = true;
