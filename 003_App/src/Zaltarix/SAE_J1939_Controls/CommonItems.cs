@@ -27,7 +27,7 @@ namespace Zaltarix.SAE_J1939_Controls
         {
             if (sa.IndexOf("0x") > -1) sa = sa.Substring(2);
             byte retVal = 0;
-            bool result = Byte.TryParse(sa, System.Globalization.NumberStyles.HexNumber,null, out retVal);
+            Byte.TryParse(sa, System.Globalization.NumberStyles.HexNumber,null, out retVal);
             return retVal;
         }
 
@@ -87,11 +87,11 @@ namespace Zaltarix.SAE_J1939_Controls
         public static System.Drawing.Font FontFromString(string sizeStr, string styleStr, string unitStr, string familyStr)
         {
             double size = 0;
-            bool success = SAE_Item_Base.ParseDouble(sizeStr, out size);
+            SAE_Item_Base.ParseDouble(sizeStr, out size);
             float f_size = (float)size;
 
             FontStyle fs = FontStyle.Regular;
-            success = Enum.TryParse<FontStyle>(styleStr, out fs);
+            Enum.TryParse<FontStyle>(styleStr, out fs);
 
             GraphicsUnit gu = GraphicsUnit.Pixel;
             Enum.TryParse<GraphicsUnit>(unitStr, true, out gu);

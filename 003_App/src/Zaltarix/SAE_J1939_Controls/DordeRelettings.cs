@@ -160,49 +160,49 @@ namespace Zaltarix.SAE_J1939_Controls {
 
             attr = doc.CreateAttribute(XML_NAME);
             attr.Value = this.Name;
-            XmlAttribute memoNameAttr = node.Attributes.Append(attr);
+            node.Attributes.Append(attr);
 
             attr = doc.CreateAttribute(XML_TOP_COLOR);
             attr.Value = this._topMenuPanelBackColor.ToArgb().ToString();
-            XmlAttribute topColorAttr = node.Attributes.Append(attr);
+            node.Attributes.Append(attr);
 
             attr = doc.CreateAttribute(XML_MOUSE_OVER_COLOR);
             attr.Value = this._mouseOverColor.ToArgb().ToString();
-            XmlAttribute mouseOverColorAttr = node.Attributes.Append(attr);
+            node.Attributes.Append(attr);
 
             attr = doc.CreateAttribute(XML_TOP_COLOR);
             attr.Value = this._topMenuPanelBackColor.ToArgb().ToString();
-            XmlAttribute topMenuColorAttr = node.Attributes.Append(attr);
+            node.Attributes.Append(attr);
 
             attr = doc.CreateAttribute(XML_TOPMENU_PANEL_VISIBLE);
             attr.Value = _topMenuPanelVisible ? Tools.TRUE_STRING : Tools.FALSE_STRING;
-            XmlAttribute topMenuPanelVisibleAttr = node.Attributes.Append(attr);
+            node.Attributes.Append(attr);
 
             attr = doc.CreateAttribute(XML_GROUPS_PANEL_VISIBLE);
             attr.Value = (_groupsPanelVisible) ? Tools.TRUE_STRING : Tools.FALSE_STRING;
-            XmlAttribute groupsPanelVisibleAttr = node.Attributes.Append(attr);
+            node.Attributes.Append(attr);
 
             attr = doc.CreateAttribute(XML_ACTIONS_MENU_AVAILABLE);
             attr.Value = (_actionsMenuAvailable) ? Tools.TRUE_STRING : Tools.FALSE_STRING;
-            XmlAttribute actionsMenuAvailableAttr = node.Attributes.Append(attr);
+            node.Attributes.Append(attr);
 
             attr = doc.CreateAttribute(XML_STATUS_BAR_VISIBLE);
             attr.Value = (_statusBarVisible) ? Tools.TRUE_STRING : Tools.FALSE_STRING;
-            XmlAttribute statusBarVisibleAttr = node.Attributes.Append(attr);
+            node.Attributes.Append(attr);
 
             attr = doc.CreateAttribute(XML_HEXA);
             attr.Value = (DisplayHexa) ? Tools.TRUE_STRING : Tools.FALSE_STRING;
-            XmlAttribute displayHexaAttr = node.Attributes.Append(attr);
+            node.Attributes.Append(attr);
 
             // The group-level attributes come from the parent control's current state, not from
             // SelectedGroupRules and GroupRules. Only LoadFromXML fills those two properties.
             attr = doc.CreateAttribute(XML_SELECTED_GROUP_LEVELS);
             attr.Value = _parentControl.GroupRules.CurrentItem;
-            XmlAttribute groupLevelsAttr = node.Attributes.Append(attr);
+            node.Attributes.Append(attr);
 
             attr = doc.CreateAttribute(XML_GROUP_LEVELS);
             attr.Value = _parentControl.GroupRulesString;
-            XmlAttribute currentGroupLevelsAttr = node.Attributes.Append(attr);
+            node.Attributes.Append(attr);
 
             // Grid settings go into a child element rather than attributes, and LoadFromXML finds
             // it by the same name.

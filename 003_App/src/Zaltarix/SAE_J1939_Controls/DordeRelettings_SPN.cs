@@ -89,15 +89,15 @@ namespace Zaltarix.SAE_J1939_Controls {
             XmlAttribute attr;
             attr = doc.CreateAttribute(XML_PGN_DATA_PANEL_VISIBLE);
             attr.Value = _pgn_DataPanelVisible ? Tools.TRUE_STRING : Tools.FALSE_STRING;
-            XmlAttribute pgnDataPanelVisibleAttr = node.Attributes.Append(attr);
+            node.Attributes.Append(attr);
 
             attr = doc.CreateAttribute(XML_PGN_DESC_PANEL_VISIBLE);
             attr.Value = (_pgn_DescriptionPanelVisible) ? Tools.TRUE_STRING : Tools.FALSE_STRING;
-            XmlAttribute pgnDescPanelVisibleAttr = node.Attributes.Append(attr);
+            node.Attributes.Append(attr);
 
             attr = doc.CreateAttribute(XML_ADD_SPN_PANEL_VISIBLE);
             attr.Value = (_add_spn_PanelVisible) ? Tools.TRUE_STRING : Tools.FALSE_STRING;
-            XmlAttribute pgnAddSpnPanelVisibleAttr = node.Attributes.Append(attr);
+            node.Attributes.Append(attr);
 
         }
 
