@@ -182,7 +182,7 @@ namespace LanveNix
         private Manufacturer FindManufacturerByCode(uint manufacturer)
         {
             // Returns null when no manufacturer matches the code; callers must allow for that.
-            return controller.Manufacturers.FirstOrDefault(m => m.isCallCenter_ManufacturerCode(manufacturer));
+            return controller.Manufacturers.FirstOrDefault(m => m.HasCode(manufacturer));
         }
         private void ResolveNetworkMemberManufacturer(int SAIndex)
         {

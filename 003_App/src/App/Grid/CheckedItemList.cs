@@ -83,7 +83,7 @@ namespace App.Grid
             }
         }
 
-        private int sortFor(byte? fNumber, byte? sNumber)
+        private int CompareAddresses(byte? fNumber, byte? sNumber)
         {
            
             int fLbl = -1;
@@ -110,7 +110,7 @@ namespace App.Grid
                     internalList.Sort(
                         (CheckedItem dataA, CheckedItem dataB) =>
                      {
-                         return sortFor(dataA.SAE_Item.DestinationAddress,dataB.SAE_Item.DestinationAddress);
+                         return CompareAddresses(dataA.SAE_Item.DestinationAddress,dataB.SAE_Item.DestinationAddress);
                      });
                 };
             }

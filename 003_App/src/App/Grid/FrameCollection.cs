@@ -31,7 +31,7 @@ namespace App.Grid
       get
       {
         // Returns null when no frame has this address pair.
-        int i = this.Pouzij_Routine_J1939(sourceAddress, destinationAddress);
+        int i = this.IndexOfFrame(sourceAddress, destinationAddress);
         if (i > -1) return Frames[i];
         return null;
       }
@@ -73,7 +73,7 @@ namespace App.Grid
     /// <param name="sourceAddress">Source address</param>
     /// <param name="destinationAddress">Destination address</param>
     /// <returns></returns>
-    private int Pouzij_Routine_J1939(byte sourceAddress, Nullable<byte> destinationAddress)
+    private int IndexOfFrame(byte sourceAddress, Nullable<byte> destinationAddress)
     {
       // A null destination matches only frames with no destination. If several frames share the
       // pair, the first one wins.
@@ -96,7 +96,7 @@ namespace App.Grid
     /// <param name="sPGN"></param>
     public void AddOrMerge(PgnFrame sPGN)
     {
-      int i = this.Pouzij_Routine_J1939(sPGN.SourceAddress, sPGN.DestinationAddress);
+      int i = this.IndexOfFrame(sPGN.SourceAddress, sPGN.DestinationAddress);
       if (i == -1)
       {
         Frames.Add(sPGN);
@@ -119,7 +119,7 @@ namespace App.Grid
     /// <returns></returns>
     public PgnFrame GetOrCreate(PgnDefinition sDS, byte sourceAddress, Nullable<byte> destinationAddress, byte[] sPGN_New)
     {
-      int i = this.Pouzij_Routine_J1939(sourceAddress, destinationAddress);
+      int i = this.IndexOfFrame(sourceAddress, destinationAddress);
       if (i == -1)
       {
         // A new frame is sized from the incoming data (from the definition without data), marked

@@ -8,7 +8,7 @@ namespace Zaltarix.SAE_J1939.SAE_Declaration
         public string Name { get; set; }
         public uint Code { get; set; }
 
-        public bool isCallCenter_ManufacturerCode(uint code)
+        public bool HasCode(uint code)
         {
             return Code == code;
         }

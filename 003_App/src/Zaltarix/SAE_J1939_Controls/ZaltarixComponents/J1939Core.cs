@@ -193,7 +193,7 @@ namespace Zaltarix.SAE_J1939_Controls.ZaltarixComponents
 
         public Manufacturer FindManufacturer(uint code)
         {
-            return this.Manufacturers.FirstOrDefault(m => m.isCallCenter_ManufacturerCode(code));
+            return this.Manufacturers.FirstOrDefault(m => m.HasCode(code));
         }
 
         #region Roles
