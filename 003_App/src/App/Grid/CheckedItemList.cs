@@ -25,7 +25,7 @@ namespace App.Grid
             get
             {
                 if (IsSameItem == null) return null;
-                return (CheckedItem)(internalList.FirstOrDefault(p => IsSameItem(SAE_Item, p.SAE_Item)));
+                return internalList.FirstOrDefault(p => IsSameItem(SAE_Item, p.SAE_Item));
             }
         }
 
@@ -83,7 +83,7 @@ namespace App.Grid
             }
         }
 
-        private int sortFor(byte? fNumber, byte? sNumber)
+        private int CompareAddresses(byte? fNumber, byte? sNumber)
         {
            
             int fLbl = -1;
@@ -110,7 +110,7 @@ namespace App.Grid
                     internalList.Sort(
                         (CheckedItem dataA, CheckedItem dataB) =>
                      {
-                         return sortFor(dataA.SAE_Item.DestinationAddress,dataB.SAE_Item.DestinationAddress);
+                         return CompareAddresses(dataA.SAE_Item.DestinationAddress,dataB.SAE_Item.DestinationAddress);
                      });
                 };
             }

@@ -190,13 +190,13 @@ namespace Zaltarix.SAE_J1939.SAE_Items
             {
                 XmlAttribute aXmlAttribute = aXmlDocument.CreateAttribute(XML_TAG_CUSTOM_REP_RATE);
                 aXmlAttribute.Value = CustomRepRate.ToString();
-                XmlAttribute xa = aXmlNode.Attributes.Append(aXmlAttribute);
+                aXmlNode.Attributes.Append(aXmlAttribute);
             }
 
             {
                 XmlAttribute aXmlAttribute = aXmlDocument.CreateAttribute(XML_TAG_CUSTOM_PRIORITY);
                 aXmlAttribute.Value = CustomPriority.ToString();
-                XmlAttribute xa = aXmlNode.Attributes.Append(aXmlAttribute);
+                aXmlNode.Attributes.Append(aXmlAttribute);
             }
 
 
@@ -206,7 +206,7 @@ namespace Zaltarix.SAE_J1939.SAE_Items
             {
                 XmlNode aSummaryNode = H.PgnDescription.ToXmlNode(aXmlDocument, Description);
 
-                XmlNode c2 = aXmlNode.AppendChild(aSummaryNode);
+                aXmlNode.AppendChild(aSummaryNode);
 
                 XmlNode propsXmlNode = H.ItemProperties.ToXmlNode(aXmlDocument, Properties);
                 aXmlNode.AppendChild(propsXmlNode);
@@ -241,14 +241,14 @@ namespace Zaltarix.SAE_J1939.SAE_Items
         /// </summary>
         internal override bool MatchesItem(SAE_Item_Base other)
         {
-            SAE_Item_PGN_Full obj = other as SAE_Item_PGN_Full;
-            if (obj != null)
+            SAE_Item_PGN_Full pgn = other as SAE_Item_PGN_Full;
+            if (pgn != null)
             {
-                if (obj?.PGN_Number == PGN_Number)
+                if (pgn?.PGN_Number == PGN_Number)
                 {
-                    if (obj.SourceAddress == SourceAddress)
+                    if (pgn.SourceAddress == SourceAddress)
                     {
-                        if (obj.DestinationAddress == DestinationAddress)
+                        if (pgn.DestinationAddress == DestinationAddress)
                         {
                             return true;
                         }

@@ -193,7 +193,7 @@ namespace Zaltarix.SAE_J1939_Controls.ZaltarixComponents
 
         public Manufacturer FindManufacturer(uint code)
         {
-            return this.Manufacturers.FirstOrDefault(m => m.isCallCenter_ManufacturerCode(code));
+            return this.Manufacturers.FirstOrDefault(m => m.HasCode(code));
         }
 
         #region Roles
@@ -442,7 +442,7 @@ namespace Zaltarix.SAE_J1939_Controls.ZaltarixComponents
             {
                 this.tracer.Record(id, pgn, sa, da, data, timeStamp, false);
             }
-            if (pgn == SAE_J1939_Defines.STANDARD_TRANSPORT_DT || pgn == 60416)
+            if (pgn == SAE_J1939_Defines.STANDARD_TRANSPORT_DT || pgn == SAE_J1939_Defines.STANDARD_TRANSPORT_CM)
             {
                 this.tpProcessor.ProcessMessage(pgn, sa, da, data);
                 return;
@@ -547,7 +547,7 @@ namespace Zaltarix.SAE_J1939_Controls.ZaltarixComponents
             {
                 ParameterValue value = spn.ValuesFrom_SA_DA.GetOrAdd(pgn, spn.SPN_Number, sa, da, true);
                 value.IsActive = true;
-                object decoded = ItemValueFormatter.c3328f6e6e48c28e23b0271b84b312a50(spn, data, spn.PropertiesSPN.StartPosByte);
+                object decoded = ItemValueFormatter.DecodeValue(spn, data, spn.PropertiesSPN.StartPosByte);
                 if (decoded is string)
                 {
                     value.Value_String = (string)decoded;
